@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Controls;
+using GARDENOR.Resources.GUI.UI.Model;
+using GARDENOR.Resources.GUI.UI.Model.Definition;
+using GARDENOR.Resources.GUI.UI.Model.Definition.Messages;
+using GARDENOR.Resources.GUI.UI.Model.Sequence;
+using GARDENOR.Shared.UI.Generics;
+using GARDENOR.ViewModel.NameDefinition;
+using Shared.DB.Enums;
+using DataType = GARDENOR.Resources.GUI.UI.Model.Definition.DataType;
+using Shared.Messages;
+using Shared.Messages.Impl;
+using CommunityToolkit.Mvvm.Messaging;
+
+namespace GARDENOR.Configurator.UI
+{
+    /// <summary>
+    /// Interaction logic for GTInventorApplicationControl.xaml
+    /// </summary>
+    public partial class GTInventorApplicationControl : GTUserControl
+    {
+        /// <summary>
+        /// Each panel needs an id, an access group type, a header name and a shared view model. It
+        /// reloads its values on every database load, and once at construction.
+        /// </summary>
+        public GTInventorApplicationControl(long id, GTAccessGroupType type, string name, ViewModel.GTInventorViewModel model):base(id, type)
+        {
+            InitializeComponent();
+            DataContext = model;
+            // The handler is registered before the first fetch, so a database load that arrives
+            // right after construction still triggers a reload.
+            GTMessenger.Register<GTDatabaseLoaded>(this, FetchData);
+            FetchData();
+            NameBlock.Header = name;
+        }
+        /// <summary>
+        /// The parameters are optional so one method can serve as the messenger callback and as a
+        /// direct call.
+        /// </summary>
+        void FetchData(object recipient = null, GTDatabaseLoaded obj = null)
+        {
+            (DataContext as ViewModel.GTInventorViewModel)?.FetchData(Id, Type);
+        }
+    }
+}

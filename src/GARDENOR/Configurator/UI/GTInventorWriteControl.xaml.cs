@@ -1,0 +1,42 @@
+using System;
+using System.Windows.Controls;
+using GARDENOR.Resources.GUI.UI.Model;
+using GARDENOR.Resources.GUI.UI.Model.Definition;
+using GARDENOR.Resources.GUI.UI.Model.Sequence;
+using GARDENOR.Shared.UI.Generics;
+using GARDENOR.ViewModel.NameDefinition;
+using Shared.DB.Enums;
+using DataType = GARDENOR.Resources.GUI.UI.Model.Definition.DataType;
+using Shared.Messages;
+using Shared.Messages.Impl;
+using CommunityToolkit.Mvvm.Messaging;
+
+namespace GARDENOR.Configurator.UI
+{
+    /// <summary>
+    /// Interaction logic for GTInventorWriteControl.xaml
+    /// </summary>
+    public partial class GTInventorWriteControl : GTUserControl
+    {
+        /// <summary>
+        /// Writing panel. It reloads its values on every database load and once at construction.
+        /// </summary>
+        public GTInventorWriteControl(long id, GTAccessGroupType type, string name, GARDENOR.ViewModel.GTInventorViewModel model):base(id, type)
+        {
+            InitializeComponent();
+            DataContext = model;
+            // Registering before the first fetch means a load arriving during construction is not
+            // missed.
+            GTMessenger.Register<GTDatabaseLoaded>(this, FetchData);
+            FetchData();
+            NameBlock.Header = name;
+        }
+        /// <summary>
+        /// The optional parameters let this serve as the messenger handler and as a plain call.
+        /// </summary>
+        void FetchData(object recipient = null, GTDatabaseLoaded obj = null)
+        {
+            (DataContext as ViewModel.GTInventorViewModel)?.FetchData(Id, Type);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Windows;
+using System.Windows.Controls;
+using Database.Model.Templates.System.Dto;
+using GARDENOR.DApp.Inventor.UI.Admin.Dtos;
+using GARDENOR.DApp.Inventor.UI.Admin.Generics;
+using GARDENOR.DApp.Inventor.UI.ViewModel;
+using GARDENOR.DApp.Inventor.UI.ViewModel.Dtos;
+using GARDENOR.DApp.Inventor.UI.Admin.UndoRedoOperations;
+using GARDENOR.Shared.Helpers;
+using Shared.DB.Model;
+using Shared.DB.Enums;
+using Shared.DB.Helpers;
+using Shared.Messages;
+using Shared.Messages.Impl;
+using Shared.DB.Operations;
+using Client.UI.CommonOperations;
+using Client.UI.Core.Admin;
+using Database.Model.Data;
+using GARDENOR.Database.Inventor.Helper;
+using GARDENOR.DApp.Inventor.Model.DataStructs;
+using GARDENOR.DApp.Inventor.UI.Admin.Helpers;
+using GARDENOR.DApp.Inventor.UI.ViewModel.LibViewModels;
+using GARDENOR.Shared.UI.ViewModel.ConfigViewModel.Generics;
+using Shared.Messages.Project;
+using App_Inventor.DApp.Inventor.Enums;
+using GARDENOR.Database.Inventor.Entities.GTData;
+
+using Control = System.Windows.Controls.Control;
+using Button = System.Windows.Controls.Button;
+
+namespace GARDENOR.Configurator.UI
+{
+    /// <summary>
+    /// Interaktionslogik für GTUiInventorContentCenterLibs.xaml
+    /// </summary>
+    public partial class GTInventorContentCenterLibs : GTLibUserControl
+    {
+        /// <summary>
+        /// Hosts the content-center library list as a data grid; each cell saves on every change
+        /// and records its old value on focus, so edits can be undone.
+        /// </summary>
+        public GTInventorContentCenterLibs(
+            GTInvLibEntryViewModel<GTTblInvContentCenterLibDto, GTTblInvContentCenterLib> model,
+            long id, GTUsageType usageType, string unitName) : base(id, usageType,
+                       GTInvLibType.ContentCenter, model, unitName)
+        {
+            InitializeComponent();
+
+            // The grid binds straight to the view model, so rows added or removed there show up
+            // without a refresh.
+            Libs.ItemsSource = model;
+
+            // Disable copy action in project mode. we dont need this here
+            if (usageType == GTUsageType.Project)
+                CopyColumn.Visibility = Visibility.Collapsed;
+        }
+    }
+}

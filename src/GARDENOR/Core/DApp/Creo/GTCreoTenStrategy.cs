@@ -1,0 +1,18 @@
+namespace GARDENOR.Core.DApp.Creo;
+
+using Api.Enums.SUT;
+using GARDENOR.Shared.DApp.Generic;
+using GARDENOR.Shared.DApp.ViewModel;
+using Shared.DApp.Generic;
+using Shared.Enums;
+using Shared.Extensions;
+using Shared.SUT;
+using Shared.Util;
+
+internal class GTCreoTenStrategy : GTCreoNineStrategy
+{
+    public override string GetProeRelease()
+    {
+        return "creo" + Definition.Release[..2];
+    } 
+}

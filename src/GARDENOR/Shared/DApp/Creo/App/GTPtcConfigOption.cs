@@ -1,0 +1,78 @@
+#region using directives
+
+using System;
+using System.IO;
+using System.Security;
+using System.Windows.Automation.Peers;
+using Shared.ViewModel;
+
+using GARDENOR.Shared.DApp.Creo.Common.UI;
+using GARDENOR.Shared.DApp.Creo.Common.UI.LabeledItemRows;
+using GARDENOR.Shared.DApp.Creo.Common.UI.LabeledItemRows.LabeledTextBoxRow.Numeric;
+using GARDENOR.Shared.DApp.Creo.Common.UI.LabeledItemRows.LabeledTextBoxRow.Text;
+
+
+using PostSharp.Patterns.Model;
+using System.Runtime.CompilerServices;
+
+using GARDENOR.Shared.DApp.Creo.Common.Extensions;
+
+using GARDENOR.Shared.DApp.Creo.Common.UI.Collections;
+using GARDENOR.Shared.DApp.Creo.Common.UI.ObjTProps;
+
+using GARDENOR.Shared.DApp.Creo.Common.ViewModels;
+using System.Windows;
+using GARDENOR.Shared.DApp.Creo.Common.UI.Communication;
+using PostSharp.Patterns.Threading;
+using PostSharp.Aspects.Dependencies;
+using PostSharp.Aspects;
+using PostSharp.Extensibility;
+using GARDENOR.Shared.DApp.Creo.Definitions;
+using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation;
+using GARDENOR.Shared.DApp.Creo.Common;
+using GARDENOR.Shared.DApp.Creo.Common.Communication;
+
+#endregion
+namespace GARDENOR.Shared.DApp.Creo.App
+{
+    /// <summary>
+    /// The aspect raises change notifications for the settable auto-properties, such as NearestKey,
+    /// NearestValue, Path, IsDefaultOption, IsEquals and Validation, so bound views refresh without
+    /// handwritten notification code. Index, Key and Value have no setter, so they can only get a
+    /// value during construction and are never announced as changed afterwards.
+    /// </summary>
+    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    public class GTPtcConfigOption : GTBindableBaseNoValidation
+    {
+        //The default option, to set the value for the creating file config
+        public string DefaultOption { get; set; }
+
+        //indicates the original index of this item
+        //this can be used to indicate a search end
+        public int Index { get; }
+
+        //indicates if this option is default(this current value is the same with the original value)
+        public bool IsDefaultOption { get; set; }
+
+        //indicates if this option is same as config file(this value is the same with the new agent file's initial value)
+        public bool IsEquals { get; set; }
+
+        //Indicating value's change effect for this option
+        public string Key { get; }
+
+        //the key for the option
+        public string NearestKey { get; set; }
+
+        //The value for the option
+        public string NearestValue { get; set; }
+
+        //Indicating the node path for setting the value of the nearest value
+        public string Path { get; set; }
+
+        //Indicates the result of the config validation item on the data provider obj
+        public GTConfigValidationResult Validation { get; set; }
+
+        //the value for the setting json object
+        public string Value { get; }
+    }
+}

@@ -1,0 +1,72 @@
+using Shared.ViewModel;
+using PostSharp.Patterns.Model;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.IO;
+using Shared.Threading;
+using System.Windows;
+using GARDENOR.Shared.DApp.ViewModel;
+using Microsoft.EntityFrameworkCore;
+using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel;
+using Shared;
+using PostSharp.Patterns.Contracts;
+
+namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
+{
+    /// <summary>
+    /// PostSharp raises change notifications for the automatic properties below;
+    /// ExcludeExplicitProperties leaves out members the interfaces declare explicitly.
+    /// </summary>
+    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    public class GTProjectDetailViewModel : GTBindableBaseNoValidation
+    {
+        public ObservableCollection<GTBatchFileDetail> Batches { get; set; }
+        public ObservableCollection<GTConfgProDetail> ConfigPros { get; set; }
+        public string ProjectName { get; set; }
+
+        /// <summary>
+        /// Any failure while listing, such as a missing folder or denied access, is swallowed, so
+        /// files already added stay in the list and the rest are skipped.
+        /// </summary>
+        private void AddBatchFile(string path, string needle, GTDetailLocation location, GTDetailType type)
+        {
+            try
+            {
+                foreach (string file in Directory.GetFiles(path, needle))
+                {
+                    // Every batch file found is marked as used.
+                    Batches.Add(new GTBatchFileDetail(file, location, type, true));
+                }                
+            }
+            catch { }
+        }
+
+        private void AddConfigProOrSub(GTGenericConfigViewModel entries, GTDetailLocation location, GTDetailType type, bool used)
+        {
+            try
+            {
+                foreach (GTProjectOptionsInfo p in entries)
+                {
+                    ConfigPros.Add(new GTConfgProDetail(p.FullName, location, type, used, p));
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// All entries of every value are flattened into one list; the dictionary keys are ignored.
+        /// </summary>
+        private void AddConfigProOrSub(IDictionary<string, GTGenericConfigViewModel> entries, GTDetailLocation location, GTDetailType type, bool used)
+        {
+            try
+            {
+                foreach (GTProjectOptionsInfo p in entries.SelectMany(kvp => kvp.Value))
+                {
+                    ConfigPros.Add(new GTConfgProDetail(p.FullName, location, type, used, p));
+                }
+            }
+            catch { }
+        }
+    }
+}

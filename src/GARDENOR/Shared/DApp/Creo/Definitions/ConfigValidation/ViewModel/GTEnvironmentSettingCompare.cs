@@ -1,0 +1,16 @@
+using PostSharp.Patterns.Model;
+using Shared.ViewModel;
+
+namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel;
+
+/// <summary>
+/// Only properties without their own getter and setter code get change notification from the
+/// aspect; these three auto-properties all qualify.
+/// </summary>
+[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+public class GTEnvironmentSettingCompare : GTBindableBaseNoValidation
+{
+    public bool IsEquals { get; set; }
+    public string Key { get; set; }
+    public string Value { get; set; }
+}

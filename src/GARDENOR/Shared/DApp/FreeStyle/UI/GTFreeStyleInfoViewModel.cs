@@ -1,0 +1,47 @@
+using GARDENOR.Core.DApp.FreeStyle;
+using GARDENOR.Shared.DApp.Generic.ViewModel;
+using PostSharp.Patterns.Model;
+
+namespace GARDENOR.Shared.DApp.FreeStyle.UI;
+/// <summary>
+/// PostSharp raises PropertyChanged for every auto-property setter here, so plain auto-properties
+/// are enough for bound views to refresh.
+/// </summary>
+[NotifyPropertyChanged]
+public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
+{
+    public string CommandArgs { get; set; }
+    public string DataDir { get; set; }
+    public string Dir { get; set; }
+    public string ErrorMsg { get; set; }
+    public string Executable { get; set; }
+    public bool HasErrors { get; set; }
+    public bool HasWarnings { get; set; }
+    public string Information { get; set; }
+    public string Name { get; set; }
+    /// <summary>
+    /// Get-only with no initializer or constructor shown, so this stays null.
+    /// </summary>
+    public GTFreeStyleProject Prj
+    {
+        get;
+    }
+
+    public string ProjectDir { get; set; }
+    public override int SortPos { get; set; }
+    public string WarningMsg { get; set; }
+    public string WorkingDir { get; set; }
+    /// <summary>
+    /// Empty on purpose: setting changes here are neither stored nor forwarded.
+    /// </summary>
+    protected override void ChangeSetting(string propertyName)
+    {
+    }
+
+    /// <summary>
+    /// Does nothing; the id is ignored and no data is loaded.
+    /// </summary>
+    public override void FetchData(long id)
+    {
+    }
+}

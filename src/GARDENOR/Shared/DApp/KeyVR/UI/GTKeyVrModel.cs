@@ -1,0 +1,43 @@
+using ArchiveDocViewWPF.Modules.DocView.UI;
+using Generic.UI;
+using GARDENOR.Shared.DApp.ADO;
+using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.Interface;
+using GARDENOR.Shared.DApp.Project.UI;
+using GARDENOR.Shared.DApp.Task.UI;
+using PostSharp.Patterns.Model;
+
+
+namespace GARDENOR.Shared.DApp.KeyVR.UI
+{
+    /// <summary>
+    /// PostSharp raises PropertyChanged for the auto-properties here; ExcludeExplicitProperties
+    /// leaves properties with hand-written accessors out, so those would need their own
+    /// notification.
+    /// </summary>
+    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    public class GTKeyVrModel: GTGenericInfoViewModel
+    {
+        public string DataDir{ get; set; }
+        public string Lang { get; set; }
+        public string Name { get; set; }
+        public string ProjectDir { get; set; }
+
+        /// <summary>
+        /// Overridden as an auto-property so this class holds the sort position itself.
+        /// </summary>
+        public override int SortPos { get; set; }
+
+        public string WorkingDir{ get; set; }
+
+
+        protected override void ChangeSetting(string propertyName)
+        {
+        }
+
+   
+        public override void FetchData(long id)
+        {
+        }
+    }
+}

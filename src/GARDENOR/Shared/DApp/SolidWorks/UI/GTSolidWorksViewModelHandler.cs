@@ -1,0 +1,14 @@
+using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.SolidWorks.ViewModel;
+
+namespace GARDENOR.Shared.DApp.SolidWorks.UI;
+
+/// <summary>
+/// Binds the shared generic handler to the SolidWorks info view model.
+/// </summary>
+public class GTSolidWorksViewModelHandler : GTGenericViewModelHandler<GTSolidWorksInfoViewModel>
+{
+    public GTSolidWorksViewModelHandler()
+    {
+    }
+}

@@ -1,0 +1,97 @@
+using Api.Enums.SUT;
+using Database.Model.Templates.System;
+using Entities.Interface.Templates.System;
+using Entities.Model.Templates.System;
+using Entities.Model.Templates.WIndchill;
+using GARDENOR.Shared.DB.DTO;
+using PostSharp.Patterns.Model;
+using GARDENOR.Shared.ViewModel;
+using ModelCS.Core.Model.User;
+using Shared.Enums.SUT;
+using Shared.Interface.Agent;
+using Shared.Interface.Windchill.IntToHost;
+using CreoApp.Agent.Host_Integration;
+using CreoApp.Install.Enum;
+using CreoApp.Model.FileModel;
+using CreoMenu.Interface;
+using CreoMenu.Model.Json;
+using GARDENOR.Shared.DB.IDao.SUT.Local;
+using GARDENOR.Shared.ViewModel.Helper;
+using ModelCS.Core.Model.Const;
+using ModelCS.Interface.Indchill.IntToHost;
+using ModelCS.Model.TransferModel;
+using Newtonsoft.Json;
+using Shared.Core.Base;
+using Shared.Core.Model.Const;
+using System.Windows;
+using GARDENOR.ViewModel.Templates.System;
+using Shared.Enums;
+
+namespace GARDENOR.ViewModel;
+
+public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoToolTipViewModel>, IGTCreoSystemEnvs
+{
+    public GTCreoLangId langId { get; set; }
+
+    public string TrailDir { get; set; }
+
+    public string PlotConfigDir { get; set; }
+
+    /// <summary>
+    /// Initialized here so this property is not null on a new instance until something assigns it.
+    /// </summary>
+    public GTCreoLicServerDto LicServer { get; set; } = new GTCreoLicServerDto();
+
+    public string label { get; set; }
+
+    public string identifier { get; set; }
+
+    public GTYesNo enableWcSync { get; set; }
+
+    public string observedText { get; set; }
+
+    public string AdditionalFiles { get; set; }
+
+    public string AltPath { get; set; }
+
+    public string McConfig { get; set; }
+
+    public string BrowserUrls { get; set; }
+
+    public string Data { get; set; }
+
+    /// <summary>
+    /// Kept as a string, so any number format or unit is applied by whatever reads it.
+    /// </summary>
+    public string FreeDiskSpace { get; set; }
+
+    /// <summary>
+    /// Also initialized here, so this is a separate object from LicServer on a new instance.
+    /// </summary>
+    public GTCreoLicServerDto GlobalLicServer { get; set; } = new GTCreoLicServerDto();
+
+    /// <summary>
+    /// Has no initializer and stays null until assigned, unlike the two licence server properties.
+    /// </summary>
+    public IGTCreoSystemEnvs GlobalValues { get; set; }
+
+    public string InstallExecutionPath { get; set; }
+
+    public string InstallTargetFolder { get; set; }
+
+    public string CreoAgentHome { get; set; }
+
+    public GTCreoInstallType installType { get; set; }
+
+    public GTYesNo enableOfflineInstall { get; set; }
+
+    public string installSourcePath { get; set; }
+
+    public GTYesNo enableEncryption { get; set; }
+
+    /// <summary>
+    /// Compression is the only on/off option with an explicit default, so a new instance starts
+    /// with it set to Yes, while the other GTYesNo options start at the enum's default value.
+    /// </summary>
+    public GTYesNo enableCompression { get; set; } = GTYesNo.Yes;
+}

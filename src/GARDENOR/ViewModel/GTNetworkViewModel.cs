@@ -1,0 +1,24 @@
+using GARDENOR.ViewModel.Model.SUT.Locator;
+using PostSharp.Patterns.Model;
+using Shared.Extensions;
+using Shared.i18n;
+using System.Windows;
+using System.Windows.Controls;
+using Shared.Interface.Locator;
+
+namespace GARDENOR.ViewModel
+{
+    [NotifyPropertyChanged]
+    public class GTNetworkViewModel : GTAbstractNetworkViewModel<GTNetworkToolTipViewModel>
+    {
+
+        /// <summary>
+        /// The id is not used; every instance gets the same translated title.
+        /// </summary>
+        protected override void SetTooltip(long id)
+        {
+            Title = GTLangUtil.GetTranslation("Network_Connection_TitleStools");
+        }
+    }
+
+}

@@ -1,0 +1,37 @@
+using CommunityToolkit.Mvvm.Input;
+using GARDENOR.Core.Abstract;
+using GARDENOR.Core.Modal.ConfigParam;
+using GARDENOR.Core.Util;
+using GARDENOR.Shared.ViewModel.StatusBar;
+using PostSharp.Patterns.Model;
+using Shared.i18n;
+using Shared.Messages;
+using System.Windows;
+
+namespace GARDENOR.ViewModel {
+    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    public class GTStatusBarStarterModelView : GTAbstractClientStatusBarViewModel {
+
+        /// <summary>
+        /// The empty override means setting changes leave this status bar untouched.
+        /// </summary>
+        protected override void ChangeSetting(string propertyName) {
+
+        }
+
+        /// <summary>
+        /// The (recipient, message) shape fits a messenger handler. The message is only forwarded,
+        /// with no check on SyncTime.
+        /// </summary>
+        private void LastSuccessSyncMessage(object recipient, GTSuccessSyncMessage obj) {
+            SetLastSync(obj.SyncTime);
+        }
+
+
+        private void SetLastSync(string time) {
+            // The time string goes unparsed into the translation under the LAST_SUCCESS_SYNC key.
+            InfoMessage = GTLangUtil.GetTranslation("LAST_SUCCESS_SYNC", time);
+            
+        }
+    }
+}

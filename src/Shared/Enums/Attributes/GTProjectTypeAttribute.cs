@@ -1,0 +1,26 @@
+using System;
+
+namespace Shared.Enums.Attributes
+{
+    /// <summary>
+    /// Holds a Type for an enum member; it has no lookup helper in GTEnumHelperUtil.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class GTProjectTypeAttribute : Attribute
+    {
+        #region Public Constructors
+
+        public GTProjectTypeAttribute(Type value)
+        {
+            Value = value;
+        }
+
+        #endregion Public Constructors
+
+        #region Public Properties
+
+        public Type Value { get; }
+
+        #endregion Public Properties
+    }
+}
