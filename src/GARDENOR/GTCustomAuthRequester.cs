@@ -1,5 +1,5 @@
 using Database.Model.Templates.System;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.ValidationContext;
 using Newtonsoft.Json;
 using Shared;

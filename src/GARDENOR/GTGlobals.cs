@@ -14,7 +14,7 @@ using System.Threading;
 using Database.Model.Templates.System.SingleContended;
 using GARDENOR.Comm;
 using GARDENOR.Context;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.DApp.Inventor.UI.ViewModel;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.Msg;

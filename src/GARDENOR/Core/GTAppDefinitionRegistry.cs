@@ -1,4 +1,4 @@
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using Shared.DApp.Generic;
 using GARDENORTelemetry.Entities;
 using Newtonsoft.Json;

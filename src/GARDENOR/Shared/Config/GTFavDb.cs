@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using CommunityToolkit.Mvvm.Messaging;
 using Database.Model.Templates.System;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.Util;

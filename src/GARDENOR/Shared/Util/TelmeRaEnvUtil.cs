@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.Messages;
 using GARDENOR.Shared.Config.Model;
 using GARDENOR.Shared.DB;

@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.ViewModel;
 using Shared.DB.Enums;
 using Shared.i18n;

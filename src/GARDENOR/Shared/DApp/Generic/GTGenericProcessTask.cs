@@ -8,7 +8,7 @@ using System.Text;
 using GARDENOR.Database.DTO;
 using GARDENOR.Clients.Const.Paths;
 using GARDENOR.Context.GTContext;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.Database.Context;
 using GARDENOR.Database.Context.Db.History;
 using GARDENOR.Database.Context.Db.Projects;

@@ -1,6 +1,6 @@
 using Fluent.Metro.Util;
 using GARDENOR.Clients.Utility.Mvvm.CommandWpf;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.ValidationContext;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using NLog;

@@ -1,4 +1,4 @@
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.ValidationContext;
 using Shared.Extensions;
 using System;

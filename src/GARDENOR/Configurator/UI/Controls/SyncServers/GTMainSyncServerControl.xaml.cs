@@ -1,7 +1,7 @@
 using NLog;
 using System.Windows.Controls;
 using System;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.ValidationContext;
 using GARDENOR.ViewModel;
 using Shared.DB.DTO;

@@ -1,5 +1,5 @@
 using Database.Model.System;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.ValidationContext;
 using Shared.AppStatus;
 using Shared.Extensions;

@@ -1,6 +1,6 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CreoApp.DApp.Creo;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.Core;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Shared.DApp.UI;

@@ -8,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using CreoApp.DApp.Creo;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.Core.DApp.SolidWorks;
 using GARDENOR.Shared.DApp.Creo.UI;
 using GARDENOR.Shared.DApp.UI;

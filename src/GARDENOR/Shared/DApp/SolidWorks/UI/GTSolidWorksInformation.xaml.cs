@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CreoApp.DApp.Creo.UI.Starter.Helper;
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.Core.DApp.SolidWorks;
 using GARDENOR.Shared.DApp.Generic.UI;
 using GARDENOR.Shared.DApp.SolidWorks.UI.Starter;

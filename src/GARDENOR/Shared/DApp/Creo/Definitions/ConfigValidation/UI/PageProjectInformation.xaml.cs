@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 
-using GARDENOR.Context.GTContextProvider;
+using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.Core.IO;
 using GARDENOR.Shared.DApp.Creo.App;
 using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel;
