@@ -1,4 +1,3 @@
-using Shared.Common.Converter;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 namespace Shared.DB.Model
