@@ -29,7 +29,7 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     [Reachable]
     [UIThread]
-    public class GTCreoProjectToolTipViewModel : GTAbstractToolTipViewModel
+    public partial class GTCreoProjectToolTipViewModel : GTAbstractToolTipViewModel
     {
         /// <summary>
         /// The Description text labels the setting itself; the tooltip content lives in the

@@ -19,17 +19,6 @@ namespace GARDENOR.ViewModel
         #endregion
 
         #region Public properties
-        public GTAdminParameterToolTip ApplProjectDir { get; set; }
-        public GTAdminParameterToolTip AppType { get; set; }
-        public GTAdminParameterToolTip Comment { get; set; }
-        public GTAdminParameterToolTip DataDir { get; set; }
-        public GTAdminParameterToolTip DefaultBorrowDuration { get; set; }
-        public GTAdminParameterToolTip DisplayName { get; set; }
-        public GTAdminParameterToolTip ExternStartCmd { get; set; }
-        public GTAdminParameterToolTip ExternStartCmdArgs { get; set; }
-        public GTAdminParameterToolTip IsHidden { get; set; }
-        public GTAdminParameterToolTip IsLocked { get; set; }
-        public GTAdminParameterToolTip Lang { get; set; }
         public GTAdminParameterToolTip LicServer { get; set; }
         public GTAdminParameterToolTip LicServerBehavior { get; set; }
         public GTAdminParameterToolTip MaxBorrowDuration { get; set; }
@@ -44,10 +33,6 @@ namespace GARDENOR.ViewModel
         public GTAdminParameterToolTip PtcWfRoot { get; set; }
         public GTAdminParameterToolTip Release { get; set; }
         public GTAdminParameterToolTip SortPos { get; set; }
-        public GTAdminParameterToolTip SyncBeforeProjectStart { get; set; }
-        public GTAdminParameterToolTip SyncKey { get; set; }
-        public GTAdminParameterToolTip UseExternalStart { get; set; }
-        public GTAdminParameterToolTip UseProjectGroups { get; set; }
         #endregion
 
         #region Public methods

@@ -27,12 +27,5 @@ namespace GARDENOR.ViewModel
         private GTAdminParameterToolTip ParameterToolTip11 { get; set; }
         private GTAdminParameterToolTip ParameterToolTip12 { get; set; }
         private GTAdminParameterToolTip ParameterToolTip13 { get; set; }
-        private GTAdminParameterToolTip ParameterToolTip14 { get; set; }
-        private GTAdminParameterToolTip ParameterToolTip15 { get; set; }
-        private GTAdminParameterToolTip ParameterToolTip16 { get; set; }
-        private GTAdminParameterToolTip ParameterToolTip17 { get; set; }
-        private GTAdminParameterToolTip ParameterToolTip18 { get; set; }
-        private GTAdminParameterToolTip ParameterToolTip19 { get; set; }
-        private GTAdminParameterToolTip ParameterToolTip20 { get; set; }
     }
 }

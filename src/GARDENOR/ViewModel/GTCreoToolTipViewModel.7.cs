@@ -58,18 +58,6 @@ namespace GARDENOR.ViewModel
         [PostSharp.Patterns.Model.NotifyPropertyChanged]
         public GTAdminParameterToolTip TimeoutFlexNetServer { get; set; }
 
-        [PostSharp.Patterns.Model.NotifyPropertyChanged]
-        public GTAdminParameterToolTip TrailDir { get; set; }
-
-        [PostSharp.Patterns.Model.NotifyPropertyChanged]
-        public GTAdminParameterToolTip UiFileLocation { get; set; }
-
-        [PostSharp.Patterns.Model.NotifyPropertyChanged]
-        public GTAdminParameterToolTip UserConfigDir { get; set; }
-
-        [PostSharp.Patterns.Model.NotifyPropertyChanged]
-        public GTAdminParameterToolTip UserConfigPro { get; set; }
-
         #endregion
     }
 }

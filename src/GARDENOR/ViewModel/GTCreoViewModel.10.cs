@@ -182,20 +182,6 @@ namespace GARDENOR.ViewModel
 
         #endregion
 
-        #region Prop: NewInstance_WindchillUseStructureCopy
-
-        private GTYesNo enableCompression;
-
-
-        #endregion
-
-        #region Prop: NewInstance_LightAppViewCloud
-
-        private GTYesNo enableEncryption;
-
-
-        #endregion
-
         #region Prop: NewInstance_PrivateCloud
         private GTYesNo enableBackup;
 

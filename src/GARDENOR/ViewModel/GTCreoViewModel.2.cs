@@ -45,7 +45,6 @@ public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoT
     public string FreeDiskSpace { get; set; }
     public global::Shared.Enums.SUT.GTYesNo GetLicExtensions { get; set; }
     public global::Shared.Enums.SUT.GTYesNo GetUsedBy { get; set; }
-    public GTCreoLicServerDto GlobalLicServer { get; set; }
     public IGTCreoSystemEnvs GlobalValues { get; set; }
     public global::Shared.Enums.SUT.GTYesNo GtfcAdmin { get; set; }
     public long Id { get; set; }
@@ -94,12 +93,6 @@ public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoT
     public Api.Enums.SUT.GTCreoLangId Lang { get; set; }
 
     #region Implements IGTHasCredentials
-
-    /// <summary>
-    /// License server for this model, kept apart from GlobalLicServer; it belongs to the
-    /// IGTHasCredentials implementation.
-    /// </summary>
-    public GTCreoLicServerDto LicServer { get; set; }
 
     /// <inheritdoc />
     public DateTime? MaxCredentialsEol

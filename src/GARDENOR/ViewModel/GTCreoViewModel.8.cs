@@ -33,10 +33,6 @@ public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoT
 {
     public GTCreoLangId langId { get; set; }
 
-    public string TrailDir { get; set; }
-
-    public string PlotConfigDir { get; set; }
-
     /// <summary>
     /// Initialized here so this property is not null on a new instance until something assigns it.
     /// </summary>
@@ -50,36 +46,10 @@ public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoT
 
     public string observedText { get; set; }
 
-    public string AdditionalFiles { get; set; }
-
-    public string AltPath { get; set; }
-
-    public string McConfig { get; set; }
-
-    public string BrowserUrls { get; set; }
-
-    public string Data { get; set; }
-
-    /// <summary>
-    /// Kept as a string, so any number format or unit is applied by whatever reads it.
-    /// </summary>
-    public string FreeDiskSpace { get; set; }
-
     /// <summary>
     /// Also initialized here, so this is a separate object from LicServer on a new instance.
     /// </summary>
     public GTCreoLicServerDto GlobalLicServer { get; set; } = new GTCreoLicServerDto();
-
-    /// <summary>
-    /// Has no initializer and stays null until assigned, unlike the two licence server properties.
-    /// </summary>
-    public IGTCreoSystemEnvs GlobalValues { get; set; }
-
-    public string InstallExecutionPath { get; set; }
-
-    public string InstallTargetFolder { get; set; }
-
-    public string CreoAgentHome { get; set; }
 
     public GTCreoInstallType installType { get; set; }
 

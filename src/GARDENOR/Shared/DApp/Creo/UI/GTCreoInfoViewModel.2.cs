@@ -24,13 +24,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
         public string ProjectDir { get; set; }
         public string Release { get; set; }
         public GTGenericConfigViewModel SearchModeCproViewModel { get; private set; }
-        public GTGenericConfigViewModel SearchModeCsupViewModel { get; private set; }
-        /// <summary>
-        /// Holds the filtered options split into pages, one inner collection per page.
-        /// </summary>
-        public ObservableCollection<ObservableCollection<GTProjectOptionsInfo>> SelectableConfigProsPaged { get; private set; }
         public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAll { get; private set; }
-        public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAllFiltered { get; private set; }
         public int SelectedIndex
         {
             get
@@ -95,20 +89,10 @@ namespace GARDENOR.Shared.DApp.Creo.UI
             }
         }
 
-        public string Shipcode { get; set; }
-        public List<string> ShipcodeRange { get; set; }
-
         public bool ShowAltPath { get; set; }
 
         public override int SortPos { get; set; }
-        public string Startkey { get; set; }
-        public ObservableCollection<GTPsfKeyUsageDto> StartKeyList { get; private set; }
-
-        public ObservableCollection<GTAddOnViewModel> TkAltPathNames { get; private set; }
-        public ObservableCollection<GTAddOnViewModel> TkAppDataNames { get; private set; }
         public GTProjectOptionsInfo TkInfoModel { get; set; }
-        public ObservableCollection<GTAddOnViewModel> TkNames { get; private set; }
-        public ObservableCollection<GTAddOnViewModel> TkTextNames { get; private set; }
 
         public GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> UnitCproViewModel { get; private set; }
         public GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> UnitCsupViewModel { get; private set; }

@@ -25,21 +25,6 @@ namespace GARDENOR.Shared.DApp.Creo.UI
         public ObservableCollection<ObservableCollection<GTProjectOptionsInfo>> SelectableConfigProsPaged { get; private set; } = new ObservableCollection<ObservableCollection<GTProjectOptionsInfo>>();
 
         /// <summary>
-        /// This has no initializer, so it stays null until this class assigns the backing field.
-        /// Bindings and readers must handle null here.
-        /// </summary>
-        [NotifyPropertyChanged]
-        [property: DoNotCopy]
-        public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAll
-        {
-            get => _selectableConfigProViewModelAll;
-            private set
-            {
-                _selectableConfigProViewModelAll = value;
-            }
-        }
-
-        /// <summary>
         /// The filtered list starts empty. Because the setter is private, only this class can swap
         /// in a new instance.
         /// </summary>
@@ -78,21 +63,6 @@ namespace GARDENOR.Shared.DApp.Creo.UI
         [NotifyPropertyChanged]
         [property: DoNotCopy]
         public ObservableCollection<GTAddOnViewModel> TkAppDataNames { get; private set; }
-
-        /// <summary>
-        /// This is the only option property with a public setter, so code outside this class can
-        /// replace the selected model.
-        /// </summary>
-        [NotifyPropertyChanged]
-        [property: DoNotCopy]
-        public GTProjectOptionsInfo TkInfoModel
-        {
-            get => _tkInfoModel;
-            set
-            {
-                _tkInfoModel = value;
-            }
-        }
 
         [NotifyPropertyChanged]
         [property: DoNotCopy]
