@@ -24,7 +24,7 @@ using Shared.WPF.Util;
 
 namespace GARDENOR.Shared.DB
 {
-    public abstract class GTDataBaseRead : GTDataBaseCacheQuery
+    public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     {
         public override  IEnumerable<string> GetComputerForProject(long prjId, GTProjectType prjType)
         {

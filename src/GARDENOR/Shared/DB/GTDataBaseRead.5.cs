@@ -8,7 +8,7 @@ using Shared.DB.Model;
 
 namespace GARDENOR.Shared.DB;
 
-public abstract class GTDataBaseRead : GTDataBaseCacheQuery
+public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
 { 
     /// <summary>
     /// Returns the projects of each CAD type that are not associated with the group, i.e.

@@ -13,7 +13,7 @@ using Shared.Extensions;
 
 namespace GARDENOR.Shared.DB
 {
-    public abstract class GTDataBaseRead : GTDataBaseCacheQuery
+    public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     {
         /// <summary>
         ///     Gets the users with access to the unit with the specified id.

@@ -18,7 +18,7 @@ using GTDbConstants = Shared.DB.GTDbConstants;
 
 namespace GARDENOR.Shared.DB
 {
-    public abstract class GTDataBaseRead : GTDataBaseCacheQuery
+    public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     {
         /// <summary>
         ///     Constructor

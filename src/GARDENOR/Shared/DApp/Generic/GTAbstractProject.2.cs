@@ -24,8 +24,6 @@ namespace GARDENOR.Shared.DApp.Generic
        where M : class, IGTViewModelHandler
        where Lc : GTAbstractLicenseContext
     {
-        public GTTagList TagList { get; set; }
-
         public bool UseGroups { get; set; } = false;
 
         public void Dispose()

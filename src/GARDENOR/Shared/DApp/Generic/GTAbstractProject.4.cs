@@ -39,12 +39,6 @@ public abstract partial class GTAbstractProject<A, P, S, M, Lc> :
   [ExplicitNotification()]
   public string Name { get; set; }
 
-  /// <summary>
-  /// Prj has a private setter, so only this class can replace the configuration; derived classes
-  /// and callers cannot.
-  /// </summary>
-  public P Prj { get; private set; }
-
   [ExplicitNotification()]
   public string PrjCmdArgs { get; set; }
 
@@ -54,18 +48,8 @@ public abstract partial class GTAbstractProject<A, P, S, M, Lc> :
   [ExplicitNotification()]
   public ObservableCollection<GTProjectOptionsInfo> ProjectChooseKeys { get; set; }
 
-  public Action ReassignTemplate { get; set; }
-
   [ExplicitNotification()]
   public ICommand SaveFav { get; set; }
-
-  public GTAbstractLicenseContext StarterLicenseContext { get; set; }
-
-  /// <summary>
-  /// Get-only, so SysEnv can be assigned only in a constructor and stays fixed for the project's
-  /// lifetime.
-  /// </summary>
-  public S SysEnv { get; }
 
   [ExplicitNotification()]
   public GTTagList TagList { get; set; }

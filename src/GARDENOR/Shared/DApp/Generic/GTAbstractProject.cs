@@ -162,23 +162,11 @@ public abstract partial class GTAbstractProject<A, P, S, M, Lc>
 
     public Lc LicenseContext { get; }
 
-    public M Model { get; protected set; }
-
-    public string Name { get; set; }
-
     public bool NeedsInstall { get; set; }
 
     public P Prj { get; protected set; }
 
-    public string PrjCmdArgs { get; set; }
-
-    public string PrjName { get; set; }
-
-    public ObservableCollection<GTProjectOptionsInfo> ProjectChooseKeys { get; set; }
-
     public Action ReassignTemplate { get; set; }
-
-    public ICommand SaveFav { get; set; }
 
     public int SortPos { get; set; }
 

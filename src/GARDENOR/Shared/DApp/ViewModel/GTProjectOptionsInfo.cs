@@ -29,7 +29,6 @@ namespace GARDENOR.Shared.DApp.ViewModel {
         public int DefaultCount { get; set; }
         public string DefaultList { get; set; }
         public bool DefaultSelection { get; set; }
-        public List<string> DefaultValues { get; set; }
         public int DefLayer { get; set; }
         public string Description { get; set; }
         public string DisplayName { get; set; }
@@ -57,8 +56,6 @@ namespace GARDENOR.Shared.DApp.ViewModel {
         }
         public int ErrorCount { get; set; }
         public string ErrorList { get; set; }
-        public List<string> ErrorsKey { get; set; }
-        public List<string> ErrorsValue { get; set; }
         public GTFileInfo FileInfo { get; }
         public string FileName { get; set; }
         public List<GTProjectOptionsInfo> Files { get; set; }

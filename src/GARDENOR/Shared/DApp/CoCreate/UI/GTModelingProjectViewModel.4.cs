@@ -34,29 +34,6 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
     public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTCedProjectToolTipViewModel>, IGTIsSortable
     {
         #region not-relevant
-
-        /// <summary>
-        /// The setter does no validation, so the path may be null, empty, relative or lack a
-        /// trailing separator.
-        /// </summary>
-        public string CorpDir { get; set; }
-
-
-        /// <summary>
-        /// Assigning replaces the whole shared environment object rather than copying its values.
-        /// Readers hold whatever instance was last set, and a null assignment is accepted.
-        /// </summary>
-        public IGTCedSystemEnvs GlobalValues { get; set; }
-
-
-
-        /// <summary>
-        /// Like CorpDir, the value is stored exactly as given, with no check that the folder
-        /// exists.
-        /// </summary>
-        public string InstallDir { get; set; }
-
-
         #endregion not-relevant
     }
 }

@@ -16,40 +16,6 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI;
 
 public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTCedProjectToolTipViewModel>, IGTIsSortable
 {
-	public string InstallDir { get; set; }
-
-	public ObservableCollection<string> SelectableLangs { get; set; }
-
-	public string Lang { get; set; }
-
-	public string LicenseServer { get; set; }
-
-	public string ProjectDir { get; set; }
-
-	public string ProjectName { get; set; }
-
-	public string SiteDir { get; set; }
-
-	public string SolidPowerParts { get; set; }
-
-	/// <summary>
-	/// Held as text rather than a number, so any parsing or range check falls to the code that
-	/// reads it.
-	/// </summary>
-	public string TimeoutLicenseServer { get; set; }
-
-	public string TsProDir { get; set; }
-
-	public string UserDir { get; set; }
-
-	public string WgmHome { get; set; }
-
-	public string WmdtDir { get; set; }
-
-	public string WmdtDirCustom { get; set; }
-
-	public string WmdtProfile { get; set; }
-
 	public int ColorIndex { get; set; }
 
 	public string HelpText { get; set; }
@@ -75,6 +41,4 @@ public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTC
 	public long ProjectRowId { get; set; }
 
 	public string ProjectKey { get; set; }
-
-	public string WorkDir { get; set; }
 }

@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI
 {
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
     {
         /// <summary>
@@ -23,21 +22,5 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
         /// </summary>
         [Child]
         public GTGenericConfigViewModel GlobalXmlViewModel { get; private set; }
-        /// <summary>
-        /// ExcludeExplicitProperties leaves these auto-properties to PostSharp, which raises
-        /// PropertyChanged when they are assigned.
-        /// </summary>
-        public String  InstallDir { get; set; }
-        public ObservableCollection<GTInventorLang> InstalledLang { get; set; }   
-        public String  InvAppOptionsChangeDate { get; set; }  
-        public String  InvAppOptionsDestination { get; set; }  
-        public String  InvAppOptionsLength { get; set; }  
-        public String  InvAppOptionsOldChangeDate { get; set; }  
-        public String  InvAppOptionsOldLength { get; set; }  
-        public String  InvCustomChangeDate { get; set; }  
-        public String  InvCustomDestination { get; set; }  
-        public String  InvCustomLength { get; set; }  
-        public String  InvCustomOldChangeDate { get; set; }  
-        public String  InvCustomOldLength { get; set; }  
     }
 }

@@ -42,8 +42,6 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
         public GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> UnitPdmXmlViewModel { get; private set; }
         public GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> UnitUiXmlViewModel { get; private set; }
         public GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> UnitXmlViewModel { get; private set; }
-        public ObservableCollection<GTAddOnViewModel> UserAddInsDependent { get; private set; }
-        public ObservableCollection<GTAddOnViewModel> UserAddInsIndependent { get; private set; }
         /// <summary>
         /// Excluded from automatic change notification, so bindings are not told when this value
         /// changes.

@@ -59,10 +59,6 @@ public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
 
 	public GTGenericConfigViewModel GlobalUiXmlViewModel { get; private set; }
 
-	public GTGenericConfigViewModel GlobalXmlViewModel { get; private set; }
-
-	public ObservableCollection<GTAddOnViewModel> GardenorAddIns { get; private set; }
-
 	public bool HasErrors
 	{
 		get

@@ -28,17 +28,6 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
         #region Instance Properties
 
         /// <summary>
-        /// Gets or sets the list of selectable options
-        /// </summary>
-        public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAll { get; set; }
-
-        /// <summary>
-        /// Gets the filtered list of selectable options
-        /// </summary>
-        public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAllFiltered { get; private set; }
-
-
-        /// <summary>
         /// Gets or sets the Selected Index 
         /// </summary>
         public int SelectedIndex
@@ -63,23 +52,6 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
         /// Gets or sets the sort position
         /// </summary>
         public override int SortPos { get; set; }
-
-        /// <summary>
-        /// Gets the unit PDM sldreg view models
-        /// </summary>
-        public GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> UnitPdmSldregViewModel
-        {
-            get;
-            private set;
-        }
-        /// <summary>
-        /// Gets the unit sldreg view models
-        /// </summary>
-        public GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> UnitSldregViewModel
-        {
-            get;
-            private set;
-        }
 
         /// <summary>
         /// Gets the user folder sldreg view model

@@ -15,26 +15,6 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 {
     public partial class GTSolidWorksInfoViewModel : GTGenericInfoViewModel
     {
-        private GTSolidWorksVersion SolidWorksVersion;
-        private GTGenericConfigViewModel ProjectConfigViewModel;
-        private GTGenericConfigViewModel SelectedConfigViewModel;
-        private GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> ConfigViewModelsByName;
-        private GTObservableConcurrentDictionary<string, GTGenericConfigViewModel> ConfigPathsByName;
-        private int SelectedPageIndex;
-        private ObservableCollection<GTProjectOptionsInfo> SelectedConfigList;
-        private ObservableCollection<GTProjectOptionsInfo> SelectableConfigList;
-        private ObservableCollection<ObservableCollection<GTProjectOptionsInfo>> SelectableConfigPages;
-        private GTGenericConfigViewModel PrjPdmSldregConfigViewModel;
-
-        public string DefaultConfigDestination { get; set; }
-        public string DefaultConfigChangeDate { get; set; }
-
-        public GTSolidWorksVersion Version
-        {
-            get { return SolidWorksVersion; }
-            set { SolidWorksVersion = value; }
-        }
-
         public GTGenericConfigViewModel ActiveSldregViewModel
         {
             get { return ProjectConfigViewModel; }
@@ -65,19 +45,6 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
             set { SelectedPageIndex = value; }
         }
 
-        public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAll
-        {
-            get { return SelectedConfigList; }
-            set { SelectedConfigList = value; }
-        }
-
-        [SafeForDependencyAnalysis]
-        public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAllFiltered
-        {
-            get { return SelectableConfigList; }
-            set { SelectableConfigList = value; }
-        }
-
         public ObservableCollection<ObservableCollection<GTProjectOptionsInfo>> SelectableConfigProViewModelCollection
         {
             get { return SelectableConfigPages; }
@@ -90,12 +57,8 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
             set { PrjPdmSldregConfigViewModel = value; }
         }
 
-        public string DefaultConfigLength { get; set; }
-
         [SafeForDependencyAnalysis]
         public ObservableCollection<GTAddOnViewModel> AddInNames { get; private set; }
-
-        public GTProjectOptionsInfo AddInInfoModel { get; set; }
 
         /// <summary>
         /// Rebuilds the selectable options and, unless onlySelectables is true, reloads every

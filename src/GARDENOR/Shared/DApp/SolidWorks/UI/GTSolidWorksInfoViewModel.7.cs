@@ -7,18 +7,12 @@ using GARDENOR.Shared.DApp.ViewModel;
 using PostSharp.Patterns.Model;
 
 namespace GARDENOR.Shared.DApp.SolidWorks.UI;
-[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public partial class GTSolidWorksInfoViewModel : GTGenericInfoViewModel, IDisposable
 {
     /// <summary>
     /// Starts empty rather than null.
     /// </summary>
     public string ProjectDir { get; set; } = "";
-    public GTGenericConfigViewModel PrivateSldregViewModel { get; private set; } = null;
-    public GTGenericConfigViewModel PdmSldregViewModel { get; private set; } = null;
-    public GTGenericConfigViewModel ProjectSldregViewModel { get; private set; } = null;
-    public GTGenericConfigViewModel PrjPdmSldregViewModel { get; private set; } = null;
-    public GTGenericConfigViewModel UserFolderSldregViewModel { get; private set; } = null;
     /// <summary>
     /// Unit-scope settings, keyed by a string per unit.
     /// </summary>
@@ -33,10 +27,5 @@ public partial class GTSolidWorksInfoViewModel : GTGenericInfoViewModel, IDispos
     /// Filtered subset of SelectableConfigProViewModelAll.
     /// </summary>
     public ObservableCollection<GTProjectOptionsInfo> SelectableConfigProViewModelAllFiltered { get; private set; } = [];
-    /// <summary>
-    /// Only ever null here: it has no setter and no constructor in this class assigns it, so
-    /// callers must handle a missing project.
-    /// </summary>
-    public WeakReference<GTSolidWorksProject> Prj { get; } = null;
 
 }

@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 
 namespace GARDENOR.Shared.DApp.SolidWorks.UI
 {
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public partial class GTSolidWorksInfoViewModel : GTGenericInfoViewModel, IDisposable
     {
         string project_path_text;

@@ -34,7 +34,6 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI;
 public partial class GTSolidWorksInfoViewModel : GTGenericInfoViewModel, IDisposable
 {
     public GTProjectOptionsInfo AddInInfoModel { get; set; }
-    public ObservableCollection<GTAddOnViewModel> AddInNames { get; private set; }
 
     public string DataDir { get; set; }
 
@@ -276,18 +275,8 @@ public partial class GTSolidWorksInfoViewModel : GTGenericInfoViewModel, IDispos
     /// </summary>
     public GTGenericConfigViewModel PrjPdmSldregViewModel { get; private set; }
 
-    /// <summary>
-    ///     solidworks实际使用的路径
-    /// </summary>
-    public string ProjectDir { get; set; }
-
     //在项目中的sldregViewModel
     public GTGenericConfigViewModel ProjectSldregViewModel { get; private set; }
-
-    public ObservableCollection<ObservableCollection<GTProjectOptionsInfo>> SelectableConfigProsPaged {
-        get;
-        private set;
-    }
 
     private int _selectedIndex;
 

@@ -4,7 +4,6 @@ using GARDENOR.ViewModel;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI.ToolTips
 {
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public partial class GTCedProjectToolTipViewModel: GTAbstractToolTipViewModel
     {
         /// <summary>

@@ -21,23 +21,6 @@ public partial class GTCedProjectToolTipViewModel : GTAbstractToolTipViewModel
     public GTAdminParameterToolTip DisplayName { get; set; }
     public GTAdminParameterToolTip InstallDir { get; set; }
     public GTAdminParameterToolTip IsHidden { get; set; }
-    public GTAdminParameterToolTip IsLocked { get; set; }
-    public GTAdminParameterToolTip ProjectDir { get; set; }
-    public GTAdminParameterToolTip ProjectImage { get; set; }
-    public GTAdminParameterToolTip ProjectName { get; set; }
-    public GTAdminParameterToolTip Release { get; set; }
-    public GTAdminParameterToolTip SiteDir { get; set; }
-    public GTAdminParameterToolTip SolidPowerParts { get; set; }
-    public GTAdminParameterToolTip SortPos { get; set; }
-    public GTAdminParameterToolTip SyncBeforeProjectStart { get; set; }
-    public GTAdminParameterToolTip TsProDir { get; set; }
-    public GTAdminParameterToolTip UsePdm { get; set; }
-    public GTAdminParameterToolTip UseProjectGroups { get; set; }
-    public GTAdminParameterToolTip UserDir { get; set; }
-    public GTAdminParameterToolTip UseTsPro { get; set; }
-    public GTAdminParameterToolTip WgmHome { get; set; }
-    public GTAdminParameterToolTip WmdtDir { get; set; }
-    public GTAdminParameterToolTip WmdtDirCustom { get; set; }
     public GTAdminParameterToolTip WmdtProfile { get; set; }
     public GTAdminParameterToolTip WorkDir { get; set; }
 

@@ -3,7 +3,7 @@ using GARDENOR.ViewModel;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI.ToolTips
 {
-    public class GTCedToolTipViewModel : GTAbstractToolTipViewModel
+    public partial class GTCedToolTipViewModel : GTAbstractToolTipViewModel
     {
         public GTAdminParameterToolTip AllowInteraction { get; set; }
         public GTAdminParameterToolTip DelDefaultSettings { get; set; }

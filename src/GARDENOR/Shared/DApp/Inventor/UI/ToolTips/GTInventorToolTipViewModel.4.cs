@@ -7,7 +7,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
     /// instance, so two view models never share a tooltip object. Replacing one property leaves the
     /// others untouched.
     /// </summary>
-    public class GTInventorToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstractToolTipViewModel
+    public partial class GTInventorToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstractToolTipViewModel
     {
         /// <summary>
         /// The wording of each InfoText is pinned verbatim by GTInventorToolTipViewModelTest, so
@@ -98,11 +98,5 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
             InfoText =
                 "Falls gesetzt, öffnet sich der Client und zeigt Meldungen an (Kill geht automatisch und auch Debug-Mode geht automatisch, dann zeigt sich der Stil(rot, orange, grün), falls Admin es nicht explizit so gesetzt hat)        "
         };
-
-        /// <summary>
-        /// Has no initializer, so unlike every other property here it is null until something
-        /// assigns it.
-        /// </summary>
-        public GTAdminParameterToolTip InstallDir { get; set; }
     }
 }

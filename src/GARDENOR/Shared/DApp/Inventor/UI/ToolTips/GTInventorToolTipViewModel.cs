@@ -22,39 +22,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
 
         public GTAdminParameterToolTip CopyApplConfig { get; set; }
 
-        public GTAdminParameterToolTip CopyCustomFile { get; set; }
-
-        public GTAdminParameterToolTip Data { get; set; }
-
-        public GTAdminParameterToolTip DefaultLicBorrowDuration { get; set; }
-
-        public GTAdminParameterToolTip DelAddInsDependent { get; set; }
-
-        public GTAdminParameterToolTip DelAddInsIndependent { get; set; }
-
-        public GTAdminParameterToolTip DelApplConfig { get; set; }
-
-        public GTAdminParameterToolTip DelCustomFile { get; set; }
-
-        public GTAdminParameterToolTip EnableStopBatches { get; set; }
-
-        public GTAdminParameterToolTip FilterLang { get; set; }
-
         public GTAdminParameterToolTip InstallDir { get; set; }
-
-        public GTAdminParameterToolTip Lang { get; set; }
-
-        public GTAdminParameterToolTip MaxLicBorrowDuration { get; set; }
-
-        public GTAdminParameterToolTip StartupFolder { get; set; }
-
-        public GTAdminParameterToolTip SyncBeforeProjectStart { get; set; }
-
-        public GTAdminParameterToolTip UiLocation { get; set; }
-
-        public GTAdminParameterToolTip UiPath { get; set; }
-
-        public GTAdminParameterToolTip UserApplConfig { get; set; }
 
         public GTAdminParameterToolTip UserConfigDir { get; set; }
 
