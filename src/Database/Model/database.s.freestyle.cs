@@ -8,7 +8,7 @@ namespace Database.Model
 {
   [GTFreestyleSystemEnvsAspect]
   [GenerateAutoInterface, GenerateDtoInterfaces]
-  public sealed class GTTblFreeStyleSystemEnvs : IGTFreestyleSystemEnvs
+  public sealed partial class GTTblFreeStyleSystemEnvs : IGTFreestyleSystemEnvs
   {
 
     public override bool Equals(object? obj)

@@ -15,7 +15,7 @@ namespace Shared.DB.Model
 {
     [Table("TblSYSTEMCED")]
     [GTCedSystemEnvAspect]
-    public sealed class GTTblCedSystemEnv : IGTCedSystemEnvs
+    public sealed partial class GTTblCedSystemEnv : IGTCedSystemEnvs
     {
         public override bool Equals(object obj)
         {

@@ -14,7 +14,7 @@ namespace Shared.DB.Model;
 /// </summary>
 [GTInvProjectAspect]
 [Table("TblInventorProject")]
-public sealed class GTTblInventorProject
+public sealed partial class GTTblInventorProject
 {
     // Parameterless constructor used by the data-layer (database provider).
     public GTTblInventorProject()

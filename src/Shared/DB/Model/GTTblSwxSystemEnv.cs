@@ -11,7 +11,7 @@ namespace Shared.DB.Model;
 /// <inheritdoc />
 [Table("TblSYSTEMSWX")]
 [GTSwxSystemEnvsAspect]
-public sealed class GTTblSwxSystemEnv
+public sealed partial class GTTblSwxSystemEnv
 {
     #region Identifier
 
