@@ -1,0 +1,32 @@
+// Stand-in for MahApps.Metro IDialogCoordinator/DialogCoordinator: shows the DialogManager dialogs over the active
+// window (else the main window). The context (a view model) is not looked up: no view registers one here.
+namespace MahApps.Metro.Controls.Dialogs;
+
+public interface IDialogCoordinator
+{
+    Task<MessageDialogResult> ShowMessageAsync(object context, string title, string message,
+        MessageDialogStyle style = MessageDialogStyle.Affirmative, MetroDialogSettings settings = null);
+
+    Task<LoginDialogData> ShowLoginAsync(object context, string title, string message, LoginDialogSettings settings = null);
+
+    Task<ProgressDialogController> ShowProgressAsync(object context, string title, string message,
+        bool isCancelable = false, MetroDialogSettings settings = null);
+}
+
+public class DialogCoordinator : IDialogCoordinator
+{
+    public Task<MessageDialogResult> ShowMessageAsync(object context, string title, string message,
+        MessageDialogStyle style = MessageDialogStyle.Affirmative, MetroDialogSettings settings = null) =>
+        DialogManager.UiDispatcher.InvokeAsync(() =>
+            DialogManager.ShowMessage(DialogManager.ActiveWindow(), title, message, style, settings)).Task;
+
+    public Task<LoginDialogData> ShowLoginAsync(object context, string title, string message,
+        LoginDialogSettings settings = null) =>
+        DialogManager.UiDispatcher.InvokeAsync(() =>
+            DialogManager.ShowLogin(DialogManager.ActiveWindow(), title, message, settings)).Task;
+
+    public Task<ProgressDialogController> ShowProgressAsync(object context, string title, string message,
+        bool isCancelable = false, MetroDialogSettings settings = null) =>
+        DialogManager.UiDispatcher.InvokeAsync(() =>
+            DialogManager.ShowProgress(DialogManager.ActiveWindow(), title, message, isCancelable)).Task;
+}
