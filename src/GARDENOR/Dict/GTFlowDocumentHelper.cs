@@ -6,6 +6,7 @@ using Shared.DialogModels.Base;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using Shared.ViewModel;
 
 namespace GARDENOR.Dict
 {

@@ -3,6 +3,7 @@ using GARDENOR.Shared.Sync;
 using Shared.Const;
 using Shared.Extensions;
 using Shared.Sync;
+using Shared.Util;
 
 namespace GARDENOR.Sync;
 

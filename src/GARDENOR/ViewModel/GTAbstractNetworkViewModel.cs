@@ -13,6 +13,7 @@ using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.Util;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel
 {

@@ -29,6 +29,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using GARDENOR.Messages;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel
 {

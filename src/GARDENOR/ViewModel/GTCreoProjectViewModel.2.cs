@@ -29,6 +29,7 @@ using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel;
 

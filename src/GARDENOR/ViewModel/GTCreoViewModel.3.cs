@@ -7,6 +7,7 @@ using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using Shared.Enums.SUT;
+using Shared.ViewModel;
 
 #endregion
 

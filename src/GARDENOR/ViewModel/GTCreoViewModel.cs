@@ -7,6 +7,7 @@ using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.Enums.SUT;
 using System;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel
 {

@@ -38,6 +38,7 @@ using System.Security.Principal;
 using System.Windows;
 using System.Windows.Input;
 using GARDENOR.Messages;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel
 {

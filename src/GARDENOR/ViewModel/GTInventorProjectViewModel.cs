@@ -1,3 +1,4 @@
+using Shared.ViewModel;
 namespace GARDENOR.ViewModel;
 
 using App_Inventor.DApp.Inventor.Enums;

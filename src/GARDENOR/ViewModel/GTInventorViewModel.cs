@@ -8,6 +8,7 @@ using PostSharp.Patterns.Model;
 using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.i18n;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel;
 

@@ -24,6 +24,7 @@ using Shared.i18n;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel;
 

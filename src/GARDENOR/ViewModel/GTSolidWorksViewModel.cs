@@ -19,6 +19,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Input;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel;
 

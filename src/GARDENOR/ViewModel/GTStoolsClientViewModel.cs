@@ -7,6 +7,7 @@ using GARDENOR.Shared.ViewModel;
 using Shared.DB.Model;
 using Shared.Util;
 using System.Text;
+using Shared.ViewModel;
 namespace GARDENOR.ViewModel {
     [PostSharp.Patterns.Model.NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTStoolsClientViewModel : GTAbstractSystemEnvViewModel<IGTStandardSystemEnvs, GTStoolsClientToolTipViewModel> {

@@ -21,6 +21,7 @@ using Shared.i18n;
 using Database.Model;
 using Database.Model.System;
 using Database.Model.Sync.Sys.Shared;
+using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel
 {

@@ -4,6 +4,7 @@ using System.IO;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.ViewModel;
 using Shared.DApp.Generic;
+using GARDENOR.Shared;
 
 namespace Shared.DApp;
 

@@ -32,6 +32,7 @@ using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.Sync;
 using Database.Model.Templates.System;
+using GARDENOR.Shared;
 
 namespace GARDENOR.Core.DApp.Inventor
 {

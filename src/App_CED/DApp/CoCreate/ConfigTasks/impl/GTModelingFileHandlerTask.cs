@@ -14,6 +14,8 @@ using GARDENOR.Shared.Logging;
 using GARDENOR.Shared.Util;
 using NLog;
 using GARDENOR.Shared.DApp;
+using Shared.Util;
+using Shared.DApp;
 
 namespace App_CED.DApp.CoCreate.ConfigTasks.impl
 {

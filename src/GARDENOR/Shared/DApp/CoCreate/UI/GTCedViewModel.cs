@@ -14,6 +14,7 @@ using GARDENOR.Shared.DApp.CoCreate.UI.ToolTips;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.DB.DTO;
+using Shared.ViewModel;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI;
 

@@ -18,6 +18,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Windows.Input;
+using Shared.ViewModel;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI
 {

@@ -1,0 +1,8 @@
+namespace GARDENOR.Api.Interfaces.Context;
+
+/// <summary>
+/// The starter context as other parts see it; GTStarterContext implements it.
+/// </summary>
+public interface IGTStarterContext
+{
+}
