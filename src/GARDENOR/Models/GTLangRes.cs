@@ -1,5 +1,3 @@
-using System.Windows;
-
 namespace GARDENOR.Models;
 
 /// <summary>
@@ -10,5 +8,5 @@ public static class GTLangRes
 {
     public static string Validation_Required => Translate(nameof(Validation_Required));
 
-    private static string Translate(string key) => Application.Current?.TryFindResource(key) as string ?? key;
+    private static string Translate(string key) => System.Windows.Application.Current?.TryFindResource(key) as string ?? key;
 }
