@@ -10,6 +10,7 @@ using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Sync;
 using Shared.Util;
+using AppStatus = Shared.AppStatus;
 
 namespace GARDENOR.Sync;
 

@@ -12,14 +12,14 @@ namespace GARDENOR.Sync;
 /// parametric and elements_direct.
 /// </summary>
 internal class GTPlatformSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler {
-  public GTPlatformSyncher() : base("Platform Syncher", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTPlatformSyncher() : base("Platform Syncher", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
   }
 
   protected override void CheckFilesToCopy() {
     var worker = SyncWorker;
 
     //Wait 1 Second until db is syncing is finished. If not check directories cause db means sut version folder is empty
-    for (var syncCounter = 0; AppContext.AppStatus.Contains(AppStatus.GTAppStates.DbIsSyncing) && syncCounter < 100;
+    for (var syncCounter = 0; AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.DbIsSyncing) && syncCounter < 100;
          syncCounter++) {
       Thread.Sleep(10);
     }

@@ -30,6 +30,7 @@ using System.Windows;
 using System.Windows.Input;
 using GARDENOR.Messages;
 using Shared.ViewModel;
+using Shared.DB.DTO;
 
 namespace GARDENOR.ViewModel
 {

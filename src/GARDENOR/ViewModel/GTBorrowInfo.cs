@@ -7,7 +7,7 @@ using System.Windows;
 namespace GARDENOR.ViewModel
 {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    public class GTBorrowInfo : Shared.ViewModel.GTBindableBaseNoValidation
+    public class GTBorrowInfo : global::Shared.ViewModel.GTBindableBaseNoValidation
     {
         string gtfcEndDate;
         public string GtfcEndDate { get => gtfcEndDate; set => gtfcEndDate = value; }

@@ -271,7 +271,7 @@ namespace GARDENOR.ViewModel
             FreeLics = GTLangUtil.GetTranslation("PTC_Lic_Free", free, max);
             FreeLicCount = free;
          }
-         else if (AppContext.AppStatus.Contains(AppStatus.GTAppStates.LicTimeout))
+         else if (AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.LicTimeout))
          {
             FreeLics = GTLangUtil.GetTranslation("PTC_Lic_Timeout");
             FreeLicCount = 9999;
@@ -290,7 +290,7 @@ namespace GARDENOR.ViewModel
          {
             // When an XTOP is found with a duplicate group, the text shows the total instead of
             // the free count.
-            if (AppContext.AppStatus.Contains(AppStatus.GTAppStates.XtopFound) && _dupGroup && max > 0)
+            if (AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.XtopFound) && _dupGroup && max > 0)
             {
                //JuSt FOR Creo XTOP -> none license is use
                FreeLics = GTLangUtil.GetTranslation("PTC_Lic_Dup_Group", max);

@@ -1,7 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using GARDENOR.Database.Model.System;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using Shared.DB.Model;

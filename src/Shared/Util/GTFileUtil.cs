@@ -8,7 +8,7 @@ using NLog;
 
 namespace Shared.Util;
 
-public static class GTFileUtil
+public static partial class GTFileUtil
 {
     private static readonly Logger Logger = LogManager.GetLogger(typeof(GTFileUtil).ToString());
 

@@ -1,14 +1,10 @@
 using System;
 using System.IO;
-using Microsoft.Win32;
-using Shared.Enums.SUT;
 
 namespace Shared.Util;
 
-public static class GTShortcutUtil
+public static partial class GTShortcutUtil
 {
-    private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
-
     /// <summary>
     /// Writes folder\name.lnk to start executionPath, taken relative to rootDir unless rooted
     /// (empty: the program below rootDir). An existing link is replaced only with overwrite.
@@ -31,19 +27,6 @@ public static class GTShortcutUtil
         if (!string.IsNullOrEmpty(icon))
             shortcut.IconLocation = icon;
         shortcut.Save();
-    }
-
-    /// <summary>
-    /// Registers exe to start at logon for the current user, or removes the entry unless
-    /// autostart is Yes.
-    /// </summary>
-    public static void SetStartup(string appName, string exe, GTYesNo autostart)
-    {
-        using var key = Registry.CurrentUser.CreateSubKey(RunKey);
-        if (autostart == GTYesNo.Yes)
-            key.SetValue(appName, $"\"{exe}\"");
-        else
-            key.DeleteValue(appName, false);
     }
 
     /// <summary>

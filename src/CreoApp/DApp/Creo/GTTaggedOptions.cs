@@ -7,6 +7,8 @@ using GARDENOR.Shared.Extensions;
 using GARDENOR.Shared.ViewModel;
 using Newtonsoft.Json;
 using PostSharp.Patterns.Model;
+using Shared.ViewModel;
+using Shared.DApp.Generic;
 
 namespace CreoApp.DApp.Creo
 {

@@ -23,7 +23,7 @@ namespace GARDENOR.Configurator.UI
         /// Each panel needs an id, an access group type, a header name and a shared view model. It
         /// reloads its values on every database load, and once at construction.
         /// </summary>
-        public GTInventorApplicationControl(long id, GTAccessGroupType type, string name, ViewModel.GTInventorViewModel model):base(id, type)
+        public GTInventorApplicationControl(long id, GTAccessGroupType type, string name, GARDENOR.ViewModel.GTInventorViewModel model):base(id, type)
         {
             InitializeComponent();
             DataContext = model;
@@ -39,7 +39,7 @@ namespace GARDENOR.Configurator.UI
         /// </summary>
         void FetchData(object recipient = null, GTDatabaseLoaded obj = null)
         {
-            (DataContext as ViewModel.GTInventorViewModel)?.FetchData(Id, Type);
+            (DataContext as GARDENOR.ViewModel.GTInventorViewModel)?.FetchData(Id, Type);
         }
     }
 }

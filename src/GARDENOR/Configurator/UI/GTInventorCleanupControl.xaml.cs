@@ -37,7 +37,7 @@ namespace GARDENOR.Configurator.UI
         /// </summary>
         void FetchData(object recipient = null, GTDatabaseLoaded obj = null)
         {
-            (DataContext as ViewModel.GTInventorViewModel)?.FetchData(Id, Type);
+            (DataContext as GARDENOR.ViewModel.GTInventorViewModel)?.FetchData(Id, Type);
         }
     }
 }

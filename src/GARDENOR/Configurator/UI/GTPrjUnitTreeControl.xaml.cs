@@ -24,6 +24,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
+using GARDENOR.Context;
 
 namespace GARDENOR.Configurator.UI
 {
@@ -65,7 +66,7 @@ namespace GARDENOR.Configurator.UI
 
             // The refresh-groups button is hidden when the auth provider is "Windows User", so the
             // login here is only reachable for other providers.
-            UpdateBtn.Visibility = GtContextProvider.LazyLoadContext.SutDbContext.Value.Db.GetSystemEnv<Database.Model.Templates.System.IGTStandardSystemEnvs>(1)?.AuthProvider == "Windows User"
+            UpdateBtn.Visibility = GTContextProvider.LazyLoadContext.SutDbContext.Value.Db.GetSystemEnv<Database.Model.Templates.System.IGTStandardSystemEnvs>(1)?.AuthProvider == "Windows User"
                 ? Visibility.Collapsed
                 : Visibility.Visible;
 
@@ -104,7 +105,7 @@ namespace GARDENOR.Configurator.UI
                 // The restriction is lifted before the project leaves the tree. Then the draggable
                 // list and the tree are reloaded so they match the database.
                 dto.SetProjectRestriction(false);
-                GtContextProvider.LazyLoadContext.SutDbContext.Value.Db.RemoveProjectFromTree(dto.Id, dto.ProjectType);
+                GTContextProvider.LazyLoadContext.SutDbContext.Value.Db.RemoveProjectFromTree(dto.Id, dto.ProjectType);
                 Ioc.Default.GetService<GTDraggableProjectViewModel>()?.Fetch();
                 DetailsControl = null;
                 SetDeleteButton();
@@ -147,7 +148,7 @@ namespace GARDENOR.Configurator.UI
 
         private void DoLogin()
         {
-            var authProvider = GtContextProvider.LazyLoadContext.SutDbContext.Value.Db.GetSystemEnv<Database.Model.Templates.System.IGTStandardSystemEnvs>(1)?.AuthProvider;
+            var authProvider = GTContextProvider.LazyLoadContext.SutDbContext.Value.Db.GetSystemEnv<Database.Model.Templates.System.IGTStandardSystemEnvs>(1)?.AuthProvider;
             // With an SSO provider no dialog is shown; the current Windows user name is used with
             // an empty password.
             if (authProvider?.Contains("SSO") == true)
@@ -158,7 +159,7 @@ namespace GARDENOR.Configurator.UI
 
             GTMessenger.Send(new GTShowLoginMessage("Login_Title", "Login_Text", new LoginDialogSettings
             {
-                ColorScheme = GtContextProvider.MainWindow.MetroDialogOptions.ColorScheme,
+                ColorScheme = GTContextProvider.MainWindow.MetroDialogOptions.ColorScheme,
                 DialogResultOnCancel = MessageDialogResult.Canceled,
                 InitialUsername = string.Empty,
                 EnablePasswordPreview = false,
@@ -182,8 +183,8 @@ namespace GARDENOR.Configurator.UI
 
         private void HandleLoginResult(string userName, string pwd)
         {
-            GtContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester = new GTCustomAuthRequester(userName, pwd);
-            var loggedIn = GtContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester.ExecuteLogin();
+            GTContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester = new GTCustomAuthRequester(userName, pwd);
+            var loggedIn = GTContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester.ExecuteLogin();
 
             // ExecuteLogin returns "1" on success, "2" when offline and "0" for wrong credentials.
             // Any other value is shown to the user as the error text.
@@ -206,16 +207,16 @@ namespace GARDENOR.Configurator.UI
                 GTMessenger.Send(new GTAskUserMessage("Global_Error", "Login_Failed_General", null, errorMsg));
                 // The requester is cleared after a failed login, so the next update click opens
                 // the login again.
-                GtContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester = null;
+                GTContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester = null;
                 return;
             }
 
             // The name from the user context is preferred; the typed name is only the fallback.
-            global::Shared.Util.GTAppUtil.SetUserName(GtContextProvider.LazyLoadContext.UserContext.Value.CurrentUser?.Name ?? userName);
+            global::Shared.Util.GTAppUtil.SetUserName(GTContextProvider.LazyLoadContext.UserContext.Value.CurrentUser?.Name ?? userName);
             global::Shared.Util.GTAppUtil.SetPasswordEncrypted(pwd);
 
-            GtContextProvider.LazyLoadContext.UserDatabaseContext.Value.Db.SaveLastUsedUser(userName, true);
-            GtContextProvider.LazyLoadContext.StarterContext.Value.AuthChanged = false;
+            GTContextProvider.LazyLoadContext.UserDatabaseContext.Value.Db.SaveLastUsedUser(userName, true);
+            GTContextProvider.LazyLoadContext.StarterContext.Value.AuthChanged = false;
 
             // After a successful login the group refresh runs at once, and now finds a requester
             // set.
@@ -323,7 +324,7 @@ namespace GARDENOR.Configurator.UI
             // The changed visibility is written into the bound tree first, so the saved tree holds
             // the new state.
             UpdateTreeItemVisibility(model[0].Children, message.TreeItem);
-            GtContextProvider.LazyLoadContext.SutDbContext.Value.Db.SavePrjUnitTree(model);
+            GTContextProvider.LazyLoadContext.SutDbContext.Value.Db.SavePrjUnitTree(model);
         }
 
         private void RoleList_OnPreviewMouseWheel(object sender, MouseWheelEventArgs e)
@@ -558,7 +559,7 @@ namespace GARDENOR.Configurator.UI
         /// </summary>
         private void UpdateCustomAuthGroups(object sender, RoutedEventArgs e)
         {
-            if (GtContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester == null)
+            if (GTContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester == null)
             {
                 DoLogin();
                 return;
@@ -571,7 +572,7 @@ namespace GARDENOR.Configurator.UI
                 {
                     // The groups are fetched, listeners are told to reload, and only then the
                     // progress dialog is closed.
-                    GtContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester.GetAllGroupsAndSaveUserAssoc();
+                    GTContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester.GetAllGroupsAndSaveUserAssoc();
                     GTMessenger.Send(new GTReloadCustomAuthGroupsMessage());
                     GTMessenger.Send(new GTCloseProgressDialogMessage(GTShowMessageConst.None, null));
                 }));

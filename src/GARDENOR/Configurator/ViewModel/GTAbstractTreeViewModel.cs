@@ -5,6 +5,7 @@ using Shared;
 using Shared.DB.Enums;
 using System.Linq;
 using System.Windows;
+using Shared.ViewModel;
 
 namespace GARDENOR.Configurator.ViewModel
 {

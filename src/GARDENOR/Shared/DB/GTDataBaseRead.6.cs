@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using GARDENOR.Database.Model.Templates;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
 using Shared.DApp;
 using Shared.DB.Enums;

@@ -53,7 +53,7 @@ namespace GARDENOR.Shared.DB
             var cmdline = AppContext.CmdArgs;
             // Admin status or the "gardenor:admin" switch selects a change-tracking cache; all other
             // users get a non-tracking one.
-            if (AppContext.AppStatus.Contains(AppStatus.GTAppStates.Admin) || cmdline.ContainsKey("gardenor:admin")) 
+            if (AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.Admin) || cmdline.ContainsKey("gardenor:admin")) 
                 CacheManager = new GTCacheQueriesTracking(this);
             else
                 CacheManager = new GTCacheQueriesNonTracking(this);

@@ -14,6 +14,7 @@ using Shared.DB.Selection;
 using Shared.Enums.SUT;
 using static Shared.DBConstants;
 using GTDbConstants = Shared.DB.GTDbConstants;
+using Shared.DB.DTO;
 
 
 namespace GARDENOR.Shared.DB

@@ -18,6 +18,7 @@ using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
 using Database.Model.Templates.System;
+using GARDENOR.Context;
 
 namespace GARDENOR.Shared.Util
 {

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using GARDENOR.Context;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Messages;
 using GARDENOR.ValidationContext;
 using Shared;

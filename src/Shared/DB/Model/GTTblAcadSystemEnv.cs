@@ -1,5 +1,5 @@
 using GARDENOR.Database.Model.System;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 

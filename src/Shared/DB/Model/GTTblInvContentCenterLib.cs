@@ -4,6 +4,7 @@ using Shared.DB.Enums;
 
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using Database.Model.Templates.System.Dto;
 
 namespace Shared.DB.Model
 {

@@ -4,6 +4,8 @@ using GARDENOR.Shared.AppStatus;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
+using Shared.DB.Model;
+using Shared.DB.DTO;
 
 namespace Database.Model.Templates.System;
 
@@ -63,7 +65,7 @@ public class GTAutoCadDatabase : GTAbstractAppDatabase<IGTAcadSystemEnvs>
     {
         // Admins get the stored defaults with id 1; everyone else gets a fresh settings object
         // merged from the chosen units.
-        return AppContext.AppStatus.Contains(GTAppStates.Admin)
+        return AppContext.AppStatus.Contains(Shared.AppStatus.GTAppStates.Admin)
             ? SutDbContext.Db.GetSystemEnv<IGTAcadSystemEnvs>(1)
             : GetMergedSystemEnvs(new GTTblAcadSystemEnv().AsInterface(), units);
     }

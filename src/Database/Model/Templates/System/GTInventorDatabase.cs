@@ -12,12 +12,15 @@ using GARDENOR.Messages;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Enums;
+using Shared.DB.Enums;
 using GARDENOR.Shared.DB.Model;
 using GARDENOR.Shared.Messages;
-using GARDENOR.Shared.Messages.Impl;
+using Shared.Messages.Impl;
 
 using MahApps.Metro.Controls.Dialogs;
+using Shared.Messages;
+using Shared.DB.Model;
+using Shared.DB.DTO;
 
 namespace Database.Model.Templates.System {
   public class GTInventorDatabase : GTAbstractAppDatabase<IGTInvSystemEnvs> {
@@ -79,7 +82,7 @@ namespace Database.Model.Templates.System {
     public override ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units) {
       // Admins edit the system env with Id 1 directly. Everyone else gets a fresh env merged from
       // the given units.
-      return AppContext.AppStatus.Contains(AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTInvSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblInvSystemEnv().AsInterface(), units);
+      return AppContext.AppStatus.Contains(Shared.AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTInvSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblInvSystemEnv().AsInterface(), units);
     }
 
     public void DeleteLib<D, E>(D element) where D : class, IGTInvLibDto where E : class, IGTInvLibEntity {

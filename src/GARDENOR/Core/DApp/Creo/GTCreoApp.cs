@@ -10,7 +10,7 @@ using CreoApp.DApp.Creo.Enums;
 using CreoApp.Install.Enum;
 using Database.Model.System;
 using Database.Model.Templates.System;
-using GARDENOR.Api.Enums.SUT;
+using Api.Enums.SUT;
 using GARDENOR.Core.DApp.Creo.ConfigTasks;
 using GARDENOR.Shared.Const.Translate;
 using GARDENOR.Shared.DApp.Creo;

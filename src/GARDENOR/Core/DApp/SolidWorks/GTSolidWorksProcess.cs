@@ -17,6 +17,7 @@ using Microsoft.Win32;
 using Shared.DApp;
 using Shared.Extensions;
 using Shared.Util;
+using Shared.DApp.Generic;
 
 namespace GARDENOR.Core.DApp.SolidWorks
 {

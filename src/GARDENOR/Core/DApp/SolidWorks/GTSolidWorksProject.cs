@@ -33,6 +33,7 @@ using Shared.i18n;
 using Shared.Messages.Impl;
 using Shared.Util;
 using CommunityToolkit.Mvvm.DependencyInjection;
+using AppStatus = Shared.AppStatus;
 namespace GARDENOR.Core.DApp.SolidWorks
 {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]

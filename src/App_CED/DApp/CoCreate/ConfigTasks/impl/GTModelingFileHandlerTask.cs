@@ -8,7 +8,7 @@ using GARDENOR.Shared;
 using GARDENOR.Shared.DApp.CoCreate.Tasks.Api;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.Model;
-using GARDENOR.Shared.Enums.SUT;
+using Shared.Enums.SUT;
 using GARDENOR.Shared.Extensions;
 using GARDENOR.Shared.Logging;
 using GARDENOR.Shared.Util;
@@ -16,6 +16,8 @@ using NLog;
 using GARDENOR.Shared.DApp;
 using Shared.Util;
 using Shared.DApp;
+using Shared.DB.Model;
+using Shared.DApp.Generic;
 
 namespace App_CED.DApp.CoCreate.ConfigTasks.impl
 {

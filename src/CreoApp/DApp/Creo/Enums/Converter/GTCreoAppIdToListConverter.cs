@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Windows.Data;
 using CreoApp.Api.Enums.SUT;
 using Shared.Enums;
+using Api.Enums.SUT;
 
 namespace CreoApp.DApp.Creo.Enums.Converter;
 

@@ -19,7 +19,7 @@ using GARDENOR.Shared.DB.Services.Service.GTSutDb.Tree;
 using GARDENOR.Shared.DB.Services.Service.Tree;
 using GARDENOR.Shared.DB.Services.Service.Tree.Dtos;
 using GARDENOR.Shared.Extensions;
-using GARDENOR.Shared.i18n;
+using Shared.i18n;
 using GARDENOR.ValidationContext;
 using static GARDENOR.Context.GTContextProvider;
 using GTShared = GARDENOR.Shared.DApp.Creo.UI;

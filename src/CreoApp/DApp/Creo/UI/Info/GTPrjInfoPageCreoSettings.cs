@@ -7,6 +7,7 @@ using System.Windows.Documents;
 
 namespace CreoApp.DApp.Creo.UI.Info
 {
+    using Database = global::Database;
     public static class GTPrjInfoPageCreoSettings
     {
         /// <summary>

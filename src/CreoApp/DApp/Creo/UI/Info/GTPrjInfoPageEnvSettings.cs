@@ -10,7 +10,7 @@ using GARDENOR.DictProvider;
 using System.Windows;
 using System.Windows.Documents;
 using GARDENOR.Shared.Enum.Validation;
-using GARDENOR.Shared.i18n;
+using Shared.i18n;
 using GARDENOR.Shared.DB.Model;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB.DTO;

@@ -16,7 +16,7 @@ using GARDENOR.Shared.DB.Services.Service.Validation;
 using GARDENOR.Shared.DB.Services.Service.Validation.Dtos;
 using GARDENOR.Shared.Enum.Validation;
 using GARDENOR.Shared.Extensions;
-using GARDENOR.Shared.i18n;
+using Shared.i18n;
 using GARDENOR.ValidationContext;
 using static GARDENOR.Context.GTContextProvider;
 using GTShared = GARDENOR.Shared.DApp.Creo.UI;

@@ -12,6 +12,7 @@ using System.Windows;
 
 namespace CreoApp.DApp.Creo.UI.Info
 {
+    using Database = global::Database;
     /// <summary>
     /// Static builder for the network page: one table each for the tools drive mapping and the user
     /// drive mapping.

@@ -11,6 +11,7 @@ using System.Windows;
 
 namespace CreoApp.DApp.Creo.UI.Info
 {
+    using Database = global::Database;
     /// <summary>
     /// Static builder for the starter-app section: one two-column table of client settings read
     /// from the system environment.

@@ -15,6 +15,7 @@ using System.Linq;
 
 namespace CreoApp.DApp.Creo.UI.Info
 {
+    using Database = global::Database;
     /// <summary>
     /// Static builder for the synchronization info page: a common settings table, then one detail
     /// table per sync server, all appended to the caller's FlowDocument.

@@ -1,4 +1,8 @@
 using CreoApp.Database;
+using Shared.DB.Enums;
+using GARDENOR.ViewModel;
+using Shared.Messages;
+using Shared.Messages.Impl;
 
 namespace GARDENOR.Configurator.UI.Controls.Ressources;
 

@@ -1,3 +1,4 @@
+using Shared.DB.Enums;
 namespace GARDENOR.Configurator.UI.Controls.SyncOptions;
 
 public partial class GTSatConfigControl

@@ -7,6 +7,13 @@ using System.Windows.Input;
 using Microsoft.AspNetCore.SignalR.Client;
 using PostSharp.Patterns.Threading;
 using Shared.Extensions;
+using Shared.DB.Enums;
+using Shared.Messages;
+using GARDENOR.Configurator.UI.Controls.Dialogs;
+using Shared.Messages.Impl;
+using GARDENOR.Messages;
+using GARDENOR.Shared.ViewModel.Controls;
+using GARDENOR.ViewModel;
 
 namespace GARDENOR.Configurator.UI.Controls.SyncServers;
 
@@ -29,7 +36,7 @@ public partial class GTSatSyncServerControl
     }
 
     private void AddSatConfig(object sender, RoutedEventArgs e) {
-        GTMessenger.Send(new GTShowFlyout(GTFlyoutPosition.Top, true, new GTCreateSatConfig()));
+        GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, new GTCreateSatConfig()));
     }
 
     private void DeleteSat(object sender, RoutedEventArgs e) {

@@ -1,3 +1,4 @@
+using Shared.ViewModel;
 namespace GARDENOR.Core.DApp.CoCreate.License
 {
     using PostSharp.Patterns.Model;

@@ -14,6 +14,7 @@ using Shared.DApp.Generic;
 using Shared.DApp;
 using Shared.Util;
 using static Api.Enums.SUT.GTConfigFileLocation;
+using GARDENOR.Shared.DB.DTO;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks;
 

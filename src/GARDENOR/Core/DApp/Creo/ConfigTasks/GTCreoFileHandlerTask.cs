@@ -17,10 +17,11 @@ using Database.Model.Templates;
 using Database.Model.Templates.System;
 using Shared;
 using Shared.AppStatus;
-using Shared.Logging;
+using GARDENOR.Shared.Logging;
 using Shared.Messages;
 using Shared.PostSharp;
 using NLog;
+using GARDENOR.Shared.DApp.Generic;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks
 {

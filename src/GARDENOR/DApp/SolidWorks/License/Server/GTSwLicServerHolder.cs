@@ -11,6 +11,7 @@ using GARDENOR.DApp.SolidWorks.UI.ViewModel;
 using NLog;
 using Shared.Messages;
 using Shared.Threading;
+using Shared.Messages.Impl;
 
 namespace GARDENOR.DApp.SolidWorks.License.Server;
 

@@ -17,6 +17,7 @@ using Shared.i18n;
 using Shared.Threading;
 using Shared.Util;
 using Globals = Shared.Globals;
+using Api.Enums.SUT;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI {
 

@@ -1,3 +1,4 @@
+using GARDENOR.ViewModel;
 namespace GARDENOR.Shared.DApp.Inventor.UI
 {
     using System.Windows.Controls;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GARDENOR.Shared.DApp.Generic;
+using Shared.DApp.Generic;
 
 namespace CreoApp.DApp.Creo.UI.Starter.Helper
 {

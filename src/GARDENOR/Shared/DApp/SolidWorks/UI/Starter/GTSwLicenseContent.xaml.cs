@@ -25,6 +25,7 @@ using Shared.i18n;
 using Shared.Messages.Impl;
 using Shared.Threading;
 using Shared.Util;
+using Shared.Messages;
 
 namespace GARDENOR.Shared.DApp.SolidWorks.UI.Starter {
   /// <summary>

@@ -1,4 +1,4 @@
-namespace GARDENOR.Api.Interfaces.Context;
+namespace GARDENOR.ValidationContext;
 
 /// <summary>
 /// The starter context as other parts see it; GTStarterContext implements it.
