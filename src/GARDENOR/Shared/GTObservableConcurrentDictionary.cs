@@ -1,18 +1,15 @@
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.ComponentModel;
 
 namespace GARDENOR.Shared;
 
 /// <summary>
-/// A thread-safe dictionary that tells bound views when entries are added, replaced, removed or
-/// cleared through its own members.
+/// A thread-safe dictionary that raises CollectionChanged (Reset, on the changing thread) when
+/// entries are added or replaced through its indexer or TryAdd.
 /// </summary>
-public class GTObservableConcurrentDictionary<TKey, TValue> : ConcurrentDictionary<TKey, TValue>, INotifyCollectionChanged, INotifyPropertyChanged
+public class GTObservableConcurrentDictionary<TKey, TValue> : ConcurrentDictionary<TKey, TValue>, INotifyCollectionChanged
 {
     public event NotifyCollectionChangedEventHandler CollectionChanged;
-    public event PropertyChangedEventHandler PropertyChanged;
 
     public new TValue this[TKey key]
     {
@@ -26,17 +23,9 @@ public class GTObservableConcurrentDictionary<TKey, TValue> : ConcurrentDictiona
 
     public new bool TryAdd(TKey key, TValue value) => base.TryAdd(key, value) && Changed();
 
-    public new void Clear()
-    {
-        base.Clear();
-        Changed();
-    }
-
     private bool Changed()
     {
         CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
-        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
         return true;
     }
 }
