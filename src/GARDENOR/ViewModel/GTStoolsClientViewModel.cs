@@ -1,12 +1,13 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using GARDENOR.Database.Model.System;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using Shared.DB.Model;
 using Shared.Util;
 using System.Text;
+using Shared.ViewModel;
 namespace GARDENOR.ViewModel {
     [PostSharp.Patterns.Model.NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTStoolsClientViewModel : GTAbstractSystemEnvViewModel<IGTStandardSystemEnvs, GTStoolsClientToolTipViewModel> {
