@@ -51,10 +51,7 @@ namespace WindowsApplication1
 			double AzimuthMin;
 			int num;
 
-		    // Excel is started through COM by class id and cast to the interop Application type,
-		    // so Excel must be installed.
-		    var excelAppType = Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046"));
-		    excelApplication = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(excelAppType);
+		    excelApplication = new Microsoft.Office.Interop.Excel.Application();
 			workbook = excelApplication.Workbooks.Open(TextBox1.Text, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
 			worksheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Sheets.get_Item(1);
 			inputarray = worksheet.UsedRange.get_Value(Missing.Value);
