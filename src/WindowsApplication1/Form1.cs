@@ -2157,7 +2157,7 @@ namespace WindowsApplication1
 					}
 					if (outX < 0.0 & outY < 0.0)
 					{
-						lonDegrees += 270.0;
+						lonDegrees += 180.0;
 					}
 					if (outX > 0.0 & outY < 0.0)
 					{
@@ -2267,6 +2267,7 @@ namespace WindowsApplication1
 
 		private void Bursa_Wolf_Batch()
 		{
+			foreach (ListBox box in new[] { this.ListBoxOutput, this.ListBoxOutput2, this.ListBoxOutput3, this.ListBoxOutput4, this.ListBoxOutput5, this.ListBoxOutput6, this.ListBoxOutput7, this.ListBoxOutput8 }) box.Items.Clear();
 			Microsoft.Office.Interop.Excel.Application application = new Microsoft.Office.Interop.Excel.Application();
 			Microsoft.Office.Interop.Excel.Workbook workbook = application.Workbooks.Open(this.TextBox1.Text, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 			Microsoft.Office.Interop.Excel.Worksheet worksheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Sheets[1];
@@ -2531,7 +2532,7 @@ namespace WindowsApplication1
 					}
 					if (outX < 0.0 & outY < 0.0)
 					{
-						lonDegrees += 270.0;
+						lonDegrees += 180.0;
 					}
 					if (outX > 0.0 & outY < 0.0)
 					{

@@ -426,6 +426,7 @@ namespace WindowsApplication1
         }
         private void LatLonToXYZ_Batch()
         {
+            foreach (ListBox box in new[] { ListBoxOutput11, ListBoxOutput22, ListBoxOutput33, ListBoxOutput44 }) box.Items.Clear();
             double @lat;
             double @lon;
             double e;

@@ -18,6 +18,7 @@ namespace WindowsApplication1
         /// </summary>
         private void LLhToUTM_Batch()
         {
+            foreach (ListBox box in new[] { ListBox111, ListBox222, ListBox333, ListBox444 }) box.Items.Clear();
             double A = 0;
             double B = 0;
             double LatDeg = 0;
@@ -125,8 +126,7 @@ namespace WindowsApplication1
                 ListBox444.Items.Add(Zone.ToString());
             }
 
-            // The file is overwritten. It holds every item in the lists, including items already
-            // there before this run.
+            // The file is overwritten. It holds every item in the lists, which this run cleared first.
             using (StreamWriter writer = new StreamWriter(TextBox4.Text))
             {
                 for (int idx = 0; idx < ListBox111.Items.Count; idx++)
@@ -149,6 +149,7 @@ namespace WindowsApplication1
         /// </summary>
         private void UTMtoLLH_Batch()
         {
+            foreach (ListBox box in new[] { ListBox100, ListBox200, ListBox300, ListBox400, ListBox500, ListBox600, ListBox700 }) box.Items.Clear();
             double A = 0;
             double B = 0;
             string txt = null;

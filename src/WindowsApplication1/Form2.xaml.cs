@@ -13,6 +13,7 @@ namespace WindowsApplication1
 	{
 		private void XYZtoLatLon_Batch()
 		{
+			foreach (ListBox box in new[] { ListBoxOutput, ListBoxOutput2, ListBoxOutput3, ListBoxOutput4, ListBoxOutput5, ListBoxOutput6, ListBoxOutput7, ListBoxOutput8 }) box.Items.Clear();
 			double major = default(double);
 			double f = default(double);
 			string PointName = default(string);
