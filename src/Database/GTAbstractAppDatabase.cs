@@ -57,6 +57,8 @@ namespace Database
             }
             return sysEnv;
         }
+        protected static T MapTo<S, T>(S src) => GTAbstractDataBase.MapTo<S, T>(src);
+
         public abstract Model.Templates.System.ITelmeRaEnvs CreateNewSysEnv();
 
         public abstract Model.Templates.System.ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units);

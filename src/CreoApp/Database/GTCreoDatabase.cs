@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Database;
-using Database.Helpers;
-using Database.Model.AppContext;
 using Database.Model.System;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DB;

@@ -1,5 +1,4 @@
 using PostSharp.Patterns.Model;
-using PostSharp.Patterns.Recording;
 
 using Database.Model.Templates.System;
 using Database.Model.System;
@@ -8,7 +7,7 @@ namespace Database.Model
 {
   [GTFreestyleSystemEnvsAspect]
   [GenerateAutoInterface, GenerateDtoInterfaces]
-  public sealed class GTTblFreeStyleSystemEnvs : IGTFreestyleSystemEnvs
+  public sealed partial class GTTblFreeStyleSystemEnvs : IGTFreestyleSystemEnvs
   {
 
     public override bool Equals(object? obj)

@@ -53,6 +53,19 @@ namespace Shared.ViewModel
 
 
 
+        public GTConfigGroup(long id, string name, string description, string groupingType, long systemEnvId,
+            GTConfigType configType, bool locked, string folderName, bool isVisible)
+        {
+            Id = id;
+            Name = name;
+            Description = description;
+            SystemEnvId = systemEnvId;
+            ConfigType = configType;
+            Locked = locked;
+            IsVisible = isVisible;
+            SetGroupingType(groupingType, folderName);
+        }
+
         public GTAccessGroupType AccessGroupType { get; private set; }
 
         public GTConfigType ConfigType { get; } = GTConfigType.Global;

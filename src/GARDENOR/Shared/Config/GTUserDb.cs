@@ -9,7 +9,6 @@ using Microsoft.EntityFrameworkCore;
 using NLog;
 using Shared.AppStatus;
 using Shared.DB.DTO;
-using Shared.Interfaces;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;

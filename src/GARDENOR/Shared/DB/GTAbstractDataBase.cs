@@ -29,7 +29,6 @@ using Shared.DApp.Generic;
 using Shared.DB.DTO;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using Shared.DB.Util;
 using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.i18n;
@@ -37,7 +36,6 @@ using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
 using Shared.ViewModel;
-using Shared.ViewModel.Main;
 
 namespace GARDENOR.Shared.DB
 {
@@ -262,6 +260,18 @@ namespace GARDENOR.Shared.DB
             }
 
             CheckMultipleDbs(GTFileUtil.NormalizePath(dbFile));
+        }
+
+        /// <summary>
+        /// Closes the context and its pooled connections, so the database file can be copied or replaced.
+        /// </summary>
+        public void DisposeConnection()
+        {
+            lock (Obj)
+            {
+                Entities?.Close();
+                Entities = null;
+            }
         }
 
         public abstract bool CheckChildUnitIsInTree(long ancestorId, long unitId);

@@ -1,7 +1,6 @@
 using GARDENOR.Shared.DApp.Generic;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using Shared.DB.PresentationModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +55,7 @@ namespace GARDENOR.Shared.DB
                         a => a.agm.IntGroupId,
                         rrg => (long?)rrg.RoleId,
                         (a, rrg) => new { a, rrg })
-                    .Where(a => a.a.agm.AccessType == GTAccessType.AuthProvider && groups.Any(x => x == a.a.g.TxtToken))
+                    .Where(a => a.a.agm.AccessType == GTAccessType.AuthProvider && groups.Any(x => x == a.a.g.Id))
                     .Select(a => a.rrg);
             }
             catch
@@ -137,7 +136,7 @@ namespace GARDENOR.Shared.DB
             var roleIds = new List<string>();
             // Node id and type are compared as text, so prjType must match the stored enum name
             // exactly.
-            var projectItems = Cache.PrjUnitAggregationDto.Where(x => x.TxtPrjNodeId == prjId.ToString() && x.TxtPrjType == prjType.ToString()).ToList();
+            var projectItems = Cache.PrjUnitAggregationDto.Where(x => x.ItemId == prjId && x.PrjType == prjType).ToList();
             foreach (var item in projectItems)
             {
                 // Each item starts with an empty list of role ids to collect into.

@@ -126,7 +126,7 @@ namespace GARDENOR.Shared.DB
             return GTDataBaseCacheQuery.CacheManager;
         }
 
-        public override I? GetSystemEnv<I>(long id)
+        public override I GetSystemEnv<I>(long id)
         {
             // This is a linear scan of the cached list. It returns null (default) when no entry
             // has this id.

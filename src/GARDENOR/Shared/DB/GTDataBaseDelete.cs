@@ -4,7 +4,6 @@ using GARDENOR.Configurator.ViewModel;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.ValidationContext;
-using Database.Model.Templates.Common;
 using Database.Model.Templates.System;
 using Shared.DApp.Generic;
 using Shared.DB.Enums;
@@ -251,7 +250,7 @@ public abstract class GTDataBaseDelete(GTUserDatabaseContext dbContext) : GTData
         // ToList loads the project links once, so each per-type filter below runs in memory over
         // this list.
         var prjAssociationItemsToRemove = Entities.TblPrjUnitAggregation.Where(x => x.ItemType == GTAccessGroupType.Project).ToList();
-        Entities.TblPrjUnitAggregation.RemoveRange(prjAssociationItemsToRemove.Where(x => x.PrjType == GTProjectType.Relisp && (Entities.TblProject.Select(y=>y.IntProjectId).Contains(x.ItemId) == false)));
+        Entities.TblPrjUnitAggregation.RemoveRange(prjAssociationItemsToRemove.Where(x => x.PrjType == GTProjectType.Creo && (Entities.TblProject.Select(y=>y.IntProjectId).Contains(x.ItemId) == false)));
         Entities.TblPrjUnitAggregation.RemoveRange(prjAssociationItemsToRemove.Where(x => x.PrjType == GTProjectType.Modeling && (Entities.TblCedProject.Select(y => y.Id).Contains(x.ItemId) == false)));
         Entities.TblPrjUnitAggregation.RemoveRange(prjAssociationItemsToRemove.Where(x => x.PrjType == GTProjectType.SolidWorks && (Cache.TblSolidWorksProjectDto.Select(y => y.ProjectId).Contains(x.ItemId) == false)));
         Entities.TblPrjUnitAggregation.RemoveRange(prjAssociationItemsToRemove.Where(x => x.PrjType == GTProjectType.Inventor && (Cache.TblInventorProjectDto.Select(y => y.ProjectId).Contains(x.ItemId) == false)));
@@ -394,7 +393,7 @@ public abstract class GTDataBaseDelete(GTUserDatabaseContext dbContext) : GTData
             {
                 RemoveFromUnitTree(child);
             }
-            else if (child.UnitType is GTAccessGroupType.Context or GTAccessGroupType.Project)
+            else if (child.UnitType is GTAccessGroupType.Project)
             {
                 RemoveFromPrjUnitTree(child);
             }

@@ -7,20 +7,14 @@ using AutoMapper;
 using CommunityToolkit.Mvvm.Input;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Enums;
 using Shared;
 using Shared.DB;
 using Shared.DB.DTO;
 using Shared.DB.Enums;
 using Shared.DB.Model;
 using Shared.Enums.SUT;
-using Shared.GTDBCache;
-using Shared.GuiPropertyEditor;
-using Shared.GuiPropertyEditor.Model;
-using Shared.Properties;
 using Shared.Util;
 using Shared.ViewModel;
-using Shared.WPF.Util;
 
 namespace GARDENOR.Shared.DB
 {
@@ -31,7 +25,7 @@ namespace GARDENOR.Shared.DB
             var currentUnits = Globals.CurrentUnits;
             // The HasValue test on IntId1 is already implied by comparing it with prjId, so only
             // rows whose IntId1 equals the project id and whose type matches are used.
-            var agUsageEntities = Cache.PrjUnitAggregationDto.Where(pr => pr.IntId1 == prjId && pr.IntTyp == (long) prjType && (pr.IntId1.HasValue || pr.IntId2.HasValue))
+            var agUsageEntities = Cache.PrjUnitAggregationDto.Where(pr => pr.ItemId == prjId && pr.PrjType == prjType)
                 .ToList();
 
             var restrictedComputers = new List<string>();
@@ -130,35 +124,8 @@ namespace GARDENOR.Shared.DB
                 // The flat list excludes lastUnit itself, so the result never contains the unit
                 // passed in; with a null lastUnit the tree as stored in Globals is returned
                 // unflattened.
-                var unitList = Globals.CurrentUnits.FlatList().Where(x => x.IntId != lastUnit.IntId).ToList();
+                var unitList = Globals.CurrentUnits.Where(x => x.IntId != lastUnit.IntId).ToList();
                 authList = unitList;
-                if (lastUnit.Register != SystemRegister.None)
-                {
-                    var envlist =
-                        ((LicEnvironmentsVm) GetOriginalViewModelData(lastUnit.Register, ViewModelType.EnvironmentsViewModel))
-                        .AllEnvironments;
-
-                    // The pattern needs at least four backslash-separated parts and captures the
-                    // third-from-last, e.g. "a\\b\\env\\c\\d" yields "c" because the first ".+" is
-                    // greedy.
-                    var match = Regex.Match(lastUnit.FullName, @".+\\(.+)\\.+\\.+");
-                    if (match.Success)
-                    {
-                        var env = match.Groups[1].Value.ToLower();
-                        if (envlist.Any(x => x.Name == env && x.ConfigPath == lastUnit.ConfigPath))
-                        {
-                            // Only the id of the unit registered for this register's system
-                            // environment is dropped, and only when the parent folder name,
-                            // lower-cased, is a known environment with the same config path. If no
-                            // such unit is in the list, nothing changes.
-                            var idx = unitList.FindIndex(unit => unit.IntId == Cache.SYSTEM_ENV_ADD_UNIT_IDS[lastUnit.Register]);
-                            if (idx >= 0)
-                            {
-                                unitList.RemoveAt(idx);
-                            }
-                        }
-                    }
-                }
             }
 
             return (authList);
@@ -223,7 +190,7 @@ namespace GARDENOR.Shared.DB
         public override  IEnumerable<string> GetCustomAuthGroupsForProject(long prjId, GTProjectType prjType)
         {
             var currentUnits = Globals.CurrentUnits;
-            var agUsageEntities = Cache.PrjUnitAggregationDto.Where(pr => pr.IntId1 == prjId && pr.IntTyp == (long) prjType && (pr.IntId1.HasValue || pr.IntId2.HasValue))
+            var agUsageEntities = Cache.PrjUnitAggregationDto.Where(pr => pr.ItemId == prjId && pr.PrjType == prjType)
                 .ToList();
 
             var customAuthGroups = new List<string>();

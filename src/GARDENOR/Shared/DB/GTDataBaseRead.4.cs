@@ -10,7 +10,6 @@ using GARDENOR.Core.DApp.Inventor;
 using GARDENOR.Core.DApp.SolidWorks;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Enums;
 using GARDENOR.Shared.DB.Model;
 using NLog;
 using Shared;
@@ -135,7 +134,7 @@ namespace GARDENOR.Shared.DB
             var ldapQueries = new List<string>();
 
             var relevantProjectTreeItems = Cache.PrjUnitAggregationDto
-                .Where(x => x.PrjId == prjId && x.PrjType == prjType)
+                .Where(x => x.ItemId == prjId && x.PrjType == prjType)
                 .ToList();
 
             foreach (var item in relevantProjectTreeItems)

@@ -102,8 +102,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
             // Matching is a substring test on the comma-separated TxtGroupIds for the id followed
             // by a comma; an id that is the tail of a longer id also matches, e.g. 2 matches
             // "12,".
-            List<GTRoleRightDto> tmp = Cache.RoleRightDto.Where(x => x.TxtGroupIds
-                .Contains(groupId + ",")).ToList();
+            List<GTRoleRightDto> tmp = Cache.RoleRightDto.Where(x => x.RoleId == groupId).ToList();
             var ret = new List<GTRoleRightDto>(tmp.Count);
             ret.AddRange(tmp);
             return ret;

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using GARDENOR.Database.Model.Templates;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
+using GARDENOR.Shared.DApp.Generic;
 using Shared.DApp;
 using Shared.DB.Enums;
 using Shared.DB.Model;
@@ -152,7 +152,7 @@ namespace GARDENOR.Shared.DB
                     var userId = GetUserByName(userName).IntUserId;
                     var groups = new List<string>();
                     foreach (var pa in Cache.PrjUnitAggregationDto.Where(x =>
-                                 x.ItemType == GTAccessGroupType.PrjAcad && x.ItemId == prj.IntAcadConfigId))
+                                 x.ItemType == GTAccessGroupType.Project && x.PrjType == GTProjectType.AutoCad && x.ItemId == prj.ProjectId))
                         CheckTreePath(pa, userId, groups, new List<string>());
 
                     // Distinct keeps a project from being listed twice under the same path when
@@ -184,7 +184,7 @@ namespace GARDENOR.Shared.DB
                     var userId = GetUserByName(userName).IntUserId;
                     var groups = new List<string>();
                     foreach (var pa in Cache.PrjUnitAggregationDto.Where(x =>
-                                 x.ItemType == GTAccessGroupType.PrjCreo && x.ItemId == prj.IntCreoProjectsId))
+                                 x.ItemType == GTAccessGroupType.Project && x.PrjType == GTProjectType.Creo && x.ItemId == prj.ProjectId))
                         CheckTreePath(pa, userId, groups, new List<string>());
 
                     foreach (var key in groups.Distinct())
@@ -215,7 +215,7 @@ namespace GARDENOR.Shared.DB
                     var userId = GetUserByName(userName).IntUserId;
                     var groups = new List<string>();
                     foreach (var pa in Cache.PrjUnitAggregationDto.Where(x =>
-                                 x.ItemType == GTAccessGroupType.PrjFree && x.ItemId == prj.IntFreeProjectId))
+                                 x.ItemType == GTAccessGroupType.Project && x.PrjType == GTProjectType.FreeStyle && x.ItemId == prj.ProjectId))
                         CheckTreePath(pa, userId, groups, new List<string>());
 
                     foreach (var key in groups.Distinct())
@@ -245,7 +245,7 @@ namespace GARDENOR.Shared.DB
                     var userId = GetUserByName(userName).IntUserId;
                     var groups = new List<string>();
                     foreach (var pa in Cache.PrjUnitAggregationDto.Where(x =>
-                                 x.ItemType == GTAccessGroupType.PrjInventor && x.ItemId == prj.IntInvConfigId))
+                                 x.ItemType == GTAccessGroupType.Project && x.PrjType == GTProjectType.Inventor && x.ItemId == prj.ProjectId))
                         CheckTreePath(pa, userId, groups, new List<string>());
 
                     foreach (var key in groups.Distinct())
@@ -275,7 +275,7 @@ namespace GARDENOR.Shared.DB
                     var userId = GetUserByName(userName).IntUserId;
                     var groups = new List<string>();
                     foreach (var pa in Cache.PrjUnitAggregationDto.Where(x =>
-                                 x.ItemType == GTAccessGroupType.PrjCed && x.ItemId == prj.IntCedProjectId))
+                                 x.ItemType == GTAccessGroupType.Project && x.PrjType == GTProjectType.Modeling && x.ItemId == prj.ProjectId))
                         CheckTreePath(pa, userId, groups, new List<string>());
 
                     foreach (var key in groups.Distinct())
@@ -306,7 +306,7 @@ namespace GARDENOR.Shared.DB
                     var userId = GetUserByName(userName).IntUserId;
                     var groups = new List<string>();
                     foreach (var pa in Cache.PrjUnitAggregationDto.Where(x =>
-                                 x.ItemType == GTAccessGroupType.PrjSwx && x.ItemId == prj.IntSwxConfigId))
+                                 x.ItemType == GTAccessGroupType.Project && x.PrjType == GTProjectType.SolidWorks && x.ItemId == prj.ProjectId))
                         CheckTreePath(pa, userId, groups, new List<string>());
 
                     foreach (var key in groups.Distinct())

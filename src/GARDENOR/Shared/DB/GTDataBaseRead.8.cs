@@ -2,21 +2,12 @@ using System;
 using System.Linq;
 using System.Security.Principal;
 
-using PostSharp.Patterns.Common;
 using PostSharp.Patterns.Model;
 
-using GARDENOR.Brands.DTOs;
-using GARDENOR.Civil3d.DTO;
-using GARDENOR.Civil3d.Model;
-using GARDENOR.Clt.Models;
-using GARDENOR.CreoDrwCheck.Model;
-using GARDENOR.Database;
-using GARDENOR.Database.Model;
-using GARDENOR.Database.Model.Templates.System;
-using GARDENOR.Database.Tools;
-using GARDENOR.Model.Templates;
+using Database;
+using Database.Model;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.Generic;
-using GARDENOR.Shared.DB.DataCacheManager;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.ValidationContext;
 
@@ -25,9 +16,6 @@ using Microsoft.EntityFrameworkCore;
 using Shared;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using Shared.DB.Services;
-using Shared.DB.Templates;
-using Shared.DB.Tools;
 
 namespace GARDENOR.Shared.DB
 {
@@ -53,7 +41,7 @@ namespace GARDENOR.Shared.DB
             var cmdline = AppContext.CmdArgs;
             // Admin status or the "gardenor:admin" switch selects a change-tracking cache; all other
             // users get a non-tracking one.
-            if (AppContext.AppStatus.Contains(AppStatus.GTAppStates.Admin) || cmdline.ContainsKey("gardenor:admin")) 
+            if (AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.Admin) || cmdline.ContainsKey("gardenor:admin")) 
                 CacheManager = new GTCacheQueriesTracking(this);
             else
                 CacheManager = new GTCacheQueriesNonTracking(this);

@@ -2,17 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GARDENOR.ValidationContext;
-using FunctionHandler.ExpressionValidation;
-using GARDENOR.Shared.DApp.Configuration;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using Shared;
 using Shared.DB;
+using Shared.DB.DTO;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using Shared.DB.Selection;
 using Shared.Enums.SUT;
-using static Shared.DBConstants;
+using static Shared.DB.GTDbConstants;
 using GTDbConstants = Shared.DB.GTDbConstants;
 
 
@@ -100,7 +98,7 @@ namespace GARDENOR.Shared.DB
         {
             // A project row whose ancestor is a computer entry with id -1 grants access to
             // everyone on its own, so no role lookup is needed.
-            if (Cache.PrjUnitAggregationDto.Any(a => a.ItemId == prjId && a.ItemType == GTAccessGroupType.Project && a.PrjType == prjType && a.AncestorType == GTAccessGroupType.Computer && a.AncestorId == -1))
+            if (Cache.PrjUnitAggregationDto.Any(a => a.ItemId == prjId && a.ItemType == GTAccessGroupType.Project && a.PrjType == prjType && a.AncestorType == GTAccessGroupType.Computergroup && a.AncestorId == -1))
             {
                 return true;
             }
@@ -108,7 +106,7 @@ namespace GARDENOR.Shared.DB
             var currentUnits = Globals.CurrentUnits;
             // Computer rows are skipped here because only the -1 computer entry counts, and that
             // case returned above.
-            foreach (var item in Cache.PrjUnitAggregationDto.Where(a => a.ItemId == prjId && a.ItemType == GTAccessGroupType.Project && a.PrjType == prjType && a.AncestorType != GTAccessGroupType.Computer))
+            foreach (var item in Cache.PrjUnitAggregationDto.Where(a => a.ItemId == prjId && a.ItemType == GTAccessGroupType.Project && a.PrjType == prjType && a.AncestorType != GTAccessGroupType.Computergroup))
             {
                 // Items that resolve to no roles are skipped rather than treated as denying
                 // access, so they never block a later item from granting it.

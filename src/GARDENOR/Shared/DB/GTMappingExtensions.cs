@@ -25,6 +25,13 @@ namespace GARDENOR.Shared.DB
     /// </summary>
     public static class GTMappingExtensions
     {
+        /// <summary>
+        /// Maps an entity or DTO to <typeparamref name="T"/> with the program's mapper.
+        /// </summary>
+        public static T MapTo<T>(this object src) => GTContextProvider.LazyLoadContext.Globals.Value.Mapper.Map<T>(src);
+
+        public static T MapTo<S, T>(this S src) => GTAbstractDataBase.MapTo<S, T>(src);
+
         #region AutoCad
 
         /// <summary>
@@ -295,7 +302,7 @@ namespace GARDENOR.Shared.DB
         /// Uses the custom project image if it exists in the project image folder, otherwise the
         /// bundled Creo logo.
         /// </summary>
-        public static GTSimpleProjectDto ToSimpleProject(this GTCreoProjectDto g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTCreoProjectDto g, string groupName = "", long id = -1)
         {
             if (g == null)
             {
@@ -307,7 +314,7 @@ namespace GARDENOR.Shared.DB
                 GTProjectType.Creo, g.IntProjectId, id, groupName, img);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this GTTblCedProjectDTO g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTTblCedProjectDTO g, string groupName = "", long id = -1)
         {
             if (g == null)
             {
@@ -319,7 +326,7 @@ namespace GARDENOR.Shared.DB
                 GTProjectType.Modeling, g.Id, id, groupName, img);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this IGTSwxProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this IGTSwxProject g, string groupName = "", long id = -1)
         {
             if (g == null)
             {
@@ -331,7 +338,7 @@ namespace GARDENOR.Shared.DB
                 GTProjectType.SolidWorks, g.ProjectId, id, groupName, img);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this IGTInvProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this IGTInvProject g, string groupName = "", long id = -1)
         {
             if (g == null)
             {
@@ -343,7 +350,7 @@ namespace GARDENOR.Shared.DB
                 GTProjectType.Inventor, g.ProjectId, id, groupName, img);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this IGTAcadProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this IGTAcadProject g, string groupName = "", long id = -1)
         {
             if (g == null)
             {
@@ -357,7 +364,7 @@ namespace GARDENOR.Shared.DB
                 GTProjectType.AutoCad, g.ProjectId, id, groupName, img);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this GTFreeStyleProjectDto g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTFreeStyleProjectDto g, string groupName = "", long id = -1)
         {
             if (g == null)
             {
@@ -373,7 +380,7 @@ namespace GARDENOR.Shared.DB
         /// Maps the table entity to a Creo DTO through the shared AutoMapper instance, then reuses
         /// the Creo conversion.
         /// </summary>
-        public static GTSimpleProjectDto ToSimpleProject(this GTTblProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTTblProject g, string groupName = "", long id = -1)
         {
             if (g == null)
                 throw new ArgumentNullException(nameof(g));
@@ -407,7 +414,7 @@ namespace GARDENOR.Shared.DB
             target.SutAutoRen = target.SutAutoRen == GTYesNo.Inherit ? source.AutoRen : target.SutAutoRen;
             // The system environment has a sync type, not a flag, so any type other than NoSync
             // counts as Yes.
-            var syncProeKeys = source.SyncProeKeys == GTUsfSyncType.NoSync ? GTYesNo.No : GTYesNo.Yes;
+            var syncProeKeys = source.SyncProeKeys == GTPsfSyncType.No ? GTYesNo.No : GTYesNo.Yes;
             target.SutSyncProekeys =
                 target.SutSyncProekeys == GTYesNo.Inherit ? syncProeKeys : target.SutSyncProekeys;
             target.SutWcContext = target.SutWcContext.IsEmpty() ? source.WcContext : target.SutWcContext;
@@ -474,7 +481,7 @@ namespace GARDENOR.Shared.DB
                 case GTSyncCronType:
                 {
                     var curEnum = prop.GetValue(target);
-                    if (curEnum != null && (int) curEnum == (int) GTSyncCronType.Off)
+                    if (curEnum != null && (int) curEnum == (int) GTSyncCronType.Inherit)
                     {
                         prop.SetValue(target, value);
                     }

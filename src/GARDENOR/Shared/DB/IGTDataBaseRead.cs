@@ -164,6 +164,8 @@ public interface IGTDataBaseRead
     /// </summary>
     void ResetCache<T>(Type type);
 
+    void ResetCache(Type type) => ResetCache<object>(type);
+
     /// <summary>
     /// ownId is left out, as in ComputerNameExists.
     /// </summary>

@@ -27,6 +27,27 @@ public class GTSyncServerDto : GTBindableBaseNoValidation
     private string _txtPath;
     private string _txtServername;
 
+    public GTSyncServerDto()
+    {
+    }
+
+    public GTSyncServerDto(GTSyncServerDto other)
+    {
+        Active = other.Active;
+        CheckSumValidate = other.CheckSumValidate;
+        ConfigFile = other.ConfigFile;
+        _configFileName = other._configFileName;
+        _displayName = other._displayName;
+        IntId = other.IntId;
+        IsMain = other.IsMain;
+        Ping = other.Ping;
+        RestBase = other.RestBase;
+        SyncType = other.SyncType;
+        TxtComment = other.TxtComment;
+        _txtPath = other._txtPath;
+        _txtServername = other._txtServername;
+    }
+
     public GTYesNo Active { get; set; }
 
     /// <summary>

@@ -7,7 +7,6 @@ using PostSharp.Patterns.Model;
 
 using Shared.Enums.SUT;
 using Shared.Extensions;
-using Shared.Models.SEQUENCER;
 using Shared.Util;
 using Shared.ViewModel;
 
@@ -24,6 +23,25 @@ public class GTUnitDto : GTBindableBaseNoValidation
 {
 	private string _txtConfigPath = string.Empty;
 	private string _txtUnitName = string.Empty;
+
+	public GTUnitDto()
+	{
+	}
+
+	public GTUnitDto(GTUnitDto unit)
+	{
+		if (unit == null)
+			return;
+		BlnLocked = unit.BlnLocked;
+		IntId = unit.IntId;
+		IntSysEnvId = unit.IntSysEnvId;
+		Level = unit.Level;
+		TxtComment = unit.TxtComment;
+		_txtConfigPath = unit._txtConfigPath;
+		_txtUnitName = unit._txtUnitName;
+		UnitImage = unit.UnitImage;
+		UnitTyp = unit.UnitTyp;
+	}
 	public GTYesNo BlnLocked { get; set; } = GTYesNo.No;
 	public long IntId { get; set; } = 0;
 

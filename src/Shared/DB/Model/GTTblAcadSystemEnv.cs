@@ -1,5 +1,5 @@
-using GARDENOR.Database.Model.System;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.System;
+using Database.Model.Templates.System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -8,7 +8,8 @@ using Shared.Enums.SUT;
 namespace Shared.DB.Model
 {
     [Table("TblSYSTEMACAD")]
-    public sealed class GTTblAcadSystemEnv : IGTAcadSystemEnvs
+    [GTAcadSystemEnvsAspect]
+    public sealed partial class GTTblAcadSystemEnv : IGTAcadSystemEnvs
     {
         #region Public Methods
 

@@ -13,7 +13,7 @@ namespace Shared.DB.Model
 {
     [Table("TblAutoCadProject")]
     [GTAcadProjectAspect]
-    public class GTTblAutoCadProject
+    public partial class GTTblAutoCadProject
     {
         public override bool Equals(object obj)
         {

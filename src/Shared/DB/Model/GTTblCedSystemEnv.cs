@@ -9,13 +9,12 @@ using Microsoft.EntityFrameworkCore;
 using System.Diagnostics.CodeAnalysis;
 using App_CED.DApp.CoCreate.Enum;
 using Microsoft.Extensions.DependencyInjection;
-using Database.Model.Model;
 
 namespace Shared.DB.Model
 {
     [Table("TblSYSTEMCED")]
     [GTCedSystemEnvAspect]
-    public sealed class GTTblCedSystemEnv : IGTCedSystemEnvs
+    public sealed partial class GTTblCedSystemEnv : IGTCedSystemEnvs
     {
         public override bool Equals(object obj)
         {

@@ -6,7 +6,7 @@ namespace Shared.DB.Model
 {
     [Table("TblSYSTEMCREO")]
     [GTCreoSystemEnvsAspect]
-    public sealed class GTTblCreoSystemEnv
+    public sealed partial class GTTblCreoSystemEnv
     {
         public override bool Equals(object obj)
         {

@@ -1,4 +1,4 @@
-using GARDENOR.Clean.Database.Model.Templates.System.Dto;
+using Database.Model.Templates.System.Dto;
 
 using Shared.DB.Enums;
 

@@ -1,6 +1,5 @@
 using App_Inventor.DApp.Inventor.Enums;
 using Database.Model.Templates.System.Dto;
-using Shared.Common.Converter;
 using Shared.DB.Enums;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -18,7 +18,7 @@ using Shared.Enums.SUT;
 /// </summary>
 [Table("TblSYSTEMINV")]
 [GTInvSystemEnvsAspect]
-public sealed class GTTblInvSystemEnv : IGTInvSystemEnvs {
+public sealed partial class GTTblInvSystemEnv : IGTInvSystemEnvs {
 
   /// <inheritdoc/>
   public override Boolean Equals(Object? obj) {

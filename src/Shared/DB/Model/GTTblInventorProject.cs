@@ -3,7 +3,6 @@ using Database.Model.System;
 using Database.Model.Templates.System;
 using Shared.DApp;
 using Shared.Enums.SUT;
-using Shared.UI.Model;
 using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Shared.DB.Model;
@@ -14,7 +13,7 @@ namespace Shared.DB.Model;
 /// </summary>
 [GTInvProjectAspect]
 [Table("TblInventorProject")]
-public sealed class GTTblInventorProject
+public sealed partial class GTTblInventorProject
 {
     // Parameterless constructor used by the data-layer (database provider).
     public GTTblInventorProject()

@@ -4,12 +4,10 @@ using System.ComponentModel.DataAnnotations.Schema;
 using Shared.Enums.SUT;
 using Database.Model.System;
 using PostSharp.Patterns.Model;
-using Database.Model.Extensions;
 using PostSharp.Aspects;
 using PostSharp.Aspects.Advices;
 using Database.Model.Templates.System;
 using App_SolidWorks.DApp.SolidWorks.Enums;
-using PostSharp.ImplementationDetails.AspectBindings;
 
 namespace Shared.DB.Model;
 

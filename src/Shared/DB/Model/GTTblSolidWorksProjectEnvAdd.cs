@@ -1,4 +1,3 @@
-using Database.Model.Extensions;
 using PostSharp.Patterns.Model;
 using App_SolidWorks.DApp.SolidWorks.Enums;
 using Shared.Enums.SUT;

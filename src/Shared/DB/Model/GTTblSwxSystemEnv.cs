@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using App_SolidWorks.DApp.SolidWorks.Enums;
 using Database.Model.System;
 using Database.Model.Templates.System;
-using Shared.Enums.SolidWorks;
 using Shared.Enums.SUT;
 
 namespace Shared.DB.Model;
@@ -11,7 +10,7 @@ namespace Shared.DB.Model;
 /// <inheritdoc />
 [Table("TblSYSTEMSWX")]
 [GTSwxSystemEnvsAspect]
-public sealed class GTTblSwxSystemEnv
+public sealed partial class GTTblSwxSystemEnv
 {
     #region Identifier
 

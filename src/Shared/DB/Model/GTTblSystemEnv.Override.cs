@@ -6,7 +6,7 @@ namespace Shared.DB.Model
 {
     [Table("TblSYSTEMENV")]
     [GTStandardSystemEnvAspect]
-    public class GTTblSystemEnv
+    public partial class GTTblSystemEnv
     {
         /// <inheritdoc />
         public override bool Equals(object obj)

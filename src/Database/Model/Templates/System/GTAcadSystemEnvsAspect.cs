@@ -10,14 +10,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
-using static Shared.GTDbPS2Shared;
-using static Shared.GTUIConstants;
-using static Shared.Paths.GTUserDataFolder.Templates;
-using static Shared.Paths.GTUserDataFolder;
-using static Shared.GTXmlRWHelpers;
-using static Shared.Args.SwitchesExt.DataEntry;
-using static Shared.Args.SwitchesExt.General;
-using static Shared.GTFileExtensions;
 
 using Shared.Enums.SUT;
 

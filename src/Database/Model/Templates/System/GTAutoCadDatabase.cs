@@ -4,6 +4,9 @@ using GARDENOR.Shared.AppStatus;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
+using Shared.AppStatus;
+using Shared.DB.DTO;
+using Shared.DB.Model;
 
 namespace Database.Model.Templates.System;
 

@@ -5,11 +5,9 @@ using System.Diagnostics;
 
 using Entities.Model;
 using PostSharp.Aspects;
-using PostSharp.Patterns.Collections;
 using PostSharp.Patterns.Model;
 using PostSharp.Serialization;
 
-using GTAssemblyModel.App.X;
 using M = Database.Model;
 
 using Database.Model;
@@ -17,7 +15,6 @@ using PostSharp.Aspects.Advices;
 using Shared.Enums.SUT;
 using Api.Enums.SUT;
 using CreoApp.Install.Enum;
-using GtApp.XModel.Info;
 using System.Net.NetworkInformation;
 
 namespace Database.Model.Templates.System
@@ -42,7 +39,7 @@ namespace Database.Model.Templates.System
         private string additionalFiles = string.Empty;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string AdditionalFiles { get => this.additionalFiles; set => this.additionalFiles = value; }
 
         #endregion
@@ -60,7 +57,7 @@ namespace Database.Model.Templates.System
         /// IntroduceMember with Ignore does not replace a member of the same name that the target
         /// class already declares.
         /// </summary>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string AdminPassword { get => this.adminPassword; set => this.adminPassword = value; }
 
         #endregion
@@ -74,7 +71,7 @@ namespace Database.Model.Templates.System
         /// </summary>
         private long adminPwdOrgId;
 
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         [NotMapped]
         public long AdminPwdOrgId { get => this.adminPwdOrgId; set => this.adminPwdOrgId = value; }
 
@@ -85,7 +82,7 @@ namespace Database.Model.Templates.System
 
         private string? adminUserName;
 
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string AdminUserName { get => this.adminUserName; set => this.adminUserName = value; }
 
         #endregion
@@ -96,7 +93,7 @@ namespace Database.Model.Templates.System
         private string altPath = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string AltPath { get => this.altPath; set => this.altPath = value; }
 
         #endregion
@@ -110,7 +107,7 @@ namespace Database.Model.Templates.System
         private GTYesNo autoReg = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo AutoReg { get => this.autoReg; set => this.autoReg = value; }
 
 
@@ -122,7 +119,7 @@ namespace Database.Model.Templates.System
         private GTYesNo autoRen = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo AutoRen { get => this.autoRen; set => this.autoRen = value; }
 
 
@@ -134,7 +131,7 @@ namespace Database.Model.Templates.System
         private string browserUrls = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string BrowserUrls { get => this.browserUrls; set => this.browserUrls = value; }
 
         #endregion
@@ -145,7 +142,7 @@ namespace Database.Model.Templates.System
         private GTYesNo calLicExtensions = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo CalLicExtensions { get => this.calLicExtensions; set => this.calLicExtensions = value; }
 
         #endregion
@@ -156,7 +153,7 @@ namespace Database.Model.Templates.System
         private GTYesNo compressWs = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo CompressWs { get => this.compressWs; set => this.compressWs = value; }
 
 
@@ -171,7 +168,7 @@ namespace Database.Model.Templates.System
         private GTConfigFileLocation configFileLocation;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTConfigFileLocation ConfigFileLocation { get => this.configFileLocation; set => this.configFileLocation = value; }
 
         #endregion
@@ -182,7 +179,7 @@ namespace Database.Model.Templates.System
         private GTYesNo configInHome = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo ConfigInHome { get => this.configInHome; set => this.configInHome = value; }
 
         #endregion
@@ -193,7 +190,7 @@ namespace Database.Model.Templates.System
         private GTYesNo copyConfigPro = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo CopyConfigPro { get => this.copyConfigPro; set => this.copyConfigPro = value; }
 
 
@@ -205,7 +202,7 @@ namespace Database.Model.Templates.System
         private GTYesNo copyConfigSup = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo CopyConfigSup { get => this.copyConfigSup; set => this.copyConfigSup = value; }
 
 
@@ -217,7 +214,7 @@ namespace Database.Model.Templates.System
         private GTYesNo copyConfigUi = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo CopyConfigUi { get => this.copyConfigUi; set => this.copyConfigUi = value; }
 
 
@@ -229,7 +226,7 @@ namespace Database.Model.Templates.System
         private GTYesNo copyConfVal = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo CopyConfVal { get => this.copyConfVal; set => this.copyConfVal = value; }
 
         #endregion
@@ -242,7 +239,7 @@ namespace Database.Model.Templates.System
         /// </summary>
         private DateTime? credentialsEol;
 
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public DateTime? CredentialsEol { get => this.credentialsEol; set => this.credentialsEol = value; }
 
         #endregion
@@ -253,7 +250,7 @@ namespace Database.Model.Templates.System
         private string creoAgentHome = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string CreoAgentHome { get => this.creoAgentHome; set => this.creoAgentHome = value; }
 
         #endregion
@@ -267,7 +264,7 @@ namespace Database.Model.Templates.System
         private string? data = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string Data { get => this.data; set => this.data = value; }
 
         #endregion
@@ -281,7 +278,7 @@ namespace Database.Model.Templates.System
         private int? defaultLicBorrowDuration;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public int? DefaultLicBorrowDuration { get => this.defaultLicBorrowDuration; set => this.defaultLicBorrowDuration = value; }
 
         #endregion
@@ -292,7 +289,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigProInAltPath = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigProInAltPath { get => this.delConfigProInAltPath; set => this.delConfigProInAltPath = value; }
 
 
@@ -304,7 +301,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigProInHome = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigProInHome { get => this.delConfigProInHome; set => this.delConfigProInHome = value; }
 
 
@@ -316,7 +313,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigProInStart = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigProInStart { get => this.delConfigProInStart; set => this.delConfigProInStart = value; }
 
 
@@ -328,7 +325,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigProInText = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigProInText { get => this.delConfigProInText; set => this.delConfigProInText = value; }
 
         #endregion
@@ -339,7 +336,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigSupInAltPath = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigSupInAltPath { get => this.delConfigSupInAltPath; set => this.delConfigSupInAltPath = value; }
 
 
@@ -351,7 +348,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigSupInText = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigSupInText { get => this.delConfigSupInText; set => this.delConfigSupInText = value; }
 
         #endregion
@@ -362,7 +359,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigUiInAltPath = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigUiInAltPath { get => this.delConfigUiInAltPath; set => this.delConfigUiInAltPath = value; }
 
 
@@ -374,7 +371,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigUiInHome = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigUiInHome { get => this.delConfigUiInHome; set => this.delConfigUiInHome = value; }
 
 
@@ -386,7 +383,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigUiInStart = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigUiInStart { get => this.delConfigUiInStart; set => this.delConfigUiInStart = value; }
 
 
@@ -398,7 +395,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delConfigUiInText = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelConfigUiInText { get => this.delConfigUiInText; set => this.delConfigUiInText = value; }
 
         #endregion
@@ -409,7 +406,7 @@ namespace Database.Model.Templates.System
         private GTYesNo deleteConfVal = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DeleteConfVal { get => this.deleteConfVal; set => this.deleteConfVal = value; }
 
         #endregion
@@ -420,7 +417,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delMapkeysProInAltPath = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelMapkeysProInAltPath { get => this.delMapkeysProInAltPath; set => this.delMapkeysProInAltPath = value; }
 
 
@@ -432,7 +429,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delMapkeysProInHome = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelMapkeysProInHome { get => this.delMapkeysProInHome; set => this.delMapkeysProInHome = value; }
 
 
@@ -444,7 +441,7 @@ namespace Database.Model.Templates.System
         private GTYesNo delMapkeysProInText = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DelMapkeysProInText { get => this.delMapkeysProInText; set => this.delMapkeysProInText = value; }
 
         #endregion
@@ -455,7 +452,7 @@ namespace Database.Model.Templates.System
         private GTYesNo displayCreoSel = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DisplayCreoSel { get => this.displayCreoSel; set => this.displayCreoSel = value; }
 
 
@@ -467,7 +464,7 @@ namespace Database.Model.Templates.System
         private GTDisplayProjects displayInvalidProjects = GTDisplayProjects.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTDisplayProjects DisplayInvalidProjects { get => this.displayInvalidProjects; set => this.displayInvalidProjects = value; }
 
         #endregion
@@ -478,7 +475,7 @@ namespace Database.Model.Templates.System
         private GTYesNo displayLangSel = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DisplayLangSel { get => this.displayLangSel; set => this.displayLangSel = value; }
 
 
@@ -490,7 +487,7 @@ namespace Database.Model.Templates.System
         private GTYesNo doTaskKills = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DoTaskKills { get => this.doTaskKills; set => this.doTaskKills = value; }
 
         #endregion
@@ -501,7 +498,7 @@ namespace Database.Model.Templates.System
         private GTYesNo dupGroup = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo DupGroup { get => this.dupGroup; set => this.dupGroup = value; }
 
 
@@ -513,7 +510,7 @@ namespace Database.Model.Templates.System
         private GTYesNo enableStopBatches = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo EnableStopBatches { get => this.enableStopBatches; set => this.enableStopBatches = value; }
 
 
@@ -525,7 +522,7 @@ namespace Database.Model.Templates.System
         private GTYesNo enableWfKeys = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo EnableWfKeys { get => this.enableWfKeys; set => this.enableWfKeys = value; }
 
         #endregion
@@ -536,7 +533,7 @@ namespace Database.Model.Templates.System
         private GTExtractMapkeysPro extractMapkeysPro = GTExtractMapkeysPro.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTExtractMapkeysPro ExtractMapkeysPro { get => this.extractMapkeysPro; set => this.extractMapkeysPro = value; }
 
         #endregion
@@ -547,7 +544,7 @@ namespace Database.Model.Templates.System
         private GTYesNo extractMapkeysSup = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo ExtractMapkeysSup { get => this.extractMapkeysSup; set => this.extractMapkeysSup = value; }
 
 
@@ -559,7 +556,7 @@ namespace Database.Model.Templates.System
         private GTYesNo filterCreoLang = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo FilterCreoLang { get => this.filterCreoLang; set => this.filterCreoLang = value; }
 
 
@@ -571,7 +568,7 @@ namespace Database.Model.Templates.System
         private string freeDiskSpace = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string FreeDiskSpace { get => this.freeDiskSpace; set => this.freeDiskSpace = value; }
 
         #endregion
@@ -582,7 +579,7 @@ namespace Database.Model.Templates.System
         private GTYesNo getLicExtensions = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo GetLicExtensions { get => this.getLicExtensions; set => this.getLicExtensions = value; }
 
 
@@ -594,7 +591,7 @@ namespace Database.Model.Templates.System
         private GTYesNo getUsedBy = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo GetUsedBy { get => this.getUsedBy; set => this.getUsedBy = value; }
 
 
@@ -622,7 +619,7 @@ namespace Database.Model.Templates.System
         /// The Key attribute is copied onto the target class by CopyCustomAttributes, which makes
         /// Id the primary key there.
         /// </summary>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         [Key]
         public long Id { get => id; set => id = value; }
 
@@ -644,7 +641,7 @@ namespace Database.Model.Templates.System
 
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo InstallDiagnosticTools { get => this.installDiagnosticTools; set => this.installDiagnosticTools = value; }
 
 
@@ -656,7 +653,7 @@ namespace Database.Model.Templates.System
         private string installExecutionPath = string.Empty;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string InstallExecutionPath { get => this.installExecutionPath; set => this.installExecutionPath = value; }
 
         #endregion
@@ -668,7 +665,7 @@ namespace Database.Model.Templates.System
 
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo InstallHelp { get => this.installHelp; set => this.installHelp = value; }
 
 
@@ -681,7 +678,7 @@ namespace Database.Model.Templates.System
 
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTCreoInstallMethod InstallMethod { get => this.installMethod; set => this.installMethod = value; }
 
 
@@ -696,7 +693,7 @@ namespace Database.Model.Templates.System
         /// </summary>
         private string? installTargetFolder = string.Empty;
 
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string InstallTargetFolder { get => this.installTargetFolder; set => this.installTargetFolder = value; }
 
         #endregion
@@ -708,7 +705,7 @@ namespace Database.Model.Templates.System
 
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo InstallThumbnailViewer { get => this.installThumbnailViewer; set => this.installThumbnailViewer = value; }
 
 
@@ -721,7 +718,7 @@ namespace Database.Model.Templates.System
 
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTCreoInstallType InstallType { get => this.installType; set => this.installType = value; }
 
 
@@ -736,7 +733,7 @@ namespace Database.Model.Templates.System
         private GTCreoLangId lang;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTCreoLangId Lang { get => this.lang; set => this.lang = value; }
 
         #endregion
@@ -750,7 +747,7 @@ namespace Database.Model.Templates.System
         private int? maxHttpUpload = 4;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public int? MaxHttpUpload { get => this.maxHttpUpload; set => this.maxHttpUpload = value; }
 
         #endregion
@@ -761,7 +758,7 @@ namespace Database.Model.Templates.System
         private int? maxLicBorrowDuration;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public int? MaxLicBorrowDuration { get => this.maxLicBorrowDuration; set => this.maxLicBorrowDuration = value; }
 
         #endregion
@@ -772,7 +769,7 @@ namespace Database.Model.Templates.System
         private string mcConfig = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string McConfig { get => this.mcConfig; set => this.mcConfig = value; }
 
 
@@ -784,7 +781,7 @@ namespace Database.Model.Templates.System
         private GTYesNo onlyProjectKey = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo OnlyProjectKey { get => this.onlyProjectKey; set => this.onlyProjectKey = value; }
 
 
@@ -796,7 +793,7 @@ namespace Database.Model.Templates.System
         private GTYesNo optimizeActivex = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo OptimizeActivex { get => this.optimizeActivex; set => this.optimizeActivex = value; }
 
 
@@ -808,7 +805,7 @@ namespace Database.Model.Templates.System
         private string plotConfigDir = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string PlotConfigDir { get => this.plotConfigDir; set => this.plotConfigDir = value; }
 
         #endregion
@@ -819,7 +816,7 @@ namespace Database.Model.Templates.System
         private string plotFileDir = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string PlotFileDir { get => this.plotFileDir; set => this.plotFileDir = value; }
 
         #endregion
@@ -830,7 +827,7 @@ namespace Database.Model.Templates.System
         private string proeDir = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string ProeDir { get => this.proeDir; set => this.proeDir = value; }
 
         #endregion
@@ -841,7 +838,7 @@ namespace Database.Model.Templates.System
         private string proeStdKey = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string ProeStdKey { get => this.proeStdKey; set => this.proeStdKey = value; }
 
         #endregion
@@ -852,7 +849,7 @@ namespace Database.Model.Templates.System
         private string proeUserDir = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string ProeUserDir { get => this.proeUserDir; set => this.proeUserDir = value; }
 
         #endregion
@@ -866,7 +863,7 @@ namespace Database.Model.Templates.System
         private int? proWtThreads = 4;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public int? ProWtThreads { get => this.proWtThreads; set => this.proWtThreads = value; }
 
         #endregion
@@ -877,7 +874,7 @@ namespace Database.Model.Templates.System
         private int? ptcDefaultLicServer;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public int? PTCDefaultLicServer { get => this.ptcDefaultLicServer; set => this.ptcDefaultLicServer = value; }
 
         #endregion
@@ -888,7 +885,7 @@ namespace Database.Model.Templates.System
         private string ptcWfCache = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string PtcWfCache { get => this.ptcWfCache; set => this.ptcWfCache = value; }
 
         #endregion
@@ -899,7 +896,7 @@ namespace Database.Model.Templates.System
         private string ptcWfRoot = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string PtcWfRoot { get => this.ptcWfRoot; set => this.ptcWfRoot = value; }
 
         #endregion
@@ -910,7 +907,7 @@ namespace Database.Model.Templates.System
         private string setupFolder = string.Empty;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string SetupFolder { get => this.setupFolder; set => this.setupFolder = value; }
 
         #endregion
@@ -921,7 +918,7 @@ namespace Database.Model.Templates.System
         private GTYesNo showLics = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo ShowLics { get => this.showLics; set => this.showLics = value; }
 
 
@@ -933,7 +930,7 @@ namespace Database.Model.Templates.System
         private GTYesNo showNewVersionNotification = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo ShowNewVersionNotification { get => this.showNewVersionNotification; set => this.showNewVersionNotification = value; }
 
         #endregion
@@ -947,7 +944,7 @@ namespace Database.Model.Templates.System
         /// </summary>
         private IGTStandardSystemEnvs? standardSystemEnvs;
 
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         [NotMapped]
         public IGTStandardSystemEnvs StandardSystemEnvs { get => this.standardSystemEnvs; set => this.standardSystemEnvs = value; }
 
@@ -962,7 +959,7 @@ namespace Database.Model.Templates.System
         private int? stopWssize = 4;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public int? StopWssize { get => this.stopWssize; set => this.stopWssize = value; }
 
         #endregion
@@ -973,7 +970,7 @@ namespace Database.Model.Templates.System
         private GTYesNo syncBeforeProjectStart = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo SyncBeforeProjectStart { get => this.syncBeforeProjectStart; set => this.syncBeforeProjectStart = value; }
 
 
@@ -985,7 +982,7 @@ namespace Database.Model.Templates.System
         private GTYesNo syncOnDisconnect = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo SyncOnDisconnect { get => this.syncOnDisconnect; set => this.syncOnDisconnect = value; }
 
 
@@ -997,7 +994,7 @@ namespace Database.Model.Templates.System
         private GTPsfSyncType syncProeKeys = GTPsfSyncType.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTPsfSyncType SyncProeKeys { get => this.syncProeKeys; set => this.syncProeKeys = value; }
 
 
@@ -1012,7 +1009,7 @@ namespace Database.Model.Templates.System
         private long systemEnvId;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public long SystemEnvId { get => systemEnvId; set => systemEnvId = value; }
 
         #endregion
@@ -1023,7 +1020,7 @@ namespace Database.Model.Templates.System
         private int? timeoutFlexServer;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public int? TimeoutFlexServer { get => this.timeoutFlexServer; set => this.timeoutFlexServer = value; }
 
         #endregion
@@ -1034,7 +1031,7 @@ namespace Database.Model.Templates.System
         private string trailDir = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string TrailDir { get => this.trailDir; set => this.trailDir = value; }
 
         #endregion
@@ -1048,7 +1045,7 @@ namespace Database.Model.Templates.System
         private GTUiFileLocation uiFileLocation;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTUiFileLocation UiFileLocation { get => this.uiFileLocation; set => this.uiFileLocation = value; }
 
         #endregion
@@ -1059,7 +1056,7 @@ namespace Database.Model.Templates.System
         private GTYesNo useAltPath = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo UseAltPath { get => this.useAltPath; set => this.useAltPath = value; }
 
         #endregion
@@ -1070,7 +1067,7 @@ namespace Database.Model.Templates.System
         private GTTbxSearchMode usePdm = GTTbxSearchMode.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTTbxSearchMode UsePdm { get => this.usePdm; set => this.usePdm = value; }
 
         #endregion
@@ -1081,7 +1078,7 @@ namespace Database.Model.Templates.System
         private string userConfigDir = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string UserConfigDir { get => this.userConfigDir; set => this.userConfigDir = value; }
 
         #endregion
@@ -1091,7 +1088,7 @@ namespace Database.Model.Templates.System
 
         private string userConfigPro = "";
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string UserConfigPro { get => this.userConfigPro; set => this.userConfigPro = value; }
 
         #endregion
@@ -1101,7 +1098,7 @@ namespace Database.Model.Templates.System
 
         private string userConfigUi = "";
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string UserConfigUi { get => this.userConfigUi; set => this.userConfigUi = value; }
 
         #endregion
@@ -1112,7 +1109,7 @@ namespace Database.Model.Templates.System
         private string wcContext = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string WcContext { get => this.wcContext; set => this.wcContext = value; }
 
         #endregion
@@ -1126,7 +1123,7 @@ namespace Database.Model.Templates.System
         private GTSutWcContextType wcContextType;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTSutWcContextType WcContextType { get => this.wcContextType; set => this.wcContextType = value; }
 
         #endregion
@@ -1137,7 +1134,7 @@ namespace Database.Model.Templates.System
         private GTYesNo wcSetOnline = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo WcSetOnline { get => this.wcSetOnline; set => this.wcSetOnline = value; }
 
 
@@ -1149,7 +1146,7 @@ namespace Database.Model.Templates.System
         private string wcSrvName = "";
         /// <inheritdoc/>
 
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string WcSrvName { get => this.wcSrvName; set => this.wcSrvName = value; }
 
         #endregion
@@ -1160,7 +1157,7 @@ namespace Database.Model.Templates.System
         private string wcSrvUrl = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string WcSrvUrl { get => this.wcSrvUrl; set => this.wcSrvUrl = value; }
 
         #endregion
@@ -1170,7 +1167,7 @@ namespace Database.Model.Templates.System
 
         private string wcWs = "";
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string WcWs { get => this.wcWs; set => this.wcWs = value; }
 
         #endregion
@@ -1181,7 +1178,7 @@ namespace Database.Model.Templates.System
         private GTYesNo writeFireWallEntries = GTYesNo.Inherit;
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public GTYesNo WriteFireWallEntries { get => this.writeFireWallEntries; set => this.writeFireWallEntries = value; }
 
 
@@ -1193,7 +1190,7 @@ namespace Database.Model.Templates.System
         private string xmlFiles = "";
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), CopyCustomAttributes(typeof(Attribute), OverrideAction = CustomAttributeOverrideAction.MergeAddProperty)]
         public string XmlFiles { get => this.xmlFiles; set => this.xmlFiles = value; }
 
         #endregion
@@ -1202,7 +1199,7 @@ namespace Database.Model.Templates.System
         #region Methods
 
         /// <inheritdoc/>
-        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore), DebuggerStepThrough]
+        [IntroduceMember(OverrideAction = MemberOverrideAction.Ignore)]
         public IGTCreoSystemEnvs SetToDefault()
         {
             // SetToDefault does not touch every field. AdditionalFiles, AdminPwdOrgId,

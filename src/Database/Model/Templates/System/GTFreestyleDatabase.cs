@@ -3,6 +3,7 @@ using GARDENOR.Context;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.Model;
 using GARDENOR.ValidationContext;
+using Shared.DB.Model;
 
 namespace Database.Model.Templates.System;
 

@@ -7,17 +7,19 @@ using App_Inventor.DApp.Inventor.Enums;
 using Database.Model.System;
 using Database.Model.Templates.System.Dto;
 
-using GARDENOR.Clients.Database.CoreModel;
 using GARDENOR.Messages;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Enums;
+using Shared.DB.Enums;
 using GARDENOR.Shared.DB.Model;
 using GARDENOR.Shared.Messages;
-using GARDENOR.Shared.Messages.Impl;
+using Shared.Messages.Impl;
 
 using MahApps.Metro.Controls.Dialogs;
+using Shared.DB.DTO;
+using Shared.DB.Model;
+using Shared.Messages;
 
 namespace Database.Model.Templates.System {
   public class GTInventorDatabase : GTAbstractAppDatabase<IGTInvSystemEnvs> {
@@ -79,7 +81,7 @@ namespace Database.Model.Templates.System {
     public override ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units) {
       // Admins edit the system env with Id 1 directly. Everyone else gets a fresh env merged from
       // the given units.
-      return AppContext.AppStatus.Contains(AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTInvSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblInvSystemEnv().AsInterface(), units);
+      return AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTInvSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblInvSystemEnv().AsInterface(), units);
     }
 
     public void DeleteLib<D, E>(D element) where D : class, IGTInvLibDto where E : class, IGTInvLibEntity {
@@ -112,7 +114,7 @@ namespace Database.Model.Templates.System {
                                        // with, whichever answer was given.
                                        this.DoDelete<D, E>(element);
 
-                                       GTMessenger.Send(new GTInvLibReloadMessage(element.LibType));
+                                       GTMessenger.Send(new GTInvLibReloadMessage(element.LibType, null));
                                      }, GTAskUserMessage.YesNoDialogSettings);
       GTMessenger.Send(msg);
     }
@@ -173,14 +175,14 @@ namespace Database.Model.Templates.System {
       units.Reverse();
 
       foreach (var id in units){
-        l = SutDbContext.Db.GetCache<D>().Where(x => (x.UsageId == id) && (x.UsageType == GTUsageType.Unit) && (x.LibType == libType)).ToList();
+        l = SutDbContext.Db.GetCache<D>().Where(x => (x.UsageId == id) && (x.UsageType == GTUsageType.SysEnv) && (x.LibType == libType)).ToList();
         if (l.Any()){
           return l;
         }
       }
 
       //System defaults
-      return SutDbContext.Db.GetCache<D>().Where(x => (x.UsageId == 1) && (x.UsageType == GTUsageType.Unit) && (x.LibType == libType)).ToList();
+      return SutDbContext.Db.GetCache<D>().Where(x => (x.UsageId == 1) && (x.UsageType == GTUsageType.SysEnv) && (x.LibType == libType)).ToList();
     }
 
     public IEnumerable<GTTblProjectEnvAddDto> GetPrjEnvSettings(long prjId) {

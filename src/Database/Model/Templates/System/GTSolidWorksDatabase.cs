@@ -8,6 +8,8 @@ using GARDENOR.Shared;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
+using Shared.DB.DTO;
+using Shared.DB.Model;
 
 namespace Database.Model.Templates.System {
   public class GTSolidWorksDatabase : GTAbstractAppDatabase<IGTSwxSystemEnvs> {
@@ -54,7 +56,7 @@ namespace Database.Model.Templates.System {
     public override ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units) {
       // Admins edit the system env with Id 1 directly. Everyone else gets a fresh env merged from
       // the given units.
-      return AppContext.AppStatus.Contains(AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTSwxSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblSwxSystemEnv().AsInterface(), units);
+      return AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTSwxSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblSwxSystemEnv().AsInterface(), units);
     }
 
     public bool DeletePrjEnvAddSetting(GTTblProjectEnvAddDto itemToDelete) {

@@ -1,5 +1,4 @@
 using App_SolidWorks.DApp.SolidWorks.Enums;
-using Database.Model.Models.System;
 using PostSharp.Aspects;
 using PostSharp.Aspects.Advices;
 using PostSharp.Patterns.Contracts;

@@ -5,7 +5,7 @@ namespace GARDENOR.Shared.DB.DTO;
 
 public class GTCreoLicServerDto : GTBindableBaseNoValidation, IEqualityComparer<GTCreoLicServerDto>
 {
-    public Api.Enums.SUT.GTPtcBackupLicServerBehavior BackupBehavior { get; set; } = Api.Enums.SUT.GTPtcBackupLicServerBehavior.NoLicServer;
+    public global::Api.Enums.SUT.GTPtcBackupLicServerBehavior BackupBehavior { get; set; } = global::Api.Enums.SUT.GTPtcBackupLicServerBehavior.Never;
     public string? Comment { get; set; }
     public string? CreoLicServer { get; set; }
     public string? DisplayName { get; set; }

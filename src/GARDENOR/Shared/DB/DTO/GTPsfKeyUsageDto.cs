@@ -21,6 +21,19 @@ namespace GARDENOR.Shared.DB.DTO
 
         #region properties
 
+        public GTPsfKeyUsageDto(long userId, long keyId, string displayName, string comment, string psfKey, int sortPos, bool active,
+            GTAccessGroupType type)
+        {
+            UserId = userId;
+            KeyId = keyId;
+            _displayName = displayName;
+            _comment = comment;
+            _psfKey = psfKey;
+            _sortPos = sortPos;
+            _active = active;
+            Type = type;
+        }
+
         public bool Active
         {
             get => _active;

@@ -5,9 +5,7 @@ using System;
 using Newtonsoft.Json;
 using Shared.DB.DTO;
 using Shared.Enums.SUT;
-using Shared.Interface;
 using Shared.ViewModel;
-using Shared.CommonTools.Lib;
 
 namespace GARDENOR.Shared.DB.DTO
 {
@@ -20,6 +18,17 @@ namespace GARDENOR.Shared.DB.DTO
         /// </summary>
         private bool _doNotSave;
         private long? _systemEnvId;
+
+        public GTSimpleGroupDto(string name, string comment, GTYesNo locked, long? systemEnvId, long id, GTGroupType type, string unitTyp)
+        {
+            Name = name;
+            Comment = comment;
+            Locked = locked == GTYesNo.Yes;
+            _systemEnvId = systemEnvId;
+            Id = id;
+            Type = type;
+            UnitTyp = unitTyp;
+        }
 
         public string Comment { get; set; }
         public long Id { get; set; }

@@ -32,6 +32,29 @@ public class GTSimpleGroupEntryDto : GTBindableBase
 
     private ICommand _textBoxButtonCmdWithParameter;
 
+    public GTSimpleGroupEntryDto(string name, GTGroupType type, long groupId)
+        : this(name, "", "", "", "", "", false, false, type, 0, groupId, "")
+    {
+    }
+
+    public GTSimpleGroupEntryDto(string name, string alias, string aliasShort, string aliasLong, string comment, string email,
+        bool locked, bool isGardenorAdmin, GTGroupType type, long id = 0, long groupId = -1, string groupName = "")
+    {
+        _name = name;
+        _alias = alias;
+        _aliasShort = aliasShort;
+        _aliasLong = aliasLong;
+        Comment = comment;
+        Email = email;
+        Locked = locked;
+        IsGardenorAdmin = isGardenorAdmin;
+        Type = type;
+        Id = id;
+        GroupId = groupId;
+        GroupName = groupName;
+        CalcDisplayName();
+    }
+
     public string Alias
     {
         get => _alias;

@@ -12,6 +12,19 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 /// </summary>
 public class GTSimpleProjectDto : GTBindableBaseNoValidation {
 
+    public GTSimpleProjectDto(string name, string comment, bool locked, bool groupControl, GTProjectType projectType, long id,
+        long groupId, string groupName, string prjImage) {
+        Name = name;
+        Comment = comment;
+        Locked = locked;
+        GroupControl = groupControl;
+        ProjectType = projectType;
+        Id = id;
+        GroupId = groupId;
+        GroupName = groupName;
+        PrjImage = prjImage;
+    }
+
     public string Comment { get; set; }
 
     /// <value>

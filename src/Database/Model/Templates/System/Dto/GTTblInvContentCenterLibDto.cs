@@ -1,4 +1,3 @@
-using Database.Model.Templates.System.Dto.Interface;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DB.DTO;
 using Shared.Messages.Impl;
@@ -120,7 +119,7 @@ namespace Database.Model.Templates.System.Dto
 
             // Template copies point back to the first entry: a copy of a copy keeps the earliest
             // OriginalId instead of taking the Id of the copy it came from.
-            if (UsageType == GTUsageType.Template)
+            if (UsageType == GTUsageType.SysEnv)
                 newDto.OriginalId = OriginalId ?? Id;
 
             return newDto;

@@ -93,7 +93,7 @@ public class GTTblInvProjectPathLibDto : GTBindableBaseNoValidation, IGTInvLibDt
 		LibPath = LibPath,
 		PathName = PathName,
 		UsageType = UsageType,
-		OriginalId = UsageType == GTUsageType.User ? OriginalId ?? Id : null
+		OriginalId = UsageType == GTUsageType.SysEnv ? OriginalId ?? Id : null
 	};
 
 	/// <summary>

@@ -121,7 +121,7 @@ namespace Database.Model.Templates.System.Dto
                 ProteinLibType = ProteinLibType
             };
 
-            if (UsageType == GTUsageType.Active)
+            if (UsageType == GTUsageType.SysEnv)
             {
                 // For an active usage the copy points back to the first record in the chain: a
                 // copy of a copy keeps the existing OriginalId instead of taking the intermediate

@@ -1,0 +1,3 @@
+namespace Database.Model.Templates.System;
+
+public interface IGTStorage;
