@@ -75,6 +75,20 @@ namespace GARDENOR.Shared.DB.Model
             return new SutEntities($"data source={dbFile.Replace("\\\\", "\\\\\\\\")};Password=<DATABASE_PASSWORD>");
         }
 
+        /// <summary>
+        /// Makes a new sut.db from the schema shipped in the program (sut.sql: SutEntities' tables and the global
+        /// settings of each product), opened with the database password.
+        /// </summary>
+        internal static void CreateDatabase(string dbFile)
+        {
+            using var stream = typeof(SutEntities).Assembly.GetManifestResourceStream("GARDENOR.Shared.DB.Model.sut.sql");
+            using var connection = new SqliteConnection($"data source={dbFile};Password=<DATABASE_PASSWORD>");
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = new StreamReader(stream!).ReadToEnd();
+            command.ExecuteNonQuery();
+        }
+
         public override int SaveChanges()
         {
             // Saves are ignored unless the gardenor:admin argument was given. Returning 0 reports
