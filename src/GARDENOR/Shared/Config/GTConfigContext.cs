@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Conventions;
 using GARDENOR.Shared.Config.Model;
 
 namespace GARDENOR.Shared.Config;
@@ -62,6 +63,12 @@ internal class GTConfigContext : DbContext
     {
         optionsBuilder.UseSqlite(_connection);
     }
+
+    /// <summary>
+    /// Columns of reference type are optional, as the database stores them, whatever the nullable annotations say.
+    /// </summary>
+    protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder) =>
+        configurationBuilder.Conventions.Remove<NonNullableReferencePropertyConvention>();
 
     public static GTConfigContext Create(string db)
     {

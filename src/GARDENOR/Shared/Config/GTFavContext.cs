@@ -1,6 +1,7 @@
 using System;
 using GARDENOR.Messages;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Conventions;
 using Microsoft.Data.Sqlite;
 using NLog;
 using Shared.Messages.Impl;
@@ -38,6 +39,12 @@ internal class GTFavContext : DbContext
 	{
 		optionsBuilder.UseSqlite(_connection);
 	}
+
+	/// <summary>
+	/// Columns of reference type are optional, as the database stores them, whatever the nullable annotations say.
+	/// </summary>
+	protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder) =>
+		configurationBuilder.Conventions.Remove<NonNullableReferencePropertyConvention>();
 
 	public static GTFavContext Create(string db)
 	{

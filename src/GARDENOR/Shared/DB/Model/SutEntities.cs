@@ -12,6 +12,7 @@ using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.EntityFrameworkCore.Metadata.Conventions;
 using NLog;
 using Shared.DB.Model;
 using Shared.Messages;
@@ -284,6 +285,12 @@ namespace GARDENOR.Shared.DB.Model
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder) =>
             optionsBuilder.UseSqlite(_connection).ConfigureWarnings(warnings =>
                 warnings.Ignore(RelationalEventId.NonTransactionalMigrationOperationWarning));
+
+        /// <summary>
+        /// Columns of reference type are optional, as the database stores them, whatever the nullable annotations say.
+        /// </summary>
+        protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder) =>
+            configurationBuilder.Conventions.Remove<NonNullableReferencePropertyConvention>();
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {

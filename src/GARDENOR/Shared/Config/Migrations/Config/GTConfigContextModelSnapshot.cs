@@ -23,12 +23,10 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -44,12 +42,10 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("File")
-                        .IsRequired()
                         .HasMaxLength(100)
                         .HasColumnType("TEXT");
 
                     b.Property<string>("Hash")
-                        .IsRequired()
                         .HasMaxLength(36)
                         .HasColumnType("TEXT");
 
@@ -82,12 +78,10 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Destination")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
                     b.Property<string>("ServerPath")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -109,11 +103,9 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("LoginTime")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.Property<string>("UserName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -132,12 +124,10 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("CustomProjectName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -148,7 +138,6 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -173,12 +162,10 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Path")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
                     b.Property<string>("Time")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -194,11 +181,9 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Dn")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.Property<string>("GroupName")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.HasKey("Id");
@@ -216,7 +201,6 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Entry")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -235,7 +219,6 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.Property<long>("UnitId")
@@ -279,22 +262,18 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("LastChanged")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.Property<long>("Length")
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("MessagePath")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.Property<string>("MessengerName")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.Property<string>("TimeRead")
-                        .IsRequired()
                         .HasColumnType("TEXT");
 
                     b.HasKey("Id");

@@ -46,12 +46,10 @@ namespace GARDENOR.Shared.Config.Migrations.Fav
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("CustomProjectName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 
@@ -62,7 +60,6 @@ namespace GARDENOR.Shared.Config.Migrations.Fav
                         .HasColumnType("INTEGER");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("TEXT");
 

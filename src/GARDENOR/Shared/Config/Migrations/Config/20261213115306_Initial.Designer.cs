@@ -9,7 +9,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace GARDENOR.Shared.Config.Migrations.Config
 {
     [DbContext(typeof(GTConfigContext))]
-    [Migration("20261213114054_Initial")]
+    [Migration("20261213115306_Initial")]
     partial class Initial
     {
     }

@@ -9,7 +9,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace GARDENOR.Shared.Config.Migrations.Fav
 {
     [DbContext(typeof(GTFavContext))]
-    [Migration("20261213114102_Initial")]
+    [Migration("20261213115314_Initial")]
     partial class Initial
     {
     }

@@ -47,8 +47,8 @@ namespace GARDENOR.Shared.Config.Migrations.Config
                 {
                     Id = table.Column<long>(type: "INTEGER", nullable: false)
                         .Annotation("Sqlite:Autoincrement", true),
-                    File = table.Column<string>(type: "TEXT", maxLength: 100, nullable: false),
-                    Hash = table.Column<string>(type: "TEXT", maxLength: 36, nullable: false)
+                    File = table.Column<string>(type: "TEXT", maxLength: 100, nullable: true),
+                    Hash = table.Column<string>(type: "TEXT", maxLength: 36, nullable: true)
                 },
                 constraints: table =>
                 {
