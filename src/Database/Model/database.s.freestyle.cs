@@ -1,5 +1,4 @@
 using PostSharp.Patterns.Model;
-using PostSharp.Patterns.Recording;
 
 using Database.Model.Templates.System;
 using Database.Model.System;

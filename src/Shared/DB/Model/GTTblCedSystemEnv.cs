@@ -9,7 +9,6 @@ using Microsoft.EntityFrameworkCore;
 using System.Diagnostics.CodeAnalysis;
 using App_CED.DApp.CoCreate.Enum;
 using Microsoft.Extensions.DependencyInjection;
-using Database.Model.Model;
 
 namespace Shared.DB.Model
 {

@@ -3,7 +3,6 @@ using Database.Model.System;
 using Database.Model.Templates.System;
 using Shared.DApp;
 using Shared.Enums.SUT;
-using Shared.UI.Model;
 using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Shared.DB.Model;

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using App_SolidWorks.DApp.SolidWorks.Enums;
 using Database.Model.System;
 using Database.Model.Templates.System;
-using Shared.Enums.SolidWorks;
 using Shared.Enums.SUT;
 
 namespace Shared.DB.Model;

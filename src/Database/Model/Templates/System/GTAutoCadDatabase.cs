@@ -4,8 +4,9 @@ using GARDENOR.Shared.AppStatus;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
-using Shared.DB.Model;
+using Shared.AppStatus;
 using Shared.DB.DTO;
+using Shared.DB.Model;
 
 namespace Database.Model.Templates.System;
 
@@ -65,7 +66,7 @@ public class GTAutoCadDatabase : GTAbstractAppDatabase<IGTAcadSystemEnvs>
     {
         // Admins get the stored defaults with id 1; everyone else gets a fresh settings object
         // merged from the chosen units.
-        return AppContext.AppStatus.Contains(Shared.AppStatus.GTAppStates.Admin)
+        return AppContext.AppStatus.Contains(GTAppStates.Admin)
             ? SutDbContext.Db.GetSystemEnv<IGTAcadSystemEnvs>(1)
             : GetMergedSystemEnvs(new GTTblAcadSystemEnv().AsInterface(), units);
     }

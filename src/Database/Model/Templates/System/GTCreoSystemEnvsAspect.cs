@@ -5,11 +5,9 @@ using System.Diagnostics;
 
 using Entities.Model;
 using PostSharp.Aspects;
-using PostSharp.Patterns.Collections;
 using PostSharp.Patterns.Model;
 using PostSharp.Serialization;
 
-using GTAssemblyModel.App.X;
 using M = Database.Model;
 
 using Database.Model;
@@ -17,7 +15,6 @@ using PostSharp.Aspects.Advices;
 using Shared.Enums.SUT;
 using Api.Enums.SUT;
 using CreoApp.Install.Enum;
-using GtApp.XModel.Info;
 using System.Net.NetworkInformation;
 
 namespace Database.Model.Templates.System

@@ -12,6 +12,7 @@ using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.EntityFrameworkCore.Metadata.Conventions;
 using NLog;
 using Shared.DB.Model;
 using Shared.Messages;
@@ -73,6 +74,20 @@ namespace GARDENOR.Shared.DB.Model
             Logger.Info("Using db {0}", dbFile);
             // The path is embedded unquoted in the connection string, with the database password.
             return new SutEntities($"data source={dbFile.Replace("\\\\", "\\\\\\\\")};Password=<DATABASE_PASSWORD>");
+        }
+
+        /// <summary>
+        /// Makes a new sut.db from the schema shipped in the program (sut.sql: SutEntities' tables and the global
+        /// settings of each product), opened with the database password.
+        /// </summary>
+        internal static void CreateDatabase(string dbFile)
+        {
+            using var stream = typeof(SutEntities).Assembly.GetManifestResourceStream("GARDENOR.Shared.DB.Model.sut.sql");
+            using var connection = new SqliteConnection($"data source={dbFile};Password=<DATABASE_PASSWORD>");
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = new StreamReader(stream!).ReadToEnd();
+            command.ExecuteNonQuery();
         }
 
         public override int SaveChanges()
@@ -270,6 +285,12 @@ namespace GARDENOR.Shared.DB.Model
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder) =>
             optionsBuilder.UseSqlite(_connection).ConfigureWarnings(warnings =>
                 warnings.Ignore(RelationalEventId.NonTransactionalMigrationOperationWarning));
+
+        /// <summary>
+        /// Columns of reference type are optional, as the database stores them, whatever the nullable annotations say.
+        /// </summary>
+        protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder) =>
+            configurationBuilder.Conventions.Remove<NonNullableReferencePropertyConvention>();
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
