@@ -107,7 +107,7 @@ namespace GARDENOR.License
                 // The configured value is used only when AutoCheckin status is set and the value
                 // is at least MinTimeCheckIn. For example, 90 gives 120, 300 gives 300, and a null
                 // setting gives 120.
-                var autoTime = StarterContext.GardeNorStati.Contains(Shared.DB.Enums.GTGardenorStatus.AutoCheckin) ?
+                var autoTime = StarterContext.GardeNorStati.Contains(global::Shared.DB.Enums.GTGardenorStatus.AutoCheckin) ?
                     (ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().LicenseAutoCheckin >= MinTimeCheckIn ? 
                         ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().LicenseAutoCheckin ?? MinTimeCheckIn : MinTimeCheckIn) 
                     : MinTimeCheckIn;

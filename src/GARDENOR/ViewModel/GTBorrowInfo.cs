@@ -1,4 +1,3 @@
-using GARDENOR.Clocking.ViewModel;
 using GARDENOR.Shared.Lics;
 using PostSharp.Patterns.Model;
 using System.Collections.Generic;
@@ -7,7 +6,7 @@ using System.Windows;
 namespace GARDENOR.ViewModel
 {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    public class GTBorrowInfo : Shared.ViewModel.GTBindableBaseNoValidation
+    public class GTBorrowInfo : global::Shared.ViewModel.GTBindableBaseNoValidation
     {
         string gtfcEndDate;
         public string GtfcEndDate { get => gtfcEndDate; set => gtfcEndDate = value; }

@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.DApp.SolidWorks.License.impl;
 using GARDENOR.DApp.SolidWorks.UI.ViewModel;
 using PostSharp.Patterns.Model;
+using Shared.Enums.SUT;
 using Shared.ViewModel;
 
 namespace GARDENOR.DApp.SolidWorks.License.Data;
@@ -14,6 +15,15 @@ namespace GARDENOR.DApp.SolidWorks.License.Data;
 public class GTSolidWorksLicServer : GTBindableBaseNoValidation
 {
     private bool _up;
+
+    public GTSolidWorksLicServer(string name)
+    {
+        Name = name;
+        NotRequested = true;
+        var usedBy = ValidationContext.SystemEnvHandler.GetSysEnv<Database.Model.Templates.System.IGTSwxSystemEnvs>().GetUsedBy == GTYesNo.Yes;
+        Requester = new GTSolidWorksLicContext(usedBy ? new GTSwLicUserAnalyzerFactory() : new GTSwLicAnalyzerFactoryWithoutUser());
+        RegisterInViewModel();
+    }
 
     public bool Down
     {

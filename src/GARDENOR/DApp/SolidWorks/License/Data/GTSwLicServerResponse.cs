@@ -34,6 +34,29 @@ namespace GARDENOR.DApp.SolidWorks.License.Data
 
         #endregion
 
+        public GTSwLicServerResponse(String featureName, String used, String total)
+        {
+            FeatureName = featureName;
+            User = new List<GTPtcLicUser>();
+            AddUsed(used);
+            AddFree(total);
+        }
+
+        public GTSwLicServerResponse(GTSwLicServerResponse other)
+        {
+            FeatureName = other.FeatureName;
+            Free = other.Free;
+            Used = other.Used;
+            Version = other.Version;
+            VendorStringSd = other.VendorStringSd;
+            VendorStringSn = other.VendorStringSn;
+            IsBorrowed = other.IsBorrowed;
+            StartDate = other.StartDate;
+            BorrowedTimeLeft = other.BorrowedTimeLeft;
+            BorrowedTimeTotal = other.BorrowedTimeTotal;
+            User = new List<GTPtcLicUser>(other.User);
+        }
+
         #region NotifyProperty
 
         public Int32 BorrowedTimeLeft

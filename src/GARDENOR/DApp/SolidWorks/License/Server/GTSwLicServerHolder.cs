@@ -10,6 +10,7 @@ using GARDENOR.DApp.SolidWorks.License.events;
 using GARDENOR.DApp.SolidWorks.UI.ViewModel;
 using NLog;
 using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.Threading;
 
 namespace GARDENOR.DApp.SolidWorks.License.Server;

@@ -12,6 +12,35 @@ namespace GARDENOR.Shared.DApp.Creo.License
     [Serializable]
     public class GTLicServerResponse : GTBindableBaseNoValidation
     {
+        public GTLicServerResponse(string featureName, string translatedFeatureName, string used, string free, bool floating,
+            bool isBase, string triadServers, bool notFound)
+        {
+            FeatureName = featureName;
+            TranslatedFeatureName = translatedFeatureName;
+            AddUsed(used);
+            AddFree(free);
+            IsBase = isBase;
+            IsExtension = !isBase && !floating;
+            IsOption = !isBase && floating;
+            TriadServers = triadServers;
+            NotFound = notFound;
+            User = new List<GTPtcLicUser>();
+        }
+
+        public GTLicServerResponse(GTLicServerResponse other)
+        {
+            FeatureName = other.FeatureName;
+            TranslatedFeatureName = other.TranslatedFeatureName;
+            Used = other.Used;
+            Free = other.Free;
+            IsBase = other.IsBase;
+            IsExtension = other.IsExtension;
+            IsOption = other.IsOption;
+            TriadServers = other.TriadServers;
+            NotFound = other.NotFound;
+            User = new List<GTPtcLicUser>(other.User);
+        }
+
         public string FeatureName { get; set; }
 
         public int Free { get; set; } = 0;

@@ -5,6 +5,7 @@ using System.Threading;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using HtmlAgilityPack;
 using PostSharp.Patterns.Model;
+using Shared.Enums.SUT;
 using Shared.ViewModel;
 
 namespace GARDENOR.Shared.DApp.Creo.License
@@ -12,6 +13,15 @@ namespace GARDENOR.Shared.DApp.Creo.License
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTPtcLicServer : GTBindableBaseNoValidation {
         private bool _up;
+
+        public GTPtcLicServer(string name) {
+            Name = name;
+            NotRequested = true;
+            var usedBy = ValidationContext.SystemEnvHandler.GetSysEnv<Database.Model.Templates.System.IGTCreoSystemEnvs>().GetUsedBy == GTYesNo.Yes;
+            Requester = new GTPtcLicenseContext(usedBy ? new GTLicUserAnalyzerFactory() : new GTLicAnalyzerFactoryWithoutUser());
+            GTPtcLicServerAdded();
+        }
+
         public bool Down { get; set; }
         public string Name { get; set; }
         public bool NotRequested { get; set; }

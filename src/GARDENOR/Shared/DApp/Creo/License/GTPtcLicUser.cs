@@ -11,6 +11,12 @@ namespace GARDENOR.Shared.DApp.Creo.License
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTPtcLicUser : GTBindableBaseNoValidation
     {
+        public GTPtcLicUser(string name, string computer)
+        {
+            Name = name;
+            Computer = computer;
+        }
+
         ///<summary>
         /// Gets or sets the Alias.
         ///</summary>

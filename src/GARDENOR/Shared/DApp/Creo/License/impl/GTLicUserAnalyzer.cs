@@ -1,3 +1,4 @@
+using Shared.Extensions;
 using Shared.Threading;
 using System;
 using System.Linq;

@@ -1,0 +1,6 @@
+namespace GARDENOR.ViewModel;
+
+public class GTUserRightDetailsViewModel(long userId)
+{
+    public long UserId { get; } = userId;
+}

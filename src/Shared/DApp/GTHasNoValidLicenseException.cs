@@ -1,0 +1,5 @@
+namespace Shared.DApp;
+
+public class GTHasNoValidLicenseException : Exception
+{
+}

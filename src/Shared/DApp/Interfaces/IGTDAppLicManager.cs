@@ -1,0 +1,5 @@
+namespace Shared.DApp.Interfaces;
+
+public interface IGTDAppLicManager
+{
+}

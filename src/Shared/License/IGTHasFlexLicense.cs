@@ -1,0 +1,5 @@
+namespace Shared.License;
+
+public interface IGTHasFlexLicense
+{
+}
