@@ -1,4 +1,3 @@
-using GARDENOR.Clocking.ViewModel;
 using GARDENOR.Shared.Lics;
 using PostSharp.Patterns.Model;
 using System.Collections.Generic;
