@@ -37,7 +37,7 @@ public class GTCommClient
     public void InvokeStartProject(string projectName, string cmdArgs)
     {
         Logger.Info("Sending start project {0}", projectName);
-        SendMessage(_client, new GTRemoteMessage(GTRemoteMessageType.StartProject, [GTCommUtil.GenerateToken(), projectName, cmdArgs]));
+        SendMessage(_client, new GTRemoteMessage(GTRemoteMessageType.StartProject, new List<string> { GTCommUtil.GenerateToken(), projectName, cmdArgs }));
     }
 
     /// <summary>

@@ -1,15 +1,14 @@
 using System;
-using GARDENOR.Shared.Comm;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.Messages.Impl;
 using NLog;
+using Newtonsoft.Json.Linq;
 using Shared.Messages;
 using Shared.Threading;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Windows;
-using GARDENOR.Shared.Comm.Messages;
 
 namespace GARDENOR.Comm
 {
@@ -28,7 +27,7 @@ namespace GARDENOR.Comm
                     msg.Result = AreYouThere(msg.Token);
                     break;
                 case GTRemoteMessageType.StartProject:
-                    List<string> strings = msg.Payload as List<string>;
+                    List<string> strings = JArray.FromObject(msg.Payload).ToObject<List<string>>();
                     msg.Result = StartProject(msg.Token, strings[1],
                         strings[2]);
                     break;

@@ -1,6 +1,5 @@
 using Shared.AppStatus;
 using GARDENOR.Core;
-using GARDENOR.Core.DApp.Freestyle;
 using GARDENOR.Sync;
 
 namespace GARDENOR.Sync;

@@ -12,7 +12,7 @@ internal class GTAllUserDataSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTF
   private const string FolderToWatch = "userdata";
   private const string Subfolder = "allusers";
 
-  public GTAllUserDataSyncher() : base("AllUserdata Syncher", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTAllUserDataSyncher() : base("AllUserdata Syncher", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
   }
 
   protected override void CheckFilesToCopy() {

@@ -10,6 +10,7 @@ using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Sync;
 using Shared.Util;
+using AppStatus = Shared.AppStatus;
 
 namespace GARDENOR.Sync;
 
@@ -104,7 +105,7 @@ internal class GTApplicationSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTF
   protected override void FindDifferences(bool rootFolderIncluded = false, bool checkForNoSubDirs = false) {
     var worker = SyncWorker;
 
-    _ = GetFiles(rootFolderIncluded, checkForNoSubDirs);
+    GetFiles(rootFolderIncluded, checkForNoSubDirs);
     // The list is filtered on a copy because the queue being enumerated must not change during the
     // loop.
     var copyOfServerFiles = worker.SourceFileHandler.Files.ToList();

@@ -9,7 +9,7 @@ namespace GARDENOR.Sync;
 internal class GTDataLibSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler {
   private const string FolderToWatch = "datalib";
 
-  public GTDataLibSyncher() : base("DataLib", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTDataLibSyncher() : base("DataLib", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
   }
 
   protected override void CheckFilesToCopy() {

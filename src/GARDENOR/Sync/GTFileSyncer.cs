@@ -27,6 +27,7 @@ using Shared.Sync;
 using System.ComponentModel;
 using Shared.Messages;
 using Shared.i18n;
+using AppStatus = Shared.AppStatus;
 
 namespace GARDENOR.Sync
 {

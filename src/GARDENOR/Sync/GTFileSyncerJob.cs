@@ -7,7 +7,7 @@ using Shared.DB.DTO;
 using Shared.Enums.SUT;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Database.Model.System;
+using Shared.Extensions;
 using Database.Model.Templates.System;
 
 

@@ -151,7 +151,7 @@ namespace GARDENOR.Sync
 
                         // Pausing ends the thread before anything is added to fileList, so files
                         // gathered so far are dropped.
-                        if (AppContext.AppStatus.Contains(AppStatus.GTAppStates.SyncPaused))
+                        if (AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.SyncPaused))
                         {
                             stop();
                             return;
@@ -189,7 +189,7 @@ namespace GARDENOR.Sync
             {
                 Parallel.ForEach(listToWatch, (watchDir, state) =>
                 {
-                    if (AppContext.AppStatus.Contains(AppStatus.GTAppStates.SyncPaused))
+                    if (AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.SyncPaused))
                     {
                         stop();
                         // Break does not stop the current iteration, so this folder is still

@@ -1,4 +1,3 @@
-using GARDENOR.Shared.Core;
 using GARDENOR.Shared.Sync;
 using PostSharp.Patterns.Contracts;
 using Shared.Extensions;
@@ -13,7 +12,7 @@ internal class GTPersonalUserDataSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>,
   private const string FolderToWatch = "userdata";
   private readonly string _subfolder;
 
-  public GTPersonalUserDataSyncher() : base("Personal Userdata Syncher", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTPersonalUserDataSyncher() : base("Personal Userdata Syncher", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
     // If the user or alias is missing, the subfolder is empty and CheckFilesToCopy does nothing.
     _subfolder = SutDbContext.Db.GetUserByName(GTAppUtil.GetUserName())?.TxtSutAlias ?? string.Empty;
   }

@@ -3,6 +3,7 @@ using GARDENOR.Shared.Sync;
 using Shared.Const;
 using Shared.Extensions;
 using Shared.Sync;
+using Shared.Util;
 
 namespace GARDENOR.Sync;
 
@@ -11,14 +12,14 @@ namespace GARDENOR.Sync;
 /// parametric and elements_direct.
 /// </summary>
 internal class GTPlatformSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler {
-  public GTPlatformSyncher() : base("Platform Syncher", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTPlatformSyncher() : base("Platform Syncher", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
   }
 
   protected override void CheckFilesToCopy() {
     var worker = SyncWorker;
 
     //Wait 1 Second until db is syncing is finished. If not check directories cause db means sut version folder is empty
-    for (var syncCounter = 0; AppContext.AppStatus.Contains(AppStatus.GTAppStates.DbIsSyncing) && syncCounter < 100;
+    for (var syncCounter = 0; AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.DbIsSyncing) && syncCounter < 100;
          syncCounter++) {
       Thread.Sleep(10);
     }
@@ -32,7 +33,7 @@ internal class GTPlatformSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFile
         .Select(x => x.GetRawConstantValue()!.ToString()!).ToList();
       client.AddRange(new List<string> {"parametric", "elements_direct", "userdata", "software", "datalib"});
       var excludeFolders = client.ToList();
-      _ = SearchFoldersRecursiveWithExcludeList(excludeFolders, false);
+      SearchFoldersRecursiveWithExcludeList(excludeFolders, false);
       var serverFilesTmp = new ConcurrentQueue<GTFileInfo>();
       var serverDirectoriesTmp = new ConcurrentQueue<string>();
 

@@ -9,7 +9,7 @@ namespace GARDENOR.Sync;
 /// _Information and _Images are excluded.
 /// </summary>
 internal class GTRestSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler {
-  public GTRestSyncher() : base("Rest Syncher", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTRestSyncher() : base("Rest Syncher", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
   }
 
   protected override void CheckFilesToCopy() {

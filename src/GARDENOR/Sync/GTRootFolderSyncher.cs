@@ -7,7 +7,7 @@ namespace GARDENOR.Sync;
 /// Syncs only the files directly in the installation root; SearchExplicitFolder is not recursive.
 /// </summary>
 internal class GTRootFolderSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler {
-  public GTRootFolderSyncher() : base("Root Folder Syncher", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTRootFolderSyncher() : base("Root Folder Syncher", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
   }
 
   protected override void CheckFilesToCopy() {

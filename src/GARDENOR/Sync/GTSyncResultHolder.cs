@@ -15,7 +15,7 @@ using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.Messages;
-using Shared.MvvmDialogs;
+using Shared.Messages.Impl;
 using Shared.Sync.Result;
 using Shared.Util;
 using Shared.ViewModel;
@@ -29,6 +29,13 @@ public class GTSyncResultHolder : GTBindableBaseNoValidation
 {
     private static readonly Logger Logger = LogManager.GetLogger(typeof(GTSyncResultHolder).ToString());
     private static readonly object Sync = new();
+
+    public GTSyncResultHolder()
+    {
+        GTMessenger.Register<GTAddSyncResultMessage>(this, AddSyncError);
+        GTMessenger.Register<GTSyncErrorClearMessage>(this, Clear);
+        GTMessenger.Register<GTSyncFinishedMessage>(this, SendReportToServer);
+    }
 
     //Synchronized doesn't work because its not called in the reciever window thread
     /*

@@ -6,7 +6,6 @@ using Shared;
 using Shared.AppStatus;
 using Shared.Enums.SUT;
 using Shared.Extensions;
-using Shared.Log;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Sync;

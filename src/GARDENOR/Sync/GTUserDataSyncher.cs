@@ -10,7 +10,7 @@ namespace GARDENOR.Sync;
 internal class GTUserDataSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler {
   private const string FolderToWatch = "userdata";
   private readonly string _subfolder;
-  public GTUserDataSyncher() : base("Userdata Syncher", AppStatus.GTAppStates.SystemSyncRunning) {
+  public GTUserDataSyncher() : base("Userdata Syncher", global::Shared.AppStatus.GTAppStates.SystemSyncRunning) {
     _subfolder = GTAppUtil.GetUserName();
   }
 

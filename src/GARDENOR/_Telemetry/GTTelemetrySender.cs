@@ -38,7 +38,7 @@ internal class GTTelemetrySender : IGTTelemetrySender
 
     public async Task<GTTelemetryUser> SendUserAsync(GTTelemetryUser user)
     {
-        var response = await SendMessage(user, "https://telemetry.example/api/SendUser?code=YOUR_FUNCTION_KEY");
+        var response = await SendMessage(user, GTAbstractTelemetryData.ResolveUrl("https://telemetry.example/api/SendUser?code=YOUR_FUNCTION_KEY"));
         if (response.IsSuccessStatusCode)
         {
             var responseString = await response.Content.ReadAsStringAsync();

@@ -412,6 +412,8 @@ namespace Shared.Extensions
                    settingToResolveUpper.Contains("%GARDENOR_SERVER_DIR%");
         }
 
+        public static string ResolveSetting(this string settingToResolve) => ResolveSetting(settingToResolve, null);
+
         private static string ResolveSetting(string settingToResolve, System.Diagnostics.Process p)
         {
             if (settingToResolve.IsEmpty())

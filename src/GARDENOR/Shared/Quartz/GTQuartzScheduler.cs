@@ -61,7 +61,7 @@ public class GTQuartzScheduler
     /// Any failure, including a job key that already exists, is swallowed, and nothing tells the
     /// caller.
     /// </summary>
-    public async Task StartJobAsync(IJobDetail job, ITrigger trigger, bool triggerJob)
+    public async Task StartJobAsync(IJobDetail job, ITrigger trigger, bool triggerJob = false)
     {
         try
         {

@@ -1,0 +1,39 @@
+using LibGit2Sharp;
+using NLog;
+using Shared.AppStatus;
+using Shared.Messages;
+using Shared.Messages.Impl;
+
+namespace GARDENOR.Shared.Sync.Impl_V2;
+
+/// <summary>
+/// Brings the local copy to the state of the Git remote: a clone the first time, then fetch and hard reset
+/// to the tracked branch. A changed GARDENOR.exe asks for a restart.
+/// </summary>
+public class GTGitSync
+{
+    private static readonly Logger Logger = LogManager.GetLogger(typeof(GTGitSync).ToString());
+
+    public GTGitSync(string remote, string local)
+    {
+        if (!Repository.IsValid(local))
+        {
+            Logger.Info("Cloning {0} to {1}", remote, local);
+            Repository.Clone(remote, local);
+            return;
+        }
+
+        using var repo = new Repository(local);
+        Commands.Fetch(repo, "origin", [], null, "sync");
+        var tip = repo.Head.TrackedBranch?.Tip ?? repo.Branches[$"origin/{repo.Head.FriendlyName}"].Tip;
+        if (repo.Head.Tip?.Sha == tip.Sha) return;
+        var changes = repo.Diff.Compare<TreeChanges>(repo.Head.Tip?.Tree, tip.Tree);
+        Logger.Info("Updating {0} to {1}: {2} changes", local, tip.Sha, changes.Count);
+        if (changes.Any(c => c.Path.EndsWith("GARDENOR.exe", StringComparison.OrdinalIgnoreCase)))
+        {
+            GTMessenger.Send(new GTAddAppStatus(GTAppStates.NeedsRestart));
+        }
+
+        repo.Reset(ResetMode.Hard, tip);
+    }
+}
