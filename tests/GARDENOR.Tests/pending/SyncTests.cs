@@ -20,6 +20,10 @@ using Xunit;
 
 namespace GARDENOR.Tests;
 
+// Tests of J34, J41, J43 and the Git sync/push of J32 that wait for the sync, comm and telemetry folders to be in the
+// build, and for the application context to be reachable without WPF (GTContextProvider registers MainWindow, and the
+// loggers named with typeof(App) load App). Checked with the contexts replaced by throwaway shims: git, pipe and
+// telemetry posting pass on Linux.
 public class SyncTests : IDisposable
 {
     private readonly string _root = Directory.CreateTempSubdirectory("gardenor-sync").FullName;
