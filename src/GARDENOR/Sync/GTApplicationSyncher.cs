@@ -105,7 +105,7 @@ internal class GTApplicationSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTF
   protected override void FindDifferences(bool rootFolderIncluded = false, bool checkForNoSubDirs = false) {
     var worker = SyncWorker;
 
-    _ = GetFiles(rootFolderIncluded, checkForNoSubDirs);
+    GetFiles(rootFolderIncluded, checkForNoSubDirs);
     // The list is filtered on a copy because the queue being enumerated must not change during the
     // loop.
     var copyOfServerFiles = worker.SourceFileHandler.Files.ToList();

@@ -1,4 +1,3 @@
-using GARDENOR.Shared.Core;
 using GARDENOR.Shared.Sync;
 using PostSharp.Patterns.Contracts;
 using Shared.Extensions;

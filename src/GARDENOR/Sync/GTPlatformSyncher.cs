@@ -33,7 +33,7 @@ internal class GTPlatformSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFile
         .Select(x => x.GetRawConstantValue()!.ToString()!).ToList();
       client.AddRange(new List<string> {"parametric", "elements_direct", "userdata", "software", "datalib"});
       var excludeFolders = client.ToList();
-      _ = SearchFoldersRecursiveWithExcludeList(excludeFolders, false);
+      SearchFoldersRecursiveWithExcludeList(excludeFolders, false);
       var serverFilesTmp = new ConcurrentQueue<GTFileInfo>();
       var serverDirectoriesTmp = new ConcurrentQueue<string>();
 
