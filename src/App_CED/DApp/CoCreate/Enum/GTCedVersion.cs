@@ -115,5 +115,11 @@ namespace App_CED.DApp.CoCreate.Enum
         [GTDisplayName("Direct Modeling 20.6")]
         [GTAppDefinition(typeof(GTModeling206Definition))] 
         DM206 = 22,
+        /// <summary>
+        /// Modeling 2025 runs from the project's own install folder (SDDIR).
+        /// </summary>
+        [GTDeprecationType(false)]
+        [GTDisplayName("Direct Modeling 2025")]
+        WF2025 = 23,
     }
 }

@@ -22,6 +22,10 @@ public class GTAutoCadProject :
     GTGenericProject<IGTAcadProject, GTAutoCadApp, IGTAcadSystemEnvs, GTAutoCadViewModelHandler, GTAutoCadUiCreator,
         GTAutoProjectLicenseContext>
 {
+    public GTAutoCadProject(GTAutoCadApp app, IGTAcadProject prj, IGTAcadSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+    {
+    }
+
     /// <summary>
     /// A new admin control is built on every read of this property.
     /// </summary>

@@ -24,6 +24,10 @@ namespace GARDENOR.Core.DApp.CedDrafting
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed partial class GTDraftingProject : GTGenericProject<GTCreoProjectDto, GTDraftingApp, IGTAutoProjectSystemEnvs, GTDraftingViewModelHandler, GTDraftingAppUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTDraftingProject(GTDraftingApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Both assignments only fill in missing values, so calling this again keeps an existing
         /// handler and view model.

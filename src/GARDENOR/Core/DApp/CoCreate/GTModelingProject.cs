@@ -34,6 +34,10 @@ namespace GARDENOR.Core.DApp.CoCreate
     public sealed class GTModelingProject : GTAbstractProject<GTModelingApp, GTTblCedProjectDTO, IGTCedSystemEnvs,
         GTModelingViewModelHandler, GTCedLicenseContext>
     {
+        public GTModelingProject(GTModelingApp app, GTTblCedProjectDTO prj, IGTCedSystemEnvs sysEnv, GTCedLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         public override string BorrowEndDate { get; set; }
         /// <summary>
         /// Builds a new admin control on every read rather than caching one.

@@ -19,6 +19,10 @@ namespace GARDENOR.Core.DApp.CreoView
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTCreoViewProject : GTGenericProject<GTCreoProjectDto, GTCreoViewApp, IGTAutoProjectSystemEnvs, GTCreoViewViewModelHandler, GTCreoViewUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTCreoViewProject(GTCreoViewApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Both assignments use ??=, so calling this again keeps the existing handler and view
         /// model.

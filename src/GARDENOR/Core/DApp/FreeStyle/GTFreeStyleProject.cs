@@ -63,6 +63,10 @@ namespace GARDENOR.Core.DApp.FreeStyle
         IGTFreestyleSystemEnvs, GTFreeStyleViewModelHandler,
         GTFreeStyleUiCreator, GTFreeStyleLicenseContext>
     {
+        public GTFreeStyleProject(GTFreeStyleApp app, GTFreeStyleProjectDto prj, IGTFreestyleSystemEnvs sysEnv, GTFreeStyleLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         public override GTProjectType ProjectType => GTProjectType.FreeStyle;
 
         public override void CreateViewModel(GTFreeStyleApp app)

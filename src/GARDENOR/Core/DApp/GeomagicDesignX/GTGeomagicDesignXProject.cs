@@ -19,6 +19,10 @@ namespace GARDENOR.Core.DApp.GeomagicDesignX
         GTGeomagicDesignXUiCreator,
         AutoProjectApp.DApp.GTAutoProjectLicenseContext>
     {
+        public GTGeomagicDesignXProject(GTGeomagicDesignXApp app, GARDENOR.Shared.DB.DTO.GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, AutoProjectApp.DApp.GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Reuses the app's view model handler when none is set and creates the app view model only
         /// once, so repeated calls keep the existing instance.

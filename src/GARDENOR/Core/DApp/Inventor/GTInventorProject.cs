@@ -38,6 +38,10 @@ namespace GARDENOR.Core.DApp.Inventor;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public sealed class GTInventorProject : GTAbstractProject<GTInventorApp, IGTInvProject, IGTInvSystemEnvs, GTInventorViewModelHandler, GTInventorLicenseContext>
 {
+    public GTInventorProject(GTInventorApp app, IGTInvProject prj, IGTInvSystemEnvs sysEnv, GTInventorLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+    {
+    }
+
     private readonly string _origLang;
 
     private UIElement _cui;

@@ -12,6 +12,10 @@ namespace GARDENOR.Core.DApp.KeyShot
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed partial class GTKeyShotProject : GTGenericProject<GTCreoProjectDto, GTKeyShotApp, IGTAutoProjectSystemEnvs, GTKeyShotViewModelHandler, GTKeyShotUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTKeyShotProject(GTKeyShotApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Reuses the app's handler when the project has none and creates the view model only once,
         /// so repeated calls keep the existing model.

@@ -27,6 +27,10 @@ namespace GARDENOR.Core.DApp.KeyVR
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTKeyVrProject : GTGenericProject<GTCreoProjectDto, GTKeyVrApp, Database.Model.Templates.System.IGTAutoProjectSystemEnvs, GTKeyVrViewModelHandler, GTKeyVrUiCreator, AutoProjectApp.DApp.GTAutoProjectLicenseContext>
     {
+        public GTKeyVrProject(GTKeyVrApp app, GTCreoProjectDto prj, Database.Model.Templates.System.IGTAutoProjectSystemEnvs sysEnv, AutoProjectApp.DApp.GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Reuses the app's view-model handler and creates the app view model once; later calls
         /// keep the existing ones.

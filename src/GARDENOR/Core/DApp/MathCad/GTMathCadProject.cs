@@ -34,6 +34,10 @@ namespace GARDENOR.Core.DApp.MathCad
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTMathCadProject : GTGenericProject<GTCreoProjectDto, GTMathCadApp, IGTAutoProjectSystemEnvs, GTMathCadViewModelHandler, GTMathCadUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTMathCadProject(GTMathCadApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         public override void CreateViewModel(GTMathCadApp app)
         {
             // Reuses an existing model and view model, so calling this again keeps the first

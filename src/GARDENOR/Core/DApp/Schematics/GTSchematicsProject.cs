@@ -14,6 +14,10 @@ using GARDENOR.Shared.DApp.Schematics.UI;
 [PostSharp.Patterns.Model.NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public sealed class GTSchematicsProject : GTGenericProject<GTCreoProjectDto, GTSchematicsApp, Database.Model.Templates.System.IGTAutoProjectSystemEnvs, GTSchematicsViewModelHandler, GTSchematicsUiCreator, AutoProjectApp.DApp.GTAutoProjectLicenseContext>
 {
+    public GTSchematicsProject(GTSchematicsApp app, GTCreoProjectDto prj, Database.Model.Templates.System.IGTAutoProjectSystemEnvs sysEnv, AutoProjectApp.DApp.GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+    {
+    }
+
     #region Public methods
 
     /// <summary>

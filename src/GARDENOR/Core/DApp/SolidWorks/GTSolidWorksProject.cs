@@ -38,6 +38,10 @@ namespace GARDENOR.Core.DApp.SolidWorks
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTSolidWorksProject : GTAbstractProject<GTSolidWorksApp, IGTSwxProject, IGTSwxSystemEnvs, GTSolidWorksViewModelHandler, GTSolidWorksLicenseContext>
     {
+        public GTSolidWorksProject(GTSolidWorksApp app, IGTSwxProject prj, IGTSwxSystemEnvs sysEnv, GTSolidWorksLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         private string _borrowEndDate = "";
         private readonly string _origLang;
         private UIElement? _cui;

@@ -24,6 +24,16 @@ namespace GARDENOR.Shared.DApp.Project
         private string _displayName;
 
         /// <summary>
+        /// The UI creator is made by reflection from the app view model, so C needs a public
+        /// constructor taking that model.
+        /// </summary>
+        protected GTGenericProject(A app, P prj, S sysEnv, Lc licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+            CreateViewModel(app);
+            _uiCreator = (C)Activator.CreateInstance(typeof(C), Model.GetAppViewModel());
+        }
+
+        /// <summary>
         /// date of the end of the borrowed license
         /// </summary>
         public override string BorrowEndDate { get; set; }
