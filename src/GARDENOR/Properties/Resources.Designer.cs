@@ -394,5 +394,24 @@ namespace GARDENOR.Properties {
                 return ResourceManager.GetString("Version", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Short names of the language flags, as the language-to-image converters use them.
+        /// </summary>
+        public static System.Drawing.Bitmap us => FlagUnitedStates;
+        public static System.Drawing.Bitmap ch => FlagChina;
+        public static System.Drawing.Bitmap ko => FlagKorea;
+        public static System.Drawing.Bitmap fr => FlagFrance;
+        public static System.Drawing.Bitmap de => FlagGermany;
+        public static System.Drawing.Bitmap it => FlagItaly;
+        public static System.Drawing.Bitmap sys => SystemBitmap;
+        public static System.Drawing.Bitmap es => FlagSpain;
+        public static System.Drawing.Bitmap jp => FlagJapan;
+        public static System.Drawing.Bitmap ru => FlagRussia;
+        public static System.Drawing.Bitmap br => FlagBrazil;
+        public static System.Drawing.Bitmap cz => FlagCzechRepublic;
+        public static System.Drawing.Bitmap pl => FlagPoland;
+        public static System.Drawing.Bitmap tr => FlagTurkey;
+        public static System.Drawing.Bitmap tw => FlagTaiwan;
     }
 }

@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 using GARDENOR.Clients.Shared.Util;
 using GARDENOR.Core.DApp.AutoCad.ConfigTasks;

@@ -18,6 +18,10 @@ namespace GARDENOR.Core.DApp.Illustrate
 
 
     {
+        public GTIllustrateProject(GTIllustrateApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Creates the handler and view model only once, so repeated calls keep the existing view
         /// model and its state.

@@ -321,7 +321,7 @@ namespace GARDENOR.Core.DApp.Inventor
 				return EmptyDefinition(invVersion);
 			}
 			string installDir = prj.InstallDir.IsEmpty() ? mergedSysEnv.InstallDir : prj.InstallDir;
-			if (prj.Version == App_Inventor.DApp.Inventor.Enums.GTInventorVersion.Auto)
+			if (prj.Version == App_Inventor.DApp.Inventor.Enums.GTInventorVersion.Path)
 			{
 				return CheckPath(installDir);
 			}

@@ -223,7 +223,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
         public override long GetKey() => Prj.ProjectId;
 
         public List<GTSolidWorksLang> GetLangToShow() =>
-            App.GetLangsToShow(Prj.FilterLang is null || (GTYesNo)Prj.FilterLang == GTYesNo.Auto
+            App.GetLangsToShow(Prj.FilterLang is null || (GTYesNo)Prj.FilterLang == GTYesNo.Inherit
                 ? SysEnv.FilterLang
                 : (GTYesNo)Prj.FilterLang!.Value);
         public override bool GetLocked() => Prj.IsLocked == GTYesNo.Yes;

@@ -313,7 +313,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
             var installDir = prj.InstallDir.IsEmpty() ? mergedSysEnv.InstallDir : prj.InstallDir;
             // For an explicit version, the highest registered release is used. Only Auto probes
             // the file system for SLDWORKS.exe.
-            return prj.Version != GTSolidWorksVersion.Auto ? GetFromRegistry(prj) : CheckPath(installDir); 
+            return prj.Version != GTSolidWorksVersion.Path ? GetFromRegistry(prj) : CheckPath(installDir); 
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Application = System.Windows.Application;
 using System;
 using System.Globalization;
 using System.Windows;

@@ -17,7 +17,7 @@ internal class GTSolidWorksVersionConverter : IValueConverter
         // A null or non-version value falls back to Sldworks2021, not None.
         var enumValue = value as GTSolidWorksVersion? ?? GTSolidWorksVersion.Sldworks2021;
 
-        if (enumValue != GTSolidWorksVersion.None)
+        if (enumValue != GTSolidWorksVersion.Path)
         {
             return enumValue.GetStringAttribute();
         }

@@ -62,7 +62,7 @@ namespace GARDENOR.Core.DApp.SolidWorks.ConfigTasks {
             Logger.Info("Selected language: {0}", lang.GetStringAttribute());
 
             // None and en leave the registry as it is, and nothing is restored later.
-            if (lang == GTSolidWorksLang.None || lang == GTSolidWorksLang.en) {
+            if (lang == GTSolidWorksLang.None || lang == GTSolidWorksLang.English) {
                 Logger.Info("Skip changing language in registry");
             } else {
                 var currentLang = GTRegistryReaderUtil.GetKeyValue(HKCU + RegPath + @"\", LangKey);

@@ -12,6 +12,11 @@ namespace GARDENOR.Shared.DApp.AutoCad.UI
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 	public class GTAutoCadModel : GTGenericInfoViewModel
 	{
+		public GTAutoCadModel(GTAutoCadProject project)
+		{
+			Prj = new WeakReference<GTAutoCadProject>(project);
+		}
+
 		public string DataDir { get; set; }
 
 		public string InstallDir { get; set; }

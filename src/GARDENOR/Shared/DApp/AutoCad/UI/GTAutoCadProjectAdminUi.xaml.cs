@@ -1,3 +1,4 @@
+using TabControl = System.Windows.Controls.TabControl;
 using System.Windows.Controls;
 using Shared.DB.Enums;
 using GARDENOR.Configurator.UI;

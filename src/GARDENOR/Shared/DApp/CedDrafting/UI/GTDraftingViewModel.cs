@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.CedDrafting;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
 
@@ -10,6 +11,10 @@ namespace GARDENOR.Shared.DApp.CedDrafting.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTDraftingViewModel : GTGenericInfoViewModel
     {
+        public GTDraftingViewModel(GTDraftingProject project, GTDraftingApp app)
+        {
+        }
+
         public string DataDir { get; set; }
         public string Lang { get; set; }
         public string Name { get; set; }

@@ -1,3 +1,4 @@
+using HtmlDocument = HtmlAgilityPack.HtmlDocument;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -22,6 +23,11 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI {
 
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 	public class GTModelingViewModel : GTGenericCoCreateViewModel {
+		public GTModelingViewModel(GTModelingProject project, GTModelingApp app)
+		{
+			Prj = new WeakReference<GTModelingProject>(project);
+		}
+
 		private string lang;
 		protected override void ChangeSetting(string propertyName) {
 

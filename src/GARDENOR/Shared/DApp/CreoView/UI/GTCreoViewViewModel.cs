@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.CreoView;
 using GARDENOR.Shared.DApp.Design.Contracts;
 
 namespace GARDENOR.Shared.DApp.CreoView.UI
@@ -10,6 +11,10 @@ namespace GARDENOR.Shared.DApp.CreoView.UI
     [PostSharp.Patterns.Model.NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTCreoViewViewModel : GARDENOR.Shared.DApp.Generic.ViewModel.GTGenericInfoViewModel
     {
+        public GTCreoViewViewModel(GTCreoViewProject project, GTCreoViewApp app)
+        {
+        }
+
         private string _dataDir;
         private string _lang;
 

@@ -1,3 +1,4 @@
+using UserControl = System.Windows.Controls.UserControl;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

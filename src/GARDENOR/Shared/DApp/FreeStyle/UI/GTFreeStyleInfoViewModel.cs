@@ -10,6 +10,10 @@ namespace GARDENOR.Shared.DApp.FreeStyle.UI;
 [NotifyPropertyChanged]
 public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
 {
+    public GTFreeStyleInfoViewModel(GTFreeStyleProject project, GTFreeStyleApp app)
+    {
+    }
+
     public string CommandArgs { get; set; }
     public string DataDir { get; set; }
     public string Dir { get; set; }

@@ -1,3 +1,4 @@
+using UserControl = System.Windows.Controls.UserControl;
 using Shared.Util;
 using System;
 using System.Diagnostics;

@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.GeomagicDesignX;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.Model;
 using PostSharp.Patterns.Model;
@@ -13,6 +14,10 @@ namespace GARDENOR.Shared.DApp.GeomagicDesignX.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTGeomagicDesignXViewModel : GTGenericInfoViewModel
     {
+        public GTGeomagicDesignXViewModel(GTGeomagicDesignXProject project, GTGeomagicDesignXApp app)
+        {
+        }
+
 
         public string DataDir { get; set; }
 

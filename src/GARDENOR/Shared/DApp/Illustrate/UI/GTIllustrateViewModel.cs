@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.Illustrate;
 using System.Xml.Serialization;
 using System.ComponentModel.DataAnnotations;
 using PostSharp.Patterns.Threading;
@@ -22,6 +23,10 @@ namespace GARDENOR.Shared.DApp.Illustrate.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTIllustrateViewModel : GTGenericInfoViewModel
     {
+        public GTIllustrateViewModel(GTIllustrateProject project, GTIllustrateApp app)
+        {
+        }
+
         private string _dataDir;
         private string _lang;
         private string _name;

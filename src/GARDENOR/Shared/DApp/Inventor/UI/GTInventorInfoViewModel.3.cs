@@ -70,7 +70,7 @@ public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
                 // The install folder comes from the system environment first. For an unknown
                 // version, the project's own install folder overrides it if one is set. If the
                 // result is still empty, the folder from the app definition is used.
-                if (prj.Prj.Version == GTInventorVersion.Unknown && !prj.Prj.InstallDir.IsEmpty())
+                if (prj.Prj.Version == GTInventorVersion.Path && !prj.Prj.InstallDir.IsEmpty())
                     this.InstallDir = prj.Prj.InstallDir;
                 if (this.InstallDir.IsEmpty())
                     this.InstallDir = prj.App.AppDefinition.InventorFolder;

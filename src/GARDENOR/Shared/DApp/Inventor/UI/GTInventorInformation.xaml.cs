@@ -1,3 +1,4 @@
+using UserControl = System.Windows.Controls.UserControl;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;

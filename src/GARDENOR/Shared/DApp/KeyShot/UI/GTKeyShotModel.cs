@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.KeyShot;
 namespace GARDENOR.Shared.DApp.KeyShot.UI
 {
     using GARDENOR.Shared.DApp.Generic.ViewModel;
@@ -12,6 +13,10 @@ namespace GARDENOR.Shared.DApp.KeyShot.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties=true)]
     public class GTKeyShotModel : GTGenericInfoViewModel
     {
+        public GTKeyShotModel(GTKeyShotProject project, GTKeyShotApp app)
+        {
+        }
+
         public string DataDir { get; set; }
         
         /// <summary>

@@ -1,3 +1,4 @@
+using UserControl = System.Windows.Controls.UserControl;
 using NLog;
 using Shared.AssemblyFileExtensions;
 using Shared.DApp.Generic.SchemaControl;

@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.KeyVR;
 using ArchiveDocViewWPF.Modules.DocView.UI;
 using Generic.UI;
 using GARDENOR.Shared.DApp.ADO;
@@ -18,6 +19,10 @@ namespace GARDENOR.Shared.DApp.KeyVR.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTKeyVrModel: GTGenericInfoViewModel
     {
+        public GTKeyVrModel(GTKeyVrProject project, GTKeyVrApp app)
+        {
+        }
+
         public string DataDir{ get; set; }
         public string Lang { get; set; }
         public string Name { get; set; }

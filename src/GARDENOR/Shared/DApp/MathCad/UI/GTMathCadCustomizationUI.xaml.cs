@@ -1,3 +1,4 @@
+using UserControl = System.Windows.Controls.UserControl;
 using GARDENOR.Shared.DApp.KeyVR;
 using Shared.Messages.Impl;
 using Shared.Messages;

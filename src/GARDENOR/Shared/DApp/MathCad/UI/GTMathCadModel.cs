@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.MathCad;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
 
@@ -11,6 +12,10 @@ namespace GARDENOR.Shared.DApp.MathCad.UI;
 [NotifyPropertyChanged]
 public class GTMathCadModel : GTGenericInfoViewModel
 {
+    public GTMathCadModel(GTMathCadProject project, GTMathCadApp app)
+    {
+    }
+
     string dataDir;
 
     public string DataDir

@@ -1,3 +1,4 @@
+using GARDENOR.Core.DApp.Schematics;
 using System.Collections.Concurrent;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using MahApps.Metro.Controls;
@@ -14,6 +15,10 @@ namespace GARDENOR.Shared.DApp.Schematics.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTSchematicsModel : GTGenericInfoViewModel
     {
+        public GTSchematicsModel(GTSchematicsProject project, GTSchematicsApp app)
+        {
+        }
+
         string dataDir;
         string lang;
         string name;

@@ -1,3 +1,5 @@
+using Application = System.Windows.Application;
+using UserControl = System.Windows.Controls.UserControl;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

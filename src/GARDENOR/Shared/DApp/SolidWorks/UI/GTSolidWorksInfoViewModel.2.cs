@@ -144,7 +144,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
                 // A project with an unknown version uses its own install folder when one is set,
                 // overriding the system one; the app definition folder is only the last fallback
                 // when both are empty.
-                if (prj.Prj.Version == GTSolidWorksVersion.Unknown && !prj.Prj.InstallDir.IsEmpty())
+                if (prj.Prj.Version == GTSolidWorksVersion.Path && !prj.Prj.InstallDir.IsEmpty())
                 {
                     InstallDir = prj.Prj.InstallDir;
                 }

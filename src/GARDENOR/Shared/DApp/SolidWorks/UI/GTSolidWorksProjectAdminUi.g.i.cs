@@ -1,3 +1,4 @@
+using TabControl = System.Windows.Controls.TabControl;
 using System.Windows.Controls;
 using GARDENOR.Configurator.UI;
 using GARDENOR.Shared.UI.Generics;

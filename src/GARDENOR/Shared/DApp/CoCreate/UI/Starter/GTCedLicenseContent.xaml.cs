@@ -1,3 +1,5 @@
+using Button = System.Windows.Controls.Button;
+using DataGrid = System.Windows.Controls.DataGrid;
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -1,3 +1,5 @@
+using Button = System.Windows.Controls.Button;
+using UserControl = System.Windows.Controls.UserControl;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.Messages;
 using Shared.Messages.Impl;

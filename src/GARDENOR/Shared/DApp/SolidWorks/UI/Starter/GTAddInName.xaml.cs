@@ -1,3 +1,4 @@
+using UserControl = System.Windows.Controls.UserControl;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;

@@ -1,3 +1,5 @@
+using DataGrid = System.Windows.Controls.DataGrid;
+using UserControl = System.Windows.Controls.UserControl;
 using System;
 using System.Diagnostics;
 using System.Linq;
