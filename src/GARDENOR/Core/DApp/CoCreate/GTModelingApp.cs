@@ -27,8 +27,9 @@ namespace GARDENOR.Core.DApp.CoCreate
         {
             ViewModelHandler = new GTModelingViewModelHandler();
             _workingLogic = new Queue<GTGenericModelingTask>();
-            // Only the file handler task is queued here. Tasks run in queue order in every phase.
+            // The file handler and the plotdef tasks are queued here. Tasks run in queue order in every phase.
             _workingLogic.Enqueue(new GTModelingFileHandlerTask());
+            _workingLogic.Enqueue(new GTModelingPlotdefHandlerTask());
         }
         public override string GetExecutionDir()
         {

@@ -13,7 +13,7 @@ using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.UI.Admin;
 using GARDENOR.Shared.DApp.Inventor;
 using GARDENOR.Shared.DApp.Inventor.UI;
-using GARDENOR.Shared.Extensions;
+using Shared.Extensions;
 using GARDENOR.Shared.Logging;
 using PostSharp.Patterns.Model;
 using Database.Model.Templates.System;

@@ -7,6 +7,7 @@ using System.Windows.Data;
 using App_AutoCad.DApp.AutoCad.Enums;
 
 using GARDENOR.Shared.Enums;
+using Shared.Enums;
 
 namespace App_AutoCad.DApp.AutoCad.Enum.Converter
 {

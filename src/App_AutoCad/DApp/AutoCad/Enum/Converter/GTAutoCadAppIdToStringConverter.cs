@@ -5,6 +5,7 @@ using System.Windows.Data;
 using App_AutoCad.DApp.AutoCad.Enums;
 
 using GARDENOR.Shared.Enums;
+using Shared.Enums;
 
 namespace App_AutoCad.DApp.AutoCad.Enum.Converter
 {

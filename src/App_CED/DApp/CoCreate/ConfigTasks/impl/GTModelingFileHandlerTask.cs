@@ -9,7 +9,7 @@ using GARDENOR.Shared.DApp.CoCreate.Tasks.Api;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.Model;
 using GARDENOR.Shared.Enums.SUT;
-using GARDENOR.Shared.Extensions;
+using Shared.Extensions;
 using GARDENOR.Shared.Logging;
 using GARDENOR.Shared.Util;
 using NLog;

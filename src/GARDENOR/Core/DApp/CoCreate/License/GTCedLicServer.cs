@@ -8,6 +8,10 @@ namespace GARDENOR.Core.DApp.CoCreate.License
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTCedLicServer : GTBindableBaseNoValidation
     {
+        public GTCedLicServer(string name)
+        {
+            Name = name;
+        }
 
         private bool _up;
         public bool Down 

@@ -165,7 +165,7 @@ public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTC
             // A folder picked inside the apps base folder is stored by its last path segment only.
             // For example, base C:\apps\x and choice C:\apps\x\corp store "corp". A folder outside
             // the base is kept as a full path.
-            CorpDir = dir.StartsWith(baseFolder) ? Path.GetFileName(dir) : dir;
+            CorpDir = dir.StartsWith(baseFolder) ? System.IO.Path.GetFileName(dir) : dir;
         }
     }
     private void ChangeImage()
@@ -199,7 +199,7 @@ public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTC
         {
             // This uses the same rule as CorpDir, but against the data folder. A choice under the
             // data folder keeps only its last segment, and any other choice keeps the full path.
-            SiteDir = dir.StartsWith(baseFolder) ? Path.GetFileName(dir) : dir;
+            SiteDir = dir.StartsWith(baseFolder) ? System.IO.Path.GetFileName(dir) : dir;
         }
     }
     private void ChangeSolidPowerParts()

@@ -189,7 +189,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
                             if (!AppContext.AppStatus.Contains(GTAppStates.Local) || !AppContext.AppStatus.Contains(GTAppStates.Network))
                                 path = GTAppUtil.GetProjectsImageFolder(tblSync.TxtPath, true);
 
-                        var fullPath = Path.GetFullPath(path);
+                        var fullPath = System.IO.Path.GetFullPath(path);
                         var sourcePath = GTFileUtil.PathCombine(fullPath, _projectImage);
 
                         // If the image file cannot be found, this returns before the save, so the

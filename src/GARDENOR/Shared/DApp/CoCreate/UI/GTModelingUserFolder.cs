@@ -20,6 +20,11 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
 
         private string _folderPath;
 
+        public GTModelingUserFolder(string folderPath)
+        {
+            FolderPath = folderPath;
+        }
+
         public string ChangeDate { get; set; }
 
         public string FolderName { get; set; }

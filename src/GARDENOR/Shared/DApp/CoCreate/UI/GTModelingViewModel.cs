@@ -17,7 +17,6 @@ using Shared.Extensions;
 using Shared.i18n;
 using Shared.Threading;
 using Shared.Util;
-using Globals = Shared.Globals;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI {
 
@@ -53,7 +52,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI {
 				SdDir = prj.SysEnv.InstallDir;
 				// A project with no version uses its own install folder instead of the system one;
 				// the application path is the last fallback.
-				if (prj.Prj.Version == GTCreoVersion.None && !(prj.Prj.InstallDir.IsEmpty())) {
+				if (prj.Prj.Version == App_CED.DApp.CoCreate.Enum.GTCedVersion.Path && !(prj.Prj.InstallDir.IsEmpty())) {
 					SdDir = prj.Prj.InstallDir;
 				}
 

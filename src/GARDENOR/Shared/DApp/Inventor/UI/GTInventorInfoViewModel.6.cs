@@ -6,7 +6,7 @@ using GARDENOR.Core.Interfaces;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.ViewModel;
-using GARDENOR.Shared.Extensions;
+using Shared.Extensions;
 using PostSharp.Patterns.Model;
 using System;
 using System.Linq;
