@@ -8,12 +8,16 @@ using GARDENOR.Shared;
 using GARDENOR.Shared.DApp.CoCreate.Tasks.Api;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.Model;
-using GARDENOR.Shared.Enums.SUT;
+using Shared.Enums.SUT;
 using Shared.Extensions;
 using GARDENOR.Shared.Logging;
 using GARDENOR.Shared.Util;
 using NLog;
 using GARDENOR.Shared.DApp;
+using Shared.Util;
+using Shared.DApp;
+using Shared.DB.Model;
+using Shared.DApp.Generic;
 
 namespace App_CED.DApp.CoCreate.ConfigTasks.impl
 {

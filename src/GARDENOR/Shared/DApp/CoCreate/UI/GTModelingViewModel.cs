@@ -17,6 +17,7 @@ using Shared.Extensions;
 using Shared.i18n;
 using Shared.Threading;
 using Shared.Util;
+using Api.Enums.SUT;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI {
 
