@@ -308,7 +308,7 @@ namespace GARDENOR.ViewModel
         // Paths inside the app data folder are kept by folder name only. Example: with data folder
         // C:\Data, the path C:\Data\Alpha becomes Alpha. This runs after _isInit is set, so it is
         // not covered by the load guard.
-        if (!DataDir.IsEmpty() && DataDir.StartsWith(GTAppUtil.GetDataFolder()))
+        if (!DataDir.IsEmpty() && DataDir.StartsWith(GTAppUtil.GetDataFolder("application")))
           DataDir = Path.GetFileName(DataDir);
       }
     }
@@ -341,13 +341,13 @@ namespace GARDENOR.ViewModel
 
     private void ChangeDataFolder()
     {
-      var fileName = OpenFolderDialog(GTAppUtil.GetDataFolder());
+      var fileName = OpenFolderDialog(GTAppUtil.GetDataFolder("application"));
       // A null result means the dialog was cancelled, so the value stays as it is.
       if (fileName == null)
         return;
       // Same shortening as in FetchData, so a picked folder is stored in the same form as a loaded
       // one.
-      DataDir = fileName.StartsWith(GTAppUtil.GetDataFolder()) ? Path.GetFileName(fileName) : fileName;
+      DataDir = fileName.StartsWith(GTAppUtil.GetDataFolder("application")) ? Path.GetFileName(fileName) : fileName;
     }
 
     private void ChangeExecutable()
@@ -369,7 +369,7 @@ namespace GARDENOR.ViewModel
 
     private void ChangeProjectDir()
     {
-      var folder = OpenFolderDialog(GTAppUtil.GetProjectsFolder(), true);
+      var folder = OpenFolderDialog(GTAppUtil.GetProjectsFolder("application"), true);
       if (folder == null)
         return;
       ProjectDir = folder;

@@ -192,12 +192,12 @@ namespace GARDENOR.Core.DApp.CoCreate
 					string standardFolder = GTAppUtil.GetStandardFolder("elements_direct");
 					IList<string> unitFolders = (Globals.UseUnits() ? GTAppUtil.GetCurrentUnitFolders("elements_direct").ToList() : new System.Collections.Generic.List<string>(0));
 					string userFolder = (Globals.HasAdvExtLic ? GTAppUtil.GetCurrentUserFolder("elements_direct") : string.Empty);
-					WriteBatchFile(onlyReset: false, _executionDir, startBatchFile, "REM " + _executionFile, logFilePath, projectFolder, standardFolder, unitFolders, userFolder, string.Empty, "Creo Elements/Direct Modeling");
+					WriteBatchFile(false, _executionDir, startBatchFile, "REM " + _executionFile, logFilePath, projectFolder, standardFolder, unitFolders, userFolder, string.Empty, "Creo Elements/Direct Modeling");
 					// With "%*", the called batch receives whatever arguments the outer batch was
 					// given.
 					base.Process.StartInfo.Arguments = "%*";
 				}
-				OnDo(behavior, prj.StarterLicenseContext);
+				OnDo(behavior, prj.StarterLicenseContext, false);
 				GTMessenger.Send(new GTProjectStartMessage(prj.Prj.Id, GTProjectType.Modeling, prj.CurrentSelectedPrjGroup.GetValueOrDefault()));
 				DoPostStartBatches(GTAppUtil.GetProjectFolder(prj.Prj.ProjectDir, "elements_direct"), "elements_direct");
 			}

@@ -184,8 +184,8 @@ namespace GARDENOR.Core.DApp.Inventor
                     GTAppStates.InventorFound,
                     string.Empty,
                     prj.SendProgressDetail,
-                    checkConnection: false,
-                    minWait: 50000);
+                    false,
+                    50000);
 
                 var logFile = GTFileUtil.PathCombine(GTAppUtil.GetUserHome(), GTAbstractGlobals.LogfileName)
                     .Replace(@"\", @"\\");

@@ -127,7 +127,7 @@ namespace GARDENOR.Core.DApp.FreeStyle.ConfigTasks
 				var behavior = new GTStartBehavior<GTFreeStyleLicenseContext>(prj.Prj.IntId,
 						prj.LicenseContext, ResolveSetting(execDir), batFilePath,
 						string.Empty, GTAppStates.DoNotSend,
-						"", prj.SendProgressDetail, onDebug: false);
+						"", prj.SendProgressDetail);
 
 				var projectFolder = GTAppUtil.GetProjectFolder(prj.Prj.ProjectDir, "application");
 				var projectFolderBase = GTAppUtil.GetStandardFolder("application");
@@ -145,7 +145,7 @@ namespace GARDENOR.Core.DApp.FreeStyle.ConfigTasks
 				Process.StartInfo.EnvironmentVariables["PATH"] =
 						Process.StartInfo.EnvironmentVariables["PATH"].Replace(";;", ";").TrimEnd(';');
 
-				Process.Start(behavior, prj.StarterLicenseContext);
+				Process.Start(behavior, prj.StarterLicenseContext, false);
 
 				GTMessenger.Send(new GTProjectStartMessage(prj.Prj.IntId, GTProjectType.FreeStyle, prj.CurrentSelectedPrjGroup.GetValueOrDefault()));
 
