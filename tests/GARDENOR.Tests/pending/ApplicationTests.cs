@@ -1,0 +1,32 @@
+using System.Reflection;
+using App_CED.DApp.CoCreate.Enum;
+using GARDENOR.Core.DApp.CoCreate;
+using Shared.Enums;
+using Xunit;
+
+namespace GARDENOR.Tests;
+
+public class ApplicationTests
+{
+    // J18: every Modeling version of sut.db names a definition that the Modeling definition builder creates by reflection.
+    [Fact]
+    public void EveryModelingVersionNamesADefinitionTheBuilderFinds()
+    {
+        var named = Enum.GetValues<GTCedVersion>().Where(v => v.ToString().StartsWith("DM")).Select(v => v.GetDefinitionAttribute()).ToList();
+
+        Assert.Equal(11, named.Distinct().Count());
+        Assert.All(named, t => Assert.True(typeof(GTAbstractModelingAppDefinition).IsAssignableFrom(t) && !t.IsAbstract));
+        Assert.All(named, t => Assert.NotNull(t.GetConstructor(BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes)));
+        Assert.Equal(typeof(GTModeling205Definition), GTCedVersion.Path.GetDefinitionAttribute());
+    }
+
+    // J18: the highest installed release is chosen by the four parts of the registry version; other forms count as 0.
+    [Theory]
+    [InlineData("20.5.1.0", 205100)]
+    [InlineData("17.0.0.0", 170000)]
+    [InlineData("20.5", 0)]
+    public void ModelingVersionsCompareByTheirFourParts(string version, long expected)
+    {
+        Assert.Equal(expected, new GTModelingStrategy("20.5").ConvertToComparableVersion(version));
+    }
+}
