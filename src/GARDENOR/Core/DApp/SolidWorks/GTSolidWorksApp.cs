@@ -98,7 +98,7 @@ public class GTSolidWorksApp : GTAbstractDApp<GTSolidWorksApp, GTGenericSolidWor
 
         // Extracts lmutil.exe into the temp folder on each call; an empty string means the file is
         // not there afterwards.
-        GTResourceExtractor.Extract(GARDENOR.Properties.Resources.lmutil, GTAppUtil.GetTempFolder(), "lmutil.exe");
+        GTResourceExtractor.Extract(GARDENOR.Properties.Resources.lmutil, GTAppUtil.GetTempFolder(), "lmutil.exe", false);
 
         if (!File.Exists(destTmpFile))
         {

@@ -75,7 +75,7 @@ public class GTInvProjectFileTask : GTGenericInventorTask
     public override void OnValidate(IGTBasicProject<IGTInvProject, IGTInvSystemEnvs, GTInventorLicenseContext> prj,
         GTInventorApp app)
     {
-        var sb = new GTLogStringBuilder().AppendLine("**********").AppendLine("\tStart calculate Inventor project file");
+        var sb = new GTLogStringBuilder(); sb.AppendLine("**********"); sb.AppendLine("\tStart calculate Inventor project file");
         try
         {
             // The template is searched here only for its file name. The target is that name inside

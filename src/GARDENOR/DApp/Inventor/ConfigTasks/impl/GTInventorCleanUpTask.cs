@@ -82,7 +82,7 @@ public class GTInventorCleanUpTask : GTGenericInventorTask
 
     public override void OnValidate(IGTBasicProject<IGTInvProject, IGTInvSystemEnvs, GTInventorLicenseContext> prj, GTInventorApp app)
     {
-        var sb = new GTLogStringBuilder().AppendLine("**********").AppendLine("\tStart calculate inventor files");
+        var sb = new GTLogStringBuilder(); sb.AppendLine("**********"); sb.AppendLine("\tStart calculate inventor files");
         try
         {
             // Read-only mode keeps its settings under its own roaming folder name, e.g. "Inventor
