@@ -143,7 +143,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
             // Cleared so that the property assignments below do not each trigger ChangeSetting and
             // a save.
             IsInit = false;
-            var setting = SutDbContext.Db.GetSystemEnv(id);
+            var setting = SutDbContext.Db.GetSystemEnv<IGTCedSystemEnvs>(id);
             // On a missing record the model keeps its old values and IsInit stays false, so no
             // changes are saved.
             if (setting == null)
@@ -193,7 +193,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
             HpglPlotten = setting.HpglPlotten;
             // Get Global Values
             if (id != 1)
-                GlobalValues = SutDbContext.Db.GetSystemEnv(1);
+                GlobalValues = SutDbContext.Db.GetSystemEnv<IGTCedSystemEnvs>(1);
             else
             {
                 GlobalValues = new GTTblCedSystemEnv().AsInterface();
