@@ -14,6 +14,7 @@ namespace GARDENOR.ViewModel
     public class GTAdminParameterToolTip : GTBindableBaseNoValidation
 	{
         public string DefaultValue { get; set; }
+        public string InfoText { get; set; }
         public string Parameter { get; set; }
         public string Title { get; set; }
         public string Value { get; set; }
