@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 using GARDENOR.Clients.Shared.Util;
 using GARDENOR.Shared.DApp.CedDrafting;
@@ -24,6 +25,10 @@ namespace GARDENOR.Core.DApp.CedDrafting
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed partial class GTDraftingProject : GTGenericProject<GTCreoProjectDto, GTDraftingApp, IGTAutoProjectSystemEnvs, GTDraftingViewModelHandler, GTDraftingAppUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTDraftingProject(GTDraftingApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Both assignments only fill in missing values, so calling this again keeps an existing
         /// handler and view model.

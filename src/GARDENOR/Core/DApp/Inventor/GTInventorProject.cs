@@ -13,7 +13,7 @@ using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.UI.Admin;
 using GARDENOR.Shared.DApp.Inventor;
 using GARDENOR.Shared.DApp.Inventor.UI;
-using GARDENOR.Shared.Extensions;
+using Shared.Extensions;
 using GARDENOR.Shared.Logging;
 using PostSharp.Patterns.Model;
 using Database.Model.Templates.System;
@@ -38,6 +38,10 @@ namespace GARDENOR.Core.DApp.Inventor;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public sealed class GTInventorProject : GTAbstractProject<GTInventorApp, IGTInvProject, IGTInvSystemEnvs, GTInventorViewModelHandler, GTInventorLicenseContext>
 {
+    public GTInventorProject(GTInventorApp app, IGTInvProject prj, IGTInvSystemEnvs sysEnv, GTInventorLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+    {
+    }
+
     private readonly string _origLang;
 
     private UIElement _cui;

@@ -39,6 +39,10 @@ namespace GARDENOR.Core.DApp.SolidWorks
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTSolidWorksProject : GTAbstractProject<GTSolidWorksApp, IGTSwxProject, IGTSwxSystemEnvs, GTSolidWorksViewModelHandler, GTSolidWorksLicenseContext>
     {
+        public GTSolidWorksProject(GTSolidWorksApp app, IGTSwxProject prj, IGTSwxSystemEnvs sysEnv, GTSolidWorksLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         private string _borrowEndDate = "";
         private readonly string _origLang;
         private UIElement? _cui;
@@ -220,7 +224,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
         public override long GetKey() => Prj.ProjectId;
 
         public List<GTSolidWorksLang> GetLangToShow() =>
-            App.GetLangsToShow(Prj.FilterLang is null || (GTYesNo)Prj.FilterLang == GTYesNo.Auto
+            App.GetLangsToShow(Prj.FilterLang is null || (GTYesNo)Prj.FilterLang == GTYesNo.Inherit
                 ? SysEnv.FilterLang
                 : (GTYesNo)Prj.FilterLang!.Value);
         public override bool GetLocked() => Prj.IsLocked == GTYesNo.Yes;

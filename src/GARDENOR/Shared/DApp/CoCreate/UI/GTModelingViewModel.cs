@@ -1,3 +1,4 @@
+using HtmlDocument = HtmlAgilityPack.HtmlDocument;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,13 +17,17 @@ using Shared.Extensions;
 using Shared.i18n;
 using Shared.Threading;
 using Shared.Util;
-using Globals = Shared.Globals;
 using Api.Enums.SUT;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI {
 
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 	public class GTModelingViewModel : GTGenericCoCreateViewModel {
+		public GTModelingViewModel(GTModelingProject project, GTModelingApp app)
+		{
+			Prj = new WeakReference<GTModelingProject>(project);
+		}
+
 		private string lang;
 		protected override void ChangeSetting(string propertyName) {
 
@@ -48,7 +53,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI {
 				SdDir = prj.SysEnv.InstallDir;
 				// A project with no version uses its own install folder instead of the system one;
 				// the application path is the last fallback.
-				if (prj.Prj.Version == GTCreoVersion.None && !(prj.Prj.InstallDir.IsEmpty())) {
+				if (prj.Prj.Version == App_CED.DApp.CoCreate.Enum.GTCedVersion.Path && !(prj.Prj.InstallDir.IsEmpty())) {
 					SdDir = prj.Prj.InstallDir;
 				}
 
