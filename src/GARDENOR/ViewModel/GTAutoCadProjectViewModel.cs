@@ -29,6 +29,8 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using GARDENOR.Messages;
+using Shared.ViewModel;
+using Shared.DB.DTO;
 
 namespace GARDENOR.ViewModel
 {
