@@ -93,6 +93,25 @@ namespace GARDENOR.Core.DApp.Creo
 
         private string _release;
 
+        public GTCreoProject(GTCreoApp app, GTCreoProjectDto prj, IGTCreoSystemEnvs sysEnv, GTCreoLicenseContext licenseContext,
+            IDictionary<string, bool> keyDeletionHelper) : base(app, prj, sysEnv, licenseContext)
+        {
+            _origLang = prj.TxtLangId;
+            _wtUrl = prj.SutWcSrvUrl;
+            _dupGroup = sysEnv.DupGroup == GTYesNo.Yes;
+            NeedsInstall = app.NeedsInstall;
+            Release = GenerateReleaseString(app);
+            DecideImage(app, prj);
+            GTMessenger.Register<GTAddAppStatus>(this, CheckAddDebug);
+            GTMessenger.Register<GTRemoveAppStatus>(this, CheckRemoveDebug);
+            if (AppContext.AppStatus.Contains(GTAppStates.Admin)) return;
+            if (app.AppDefinition != null && keyDeletionHelper.TryAdd(app.GetExecutionDir(), true)) app.DeletePsfKeys();
+            DoCustomizations();
+            CalcPsfKeys(prj);
+            DoValidate(app);
+            DoStarterValidations(app, prj);
+        }
+
         public override string BorrowEndDate
         {
             get => _borrowEndDate;

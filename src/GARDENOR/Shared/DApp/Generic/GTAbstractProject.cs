@@ -14,6 +14,8 @@ using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.Enums;
 using Shared.License;
+using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.Extensions;
@@ -43,6 +45,25 @@ public abstract partial class GTAbstractProject<A, P, S, M, Lc>
     private string _description;
     private GTErrorObject _errorObject;
     private int _starterGroupPos;
+
+    protected GTAbstractProject(A app, P prj, S sysEnv, Lc licenseContext)
+    {
+        App = app;
+        Prj = prj;
+        SysEnv = sysEnv;
+        LicenseContext = licenseContext;
+        GroupPosHolder = new Dictionary<long, int>();
+        ProjectChooseKeys = new ObservableCollection<GTProjectOptionsInfo>();
+        SaveFav = new GTDelegateCommand(ExecuteSaveFav);
+        Id = GetKey();
+        Name = PrjName = GetName();
+        Description = GetDescription();
+        IsHidden = GetHidden();
+        IsLocked = GetLocked();
+        GTMessenger.Register<GTAppStatusChangedMessage>(this, OnPropertyIsChangeing);
+        GTMessenger.Register<GTGroupingSelectionChanged>(this, GroupingSelectionChanged);
+    }
+
     public abstract string BorrowEndDate { get; set; }
 
     public abstract UIElement ConfigArea { get; }

@@ -15,6 +15,12 @@ namespace GARDENOR.Shared.DApp.Generic
         public GTGenericProjectCreator() : base(new GTEmptyBuilder())
         {
         }
+
+        public override IGTGenericProject Copy(object tpl) => null;
+
+        public override void CreateNew(GTProjectGroup group)
+        {
+        }
     }
 
     public class GTEmptyBuilder : IGTProjectBuilder<GTCreoProjectDto>, IGTGenericProjectBuilder
@@ -34,5 +40,9 @@ namespace GARDENOR.Shared.DApp.Generic
         {
             return null;
         }
+
+        public List<IGTGenericProject> DoCreate(bool force) => new(0);
+
+        public IGTGenericProject DoCreateOne(GTCreoProjectDto prj) => null;
     }
 }

@@ -5,7 +5,7 @@ using GARDENOR.Core.DApp.FreeStyle;
 using GARDENOR.Core.DApp.Inventor;
 using GARDENOR.Core.DApp.SolidWorks;
 using Shared.Enums.Attributes;
-using GTProjectTypeAttribute = Shared.Enums.Attributes.GTProjectType;
+using GTProjectTypeAttribute = Shared.Enums.Attributes.GTProjectTypeAttribute;
 
 namespace GARDENOR.Shared.DApp.Generic;
 
