@@ -5,12 +5,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GongSolutions.Wpf.DragDrop;
-using GARDENOR.ViewModel.Utils.Alerts;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Structure;
-using Shared.Utils;
-using Shared.Utils.Extensions;
 using Shared.ViewModel;
 using CreoApp.Database;
 using GARDENOR.Shared.DB.DTO;
@@ -18,6 +14,8 @@ using GARDENOR.Shared.DB.DTO;
 namespace GARDENOR.ViewModel;
 
 using PostSharp.Patterns.Model;
+using IDropTarget = GongSolutions.Wpf.DragDrop.IDropTarget;
+using DragDropEffects = System.Windows.DragDropEffects;
 
 [NotifyPropertyChanged(ExcludeExplicitProperties = true )]
 public class GTCreoLicServerViewModel: GTBindableBaseNoValidation, IGTHasFetch, IDropTarget

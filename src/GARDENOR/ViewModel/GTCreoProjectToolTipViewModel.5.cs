@@ -1,11 +1,5 @@
 using CommunityToolkit.Mvvm.Input;
-using GARDENOR.Clients;
-using GARDENOR.Clients.Scheduler;
-using GARDENOR.Clients.Scheduler.Entities;
-using GARDENOR.Clients.Utility;
-using GARDENOR.Clients.ViewModel;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.SW.Clients.ViewModel;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;

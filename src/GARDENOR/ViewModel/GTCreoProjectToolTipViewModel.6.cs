@@ -1,4 +1,3 @@
-using GARDENOR.Core.Configuration;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Extensibility;
 using PostSharp.Patterns.Model;

@@ -1,8 +1,6 @@
 using System.Reflection;
 using CreoApp.Database;
-using GARDENOR.Shared.Constant;
 using GARDENOR.Shared.DB;
-using GARDENOR.Shared.DB.BaseTables;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;

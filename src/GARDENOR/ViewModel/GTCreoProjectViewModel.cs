@@ -5,7 +5,6 @@ using PostSharp.Patterns.Model;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using GARDENOR.Core.DApp.Creo.Builder;
-using GARDENOR.Shared.Abstracts.ViewModel;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using Database.Model.Templates.System;
@@ -13,15 +12,12 @@ using System.ComponentModel;
 using System.IO;
 using System.Text.Json;
 using Api.Enums.SUT;
-using Api.Web.Models.SUT.Creo;
 using CreoApp.Database;
 using CreoApp.Install.Enum;
-using Models.SUT.Creo;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.AppStatus;
 using Shared.DB.DTO;
-using Shared.DB.Manager;
 using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.i18n;
@@ -30,7 +26,6 @@ using Shared.ViewModel;
 using GARDENOR.Context;
 using GARDENOR.Shared;
 using Shared.DApp.Generic;
-using Shared.Models;
 
 #endregion
 

@@ -8,6 +8,8 @@ using Shared.Messages.Impl;
 using Shared.ViewModel;
 using CreoApp.Database;
 using System.Linq;
+using IDropTarget = GongSolutions.Wpf.DragDrop.IDropTarget;
+using DragDropEffects = System.Windows.DragDropEffects;
 
 namespace GARDENOR.ViewModel
 {

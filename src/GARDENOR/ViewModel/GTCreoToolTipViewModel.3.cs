@@ -1,5 +1,4 @@
 using PostSharp.Patterns.Model;
-using GARDENOR.Clients.Shared.Model;
 using GARDENOR.Shared.ViewModel;
 
 namespace GARDENOR.ViewModel

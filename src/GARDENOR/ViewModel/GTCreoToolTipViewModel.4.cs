@@ -1,6 +1,5 @@
 using PostSharp.Patterns.Model;
 
-using GARDENOR.Clients;
 
 using CommunityToolkit.Mvvm.ComponentModel;
 

@@ -13,7 +13,6 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using System.Windows;
 using NLog;
-using GARDENOR.Shared.View;
 
 namespace GARDENOR.ViewModel
 {

@@ -1,19 +1,10 @@
-using Database.Model.Context;
-using Database.Model.Handler;
 using PostSharp.Patterns.Model;
 using Shared.Extensions;
-using Shared.Utils.Application;
 using GARDENOR.Shared.ViewModel;
-using Database.Model.DSS;
 using Database.Model.Templates;
 using Database.Model.Templates.System;
-using Database.Model.Utils;
-using GARDENOR.View.Sut.Windows.InstallCreo;
-using GARDENOR.Model.Check.CheckResult;
 using System;
-using Database.Model.Templates.Entities;
 using GARDENOR.Shared.DB.DTO;
-using Shared.Utils.Process;
 using CreoApp.Install.Enum;
 
 namespace GARDENOR.ViewModel;

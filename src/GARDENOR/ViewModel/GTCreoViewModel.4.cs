@@ -2,14 +2,10 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using Database.Model;
 using Database.Model.System;
 using Database.Model.Templates.System;
-using GARDENOR.Clients.Skt1Client.Mvvm.ViewModel;
-using GARDENOR.Clients.Skt1Client.ToolTip;
 using GARDENOR.Crypt;
-using GARDENOR.DB.Util;
 using Shared.DB.Model;
 using GARDENOR.Shared.DB.DTO;
 using Shared.DB.Enums;
-using GARDENOR.Shared.ProjectAdmin.Util;
 using GARDENOR.Shared.ViewModel;
 using Microsoft.Win32;
 using PostSharp.Patterns.Model;
@@ -19,6 +15,7 @@ using Shared.Util;
 using System;
 using System.IO;
 using System.Linq;
+using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
 
 namespace GARDENOR.ViewModel
 {

@@ -1,35 +1,19 @@
-using Api.CreoAPI;
 using Api.Enums.SUT;
 using AutoMapper;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Database.Model.Templates.Family;
-using GARDENOR.Contracts.Views;
-using GARDENOR.Services;
-using GARDENOR.Shared.Dialog;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.Utility;
-using GARDENOR.Utility.Messaging.Messages;
-using GARDENOR.Utility.Object;
-using GARDENOR.Utility.Object.FileSystem;
-using GARDENOR.Utility.Services;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
 using Shared.Enums.SUT;
 using System.ComponentModel;
-using ToolTipHelpers;
 
 namespace GARDENOR.ViewModel
 {
     using Database.Model;
     using Database.Model.Templates.System;
-    using Desktop.Core;
     using Entities.Model;
     using Entities.Model.Templates.System;
-    using GARDENOR.API.THREAD.Template;
-    using GARDENOR.Database.Model.HtmlLoaders;
-    using GARDENOR.Database.Template;
     using GARDENOR.Shared;
-    using Updater = GARDENOR.API.Creo.Updater;
 
     public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoToolTipViewModel>, IGTCreoSystemEnvs, IGTHasCredentials
     {

@@ -1,25 +1,13 @@
-using DB.Classes.SystemEnvs;
-using Shared.Classes;
 using Shared.Enums.SUT;
-using Shared.Enums.UT;
 using System.Security.Authentication;
 using System.Windows;
 using System.Windows.Controls;
-using GARDENOR.Functions;
-using GARDENOR.Model.DTO.Builders;
-using GARDENOR.Shared.BaseComponents;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.Functions;
 using GARDENOR.Shared.ViewModel;
-using ModelLib.Functions;
-using Database.Model.Entity;
 using Database.Model.Templates.System;
-using Entities.Model.Entity;
 using Entities.Model.Templates;
 using Entities.Model.Templates.System;
-using Native.Mapping;
 using PostSharp.Patterns.Model;
-using Utils.Model.Enums.System;
 
 namespace GARDENOR.ViewModel;
 

@@ -94,6 +94,13 @@ namespace Shared.Extensions
         /// </summary>
         public static bool IsEmpty(this string? str) => string.IsNullOrWhiteSpace(str);
 
+        public static bool IsNotEmpty(this string? str) => !str.IsEmpty();
+
+        /// <summary>
+        ///     Expands the environment variables (%NAME%) in a setting.
+        /// </summary>
+        public static string? ResolveSetting(this string? setting) => setting.IsEmpty() ? setting : Environment.ExpandEnvironmentVariables(setting!);
+
         /// <summary>
         ///     Check if a List is either null or has zero items
         /// </summary>

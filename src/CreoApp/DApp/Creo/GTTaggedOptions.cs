@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CreoApp.DApp.Creo.UI.Installer.Helper;
 using GARDENOR.Shared.DApp.Generic;
-using GARDENOR.Shared.Extensions;
 using GARDENOR.Shared.ViewModel;
 using Newtonsoft.Json;
 using PostSharp.Patterns.Model;

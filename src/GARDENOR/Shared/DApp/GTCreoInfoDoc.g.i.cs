@@ -9,6 +9,7 @@ using GARDENOR.Shared.DApp.Creo.UI;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using PrintDialog = System.Windows.Controls.PrintDialog;
 
 namespace GARDENOR.Shared.DApp {
     

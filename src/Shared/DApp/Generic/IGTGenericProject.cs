@@ -49,6 +49,7 @@ public interface IGTGenericProject
     bool NeedsInstall { get; set; }
     string PrjCmdArgs { get; set; }
     string PrjName { get; set; }
+    GTPtcConfig PtcConfig { get; }
 
     ObservableCollection<GTProjectOptionsInfo> ProjectChooseKeys
     {

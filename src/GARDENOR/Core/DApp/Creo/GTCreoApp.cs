@@ -424,7 +424,7 @@ namespace GARDENOR.Core.DApp.Creo
             {
                 ErrorObject = new GTErrorObject("Err-0", "Project folder not found", GTErrorObject.GTSeverity.Warning);
             }
-            GTProjectLogger.GetInstance().AddMessage(prj.Prj.IntProjectId, GTProjectType.Creo, ["Project folder not found"]);
+            GTProjectLogger.GetInstance().AddMessage(prj.Prj.IntProjectId, GTProjectType.Creo, "Project folder not found");
         }
         private void ClearAllViewModels(IGTProject<GTCreoProjectDto, IGTCreoSystemEnvs, GTCreoViewModelHandler, GTCreoLicenseContext> prj)
         {

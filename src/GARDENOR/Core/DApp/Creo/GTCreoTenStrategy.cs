@@ -5,8 +5,6 @@ using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.ViewModel;
 using Shared.DApp.Generic;
 using Shared.Enums;
-using Shared.Extensions;
-using Shared.SUT;
 using Shared.Util;
 
 internal class GTCreoTenStrategy : GTCreoNineStrategy

@@ -1,21 +1,11 @@
-using GARDENOR.Core.Log.old;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.Util;
-using GARDENOR.Shared.Validator;
-using GARDENOR.Shared.Validator.Result;
 using PostSharp.Patterns.Model;
 using Shared;
-using Shared.Data;
 using Shared.DB.DTO;
-using Shared.DB.Helper;
-using Shared.DB.MODEL;
-using Shared.DB.Service;
-using Shared.DB.Service.core;
-using Shared.DB.Service.core.Controller;
 using Shared.Enums;
 using Shared.Extensions;
-using Shared.Settings;
 using Shared.Util;
 using System.Collections.Generic;
 using System;
@@ -23,8 +13,6 @@ using Api.DApp.Creo;
 using Api.Enums.SUT;
 using Shared.AppStatus;
 using Shared.DApp.Generic;
-using Shared.UserControls.GTImage.generator;
-using Shared.UserControls.GTImage.ItemInformation;
 
 namespace GARDENOR.Core.DApp.Creo
 {

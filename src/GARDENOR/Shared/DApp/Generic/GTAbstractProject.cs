@@ -187,6 +187,8 @@ public abstract partial class GTAbstractProject<A, P, S, M, Lc>
 
     public P Prj { get; protected set; }
 
+    public GTPtcConfig PtcConfig { get; } = new();
+
     public Action ReassignTemplate { get; set; }
 
     public int SortPos { get; set; }

@@ -2,7 +2,6 @@
 
 using System;
 using GARDENOR.Context;
-using GARDENOR.Interfaces;
 using GARDENOR.ValidationContext;
 using Shared.DApp;
 using Shared.DApp.Generic;

@@ -5,13 +5,11 @@ namespace GARDENOR.Shared.DApp.Generic;
 using System;
 using AutoProjectApp.DApp;
 using Shared.DApp.Generic.Builder;
-using Shared.DApp.Generic.Interfaces;
 
 using Context;
 using ValidationContext;
 
 using static Context.GTContextProvider;
-using Hooks;
 
 
 /// <summary>

@@ -5,43 +5,24 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
-using GARDENOR.Database.DTO;
-using GARDENOR.Clients.Const.Paths;
-using GARDENOR.Context.GTContext;
 using static GARDENOR.Context.GTContextProvider;
-using GARDENOR.Database.Context;
-using GARDENOR.Database.Context.Db.History;
-using GARDENOR.Database.Context.Db.Projects;
-using GARDENOR.Database.Context.Db.Settings;
-using GARDENOR.Database.Context.Sut;
-using GARDENOR.Database.Context.Sut.Properties;
-using GARDENOR.Database.Diffing;
-using GARDENOR.Database.Diffing.Filter;
-using GARDENOR.Database.Logic;
-using GARDENOR.DB.DTO;
 using GARDENOR.Shared.Const;
 using GARDENOR.Shared.Const.Translate;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Database.Model;
-using GARDENOR.Database.Shared.BatchWorker;
 using GARDENOR.Shared.Logging;
-using GARDENOR.Database.Logic.Caching;
 using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.License;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Messages.Wf2.Generic;
 using Shared.Util;
 using Database.Model.Templates.System;
 using Database.Model.System;
 using GARDENOR.Shared.Util;
-using Shared.Collections;
 using Shared.DB.DTO;
 using Shared.DB.Model;
 using Shared.Extensions;
-using Shared.Runtime;
 using NLog;
 using Shared.AppStatus;
 
@@ -59,7 +40,7 @@ namespace GARDENOR.Shared.DApp.Generic
 
 		private readonly GTEnvTranslator _translator = new GTEnvTranslator();
 		private readonly string[] _values = { "" };
-		protected readonly Logger Logger = LogManager.GetLogger(typeof(App).ToString());
+		protected readonly Logger Logger = LogManager.GetLogger(typeof(GARDENOR.App).ToString());
 		private string _executionDir;
 		private string _executionFile;
 		protected string ApplicationFolder;
@@ -116,7 +97,7 @@ namespace GARDENOR.Shared.DApp.Generic
 			}
 
 			// set environment variables globally
-			foreach (GTTblSystemEnvAddDto sysEnv in SutDbContext.Db.GetEnvSettings())
+			foreach (GTTblSystemEnvAddDto sysEnv in SutDbContext.Db.GetEnvSettings(1))
 			{
 				SetEnvironmentVariable(sysEnv.TxtParam, sysEnv.TxtParamValue, logMessages);
 			}
@@ -303,7 +284,7 @@ namespace GARDENOR.Shared.DApp.Generic
 
 			Process.Start(behavior, starterContext, delete);
 
-			GTMessenger.Send(new GTProjectStartMessage(behavior.Pid, GTProjectType.Creo));
+			GTMessenger.Send(new GTProjectStartMessage(behavior.Pid, GTProjectType.Creo, 0));
 		}
 
 		protected void ResolveEnvVariables()

@@ -1,6 +1,5 @@
 using GARDENOR.ViewModel;
 using Shared.DApp.Generic;
-using Shared.DApp.State;
 using Shared.Sync;
 using Shared.Threading;
 using System.Collections.ObjectModel;

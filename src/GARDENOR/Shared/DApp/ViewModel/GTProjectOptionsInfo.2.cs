@@ -10,10 +10,8 @@ using GARDENOR.ViewModel;
 using Newtonsoft.Json.Linq;
 using PostSharp.Patterns.Threading;
 using Shared.DApp.Generic;
-using Shared.DApp.View;
 using Shared.Extensions;
 using Shared.ViewModel;
-using Shared.ViewModel.Controls;
 
 namespace GARDENOR.Shared.DApp.ViewModel
 {
@@ -38,7 +36,7 @@ namespace GARDENOR.Shared.DApp.ViewModel
 				DefaultList += $"Config option '{option.Key}' has default value '{option.DefaultOption}'\n";
 			}
 
-			if (option.Validation == GTConfigValidationResult.Success)
+			if (option.Validation == GTConfigValidationResult.Ok)
 				return;
 
 			ErrorCount++;
@@ -135,7 +133,7 @@ namespace GARDENOR.Shared.DApp.ViewModel
 						creoProject.App.CproFeatures.Add(this, LicString);
 				}
 
-				prj.ReValidateProject();
+				prj.ReValidateProject(true);
 			}
 			catch
 			{

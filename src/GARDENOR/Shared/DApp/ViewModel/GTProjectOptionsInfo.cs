@@ -11,6 +11,7 @@ using GARDENOR.ViewModel;
 using Shared.DApp.Generic;
 using Shared.Sync;
 using Shared.ViewModel;
+using Shared.Extensions;
 using PostSharp.Patterns.Model;
 
 namespace GARDENOR.Shared.DApp.ViewModel {
@@ -22,6 +23,50 @@ namespace GARDENOR.Shared.DApp.ViewModel {
         bool _init;
         bool _isVisible;
         ConcurrentBag<GTToolkitEntryViewModel> toolkitEntries;
+
+        public GTProjectOptionsInfo(Creo.GTProjectOptionsCustomizationContext ctx, GTFileInfo fileInfo, IGTGenericProject prj,
+            ObservableCollection<GTAddOnViewModel> names) : this(prj, names, ctx.Position)
+        {
+            FileInfo = fileInfo;
+            FullName = fileInfo?.FullName;
+            FileName = fileInfo?.Name;
+            Folder = fileInfo?.DirectoryName;
+            DisplayName = ctx.DisplayName.IsEmpty() ? FileName : ctx.DisplayName;
+            Description = ctx.Description;
+            SelectionName = ctx.SelectionName;
+            IsSelectable = ctx.IsSelectable;
+            IsReadOnly = ctx.IsDisabled;
+            DefaultSelection = ctx.DefaultSelection;
+            HasChooseKeys = ctx.HasChooseKeys;
+            HasLicenses = ctx.HasLicenses;
+            LicString = ctx.LicString;
+            LicDisplayName = ctx.LicDisplayName;
+            _origEnabled = _enabledConfig = !IsSelectable || DefaultSelection;
+            _isVisible = true;
+            if (prj != null) DoCustomization();
+        }
+
+        public GTProjectOptionsInfo(IGTGenericProject prj, string chooseKey, GTProjectOptionsInfo file, int position)
+            : this(prj, new ObservableCollection<GTAddOnViewModel>(), position)
+        {
+            ChooseKey = chooseKey;
+            DisplayName = chooseKey;
+            FullName = chooseKey;
+            IsSelectable = true;
+            _origEnabled = _enabledConfig = file.DefaultSelection;
+            AddFile(file);
+            DoCustomization();
+        }
+
+        GTProjectOptionsInfo(IGTGenericProject prj, ObservableCollection<GTAddOnViewModel> names, int position)
+        {
+            _prj = new WeakReference<IGTGenericProject>(prj);
+            TkNames = names;
+            Position = position;
+            CproEntry = new List<GTPtcConfigOption>();
+            Files = new List<GTProjectOptionsInfo>();
+            ToolkitEntries = new ConcurrentBag<GTToolkitEntryViewModel>();
+        }
         public string ChooseKey { get; set; }
         public string[] Content { get; set; }
         public List<GTPtcConfigOption> CproEntry { get; set; }

@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Windows.Data;
-using CreoApp.Api.Enums.SUT;
 using Shared.Enums;
 using Api.Enums.SUT;
 

@@ -6,21 +6,13 @@ using NLog;
 using GARDENOR.Context;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Dict;
-using GARDENOR.DictProvider;
 using System.Windows;
 using System.Windows.Documents;
-using GARDENOR.Shared.Enum.Validation;
 using Shared.i18n;
 using GARDENOR.Shared.DB.Model;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Repository.Interface;
 using GARDENOR.ValidationContext;
-using GARDENOR.Shared.DB.Services.Service.GTSutDb;
-using GARDENOR.Shared.DB.Services.Service.GTSutDb.Tree;
-using GARDENOR.Shared.DB.Services.Service;
-using GARDENOR.Shared.DB.Services.Service.GTSutDb.Dto;
-using GARDENOR.Shared.DB.Services.Service.GTSutDb.FilterModel;
 using GTShared = GARDENOR.Shared.DApp.Creo.UI;
 
 namespace CreoApp.DApp.Creo.UI.Info

@@ -1,10 +1,7 @@
-using CreoApp.DApp.Creo.UI.Util;
-using GARDENOR.Context.Hosting;
 using GARDENOR.Context;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Dict;
 using GARDENOR.Shared.DApp.Creo.UI;
-using Shared.Core.GT_Util;
 using Shared.Enums;
 using Shared.i18n;
 using System.Windows.Documents;

@@ -1,5 +1,3 @@
-using CreoApp.DApp.Creo.UI.Util;
-using GARDENOR.Context.Hosting;
 using GARDENOR.Context;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Dict;

@@ -1,13 +1,10 @@
 using CreoApp.DApp.Creo.Enums;
-using Database.Model.Temp.d_creo.Templates.Action;
-using GARDENOR.Core.Dict;
 using GARDENOR.Dict;
 using GARDENOR.Shared.DApp.Creo.UI;
 using GARDENOR.ValidationContext;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.Util;
-using Shared.Windows;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows;

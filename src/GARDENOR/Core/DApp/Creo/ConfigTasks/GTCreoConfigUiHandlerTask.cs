@@ -4,20 +4,16 @@ using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.Enums.SUT;
 using Shared.Extensions;
-using Shared.Logging;
 using Shared.Util;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
-using Database.Model.GARDENORDb.Repositories;
 using Database.Model.Templates.System;
-using GARDENOR.Core.DApp.Creo.Logging;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Repositories;
 using GARDENOR.Shared.Logging;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks

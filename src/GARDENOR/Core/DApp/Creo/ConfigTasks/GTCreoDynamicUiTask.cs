@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GARDENOR.Core.DApp.Creo.Logging;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DB.DTO;
 using Database.Model.Templates.System;

@@ -7,7 +7,6 @@ using MahApps.Metro.Controls.Dialogs;
 using NLog;
 using Shared;
 using Shared.AppStatus;
-using Shared.AppStatus.Notify;
 using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.DB.DTO;

@@ -4,7 +4,6 @@ using System.Security;
 using CreoApp.Database;
 using CreoApp.Install.Enum;
 using GARDENOR.Crypt;
-using GARDENOR.Shared.Creo;
 using Shared.Extensions;
 using Shared.DApp.Generic;
 using Shared.Util;

@@ -6,7 +6,6 @@ using Database.Model.Templates.System;
 using GARDENOR.Crypt;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Extensions;
 using NLog;
 using Shared.DApp.Generic;
 using Shared.Extensions;

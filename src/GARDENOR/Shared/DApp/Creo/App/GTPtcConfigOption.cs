@@ -6,31 +6,19 @@ using System.Security;
 using System.Windows.Automation.Peers;
 using Shared.ViewModel;
 
-using GARDENOR.Shared.DApp.Creo.Common.UI;
-using GARDENOR.Shared.DApp.Creo.Common.UI.LabeledItemRows;
-using GARDENOR.Shared.DApp.Creo.Common.UI.LabeledItemRows.LabeledTextBoxRow.Numeric;
-using GARDENOR.Shared.DApp.Creo.Common.UI.LabeledItemRows.LabeledTextBoxRow.Text;
 
 
 using PostSharp.Patterns.Model;
 using System.Runtime.CompilerServices;
 
-using GARDENOR.Shared.DApp.Creo.Common.Extensions;
 
-using GARDENOR.Shared.DApp.Creo.Common.UI.Collections;
-using GARDENOR.Shared.DApp.Creo.Common.UI.ObjTProps;
 
-using GARDENOR.Shared.DApp.Creo.Common.ViewModels;
 using System.Windows;
-using GARDENOR.Shared.DApp.Creo.Common.UI.Communication;
 using PostSharp.Patterns.Threading;
-using PostSharp.Aspects.Dependencies;
 using PostSharp.Aspects;
 using PostSharp.Extensibility;
 using GARDENOR.Shared.DApp.Creo.Definitions;
 using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation;
-using GARDENOR.Shared.DApp.Creo.Common;
-using GARDENOR.Shared.DApp.Creo.Common.Communication;
 
 #endregion
 namespace GARDENOR.Shared.DApp.Creo.App

@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using Api.Enums.SUT;
 using GARDENOR.Core.DApp.Creo;
-using GARDENOR.Shared.Base;
 using GARDENOR.Shared.DApp.Creo.App;
 using GARDENOR.Shared.DApp.Creo.UI;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
@@ -20,11 +19,8 @@ using PostSharp.Patterns.Model;
 using Shared.Enums.SUT;
 using Shared.Extensions;
 using GARDENOR.ViewModel;
-using GARDENOR.DApp.Util;
 using Microsoft.AspNetCore.SignalR.Client;
 
-using static GARDENOR.DApp.Util.GTToolkitUtil;
-using GARDENOR.Core.DictionaryString;
 
 #endregion
 

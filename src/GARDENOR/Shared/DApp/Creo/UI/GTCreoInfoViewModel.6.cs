@@ -1,6 +1,4 @@
 using AutoMapper;
-using GARDENOR.Clients;
-using GARDENOR.Clients.Modal;
 using GARDENOR.Core.DApp;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
@@ -9,8 +7,6 @@ using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Model;
-using PTC.CS.WF.Types;
-using Shared.Debugging;
 using Shared.Threading;
 using System;
 using System.Collections.Concurrent;

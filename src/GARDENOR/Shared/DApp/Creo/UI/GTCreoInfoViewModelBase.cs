@@ -1,4 +1,3 @@
-using GARDENOR.Clients.Creo.UI;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Shared.DB.DTO;

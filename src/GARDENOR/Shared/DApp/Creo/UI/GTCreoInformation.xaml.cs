@@ -11,20 +11,20 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using CreoApp.DApp.Creo.UI.Starter.Helper;
 using GARDENOR.Context;
 using GARDENOR.Core.DApp.Creo;
-using GARDENOR.Creo;
 using GARDENOR.Shared.DApp.Creo.UI.Starter;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.UI;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Starter.UI;
 using GARDENOR.ValidationContext;
-using GARDENOR.ValidationContext.Interface;
 using Microsoft.Win32;
 using NLog;
 using Shared;
 using Shared.Threading;
 using Shared.Util;
 using Application = System.Windows.Application;
+using UserControl = System.Windows.Controls.UserControl;
+using SaveFileDialog = Microsoft.Win32.SaveFileDialog;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {

@@ -13,6 +13,8 @@ using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.i18n;
 using CommunityToolkit.Mvvm.DependencyInjection;
+using TabControl = System.Windows.Controls.TabControl;
+using DataGrid = System.Windows.Controls.DataGrid;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using NLog;
 using GARDENOR.Shared.DApp.Illustrate.UI;
 using Shared.Util;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {

@@ -9,6 +9,7 @@ using Shared.Enums;
 using GARDENOR.Shared.DApp.KeyShot.UI;
 using Shared.DB.Model;
 using NLog;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {

@@ -6,10 +6,10 @@ using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Shared.Util.NLog;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.MathCad.UI;
 using GARDENOR.Shared.DApp.MathCad;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using GARDENOR.Shared.DApp.ViewModel;
+using DataGrid = System.Windows.Controls.DataGrid;
 
 namespace GARDENOR.Shared.DApp.Creo.UI;
 

@@ -9,6 +9,7 @@ using NLog;
 using GARDENOR.Shared.DApp.GeomagicDesignX.UI;
 
 using Shared.Util;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using GARDENOR.AppSystem.Loader.DApp;
 using GARDENOR.Context;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic;
@@ -127,7 +126,7 @@ namespace GARDENOR.Shared.DApp.Generic.App
             return AppDefinition?.GetVersion() ?? string.Empty;
         }
 
-        public void SetError(GTErrorObject error)
+        public void SetError(GTErrorObject error = null)
         {
             ErrorObject = error;
         }

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Database.Model.Templates.System;
 using MahApps.Metro.Controls.Dialogs;
-using Shared.Context.DBContext;
 using Shared.DApp.Generic;
 using Shared.Messages;
 using Shared.Messages.Impl;

@@ -1,12 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using Shared.Calculation.Context;
-using Shared.Controls.Base;
 using Shared.DApp.Generic;
 using Shared.Extensions;
-using Date = Shared.Controls.Date;
-using File = Shared.Controls.File;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Generic.UI
 {

@@ -9,6 +9,7 @@ using MahApps.Metro.Controls;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Starter.License;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Creo.UI.Starter
 {

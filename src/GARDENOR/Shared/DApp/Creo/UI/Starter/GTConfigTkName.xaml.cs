@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using GARDENOR.ViewModel;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Creo.UI.Starter
 {

@@ -9,13 +9,11 @@ using GARDENOR.Context;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Shared.DApp.Creo.License;
 using GARDENOR.Shared.DApp.Creo.UI;
-using GARDENOR.Shared.DApp.Creo.UI.Helper;
 using GARDENOR.Shared.Messages;
 using GARDENOR.ValidationContext;
 using LibGit2Sharp;
 using MahApps.Metro.Controls;
 using PostSharp.Patterns.Threading;
-using Shared.Cache;
 using Shared.Const;
 using Shared.Enums.SUT;
 using Shared.Extensions;
@@ -30,10 +28,10 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.Messages;
 using PostSharp.Patterns.Threading;
-using Shared.Cache;
 using Shared.Const;
 using Shared.i18n;
 using GARDENOR.Shared.DApp.Creo.UI;
+using DataGrid = System.Windows.Controls.DataGrid;
 
 namespace GARDENOR.Shared.DApp.Creo.UI.Starter
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Shared.Controls.Base;
 using Shared.Extensions;
 
 namespace GARDENOR.Shared.DApp.Generic.UI.Admin

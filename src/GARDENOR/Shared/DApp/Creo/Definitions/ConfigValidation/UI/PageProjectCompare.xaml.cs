@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 
-using GARDENOR.Core.IO;
 using GARDENOR.Shared.DApp.Creo.App;
 using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel;
 

@@ -7,14 +7,13 @@ using System.Windows.Data;
 using System.Windows.Input;
 
 using static GARDENOR.Context.GTContextProvider;
-using GARDENOR.Core.IO;
 using GARDENOR.Shared.DApp.Creo.App;
 using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel;
-using GARDENOR.Shared.Extensions;
 
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
+using Button = System.Windows.Controls.Button;
 
 namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.UI;
 
