@@ -18,6 +18,14 @@ namespace GARDENOR.ViewModel
         public Database.Model.Templates.System.IGTCreoSystemEnvs GlobalValues { get; set; }
         public GTYesNo AutoReg { get; set; } = GTYesNo.No;
 
+        public GTWindchillViewModel(T tbl, string name = null)
+        {
+            Tbl = tbl;
+            Name = name;
+            FetchData();
+            IsInit = true;
+        }
+
 
         #region Error & Indexer
 

@@ -97,11 +97,6 @@ namespace Shared.Extensions
         public static bool IsNotEmpty(this string? str) => !str.IsEmpty();
 
         /// <summary>
-        ///     Expands the environment variables (%NAME%) in a setting.
-        /// </summary>
-        public static string? ResolveSetting(this string? setting) => setting.IsEmpty() ? setting : Environment.ExpandEnvironmentVariables(setting!);
-
-        /// <summary>
         ///     Check if a List is either null or has zero items
         /// </summary>
         /// <typeparam name="T">Anything you want</typeparam>
@@ -418,6 +413,8 @@ namespace Shared.Extensions
                    settingToResolveUpper.Contains("%PRO_MACHINE_TYPE%") ||
                    settingToResolveUpper.Contains("%GARDENOR_SERVER_DIR%");
         }
+
+        public static string ResolveSetting(this string settingToResolve) => ResolveSetting(settingToResolve, null);
 
         private static string ResolveSetting(string settingToResolve, System.Diagnostics.Process p)
         {

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using PostSharp.Patterns.Model;
 using Shared.ViewModel;
 using Shared.DApp.Generic;
+using Shared.Extensions;
 
 namespace CreoApp.DApp.Creo
 {
@@ -26,6 +27,13 @@ namespace CreoApp.DApp.Creo
         /// written back as a new change.
         /// </summary>
         private bool _init;
+
+        public GTTaggedConfig(string tag, IGTGenericProject prj)
+        {
+            _tag = tag;
+            _prj = prj;
+            DoCustomization();
+        }
 
         public bool Custom { get; set; }
 

@@ -31,10 +31,10 @@ namespace GARDENOR.Shared.DApp.Creo
             if (template.BlnUseGroups)
             {
                 GTMessenger.Send(new GTAskUserMessage(
-                    headline: "Copy_Project_WithProjectgroups_Title",
-                    question: "Copy_Project_WithProjectgroups_Text",
-                    dialog: MessageDialogStyle.AffirmativeAndNegative,
-                    callBack: ret =>
+                    title: "Copy_Project_WithProjectgroups_Title",
+                    message: "Copy_Project_WithProjectgroups_Text",
+                    buttonStyle: MessageDialogStyle.AffirmativeAndNegative,
+                    callback: ret =>
                     {
                         // Any answer other than yes leaves the copy with its own settings and
                         // BlnUseGroups false.
@@ -190,7 +190,7 @@ namespace GARDENOR.Shared.DApp.Creo
             // calls need the new IntProjectId.
             var newPrj = new CreoApp.Database.GTCreoDatabase().SaveProject(copyDto);
             new CreoApp.Database.GTCreoDatabase().CopyProjectEnvSettings(template.IntProjectId, newPrj.IntProjectId);
-            new CreoApp.Database.GTCreoDatabase().CopyProjectPsfSettings(template.IntProjectId, newPrj.IntProjectId);
+            new CreoApp.Database.GTCreoDatabase().CopyProjectPsfSettings(template.IntProjectId, newPrj.IntProjectId, global::Shared.DB.Enums.GTAccessGroupType.Project);
             return Builder.CreateOne(newPrj);
         }
 

@@ -88,7 +88,7 @@ namespace GARDENOR.Shared.DApp.Generic
 			long           prjId,
 			IGTGenericProject p,
 			A              app,
-			GTLogStringBuilder logMessages
+			GTLogStringBuilder logMessages = null
 		                                          )
 		{
 			foreach (KeyValuePair<string, string> given in app.AdditionalEnv)
@@ -210,7 +210,7 @@ namespace GARDENOR.Shared.DApp.Generic
 		protected void DoPostStartBatches(
 			string projectDir,
 			string applicationFolder,
-			bool   searchmode
+			bool   searchmode = false
 		                                 )
 		{
 			SearchBatchesFiles(
@@ -237,7 +237,7 @@ namespace GARDENOR.Shared.DApp.Generic
 		protected void DoPreStartBatches(
 			string projectDir,
 			string applicationFolder,
-			bool   searchmode
+			bool   searchmode = false
 		                                )
 		{
 			SearchBatchesFiles(
@@ -308,7 +308,7 @@ namespace GARDENOR.Shared.DApp.Generic
 		protected void SetEnvironmentVariable(
 			string         name,
 			string         value,
-			GTLogStringBuilder logMessages
+			GTLogStringBuilder logMessages = null
 		                                     )
 		{
 			if (logMessages != null)
@@ -334,7 +334,7 @@ namespace GARDENOR.Shared.DApp.Generic
 			}
 		}
 
-		protected void SetEnvsFromPrj(IGTProjectConfiguration prj, GTLogStringBuilder logMessages)
+		protected void SetEnvsFromPrj(IGTProjectConfiguration prj, GTLogStringBuilder logMessages = null)
 		{
 			// set project config settings
 			foreach (System.Reflection.PropertyInfo prop in prj.GetType().GetProperties().Where((x) => string.Equals("tbxadmin", x.Name, StringComparison.CurrentCultureIgnoreCase)))
@@ -343,7 +343,7 @@ namespace GARDENOR.Shared.DApp.Generic
 			}
 		}
 
-		protected void SetEnvsUserAlias(GTLogStringBuilder logMessages)
+		protected void SetEnvsUserAlias(GTLogStringBuilder logMessages = null)
 		{
 			// get user config settings
 			global::Shared.DB.Model.GTUserEntity user = SutDbContext.Db.GetUserByName(GTAppUtil.GetUserName().ToLower());
@@ -378,7 +378,7 @@ namespace GARDENOR.Shared.DApp.Generic
 			IGTStandardSystemEnvs sys,
 			IGTBaseApp           app,
 			string               applicationFolder,
-			GTLogStringBuilder     logMessages
+			GTLogStringBuilder     logMessages = null
 		                                 )
 		{
 			if (Globals.UseUnits())

@@ -41,7 +41,7 @@ internal class GTCreo11ConfigSupAppenderTask : GTCreoConfigSupAppenderTask {
             // Only the file whose upper-cased path contains Searchmode keeps excluded keys active;
             // in every other file they are commented out.
             bool isLastFile = admFile.ToUpper()
-                .Contains(this.Searchmode);
+                .Contains(Searchmode);
 
             Encoding fileEncoding = GARDENOR.Shared.DApp.Creo.ConfigTasks.GTAbstractConfigAppender.GetFileTextFromUtf8WithoutBomOrAnsiEncoding(admFile);
             using var reader = new StreamReader(admFile, fileEncoding);

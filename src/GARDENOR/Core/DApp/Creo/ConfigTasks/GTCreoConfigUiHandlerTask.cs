@@ -193,7 +193,6 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             }
         }
 
-        [Duration]
         public override void OnValidate(
             IGTBasicProject<GTCreoProjectDto, IGTCreoSystemEnvs, GTCreoLicenseContext> prj,
             GTCreoApp app)

@@ -18,6 +18,7 @@ using Shared.AppStatus;
 using GARDENOR.Shared.Logging;
 using Shared.Messages;
 using NLog;
+using PostSharp.Patterns.Diagnostics;
 using GARDENOR.Shared.DApp.Generic;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks

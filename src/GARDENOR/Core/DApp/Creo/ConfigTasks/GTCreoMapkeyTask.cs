@@ -34,7 +34,7 @@ internal class GTCreoMapkeyTask : GTGenericCreoTask {
             case GTExtractMapkeysPro.Yes:
             // AlwaysComaptibilityMode extracts from config.pro even when config.sup already
             // supplied mapkeys; only Yes gives way to them.
-            case GTExtractMapkeysPro.AlwaysComaptibilityMode:
+            case GTExtractMapkeysPro.YesAll:
                 Logger.Info("Extract mapkeys from config.pro enabled");
                 if (prj.SysEnv.ExtractMapkeysPro == GTExtractMapkeysPro.Yes &&
                     prj.SysEnv.ExtractMapkeysSup == global::Shared.Enums.SUT.GTYesNo.Yes &&
@@ -133,8 +133,8 @@ internal class GTCreoMapkeyTask : GTGenericCreoTask {
             // Outside the admin branch, only Both and User write a user file; any other location
             // drops the config.pro mapkeys.
             switch (prj.SysEnv.ConfigFileLocation) {
-                case GTConfigFileLocation.Both:
-                case GTConfigFileLocation.User:
+                case GTConfigFileLocation.Start:
+                case GTConfigFileLocation.HomeFolder:
                     if (!File.Exists(this._targetUserMapkeyFile)) {
                         Logger.Info("Writing user mapkeys.pro");
                         this.WriteMapkeyFile(this._targetUserMapkeyFile, proMapKeys);

@@ -18,7 +18,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
     /// </summary>
     class GTCreoUnInstallTask : GTGenericCreoTask
     {
-        [UnDecorated] private static readonly ILogger? Logger = LogManager.GetLogger(typeof(App).ToString());
+        private static readonly ILogger? Logger = LogManager.GetLogger(typeof(App).ToString());
 
         /// <summary>
         /// Runs the signed uninstall script, then resets the app definition registry and clears the

@@ -18,7 +18,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
     /// </summary>
     class GTCreoViewExpressInstallTask(string setupFile) : GTGenericCreoTask
     {
-        [UnDecorated] private static readonly ILogger Logger = LogManager.GetLogger(typeof(App).ToString());
+        private static readonly ILogger Logger = LogManager.GetLogger(typeof(App).ToString());
         
         private readonly string _setupFile = setupFile;
         

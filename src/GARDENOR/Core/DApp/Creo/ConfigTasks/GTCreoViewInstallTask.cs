@@ -18,7 +18,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
     /// </summary>
     class GTCreoViewInstallTask : GTGenericCreoTask
     {
-        [UnDecorated] private static readonly ILogger Logger = LogManager.GetLogger(typeof(App).ToString());
+        private static readonly ILogger Logger = LogManager.GetLogger(typeof(App).ToString());
 
         private readonly string _setupFile;
         

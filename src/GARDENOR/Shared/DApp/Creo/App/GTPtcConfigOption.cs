@@ -32,6 +32,14 @@ namespace GARDENOR.Shared.DApp.Creo.App
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTPtcConfigOption : GTBindableBaseNoValidation
     {
+        public GTPtcConfigOption(int index, string key, string value, string path)
+        {
+            Index = index;
+            Key = key;
+            Value = value;
+            Path = path;
+        }
+
         //The default option, to set the value for the creating file config
         public string DefaultOption { get; set; }
 

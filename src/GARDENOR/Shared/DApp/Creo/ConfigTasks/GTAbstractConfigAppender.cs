@@ -193,20 +193,20 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                 SearchConfigFiles((GTCreoProject)prj, projectDir);
 
                 //analyzer get pro-ev infos
-                AnalyzeCpros(_globalConfigFiles, app, isConfigPro ? GTConfigProType.IncludedFile : GTConfigProType.ProevIncludedSearchpath, logMessages, prj);
+                AnalyzeCpros(_globalConfigFiles, app, isConfigPro ? GTConfigProType.Global : GTConfigProType.GlobalSup, logMessages, prj);
 
                 if (prj.Prj.TbxSearchMode == GTTbxSearchMode.Yes) {
                     SearchAndAnalyzeSearchmode(prj, app, logMessages, isConfigPro);
                 }
 
-                AnalyzeCpros(_projectConfigFiles, app, isConfigPro ? GTConfigProType.IncludedPrj : GTConfigProType.ProevIncludedProject, logMessages, prj);
+                AnalyzeCpros(_projectConfigFiles, app, isConfigPro ? GTConfigProType.Project : GTConfigProType.ProjectSup, logMessages, prj);
 
                 if (Globals.UseUnits()) {
-                    AnalyzeCpros(_unitConfigFiles, app, isConfigPro ? GTConfigProType.UnitFile : GTConfigProType.ProevUnitFile, logMessages, prj);
+                    AnalyzeCpros(_unitConfigFiles, app, isConfigPro ? GTConfigProType.Unit : GTConfigProType.UnitSup, logMessages, prj);
                 }
 
                 if (Globals.HasAdvExtLic) {
-                    AnalyzeCpros(_userConfigFiles, app, isConfigPro ? GTConfigProType.UserFolder : GTConfigProType.ProevIncludedSearchmode, logMessages, prj);
+                    AnalyzeCpros(_userConfigFiles, app, isConfigPro ? GTConfigProType.UserFolder : GTConfigProType.ProjectSearchmodeSup, logMessages, prj);
                 }
 
                 // The private file is the resolved user config dir combined with the resolved user
@@ -369,30 +369,30 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
 
                         writer.WriteLine("!--------------- Creo version: " + prj.Release + " ---------------");
 
-                        AppendConfigs(_globalConfigFiles, isConfigPro ? GTConfigProType.IncludedFile : GTConfigProType.ProevIncludedSearchpath, app,
+                        AppendConfigs(_globalConfigFiles, isConfigPro ? GTConfigProType.Global : GTConfigProType.GlobalSup, app,
                             streamConfig, writer, prj);
 
                         if (prj.Prj.TbxSearchMode == GTTbxSearchMode.Yes) {
-                            AppendConfigs(_searchmodeFiles, isConfigPro ? GTConfigProType.SearchmodeFile : GTConfigProType.ProevSearchmodeFile, app,
+                            AppendConfigs(_searchmodeFiles, isConfigPro ? GTConfigProType.Searchmode : GTConfigProType.SearchmodeSup, app,
                                 streamConfig, writer, prj);
                         }
 
                         if (Globals.UseUnits()) {
-                            AppendConfigs(_unitConfigFiles, isConfigPro ? GTConfigProType.UnitFile : GTConfigProType.ProevUnitFile, app,
+                            AppendConfigs(_unitConfigFiles, isConfigPro ? GTConfigProType.Unit : GTConfigProType.UnitSup, app,
                                 streamConfig, writer, prj);
 
                             if (prj.Prj.TbxSearchMode == GTTbxSearchMode.Yes) {
                                 AppendConfigs(_unitSearchmodeConfigFiles,
-                                    isConfigPro ? GTConfigProType.UnitSearchmode : GTConfigProType.ProevUnitSearchmode, app,
+                                    isConfigPro ? GTConfigProType.UnitSearchmode : GTConfigProType.UnitSupSearchmode, app,
                                     streamConfig, writer, prj);
                             }
                         }
 
-                        AppendConfigs(_projectConfigFiles, isConfigPro ? GTConfigProType.IncludedPrj : GTConfigProType.ProevIncludedProject, app, streamConfig,
+                        AppendConfigs(_projectConfigFiles, isConfigPro ? GTConfigProType.Project : GTConfigProType.ProjectSup, app, streamConfig,
                             writer, prj);
 
                         if (prj.Prj.TbxSearchMode == GTTbxSearchMode.Yes) {
-                            AppendConfigs(_prjSearchmodeFiles, isConfigPro ? GTConfigProType.IncludedSearchmode : GTConfigProType.ProevIncludedSearchmode, app,
+                            AppendConfigs(_prjSearchmodeFiles, isConfigPro ? GTConfigProType.ProjectSearchmode : GTConfigProType.ProjectSearchmodeSup, app,
                                 streamConfig, writer, prj);
                         }
 
@@ -791,17 +791,17 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
             IGTBasicProject<GTCreoProjectDto, IGTCreoSystemEnvs, GTCreoLicenseContext> prj, GTCreoApp app,
             GTLogStringBuilder logMessages, bool isConfigPro) {
                 AnalyzeCpros(_searchmodeFiles, app,
-                    isConfigPro ? GTConfigProType.SearchmodeFile : GTConfigProType.ProevSearchmodeFile, logMessages, prj);
+                    isConfigPro ? GTConfigProType.Searchmode : GTConfigProType.SearchmodeSup, logMessages, prj);
 
                 AnalyzeCpros(_prjSearchmodeFiles, app,
-                    isConfigPro ? GTConfigProType.IncludedSearchmode : GTConfigProType.ProevIncludedSearchmode, logMessages, prj);
+                    isConfigPro ? GTConfigProType.ProjectSearchmode : GTConfigProType.ProjectSearchmodeSup, logMessages, prj);
 
                 if (Globals.UseUnits()) {
-                    AnalyzeCpros(_unitSearchmodeConfigFiles, app, isConfigPro ? GTConfigProType.UnitSearchmode : GTConfigProType.ProevUnitSearchmode, logMessages, prj);
+                    AnalyzeCpros(_unitSearchmodeConfigFiles, app, isConfigPro ? GTConfigProType.UnitSearchmode : GTConfigProType.UnitSupSearchmode, logMessages, prj);
                 }
 
                 if (Globals.HasAdvExtLic) {
-                    AnalyzeCpros(_userSearchmodeConfigFiles, app, isConfigPro ? GTConfigProType.UserSearchmode : GTConfigProType.ProevIncludedSearchmode, logMessages, prj);
+                    AnalyzeCpros(_userSearchmodeConfigFiles, app, isConfigPro ? GTConfigProType.UserSearchmode : GTConfigProType.ProjectSearchmodeSup, logMessages, prj);
                 }
         }
 

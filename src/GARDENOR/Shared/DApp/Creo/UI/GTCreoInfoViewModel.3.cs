@@ -456,7 +456,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
         }
 
         [Background]
-        public void ReValidateProject(bool fullValidation) => ReValidateProjectMethod(fullValidation);
+        public void ReValidateProject(bool fullValidation) => ValidateProject(fullValidation);
 
         #endregion
 

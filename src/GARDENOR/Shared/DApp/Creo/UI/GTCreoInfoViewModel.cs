@@ -47,6 +47,18 @@ namespace GARDENOR.Shared.DApp.Creo.UI
 
         #endregion
 
+        public GTCreoInfoViewModel(GTCreoProject prj, string wtUrl, string origLang, ObservableCollection<GARDENOR.ViewModel.GTAddOnViewModel> tkNames)
+        {
+            Prj = new WeakReference<GTCreoProject>(prj);
+            Windchill = wtUrl;
+            OrigLang = origLang;
+            TkNames = tkNames;
+            TkTextNames = new ObservableCollection<GARDENOR.ViewModel.GTAddOnViewModel>();
+            TkAppDataNames = new ObservableCollection<GARDENOR.ViewModel.GTAddOnViewModel>();
+            TkAltPathNames = new ObservableCollection<GARDENOR.ViewModel.GTAddOnViewModel>();
+            RefreshFromProject();
+        }
+
         #region public_fields
 
 

@@ -80,6 +80,18 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
         #endregion
 
         #region Constructors
+        public GTConfgProDetail(string path, GTDetailLocation location, GTDetailType type, bool used, GARDENOR.Shared.DApp.ViewModel.GTProjectOptionsInfo info)
+            : base(path, location, type, used)
+        {
+            DefaultCount = info.DefaultCount;
+            DefaultValues = info.DefaultValues;
+            Errors = info.ErrorCount;
+            ErrorsKey = info.ErrorsKey;
+            ErrorsValue = info.ErrorsValue;
+            Lines = info.LineCount;
+            MapKeyCount = info.MapKeyCount;
+            ProtkDatEntries = info.ToolkitCount;
+        }
         #endregion
 
     }

@@ -10,6 +10,13 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public class GTEnvironmentSettingCompare : GTBindableBaseNoValidation
 {
+    public GTEnvironmentSettingCompare(string key, string value, bool isEquals)
+    {
+        Key = key;
+        Value = value;
+        IsEquals = isEquals;
+    }
+
     public bool IsEquals { get; set; }
     public string Key { get; set; }
     public string Value { get; set; }
