@@ -19,12 +19,12 @@ namespace GARDENOR.Dict
             return p;
         }
 
-        public static TableCell ColHeaderCell(string text, TextAlignment textAlignment, FontWeight? fontWeight = null) {
+        public static TableCell ColHeaderCell(string text, TextAlignment alignment = TextAlignment.Left, FontWeight? fontWeight = null) {
             Paragraph p = DefaultParagraph();
             p.Inlines.Add(new Run(text));
             p.FontSize = 10;
             p.FontWeight = fontWeight ?? FontWeights.Bold;
-            p.TextAlignment = textAlignment;
+            p.TextAlignment = alignment;
             p.BorderBrush = Brushes.White;
             p.Margin = new Thickness(5, 5, 5, 5);
             TableCell tableCell = new(p) { BorderBrush = Brushes.White };
@@ -89,30 +89,30 @@ namespace GARDENOR.Dict
             return t;
         }
 
-        public static TableCell TableCell(string text, TextAlignment textAlignment, FontWeight? fontWeight = null) {
+        public static TableCell TableCell(string text, TextAlignment alignment = TextAlignment.Left, FontWeight? fontWeight = null) {
             Paragraph p = DefaultParagraph();
             p.FontSize = 10;
             p.Inlines.Add(new Run(text));
-            p.TextAlignment = textAlignment;
+            p.TextAlignment = alignment;
             p.FontWeight = fontWeight ?? FontWeights.Normal;
             p.Margin = new Thickness(5, 5, 5, 5);
             return new TableCell(p) { BorderThickness = new Thickness(0, 0, 0, 0), BorderBrush = Brushes.White };
         }
 
-        public static TableCell TableCell(Paragraph paragraph, TextAlignment textAlignment, FontWeight? fontWeight = null) {
-            paragraph.TextAlignment = textAlignment;
+        public static TableCell TableCell(Paragraph paragraph, TextAlignment alignment = TextAlignment.Left, FontWeight? fontWeight = null) {
+            paragraph.TextAlignment = alignment;
             paragraph.FontWeight = fontWeight ?? FontWeights.Normal;
             paragraph.Margin = new Thickness(5, 5, 5, 5);
             
             return new TableCell(paragraph) { BorderThickness = new Thickness(0, 0, 0, 0), BorderBrush = Brushes.White };
         }
 
-        public static TableCell TableCellCmd(string text, TextAlignment textAlignment, FontWeight? fontWeight = null) {
+        public static TableCell TableCellCmd(string text, TextAlignment alignment = TextAlignment.Left, FontWeight? fontWeight = null) {
             Paragraph p = DefaultParagraph();
             p.FontSize = 10;
             p.FontFamily = new FontFamily("Courier New");
             p.Inlines.Add(new Run(text));
-            p.TextAlignment = textAlignment;
+            p.TextAlignment = alignment;
             p.FontWeight = fontWeight ?? FontWeights.Normal;
             p.Margin = new Thickness(5, 5, 5, 5);
 

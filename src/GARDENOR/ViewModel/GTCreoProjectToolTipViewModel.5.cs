@@ -21,7 +21,6 @@ namespace GARDENOR.ViewModel
     /// notifying.
     /// </summary>
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    [Reachable]
     [UIThread]
     public partial class GTCreoProjectToolTipViewModel : GTAbstractToolTipViewModel
     {

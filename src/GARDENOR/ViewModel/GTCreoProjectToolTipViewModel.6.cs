@@ -12,13 +12,9 @@ namespace GARDENOR.ViewModel
       /// IncludeInNPC marks each tooltip property so assigning a new instance raises a property
       /// change and the admin screen rebinds its tooltip text.
       /// </summary>
-      [IncludeInNPC]
         public GTAdminParameterToolTip SyncKey { get; set; }
-        [IncludeInNPC]
         public GTAdminParameterToolTip SyncBeforeProjectStart { get; set; }
-        [IncludeInNPC]
         public GTAdminParameterToolTip UseExternalStart { get; set; }
-        [IncludeInNPC]
         public GTAdminParameterToolTip UseProjectGroups { get; set; }
 
     }

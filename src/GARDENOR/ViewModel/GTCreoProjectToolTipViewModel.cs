@@ -130,7 +130,7 @@ namespace GARDENOR.ViewModel
 
         internal override GTAdminParameterToolTip GetToolTip(string propertyName)
         {
-            return base.GetToolTip(propertyName);
+            return GetToolTip(this, propertyName);
         }
         #endregion
     }

@@ -172,7 +172,7 @@ public partial class GTCreoProjectViewModel : GTAbstractProjectViewModel<GTCreoP
             LicServer = new GTCreoDatabase().GetPtcLicServerById(_tblProject.PtcDefaultLicServer);
             GlobalValues = new GTCreoDatabase().GetSystemEnv(1);
             GlobalLicServer = new GTCreoDatabase().GetPtcLicServerById(GlobalValues.PTCDefaultLicServer);
-            InitToolTips(reSync: false);
+            InitToolTips(isGlobal: false);
             IsInit = true;
             // Runs after IsInit is set, so the shortened name passes through ChangeSetting and is
             // saved. A path under the local parametric data folder is cut to its last segment, the

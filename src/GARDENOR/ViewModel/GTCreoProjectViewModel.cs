@@ -83,9 +83,9 @@ namespace GARDENOR.ViewModel
 
         #region Properties
 
-        public string ApplProjectDir { get => applProjectDirValue; set => SetApplProjectDirStore(value); }
+        public string ApplProjectDir { get => applProjectDirValue; set => SetProperty(ref applProjectDirValue, value); }
 
-        public GTCreoAppId AppType { get => AppTypeStore; set => AppTypeStore = value; }
+        public GTCreoAppId AppType { get => appTypeValue; set => SetProperty(ref appTypeValue, value); }
 
         public string Comment
         {
@@ -131,9 +131,9 @@ namespace GARDENOR.ViewModel
         /// <summary>
         /// Name des Datendir 
         /// </summary>
-        public string DataDir { get => dataDirValue; set => SetCommentStore(value); }
+        public string DataDir { get => dataDirValue; set => SetProperty(ref dataDirValue, value); }
 
-        public int? DefaultBorrowDuration { get => Revision; set => Revision = value; }
+        public int? DefaultBorrowDuration { get => borrowDurationCache; set => SetProperty(ref borrowDurationCache, value); }
 
         public string DisplayName
         {
@@ -149,9 +149,9 @@ namespace GARDENOR.ViewModel
             }
         }
 
-        public string ExternStartCmd { get => description; set => SetDataDirStore(value); }
+        public string ExternStartCmd { get => description; set => SetProperty(ref description, value); }
 
-        public string ExternStartCmdArgs { get => comment; set => SetDisplayNameStore(value); }
+        public string ExternStartCmdArgs { get => comment; set => SetProperty(ref comment, value); }
 
         /// <summary>
         /// Choosing Yes does not store the value at once; it shows a licence warning first and the
@@ -188,23 +188,23 @@ namespace GARDENOR.ViewModel
             }
         }
 
-        public string AdditionalFiles { get => additionalFilesValue; set => SetExternStartCmdStore(value); }
+        public string AdditionalFiles { get => additionalFilesValue; set => SetProperty(ref additionalFilesValue, value); }
 
-        public string PathToInstall { get => installDirectory; set => SetExternStartCmdArgsStore(value); }
+        public string PathToInstall { get => installDirectory; set => SetProperty(ref installDirectory, value); }
 
-        public GTCreoInstallType InstallType { get => InstallType2; set => InstallType2 = value; }
+        public GTCreoInstallType InstallType { get => installType; set => SetProperty(ref installType, value); }
 
-        public GTCreoInstallMethod InstallMethod { get => InstallMethod2; set => InstallMethod2 = value; }
+        public GTCreoInstallMethod InstallMethod { get => installMethod; set => SetProperty(ref installMethod, value); }
 
-        public GTYesNo FilterCreoLang { get => UseLicenseServer; set => UseLicenseServer = value; }
+        public GTYesNo FilterCreoLang { get => filterCreoLangValue; set => SetProperty(ref filterCreoLangValue, value); }
 
-        public GTCreoLicServerDto GlobalLicServer { get => globalLicServerValue; set => SetGlobalLicServerStore(value); }
+        public GTCreoLicServerDto GlobalLicServer { get => globalLicServerValue; set => SetProperty(ref globalLicServerValue, value); }
 
-        public IGTCreoSystemEnvs GlobalValues { get => globalValuesCache; set => SetGlobalValuesStore(value); }
+        public IGTCreoSystemEnvs GlobalValues { get => globalValuesCache; set => SetProperty(ref globalValuesCache, value); }
 
-        public long Id { get => FileSize; set => FileSize = value; }
+        public long Id { get => fileSize; set => SetProperty(ref fileSize, value); }
 
-        public int GroupPos { get => Priority; set => Priority = value; }
+        public int GroupPos { get => priority; set => SetProperty(ref priority, value); }
 
         public bool IsHidden
         {
@@ -295,21 +295,21 @@ namespace GARDENOR.ViewModel
             }
         }
 
-        public GTCreoLangId Lang { get => Language; set => Language = value; }
+        public GTCreoLangId Lang { get => langValue; set => SetProperty(ref langValue, value); }
 
-        public GTCreoLicServerDto LicServer { get => licServerValue; set => SetLicServerStore(value); }
+        public GTCreoLicServerDto LicServer { get => licServerValue; set => SetProperty(ref licServerValue, value); }
 
-        public int? MaxBorrowDuration { get => BuildNumber; set => BuildNumber = value; }
+        public int? MaxBorrowDuration { get => buildNumber; set => SetProperty(ref buildNumber, value); }
 
-        public string MaxVersion { get => configFile; set => SetMaxVersionStore(value); }
+        public string MaxVersion { get => configFile; set => SetProperty(ref configFile, value); }
 
-        public string MinVersion { get => minVersionValue; set => SetMinVersionStore(value); }
+        public string MinVersion { get => minVersionValue; set => SetProperty(ref minVersionValue, value); }
 
-        public string ProeDir { get => proeDirValue; set => SetProeDirStore(value); }
+        public string ProeDir { get => proeDirValue; set => SetProperty(ref proeDirValue, value); }
 
-        public string ProeStdKey { get => executablePath; set => SetProeStdKeyStore(value); }
+        public string ProeStdKey { get => executablePath; set => SetProperty(ref executablePath, value); }
 
-        public string ProeUserDir { get => owner; set => SetProeUserDirStore(value); }
+        public string ProeUserDir { get => owner; set => SetProperty(ref owner, value); }
 
         /// <summary>
         /// Saves the project only when the new image file exists in the resolved image folder, or

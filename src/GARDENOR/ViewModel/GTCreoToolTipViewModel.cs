@@ -33,5 +33,31 @@ namespace GARDENOR.ViewModel
 		public GTAdminParameterToolTip PlotFileDir { get; set; }
 		public GTAdminParameterToolTip ProeDir { get; set; }
 		public GTAdminParameterToolTip ProeStdKey { get; set; }
+
+		internal override void GenerateTooltip(string propertyName, string projectValue, bool isGlobal)
+		{
+			try
+			{
+				if (GetType().GetProperty(propertyName)?.GetValue(this, null) is not GTAdminParameterToolTip tooltip)
+					return;
+				tooltip.SetTitle("");
+				tooltip.SetDefaultValue(string.Empty, string.Empty);
+				if (isGlobal)
+				{
+					var systemEnvs = Database.Model.System.GTDabaseExtensions.AsInterface(new global::Shared.DB.Model.GTTblCreoSystemEnv());
+					systemEnvs.SetToDefault();
+					GenerateGlobal(tooltip, propertyName, projectValue, systemEnvs);
+				}
+				else
+				{
+					GenerateGroup(tooltip, propertyName, projectValue, new CreoApp.Database.GTCreoDatabase().GetSystemEnv(1L), false);
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		internal override GTAdminParameterToolTip GetToolTip(string propertyName) => GetToolTip(this, propertyName);
 	}
 }

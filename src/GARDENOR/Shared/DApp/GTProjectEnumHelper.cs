@@ -26,7 +26,7 @@ internal static class GTProjectEnumHelper
     /// <summary>
     /// Returns null when the value has no GTProjectTypeAttribute.
     /// </summary>
-    public static Type GetProjectType(GTProjectType value)
+    public static Type GetProjectType(this GTProjectType value)
     {
         var fi = value.GetType().GetField(value.ToString());
         Type type = null;

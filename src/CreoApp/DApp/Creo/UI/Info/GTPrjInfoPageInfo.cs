@@ -77,7 +77,7 @@ public static class GTPrjInfoPageInfo
             Cells =
             {
                 GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Creo_Info_Starter_App_Dir"),
-                    FontWeight:FontWeights.Bold),
+                    fontWeight:FontWeights.Bold),
                 GTFlowDocumentHelper.TableCell(GTAppUtil.GetExecutable())
             }
         });
@@ -87,7 +87,7 @@ public static class GTPrjInfoPageInfo
             Cells =
             {
                 GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Popup_SelectUsers_Name"),
-                    FontWeight:FontWeights.Bold),
+                    fontWeight:FontWeights.Bold),
                 GTFlowDocumentHelper.TableCell(GTAppUtil.GetUserName())
             }
         }); // user name
@@ -97,7 +97,7 @@ public static class GTPrjInfoPageInfo
             Cells =
             {
                 GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Popup_SelectUsers_Email"),
-                    FontWeight:FontWeights.Bold),
+                    fontWeight:FontWeights.Bold),
                 GTFlowDocumentHelper.TableCell(user?.TxtEmail??string.Empty)
             }
         }); // e-mail
@@ -107,7 +107,7 @@ public static class GTPrjInfoPageInfo
             Cells =
             {
                 GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Creo_Info_User_Comment"),
-                    FontWeight: FontWeights.Bold),
+                    fontWeight: FontWeights.Bold),
                 GTFlowDocumentHelper.TableCell(user?.TxtComment??string.Empty)
             }
         }); // comment
@@ -117,7 +117,7 @@ public static class GTPrjInfoPageInfo
             Cells =
             {
                 GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("AllComputer_Name"),
-                    FontWeight:FontWeights.Bold),
+                    fontWeight:FontWeights.Bold),
                 GTFlowDocumentHelper.TableCell(Environment.MachineName)
             }
         }); // computer name
@@ -130,7 +130,7 @@ public static class GTPrjInfoPageInfo
                 Cells =
                 {
                     GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Creo_Info_Current_Unit"),
-                        FontWeight:FontWeights.Bold),
+                        fontWeight:FontWeights.Bold),
                     GTFlowDocumentHelper.TableCell(item?.Unit?.TxtUnitName??string.Empty)
                 }
             }); // unit name
@@ -139,7 +139,7 @@ public static class GTPrjInfoPageInfo
                 Cells =
                 {
                     GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Unit_Directory"),
-                        FontWeight:FontWeights.Bold),
+                        fontWeight:FontWeights.Bold),
                     GTFlowDocumentHelper.TableCell(item?.Unit?.TxtConfigPath??string.Empty)
                 }
             }); // unit directory
@@ -151,7 +151,7 @@ public static class GTPrjInfoPageInfo
             Cells =
             {
                 GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Creo_Info_Current_Project_Collection"),
-                    FontWeight:FontWeights.Bold),
+                    fontWeight:FontWeights.Bold),
                 GTFlowDocumentHelper.TableCell(GTContextProvider.LazyLoadContext.ValidationContext.Value.CurrentProjectCollection??string.Empty)
             }
         }); // project collection
@@ -161,7 +161,7 @@ public static class GTPrjInfoPageInfo
             Cells =
             {
                 GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Creo_Information_ProjectFolder"),
-                    FontWeight: FontWeights.Bold),
+                    fontWeight: FontWeights.Bold),
                 GTFlowDocumentHelper.TableCell(model.ProjectDir)
             }
         }); // project folder

@@ -34,7 +34,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
     // ReSharper disable once RedundantExtendsListEntry
     public partial class GTCreoInformation : UserControl
     {
-        private static readonly ILogger Logger = LogManager.GetLogger(typeof(App).ToString());
+        private static readonly ILogger Logger = LogManager.GetLogger(typeof(GARDENOR.App).ToString());
 
         private readonly GTCreoInfoViewModel _viewModel;
 

@@ -18,7 +18,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
     /// </summary>
     public partial class GTMathCadInformation : UserControl
     {
-        private static NLog.Logger Logger = NLog.LogManager.GetLogger(typeof(App).ToString());
+        private static NLog.Logger Logger = NLog.LogManager.GetLogger(typeof(GARDENOR.App).ToString());
         public GTMathCadInformation(GTMathCadModel vm)
         {
             InitializeComponent();

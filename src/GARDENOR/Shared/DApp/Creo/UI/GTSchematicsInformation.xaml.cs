@@ -21,7 +21,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
     {
         #region Private fields
 
-        private static readonly Logger Logger = LogManager.GetLogger(typeof(App).ToString());
+        private static readonly Logger Logger = LogManager.GetLogger(typeof(GARDENOR.App).ToString());
 
         #endregion Private fields
 

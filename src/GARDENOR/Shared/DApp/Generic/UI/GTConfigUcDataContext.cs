@@ -3,6 +3,7 @@ using System.Windows;
 using GARDENOR.Shared.DApp;
 using GARDENOR.Shared.DApp.ViewModel;
 using System.Windows.Controls;
+using GARDENOR.Context;
 using GARDENOR.ValidationContext;
 using Shared.ViewModel;
 using PostSharp.Patterns.Model;
@@ -28,6 +29,16 @@ public class GTConfigUcDataContext : GTBindableBaseNoValidation
     private GTUserContext _userContext => _userContextLazy.Value;
 
     #endregion
+
+    public GTConfigUcDataContext(GTGenericConfigViewModel model, string title, bool isPrivateConfig)
+    {
+        _starterContextLazy = GTContextProvider.LazyLoadContext.StarterContext;
+        _userContextLazy = GTContextProvider.LazyLoadContext.UserContext;
+        List = model;
+        Folder = model.Folder;
+        Title = title;
+        UploadButtonVisibility = isPrivateConfig ? Visibility.Visible : Visibility.Collapsed;
+    }
 
     #region Properties
 

@@ -20,6 +20,12 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
         private GTCreoProject _selectedRight;
         #endregion
 
+        public GTCompareViewModel(IEnumerable<IGTGenericProject> registry, GTCreoProject prj)
+        {
+            Registry = new ObservableCollection<IGTGenericProject>(registry.OfType<GTCreoProject>());
+            SelectedLeft = prj;
+        }
+
         public ObservableCollection<GTPtcConfigOption> Left
         {
             get;

@@ -20,6 +20,15 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
 
         private GTCreoProject _selectedRight;
 
+        public GTEnvSettingsAnalyzeViewModel(IEnumerable<IGTGenericProject> registry, GTCreoProject prj)
+        {
+            Left = new ObservableCollection<GTEnvironmentSettingCompare>();
+            Right = new ObservableCollection<GTEnvironmentSettingCompare>();
+            Registry = new ObservableCollection<IGTGenericProject>(registry.OfType<GTCreoProject>());
+            LoadLeftSide();
+            SelectedRight = prj;
+        }
+
         public ObservableCollection<GTEnvironmentSettingCompare> Left { get; set; }
 
         public ObservableCollection<IGTGenericProject> Registry { get; set; }

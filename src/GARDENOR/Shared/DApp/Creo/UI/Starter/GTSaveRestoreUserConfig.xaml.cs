@@ -139,7 +139,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI.Starter
             catch
             {
                 GTMessenger.Send(new GTAskUserMessage("Folder_not_found",
-                    "Can_not_find_folder", null, _model.UserUiDestination));
+                    "Can_not_find_folder", null, _model.UserUiDestination, MessageDialogStyle.Affirmative));
             }
         }
     }

@@ -151,7 +151,7 @@ public partial class GTProjectInformation : Page
             {
                 // ex.Message is never null for a thrown exception, so this fallback does not
                 // change the result.
-                GTMessenger.Send(new GTAskUserMessage("Error while opening file", ex.Message ?? ""));
+                GTMessenger.Send(new GTAskUserMessage("Error while opening file", ex.Message ?? "", MahApps.Metro.Controls.Dialogs.MessageDialogStyle.Affirmative));
             }
         }
     }
