@@ -1,8 +1,6 @@
 using System.Reflection;
 using CreoApp.Database;
-using GARDENOR.Shared.Constant;
 using GARDENOR.Shared.DB;
-using GARDENOR.Shared.DB.BaseTables;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
@@ -132,7 +130,7 @@ namespace GARDENOR.ViewModel
 
         internal override GTAdminParameterToolTip GetToolTip(string propertyName)
         {
-            return base.GetToolTip(propertyName);
+            return GetToolTip(this, propertyName);
         }
         #endregion
     }

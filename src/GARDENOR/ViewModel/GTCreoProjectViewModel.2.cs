@@ -5,20 +5,14 @@ using System.Windows;
 using System.Windows.Input;
 using Api.Enums.SUT;
 using CommunityToolkit.Mvvm.DependencyInjection;
-using CreoApp.Core;
 using CreoApp.Database;
 using CreoApp.Install.Enum;
-using CreoApp.Messages;
-using CreoApp.Util;
-using CreoApp.ViewModel;
-using Database.Model.Templates.Generic;
 using Database.Model.Templates.System;
 using GARDENOR.Core;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.Messages;
-using GARDENOR.Shared.SVC;
 using GARDENOR.Shared.ViewModel;
 using Microsoft.Win32;
 using PostSharp.Patterns.Model;
@@ -178,7 +172,7 @@ public partial class GTCreoProjectViewModel : GTAbstractProjectViewModel<GTCreoP
             LicServer = new GTCreoDatabase().GetPtcLicServerById(_tblProject.PtcDefaultLicServer);
             GlobalValues = new GTCreoDatabase().GetSystemEnv(1);
             GlobalLicServer = new GTCreoDatabase().GetPtcLicServerById(GlobalValues.PTCDefaultLicServer);
-            InitToolTips(reSync: false);
+            InitToolTips(isGlobal: false);
             IsInit = true;
             // Runs after IsInit is set, so the shortened name passes through ChangeSetting and is
             // saved. A path under the local parametric data folder is cut to its last segment, the

@@ -94,6 +94,8 @@ namespace Shared.Extensions
         /// </summary>
         public static bool IsEmpty(this string? str) => string.IsNullOrWhiteSpace(str);
 
+        public static bool IsNotEmpty(this string? str) => !str.IsEmpty();
+
         /// <summary>
         ///     Check if a List is either null or has zero items
         /// </summary>

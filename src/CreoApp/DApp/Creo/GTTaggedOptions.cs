@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CreoApp.DApp.Creo.UI.Installer.Helper;
 using GARDENOR.Shared.DApp.Generic;
-using GARDENOR.Shared.Extensions;
 using GARDENOR.Shared.ViewModel;
 using Newtonsoft.Json;
 using PostSharp.Patterns.Model;
 using Shared.ViewModel;
 using Shared.DApp.Generic;
+using Shared.Extensions;
 
 namespace CreoApp.DApp.Creo
 {
@@ -28,6 +27,13 @@ namespace CreoApp.DApp.Creo
         /// written back as a new change.
         /// </summary>
         private bool _init;
+
+        public GTTaggedConfig(string tag, IGTGenericProject prj)
+        {
+            _tag = tag;
+            _prj = prj;
+            DoCustomization();
+        }
 
         public bool Custom { get; set; }
 

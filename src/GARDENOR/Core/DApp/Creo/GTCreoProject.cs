@@ -10,27 +10,12 @@ using System.Windows.Threading;
 using Api.Enums.SUT;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CreoApp.Database;
-using CreoApp.Globals;
 using CreoApp.Install.Enum;
-using CreoApp.Logging;
-using CreoApp.Util;
-using CreoShared.Logging;
-using CreoWTools3;
-using Database.Exceptions;
 using Database.Model.System;
-using Database.Model.System.AppEnvs;
 using Database.Model.Templates.System;
-using Database.Util;
-using Database.ViewModel;
-using Database.ViewModel.Enums;
-using Database.ViewModel.System.Options;
-using Database.ViewModel.Units;
 using GARDENOR.Configurator.UI;
 using GARDENOR.Core.DApp.Creo;
-using GARDENOR.Core.DApp.Util;
-using GARDENOR.Core.Model;
 using GARDENOR.Shared.Config;
-using GARDENOR.Shared.Config.Services;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Creo.License;
 using GARDENOR.Shared.DApp.Creo.UI;
@@ -39,17 +24,13 @@ using GARDENOR.Shared.DApp.Generic.UI.Admin;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
 using GARDENOR.Shared.Logging;
-using GARDENOR.Shared.Starter.License;
 using GARDENOR.Shared.Util;
 using GARDENOR.ViewModel;
-using GARDENORClient.GARDENORClient.Data;
-using GARDENORClient.GARDENORClient.Data.Core;
 using HtmlAgilityPack;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
 using Shared;
 using Shared.AppStatus;
-using Shared.BorrowQuery;
 using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.DB.DTO;
@@ -59,8 +40,6 @@ using Shared.Enums;
 using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.i18n;
-using Shared.Localizer;
-using Shared.Logging;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Starter.License;
@@ -92,6 +71,25 @@ namespace GARDENOR.Core.DApp.Creo
         private List<GTPsfKeyUsageDto> _psfKeyList = new();
 
         private string _release;
+
+        public GTCreoProject(GTCreoApp app, GTCreoProjectDto prj, IGTCreoSystemEnvs sysEnv, GTCreoLicenseContext licenseContext,
+            IDictionary<string, bool> keyDeletionHelper) : base(app, prj, sysEnv, licenseContext)
+        {
+            _origLang = prj.TxtLangId;
+            _wtUrl = prj.SutWcSrvUrl;
+            _dupGroup = sysEnv.DupGroup == GTYesNo.Yes;
+            NeedsInstall = app.NeedsInstall;
+            Release = GenerateReleaseString(app);
+            DecideImage(app, prj);
+            GTMessenger.Register<GTAddAppStatus>(this, CheckAddDebug);
+            GTMessenger.Register<GTRemoveAppStatus>(this, CheckRemoveDebug);
+            if (AppContext.AppStatus.Contains(GTAppStates.Admin)) return;
+            if (app.AppDefinition != null && keyDeletionHelper.TryAdd(app.GetExecutionDir(), true)) app.DeletePsfKeys();
+            DoCustomizations();
+            CalcPsfKeys(prj);
+            DoValidate(app);
+            DoStarterValidations(app, prj);
+        }
 
         public override string BorrowEndDate
         {

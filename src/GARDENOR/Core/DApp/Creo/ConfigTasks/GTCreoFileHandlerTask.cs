@@ -2,11 +2,9 @@ using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DB.DTO;
 using Shared.DApp;
 using Shared.DApp.Generic;
-using Shared.DB.DB;
 using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.Messages.Impl;
-using Shared.Services.Impl;
 using Shared.Util;
 using System;
 using System.Collections.Generic;
@@ -19,8 +17,8 @@ using Shared;
 using Shared.AppStatus;
 using GARDENOR.Shared.Logging;
 using Shared.Messages;
-using Shared.PostSharp;
 using NLog;
+using PostSharp.Patterns.Diagnostics;
 using GARDENOR.Shared.DApp.Generic;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks

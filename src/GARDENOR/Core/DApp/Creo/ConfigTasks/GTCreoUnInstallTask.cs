@@ -2,9 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using GARDENOR.Crypt;
-using GARDENOR.Shared.Creo;
-using GARDENOR.Shared.Database.Controller;
-using GARDENOR.Shared.DB.Mongo;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -21,7 +18,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
     /// </summary>
     class GTCreoUnInstallTask : GTGenericCreoTask
     {
-        [UnDecorated] private static readonly ILogger? Logger = LogManager.GetLogger(typeof(App).ToString());
+        private static readonly ILogger? Logger = LogManager.GetLogger(typeof(App).ToString());
 
         /// <summary>
         /// Runs the signed uninstall script, then resets the app definition registry and clears the

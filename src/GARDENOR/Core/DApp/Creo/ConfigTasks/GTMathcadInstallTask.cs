@@ -4,7 +4,6 @@ using System.Security;
 using CreoApp.Database;
 using CreoApp.Install.Enum;
 using GARDENOR.Crypt;
-using GARDENOR.Shared.Creo;
 using Shared.Extensions;
 using Shared.DApp.Generic;
 using Shared.Util;
@@ -18,7 +17,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
     /// </summary>
     class GTMathcadInstallTask : GTGenericCreoTask
     {
-        [UnDecorated] private static readonly ILogger Logger = LogManager.GetLogger(typeof(App).ToString());
+        private static readonly ILogger Logger = LogManager.GetLogger(typeof(App).ToString());
         
         private readonly string _setupFile;
 

@@ -3,33 +3,19 @@ using Api.Enums.SUT;
 using CommunityToolkit.Mvvm.ComponentModel;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Shared.DApp.Creo.App;
-using GARDENOR.Shared.DApp.Editor.ViewModel;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
-using GARDENOR.Shared.DApp.UI.Base;
-using GARDENOR.Shared.DApp.UI.Command.Help;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Orm.Model;
-using GARDENOR.Shared.DB.Orm.Model.GTItem;
-using GARDENOR.Shared.DShared.Enums.SUT;
-using GARDENOR.Shared.DShared.ViewModel;
-using GARDENOR.Shared.Generic.ViewModel;
 using GARDENOR.Sync;
 using GARDENOR.ViewModel;
-using GARDENOR.ViewModel.Base;
-using GARDENOR.ViewModel.Creo;
 using PostSharp.Patterns.Threading;
 using PostSharp.Patterns.Xaml;
 using Shared.Enums;
 using Shared.Enums.SUT;
 using Shared.Extensions;
-using Shared.Generic.ViewModel;
 using Shared.Threading;
 using Shared.Util;
-using Shared.View.Dialog;
-using Shared.View.Wpf.Commands;
-using Shared.View.Wpf.ValidationRules;
 using Shared.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -470,7 +456,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
         }
 
         [Background]
-        public void ReValidateProject(bool fullValidation) => ReValidateProjectMethod(fullValidation);
+        public void ReValidateProject(bool fullValidation) => ValidateProject(fullValidation);
 
         #endregion
 

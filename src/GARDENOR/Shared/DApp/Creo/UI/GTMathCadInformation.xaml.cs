@@ -6,10 +6,10 @@ using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Shared.Util.NLog;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.MathCad.UI;
 using GARDENOR.Shared.DApp.MathCad;
+using UserControl = System.Windows.Controls.UserControl;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {
@@ -18,7 +18,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
     /// </summary>
     public partial class GTMathCadInformation : UserControl
     {
-        private static NLog.Logger Logger = NLog.LogManager.GetLogger(typeof(App).ToString());
+        private static NLog.Logger Logger = NLog.LogManager.GetLogger(typeof(GARDENOR.App).ToString());
         public GTMathCadInformation(GTMathCadModel vm)
         {
             InitializeComponent();
