@@ -89,8 +89,11 @@ namespace GARDENOR
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
             GTDispatcherHelper.Initialize();
             Environment.GetCommandLineArgs();
+            // trigger instantiation of viewmodel locator, the views bind to it
+            Resources["Locator"] = new GTViewModelLocator();
             
             // Starts App in command mode
+            var noGui = false;
             if (!GardenorAppContext.CmdArgs.ContainsKey("p") &&
                 !(GardenorAppContext.CmdArgs.ContainsKey("gardenor:p") &&
                   GardenorAppContext.CmdArgs.ContainsKey("gardenor:worker")) &&
@@ -103,13 +106,8 @@ namespace GARDENOR
             else
             {
                 _logger.Info("Starting without UI");
-                // trigger instantiation of viewmodel locator
                 // wait for messages
-                new GTViewModelLocator();
-                    
-                // trigger validation 
-                GTMessenger.Send<GTWindowRenderedMessage>();
-                GTMessenger.Send<GTLoadProjectsMessage>();
+                noGui = true;
             }
 
             PrepareContext();
@@ -154,12 +152,18 @@ namespace GARDENOR
             {
                 ShowStartedFromInstalldepot();
             }
-            Task.Factory.StartNew(static() => GTAppUtil.CheckNewUserOrEnvImages());
+            Task.Factory.StartNew(static() => GTAppUtil.CheckNewUserOrEnvImages(""));
 
             // The GUI-loaded and restart handlers are registered after the UI start, so they
             // depend on the rendered message arriving later than this point.
             GTMessenger.Register<GTWindowRenderedMessage>(this, AfterGuiLoaded);
             GTMessenger.Register<GTDoRestartMessage>(this, Restart);
+            if (noGui)
+            {
+                // trigger validation once its receivers are registered
+                GTMessenger.Send<GTWindowRenderedMessage>();
+                GTMessenger.Send<GTLoadProjectsMessage>();
+            }
 
             CheckWorkingDir();
 
@@ -1337,7 +1341,7 @@ namespace GARDENOR
         {
             var sysEnv = ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>();
 
-            GTEnvironmentUtil.SetUnitEnvironmentVariables();
+            GTEnvironmentUtil.SetUnitEnvironmentVariables("");
 
             string rootDir = DecideRootDir(sysEnv.SyncDestination.ResolveSetting());
 

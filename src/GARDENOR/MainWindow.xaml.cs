@@ -29,6 +29,7 @@ using Shared.Util;
 using Shared.ViewModel;
 using Application = System.Windows.Application;
 using Color = System.Windows.Media.Color;
+using Screen = System.Windows.Forms.Screen;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Database.Model.Templates.System;
 using GARDENOR.Configurator.UI;
@@ -205,7 +206,7 @@ namespace GARDENOR
         {
             if (_appContext.CmdArgs.ContainsKey("gardenor:hotline"))
                 ShowHotlineLoginAsync().ConfigureAwait(true);
-            else if (SutDbContext.Db.GetSystemEnv<IGTStandardSystemEnvs>().AuthProvider == "Windows User")
+            else if (SutDbContext.Db.GetSystemEnv<IGTStandardSystemEnvs>(1L).AuthProvider == "Windows User")
                 LoadProjects();
             else
                 ShowLoginAsync().ConfigureAwait(true);
@@ -611,7 +612,7 @@ namespace GARDENOR
 
         private async Task ShowLoginAsync(bool cancelIsQuit = true)
         {
-            if (SutDbContext.Db.GetSystemEnv<IGTStandardSystemEnvs>().AuthProvider.Contains("SSO"))
+            if (SutDbContext.Db.GetSystemEnv<IGTStandardSystemEnvs>(1L).AuthProvider.Contains("SSO"))
             {
                 GTMessenger.Send(new GTOpenProgressDialogMessage(GTShowMessageConst.Login,
                     Const.Login_Title.Translate(),

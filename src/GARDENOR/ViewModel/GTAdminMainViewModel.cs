@@ -46,6 +46,26 @@ namespace GARDENOR.ViewModel
 
         private bool _wasInformed;
 
+        public GTAdminMainViewModel(IDialogCoordinator dialogCoordinator) : base(dialogCoordinator)
+        {
+            GTMessenger.Register<GTDbAfterSaveMessage>(this, ActivateSaveItem);
+            GTMessenger.Register<GTChangeSaveButtonStatusMessage>(this, ChangeSaveButtonStatus);
+            // Menu items hold SVGImage elements, which are made on the UI thread.
+            GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
+            {
+                AddNavigationItem("Configurator/UI/GTProjectUi.xaml", "gardenor_project_stroke", "Menu_Projects");
+                AddNavigationItem("Configurator/UI/gtconfigglobal.xaml", "gardenor_configurator_konfiguration_stroke", "Menu_Configuration");
+                AddNavigationItem("Configurator/UI/GTConfigGroups.xaml", "gardenor_computer_stroke", "Menu_Resources");
+                AddNavigationItem("Configurator/UI/GTGroupingUi.xaml", "ContentDuplicate", "Menu_Groupings");
+                AddNavigationItem("Configurator/UI/GTOrgChart.xaml", "gardenor_unit_stroke", "Menu_OrgChart");
+                AddNavigationItem("Configurator/UI/GTSyncServers.xaml", "gardenor_info_stroke", "Menu_SyncServers");
+                if (SyncContext.GetSyncServer?.FirstOrDefault()?.SyncType == GTSyncType.Git)
+                    SetGitIcon();
+                else
+                    SetSaveIcon();
+            });
+        }
+
         protected override void OpenAboutCmd()
         {
             var ucAbout = new GTAbout(GTAppUtil.GetHelpFile("about.html"));
@@ -226,6 +246,25 @@ namespace GARDENOR.ViewModel
             });
         }
         
+        private void AddNavigationItem(string page, string icon, string langKey)
+        {
+            var item = new GTMenuItem
+            {
+                Icon = new SVGImage.SVG.SVGImage
+                {
+                    Source = $"GARDENOR;component/Icons/{icon}.svg", Width = 20, Height = 20,
+                    OverrideColor = System.Windows.Media.Color.FromRgb(255, 255, 255)
+                },
+                Label = GTLangUtil.GetTranslation(langKey),
+                ToolTip = GTLangUtil.GetTranslation(langKey + "_Tooltip"),
+                LabelLangKey = langKey,
+                ToolTipLangKey = langKey + "_Tooltip",
+                NavigationDestination = new Uri(page, UriKind.Relative)
+            };
+            Menu.Add(item);
+            MenuItemList.Add(item);
+        }
+
         private void AddToAdminRole()
         {
             var user = UserContext.CurrentUser;
@@ -292,7 +331,7 @@ namespace GARDENOR.ViewModel
             Task.Factory.StartNew(async () =>
             {
                 await Task.Delay(10000);
-                GTMessenger.Send(new GTAskUserMessage("Git_Wrong_owner", "Git_Wrong_owner_Info"));
+                GTMessenger.Send(new GTAskUserMessage("Git_Wrong_owner", "Git_Wrong_owner_Info", MessageDialogStyle.Affirmative));
             });
 
             _wasInformed = true;

@@ -54,7 +54,7 @@ namespace GARDENOR.ViewModel
 
                 GTMenuItem projectInfo = new GTMenuItem()
                 {
-                    Icon = new SVGImage()
+                    Icon = new SVGImage.SVG.SVGImage()
                     {
                         Source = "GARDENOR;component/Icons/gardenor_info_stroke.svg",
                         Width = 20,
@@ -69,7 +69,7 @@ namespace GARDENOR.ViewModel
 
                 GTMenuItem compareProject = new GTMenuItem()
                 {
-                    Icon = new SVGImage()
+                    Icon = new SVGImage.SVG.SVGImage()
                     {
                         Source = "GARDENOR;component/Icons/ContentDuplicate.svg",
                         Width = 20,

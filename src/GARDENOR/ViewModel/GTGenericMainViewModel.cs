@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Database.Model.Templates.System;
 using GARDENOR.Context;
+using MahApps.Metro.Controls.Dialogs;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;
 using Shared.Extensions;
@@ -12,7 +13,6 @@ using Shared.Messages.Impl;
 using Shared.ViewModel;
 using Shared.ViewModel.MenuItem;
 using Application = System.Windows.Application;
-using MenuItem = Shared.ViewModel.MenuItem.MenuItem;
 using MessageBox = System.Windows.MessageBox;
 using Process = System.Diagnostics.Process;
 using ProcessStartInfo = System.Diagnostics.ProcessStartInfo;
@@ -28,6 +28,11 @@ public abstract partial class GTGenericMainViewModel : GTAbstractMainViewModel
 	protected readonly List<IGTMenuItem> MenuItemList = new();
 
 	public static GTDelegateCommand OpenHelpSystemCmd { get; } = new(OpenHelpSystem);
+
+	protected GTGenericMainViewModel(IDialogCoordinator dialogCoordinator) : base(dialogCoordinator)
+	{
+		OpenHelpCommand = OpenHelpSystemCmd;
+	}
 
 	protected override void LangChanged(object recipient, GTLangChangedMessage obj)
 	{
@@ -76,7 +81,7 @@ public abstract partial class GTGenericMainViewModel : GTAbstractMainViewModel
 			// The message carries the configured HelpUrl, which is empty when a default page was
 			// the one that failed.
 			GTMessenger.Send(new GTAskUserMessage("Global_Error", "Global_Support_NotFound", null,
-				ctx.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().HelpUrl));
+				ctx.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().HelpUrl, MessageDialogStyle.Affirmative));
 			Logger.Info("Support not found {0}", ctx.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().HelpUrl);
 			Logger.Debug(e);
 		}

@@ -8,6 +8,7 @@ using GARDENOR.Clients;
 using GARDENOR.Database.LogService;
 using GARDENOR.Database.Util;
 using MahApps.Metro.Controls;
+using MahApps.Metro.Controls.Dialogs;
 using PostSharp.Patterns.Model;
 using Shared;
 using Shared.AppStatus;
@@ -34,6 +35,12 @@ namespace GARDENOR.ViewModel
         private const string MenuUserMessages = "Menu_UserMessages";
         private const string MenuUserMessagesTooltip = "Menu_UserMessages_Tooltip";
         private readonly GTDelegateCommand _openMessage;
+
+        public GTStarterMainViewModel(IDialogCoordinator dialogCoordinator) : base(dialogCoordinator)
+        {
+            _openMessage = new GTDelegateCommand(ShowUserAlertMsg);
+            GTMessenger.Register<GTAppDefinitionBuildedMessage>(this, SetMessageMenuItem);
+        }
 
         protected override void OpenAboutCmd()
         {

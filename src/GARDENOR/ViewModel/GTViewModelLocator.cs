@@ -358,7 +358,7 @@ namespace GARDENOR.ViewModel
             // Ioc.Default having been configured by the time the delegate actually runs.
             GTDispatcherHelper.CheckBeginInvokeOnUI
             (
-                () => Ioc.Default.GetService<GTStarterMainViewModel>()
+                () => Ioc.Default.GetService<GTAbstractMainViewModel>()
             );
 
             return cache;

@@ -66,6 +66,29 @@ namespace Shared.ViewModel
 
         public Visibility MenuItemVisibility { get; set; } = Visibility.Visible;
 
+        protected GTAbstractMainViewModel(IDialogCoordinator dialogCoordinator)
+        {
+            _dialogCoordinator = dialogCoordinator;
+            _msgWaiting = new Dictionary<GTShowMessageConst, Queue<GTShowProgressDialogMessage>>();
+            _waitingDialog = new List<GTOpenProgressDialogMessage>();
+            OpenAbout = new GTDelegateCommand(OpenAboutCmd);
+            OpenAdminMessages = new GTDelegateCommand(OpenAdminMessagesCmd);
+            OpenAdminStarter = new GTDelegateCommand(OpenTheOther);
+            OpenOpenLogFile = new GTDelegateCommand(OpenLogFileCmd);
+            OpenSyncLogFile = new GTDelegateCommand(OpenSyncLogFileCmd);
+            PauseResumeSync = new GTDelegateCommand(PauseResumeSyncCmd);
+            QuitCommand = new GTDelegateCommand(QuitCommandCmd);
+            RefreshProjects = new GTDelegateCommand(RefreshCmd);
+            SaveCommand = new GTDelegateCommand(SaveCmd);
+            StartSync = new GTDelegateCommand(StartSyncCmd);
+            GTMessenger.Register<GTAskUserMessage>(this, AskUser);
+            GTMessenger.Register<GTShowLoginMessage>(this, ShowLogin);
+            GTMessenger.Register<GTOpenProgressDialogMessage>(this, OpenProgress);
+            GTMessenger.Register<GTShowProgressDialogMessage>(this, ShowProgress);
+            GTMessenger.Register<GTCloseProgressDialogMessage>(this, CloseProgress);
+            GTMessenger.Register<GTLangChangedMessage>(this, LangChanged);
+        }
+
         protected static void OpenHome()
         {
             var startInfo = new ProcessStartInfo
@@ -197,7 +220,7 @@ namespace Shared.ViewModel
             GTMessenger.Send(new GTAddAppStatus(GTAppStates.UnderConstruction));
         }
 
-        internal async Task<bool> LeaveConstructionModeAsync(MenuItem? underConstruction = null)
+        internal async Task<bool> LeaveConstructionModeAsync(System.Windows.Controls.MenuItem? underConstruction = null)
         {
             var result = await _dialogCoordinator.ShowMessageAsync(this, GTLangUtil.GetTranslation("Leave_SyncPause"),
                     GTLangUtil.GetTranslation("Leave_SyncPause_Text"), MessageDialogStyle.AffirmativeAndNegative,

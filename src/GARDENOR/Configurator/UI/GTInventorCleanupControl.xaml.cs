@@ -6,7 +6,6 @@ using GARDENOR.Resources.GUI.UI.Model.Sequence;
 using GARDENOR.Shared.UI.Generics;
 using GARDENOR.ViewModel.NameDefinition;
 using Shared.DB.Enums;
-using DataType = GARDENOR.Resources.GUI.UI.Model.Definition.DataType;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using CommunityToolkit.Mvvm.Messaging;

@@ -7,7 +7,6 @@ using GARDENOR.Resources.GUI.UI.Model.Sequence;
 using GARDENOR.Shared.UI.Generics;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using DataType = GARDENOR.Resources.GUI.UI.Model.Definition.DataType;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using CommunityToolkit.Mvvm.Messaging;

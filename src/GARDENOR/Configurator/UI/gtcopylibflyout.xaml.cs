@@ -18,7 +18,6 @@ using Shared.DB.Enums;
 using Shared.DB.Model;
 using Shared.Enums;
 using Shared.Threading;
-using DataType = GARDENOR.Resources.GUI.UI.Model.Definition.DataType;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using CommunityToolkit.Mvvm.Messaging;

@@ -22,6 +22,10 @@ public class GTUserControl : UserControl
     /// Each instance registers for all four section messages at construction, so it reacts to
     /// broadcasts while it exists.
     /// </summary>
+    public GTUserControl(long id) : this(id, GTAccessGroupType.Standard)
+    {
+    }
+
     public GTUserControl(long id, GTAccessGroupType groupType)
     {
         Id = id;

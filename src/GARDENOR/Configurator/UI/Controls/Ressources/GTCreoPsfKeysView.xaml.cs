@@ -1,4 +1,5 @@
 using CreoApp.Database;
+using System.Windows;
 using Shared.DB.Enums;
 using GARDENOR.ViewModel;
 using Shared.Messages;
