@@ -41,8 +41,10 @@ namespace GARDENOR.Configurator.UI
         private long _uid;
         private GTAccessGroupType _unitType;
 
-        [DependencyProperty]
-        public UIElement? DetailsControl { get; set; }
+        public static readonly DependencyProperty DetailsControlProperty =
+            DependencyProperty.Register(nameof(DetailsControl), typeof(UIElement), typeof(GTMultiUnitTreeControl));
+
+        public UIElement? DetailsControl { get => (UIElement)GetValue(DetailsControlProperty); set => SetValue(DetailsControlProperty, value); }
 
         public GTMultiUnitTreeControl() : base(1L, GTAccessGroupType.Standard)
         {

@@ -34,8 +34,10 @@ namespace GARDENOR.Configurator.UI
         private long _uid;
         private GTAccessGroupType _unitType;
 
-        [DependencyProperty]
-        public UIElement DetailsControl { get; set;  }
+        public static readonly DependencyProperty DetailsControlProperty =
+            DependencyProperty.Register(nameof(DetailsControl), typeof(UIElement), typeof(GTPrjUnitTreeControl));
+
+        public UIElement DetailsControl { get => (UIElement)GetValue(DetailsControlProperty); set => SetValue(DetailsControlProperty, value); }
 
         public GTPrjUnitTreeControl()
         {
