@@ -22,6 +22,13 @@ namespace GARDENOR.ViewModel
     private readonly bool _init;
     private GTSimpleAuthGroupDto _dto;
 
+    public GTAuthGroupViewModel(GTSimpleAuthGroupDto dto, long roleId)
+    {
+      _dto = dto;
+      RoleId = roleId;
+      _init = true;
+    }
+
     public GTSimpleAuthGroupDto Dto
     {
       get

@@ -14,6 +14,12 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public partial class GTConfigArea : GTBindableBaseNoValidation
     {
+        public GTConfigArea(string key)
+        {
+            Key = key;
+            GTMessenger.Register<GTLangChangeMessage>(this, LangChanged);
+        }
+
         public string Key { get; set; }
 
         public string Value

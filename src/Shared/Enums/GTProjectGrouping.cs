@@ -11,6 +11,7 @@ public enum GTProjectGrouping {
     /// </summary>
     [GTDefaultSortPos(-1)][GTString("")] Favorite = -1,
     [GTDefaultSortPos(0)][GTString("")] Custom = 0,
+    [GTDefaultSortPos(-2)][GTString("")] Unknown = -2,
     /// <summary>
     /// Logo paths are pack URIs into the GARDENOR assembly's Logos folder.
     /// </summary>

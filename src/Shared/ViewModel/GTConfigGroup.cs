@@ -17,6 +17,20 @@ namespace Shared.ViewModel
     public class GTConfigGroup : GTBindableBaseNoValidation, IGTConfigGroup
     {
 
+        public GTConfigGroup(long id, string name, string description, string groupingType, long systemEnvId,
+            GTConfigType configType, bool locked, string folderName, bool isVisible)
+        {
+            Id = id;
+            Name = name;
+            Description = description;
+            SystemEnvId = systemEnvId;
+            ConfigType = configType;
+            Locked = locked;
+            IsVisible = isVisible;
+            _groupingType = groupingType;
+            Modify(folderName);
+        }
+
         #region Implement IGTConfigGroup
 
         public string Description { get; set; }

@@ -1,4 +1,5 @@
 using GARDENOR.Configurator.UI.Controls;
+using Shared.DB.Enums;
 using Shared.ViewModel;
 
 namespace GARDENOR.Configurator.ViewModel {
@@ -7,6 +8,20 @@ namespace GARDENOR.Configurator.ViewModel {
     /// plain auto-property.
     /// </summary>
     public class GTPrjAccessDetailsViewModel : GTBindableBaseNoValidation {
+
+        /// <summary>
+        /// The members of the group above the project node have access; under the standard folder everyone has.
+        /// </summary>
+        public GTPrjAccessDetailsViewModel(string accessPath, GTTreeViewUnitItem treeItem)
+        {
+            AccessPath = accessPath;
+            TreeItem = treeItem;
+            ParentIsStandard = treeItem.Parent is null or { UnitType: GTAccessGroupType.Standard };
+            if (ParentIsStandard) return;
+            UserElement = new GTNamedUserGrid(treeItem.Parent.UnitId, false);
+            ComputerElement = new GTNamedComputerGrid(treeItem.Parent.UnitId, false);
+            AuthMemberElement = new GTAuthMemberControl(treeItem.Parent.UnitId, false);
+        }
 
         public string AccessPath { get; set; }
         public GTAuthMemberControl AuthMemberElement { get; set; }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using AutoMapper;
 using GARDENOR.Configurator.Utility;
+using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Model;
 using Shared.DB.DTO;
 using System.Collections.ObjectModel;
@@ -20,6 +21,37 @@ namespace GARDENOR.Configurator.ViewModel
         private bool _isSelected;
 
         #endregion
+
+        /// <summary>
+        /// A new item (dropped on the tree) has no database row yet, Id 0; the root keeps the id of its group.
+        /// </summary>
+        public GTTreeViewUnitItem(GTConfigGroup group, GTTreeViewUnitItem parent, bool isNew)
+            : this(parent, isNew ? 0 : group.Id, group.Id, group.AccessGroupType, group.Name, group.IsVisible) => GroupingType = group.GroupingType;
+
+        public GTTreeViewUnitItem(GTSimpleProjectDto project, GTTreeViewUnitItem parent, bool isNew)
+            : this(parent, isNew ? 0 : project.Id, project.Id, GTAccessGroupType.Project, project.Name, true) => ProjectType = project.ProjectType;
+
+        public GTTreeViewUnitItem(GTTblAccessGroupDto role, GTTreeViewUnitItem parent, bool isNew)
+            : this(parent, isNew ? 0 : role.IntId, role.IntId, GTAccessGroupType.Role, role.TxtGroupName, true)
+        {
+        }
+
+        public GTTreeViewUnitItem(GTTreeViewPrjItemDto item, GTTreeViewUnitItem parent)
+            : this(parent, item.IntId, item.ItemId, item.ItemType, item.Name, true) => ProjectType = item.ProjectType;
+
+        public GTTreeViewUnitItem(GTTreeViewUnitItemDto child, GTTreeViewUnitItem parent)
+            : this(parent, child.IntId, child.Unit.IntId, GTAccessGroupType.Unit, child.Unit.TxtUnitName, child.IsVisible) => GroupingType = child.Unit.UnitTyp;
+
+        private GTTreeViewUnitItem(GTTreeViewUnitItem parent, long id, long unitId, GTAccessGroupType unitType, string name, bool isVisible)
+        {
+            Parent = parent;
+            Id = id;
+            UnitId = unitId;
+            UnitType = unitType;
+            Name = name;
+            IsVisible = isVisible;
+            Children = new ObservableCollection<GTTreeViewUnitItem>();
+        }
 
         #region GTTreeViewUnitItem Custom Properties
 

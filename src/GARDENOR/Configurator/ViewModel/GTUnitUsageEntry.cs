@@ -1,5 +1,6 @@
 using GARDENOR.Messages;
 using PostSharp.Patterns.Model;
+using Shared.Messages.Impl;
 using Shared.ViewModel;
 
 namespace GARDENOR.Configurator.ViewModel;
@@ -9,6 +10,13 @@ namespace GARDENOR.Configurator.ViewModel;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public class GTUnitUsageEntry : GTBindableBaseNoValidation
 {
+    public GTUnitUsageEntry(string unitPath, GTTreeViewUnitItem treeItem)
+    {
+        UnitPath = unitPath;
+        TreeItem = treeItem;
+        GTMessenger.Register<GTReloadTreeItemMessage>(this, ReloadTreeItem);
+    }
+
     #region Properties
     public GTTreeViewUnitItem? TreeItem { get; set; }
 

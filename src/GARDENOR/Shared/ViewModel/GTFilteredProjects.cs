@@ -198,7 +198,7 @@ namespace GARDENOR.Shared.ViewModel
         /// Stores the hidden flag before assigning Filter, because that assignment refreshes the
         /// view and the filter reads the flag.
         /// </summary>
-        public void GetProjectsForGroup(string text, bool showHidden)
+        public void GetProjectsForGroup(string text, bool showHidden = false)
         {
             _showHidden = showHidden;
             Filter = text;
@@ -208,7 +208,7 @@ namespace GARDENOR.Shared.ViewModel
         /// <summary>
         /// GroupingId is assigned after the hidden flag because its setter refreshes the view.
         /// </summary>
-        public void GetProjectsForGroup(long groupingId, GTProjectGrouping groupType, bool showHidden)
+        public void GetProjectsForGroup(long groupingId, GTProjectGrouping groupType, bool showHidden = false)
         {
             _showHidden = showHidden;
             GroupingId = groupingId;

@@ -13,6 +13,8 @@ namespace GARDENOR.Shared.ViewModel.Controls
         /// One row of the push directory list; IsSelected and Item are plain fields, so setting
         /// them raises no change notification here.
         /// </summary>
+        public GTWhiteListItem(string item) => this.item = item;
+
         bool isSelected = false;
         public bool IsSelected
         {

@@ -12,6 +12,14 @@ namespace GARDENOR.Shared.ViewModel.Controls
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 	public class GTSyncServerConfigItem : GTBindableBaseNoValidation
 	{
+		public GTSyncServerConfigItem(string configKey, string configValue, bool isCommented)
+		{
+			ConfigKey = configKey;
+			ConfigValue = configValue;
+			IsCommented = isCommented;
+			PropertyChanged += OnChange;
+		}
+
 		public bool Changed
 		{
 			get;

@@ -11,6 +11,12 @@ namespace GARDENOR.Starter.UI.Dialogs
     [NotifyPropertyChanged]
     public class GTComboboxTreeItem : GTBindableBaseNoValidation
     {
+        public GTComboboxTreeItem(string parent, GTTreeViewUnitItemDto item)
+        {
+            Parent = parent;
+            Item = item;
+        }
+
         public bool IsParentVisible { get; set; }
         public GTTreeViewUnitItemDto Item { get; set; }
         public string Parent { get; set; }

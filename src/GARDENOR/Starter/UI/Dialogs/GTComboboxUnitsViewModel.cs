@@ -20,6 +20,14 @@ public class GTComboboxUnitsViewModel : GTBindableBaseNoValidation
     private GTComboboxTreeItem _currentItem;
     private bool _isInit;
 
+    public GTComboboxUnitsViewModel(long ancestorId, int level, Action<int, GTTreeViewUnitItemDto> callback)
+    {
+        _ancestorId = ancestorId;
+        _level = level;
+        _callback = callback;
+        Items = new ObservableCollection<GTComboboxTreeItem>();
+    }
+
     public GTComboboxTreeItem CurrentItem
     {
         get => _currentItem;
