@@ -96,7 +96,7 @@ public class GTCustomAuthRequester
         string[] result = GetResult();
         // The first line is a status that must be "1", and at least one data line must follow.
         if (result.Length < 2 || result[0].Trim() != "1") {
-            GTMessenger.Send(new GTAskUserMessage("Global_Error", "Dialog_Update_GroupsForRole_Error"));
+            GTMessenger.Send(new GTAskUserMessage("Global_Error", "Dialog_Update_GroupsForRole_Error", MahApps.Metro.Controls.Dialogs.MessageDialogStyle.Affirmative));
             return;
         }
 
@@ -124,7 +124,7 @@ public class GTCustomAuthRequester
         try {
             // Empty output makes result[0] throw, and the catch then returns an empty list.
             if (result[0].Trim() != "1" || result.Length < 2) {
-                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Request_Users_Error"));
+                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Request_Users_Error", MahApps.Metro.Controls.Dialogs.MessageDialogStyle.Affirmative));
                 return new List<GTShadowCustomUserEntity>();
             }
 

@@ -65,7 +65,7 @@ namespace GARDENOR.ViewModel
                     Globals.CurrentUnits.AddOrReplace(CurrentUnit);
                     UserDbContext.Db.SaveLastUsedUnit(Globals.CurrentUnits);
                     GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top,
-                        showHeader: true, new GTMultiUnitSwitchDialog(true)));
+                        true, new GTMultiUnitSwitchDialog(true)));
                 }
             }
             else

@@ -69,7 +69,7 @@ namespace Shared.UI
         private void Close(object sender, RoutedEventArgs e)
         {
             // Sends a top flyout message, which the receiving side uses to close this panel.
-            GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
+            GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, false));
         }
     }
 }

@@ -58,7 +58,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
    private void About(object sender, RoutedEventArgs e)
    {
       GTAbout about = new GTAbout(GTAppUtil.GetHelpFile("about.html"));
-      GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, isModal: true, about, showAction: delegate
+      GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, about, delegate
       {
          about.ShowBrowser();
       }));
@@ -171,7 +171,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
 
       if (computers.Count == 0)
       {
-         GTMessenger.Send(new GTAskUserMessage("Global_Information", "Dialog_Export_NoComputer"));
+         GTMessenger.Send(new GTAskUserMessage("Global_Information", "Dialog_Export_NoComputer", MessageDialogStyle.Affirmative));
          return;
       }
          
@@ -204,7 +204,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
 
       if (users.Count == 0)
       {
-         GTMessenger.Send(new GTAskUserMessage("Global_Information", "Dialog_Export_NoUser"));
+         GTMessenger.Send(new GTAskUserMessage("Global_Information", "Dialog_Export_NoUser", MessageDialogStyle.Affirmative));
          return;
       }
          
@@ -259,7 +259,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
 
       if (countCmps == 0 && countUsrs == 0)
       {
-         GTMessenger.Send(new GTAskUserMessage("Dialog_Import_Failed", "Dialog_Import_Failed_Cause",  dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
+         GTMessenger.Send(new GTAskUserMessage("Dialog_Import_Failed", "Dialog_Import_Failed_Cause", MessageDialogStyle.Affirmative, dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
          return;
       }
 
@@ -330,7 +330,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
 
             // The false flag in the imported message marks a computer import; the user import
             // sends true.
-            GTMessenger.Send(new GTAskUserMessage("Dialog_Import_Succ", "Dialog_Import_Computer_Succ_Info", dialogResult: _ => { GTMessenger.Send(new GTXmlImportedMsg(false)); }, dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
+            GTMessenger.Send(new GTAskUserMessage("Dialog_Import_Succ", "Dialog_Import_Computer_Succ_Info", MessageDialogStyle.Affirmative, callback: _ => { GTMessenger.Send(new GTXmlImportedMsg(false)); }, dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
          },GTAskUserMessage.YesNoDialogSettings
          
          ));
@@ -360,7 +360,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
             
             db.ImportUsers(usrList);
 
-            GTMessenger.Send(new GTAskUserMessage("Dialog_Import_Succ", "Dialog_Import_Users_Succ_Info", dialogResult: _ => { GTMessenger.Send(new GTXmlImportedMsg(true)); }, dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
+            GTMessenger.Send(new GTAskUserMessage("Dialog_Import_Succ", "Dialog_Import_Users_Succ_Info", MessageDialogStyle.Affirmative, callback: _ => { GTMessenger.Send(new GTXmlImportedMsg(true)); }, dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
          }, GTAskUserMessage.YesNoDialogSettings));
       }, GTAskUserMessage.YesNoDialogSettings));
    }
@@ -501,7 +501,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
    private void Revert(object sender, RoutedEventArgs e)
    {
       GTMessenger.Send(new GTAskUserMessage("Dialog_ReloadDatabase", "Dialog_ReloadDatabase_DeleteChanges", MessageDialogStyle.AffirmativeAndNegative,
-         dialogResult: ret =>
+         callback: ret =>
          {
             if (ret != MessageDialogResult.Affirmative)
                return;
@@ -596,13 +596,13 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
       try
       {
          File.WriteAllText(saveFileDialog.FileName, xml);
-         GTMessenger.Send(new GTAskUserMessage("Global_Success", "Dialog_Export_Success", dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
+         GTMessenger.Send(new GTAskUserMessage("Global_Success", "Dialog_Export_Success", MessageDialogStyle.Affirmative, dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
       }
       catch (Exception exception)
       {
          Logger.Debug(exception);
 
-         GTMessenger.Send(new GTAskUserMessage("Global_Error", "Dialog_Export_Error", message: string.Empty, param: exception.Message,
+         GTMessenger.Send(new GTAskUserMessage("Global_Error", "Dialog_Export_Error", string.Empty, exception.Message, MessageDialogStyle.Affirmative,
             dialogSettings: GTAskUserMessage.OkCancelDialogSettings));
       }
    }

@@ -206,7 +206,7 @@ namespace GARDENOR.Configurator.UI
                         break;
                 }
 
-                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Login_Failed_General", null, errorMsg));
+                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Login_Failed_General", null, errorMsg, MessageDialogStyle.Affirmative));
                 // The requester is cleared after a failed login, so the next update click opens
                 // the login again.
                 GTContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester = null;

@@ -117,7 +117,7 @@ public partial class GTStarterChildUnitSettings : UserControl, IDisposable
 		{
 			return;
 		}
-		GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, keepOpen: true, new GTMultiUnitSwitchDialog(false), null));
+		GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, new GTMultiUnitSwitchDialog(false), null));
 	}
 
 	/// <summary>

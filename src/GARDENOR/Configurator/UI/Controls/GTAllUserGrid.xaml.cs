@@ -386,7 +386,7 @@ public partial class GTAllUserGrid : UserControl
 					break;
 			}
 			GTMessenger.Send(new GTAskUserMessage("Global_Error", "Login_Failed_General",
-					msg: msg, style: MessageDialogStyle.Affirmative));
+					null, msg, MessageDialogStyle.Affirmative));
 			// The requester is cleared on failure so the next request starts a new login instead
 			// of using a rejected one.
 			ValidationContext.CustomAuthRequester = null;
@@ -716,7 +716,7 @@ public partial class GTAllUserGrid : UserControl
 				{
 					// On an existing file the copy is deferred to the dialog callback, so it runs
 					// after this method has returned and outside this try block.
-					GTMessenger.Send(new GTAskUserMessage("Dialog_File_Already_Exists", "Dialog_File_Already_Exists_Overwrite", style: MessageDialogStyle.AffirmativeAndNegative, callbackFn: (MessageDialogResult ret) =>
+					GTMessenger.Send(new GTAskUserMessage("Dialog_File_Already_Exists", "Dialog_File_Already_Exists_Overwrite", MessageDialogStyle.AffirmativeAndNegative, (MessageDialogResult ret) =>
 					{
 						if (ret != MessageDialogResult.Affirmative)
 						{

@@ -57,7 +57,7 @@ public partial class GTNamedComputerGrid : UserControl
 
 	private void AddComputer(object sender, RoutedEventArgs e)
 	{
-		GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, isClosingFlyout: true, new GTAddNamedComputerControl(_groupId)));
+		GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, new GTAddNamedComputerControl(_groupId)));
 	}
 
 	private void CancelEdit(object sender, RoutedEventArgs e)

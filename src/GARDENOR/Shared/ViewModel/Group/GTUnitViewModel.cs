@@ -106,7 +106,7 @@ public class GTUnitViewModel : GTBindableBaseNoValidation
 
             if (isAlwaysLast == false)
             {
-                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Unit_NoAlwaysLast_Error") { });
+                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Unit_NoAlwaysLast_Error", MessageDialogStyle.Affirmative) { });
                 // Reverts the bound type, so the save below keeps the old type and the later old
                 // != UnitTyp test finds no change.
                 UnitTyp = _unit.UnitTyp;                

@@ -75,7 +75,7 @@ public partial class GTAddNamedUserControl : UserControl
         {
             var currentSearch = CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetService<GTCurrentSearchViewModel>();
             if (currentSearch != null) currentSearch.NamedUserSearch = string.Empty;
-            GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
+            GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, false));
             CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetService<GTUserGroupEntryViewModel>()?.FetchNamedUserGroupsEntries(_groupId);
         });
     }

@@ -73,7 +73,7 @@ public partial class GTAddProjectToGrouping : UserControl
     {
         var currentSearch = CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetService<GTCurrentSearchViewModel>();
         if (currentSearch != null) currentSearch.ProjectSearch = string.Empty;
-        GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
+        GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, false));
         _onClose();
     }
 

@@ -82,7 +82,7 @@ public partial class GTAddProjectToOrgChart : UserControl
     {
         var currentSearch = CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetService<GTCurrentSearchViewModel>();
         if (currentSearch != null) currentSearch.ProjectSearch = string.Empty;
-        GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
+        GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, false));
     }
 
     private static bool FieldContains(string? fieldText, string filter)

@@ -55,9 +55,9 @@ public partial class GTSatSyncServerControl
             sat.IsActive ? "Global_Warning_Title" : "Global_Delete",
             sat.IsActive ? "SyncServer_Active_Delete_Warning" : "SyncServer_Passive_Delete_Warning",
             "",
-            message: sat.SyncServerDto.TxtServername,
-            dialogStyle: MessageDialogStyle.AffirmativeAndNegative,
-            callBackDialogResult: ret => {
+            sat.SyncServerDto.TxtServername,
+            MessageDialogStyle.AffirmativeAndNegative,
+            ret => {
                 if (ret == MessageDialogResult.Negative) return;
                 // The item leaves the list and the editor is cleared before the remote delete is
                 // started.
@@ -205,7 +205,7 @@ public partial class GTSatSyncServerControl
         if(item is not GTSatServer sat) return;
         
         GTMessenger.Send<GTAskUserMessage>(new GTAskUserMessage("Global_Warning_Title", "SyncServer_Sat_Stop_Message",
-            dialogStyle: MessageDialogStyle.AffirmativeAndNegative, message: sat.SyncServerDto.TxtServername, callBackDialogResult: result => {
+            null, sat.SyncServerDto.TxtServername, MessageDialogStyle.AffirmativeAndNegative, result => {
                 if (result != MessageDialogResult.Affirmative) return;
                 InvokeServiceMethod(sat.SyncServerDto.TxtServername, "Stop", "satellite").ConfigureAwait(false);
             }, dialogSettings: GTAskUserMessage.YesNoDialogSettings));

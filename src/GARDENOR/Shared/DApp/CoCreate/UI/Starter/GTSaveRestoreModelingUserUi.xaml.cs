@@ -188,7 +188,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.Starter
         GTMessenger.Send(new GTAskUserMessage("Folder_not_found",
                                               "Can_not_find_folder",
                                               null,
-                                              _userFolder));
+                                              _userFolder, MessageDialogStyle.Affirmative));
       }
     }
   }
