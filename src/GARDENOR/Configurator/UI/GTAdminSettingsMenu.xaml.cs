@@ -48,8 +48,8 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
       GTMessenger.Register<GTAppStatusChangedMessage>(this, this.AfterAppStatusChanged);
       GTMessenger.Register<GTConfigChangeMessage>(this, this.AfterConfigChanged);
 
-      this.SetLangStates(StarterContext.Config.Get<String>("lang"));
-      this.SetThemeStates(StarterContext.Config.Get<String>("theme"));
+      this.SetLangStates(StarterContext.Config.Get("lang"));
+      this.SetThemeStates(StarterContext.Config.Get("theme"));
       this.AfterAppStatusChanged(null, null);
    }
 

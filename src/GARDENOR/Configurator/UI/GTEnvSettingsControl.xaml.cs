@@ -43,7 +43,7 @@ public partial class GTEnvSettingsControl : GTUserControl
         AddLabels();
 
         // Points the help browser at the page for this screen.
-        GTMessenger.Send(value: new GTHelpBrowseMessage(helpDocName: "config_variables.html"));
+        GTMessenger.Send(value: new GTHelpBrowseMessage("config_variables.html"));
     }
     #endregion
 
@@ -53,7 +53,7 @@ public partial class GTEnvSettingsControl : GTUserControl
     {
         // The current label count is passed on, so a language change only retranslates the labels
         // and keeps their number.
-        this.AddLabels(message: new GTEnvsettingsCount(Count: this.LabelDock.Children.Count));
+        this.AddLabels(message: new GTEnvsettingsCount(this.LabelDock.Children.Count));
     }
 
     private void AddLabels (object sender, NotifyCollectionChangedEventArgs e)
@@ -82,7 +82,7 @@ public partial class GTEnvSettingsControl : GTUserControl
             Label label = new()
                           {
                               Style   = (Style)this.FindResource ("GT.Styles.Label.InExpander"),
-                              Content = GTLangUtil.GetTranslation (Key: "Environment_Setting")
+                              Content = GTLangUtil.GetTranslation ("Environment_Setting")
                           };
             this.LabelDock.Children.Add (element: label);
         }
@@ -98,7 +98,7 @@ public partial class GTEnvSettingsControl : GTUserControl
         // A tag of "0" marks a row with no stored id, so there is nothing to delete.
         if (sender is Button { Tag: not null } button && button.Tag.ToString () != "0")
         {
-            (this.DataContext as GTEnvSettingsViewModel)?.OnDelete (textEnvId: int.Parse (s: button.Tag.ToString()!));
+            (this.DataContext as GTEnvSettingsViewModel)?.OnDelete (int.Parse (s: button.Tag.ToString()!));
         }
     }
 
@@ -129,12 +129,12 @@ public partial class GTEnvSettingsControl : GTUserControl
         // Clearing the name of a stored row deletes it.
         if (btVm.TxtParam.IsEmpty())
         {
-            (this.DataContext as GTEnvSettingsViewModel)?.OnDelete(textEnvId: btVm.IntSystemEnvAddId);
+            (this.DataContext as GTEnvSettingsViewModel)?.OnDelete(btVm.IntSystemEnvAddId);
 
             return;
         }
 
-        (this.DataContext as GTEnvSettingsViewModel)?.OnSave(textEnvId: btVm.IntSystemEnvAddId, paramName: btVm.TxtParam, paramValue: btVm.TxtParamValue);
+        (this.DataContext as GTEnvSettingsViewModel)?.OnSave(btVm.IntSystemEnvAddId, btVm.TxtParam, btVm.TxtParamValue);
     }
     #endregion
 }

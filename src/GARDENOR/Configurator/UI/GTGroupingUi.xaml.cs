@@ -46,7 +46,7 @@ public partial class GTGroupingUi : GTGenericBrowserPage
     {
         _allUserGroupTypes = new GTGroupViewModel();
         InitializeComponent();
-        _ = GTContextProvider
+        GTContextProvider
             .LazyLoadContext
             .Globals
             .Value

@@ -20,7 +20,7 @@ public partial class GTOrgChart : GTGenericBrowserPage
     {
         InitializeComponent();
 
-        _ = GTContextProvider
+        GTContextProvider
             .LazyLoadContext
             .Globals
             .Value

@@ -17,6 +17,16 @@ namespace GARDENOR.Shared.ViewModel.Controls
         private GTSyncServerDto _syncServerDto;
 
 
+        public GTSatServer(GTSyncServerDto syncServerDto, string mainServer)
+        {
+            _syncServerDto = syncServerDto;
+            _satInfo = new GTSatInformation();
+            _satConfig = IsActive
+                ? new GTActiveSatConfigViewModel(syncServerDto.ConfigFileName, mainServer, syncServerDto.TxtPath)
+                : new GTPassiveSatConfigViewModel(syncServerDto.ConfigFileName, mainServer, syncServerDto.TxtPath);
+            ReadResultJson(mainServer);
+        }
+
         public bool IsActive
         {
             // A null ConfigFileName compares null to false, so the server counts as inactive.

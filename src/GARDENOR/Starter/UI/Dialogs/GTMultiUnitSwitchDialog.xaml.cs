@@ -226,7 +226,7 @@ public partial class GTMultiUnitSwitchDialog
     /// </summary>
     private static string SearchCustomHelpFiles()
     {
-        var unitInformationCustom = GTFileUtil.PathCombine(GTAppUtil.GetUnitsFolder(), "_Information");
+        var unitInformationCustom = GTFileUtil.PathCombine(GTAppUtil.GetUnitsFolder(""), "_Information");
         var helpFile = GTFileUtil.PathCombine(unitInformationCustom, "unit_custom_information_" + (GTLangUtil.CurrentLang ?? "en") + ".html");
         if (File.Exists(helpFile))
             return helpFile;
