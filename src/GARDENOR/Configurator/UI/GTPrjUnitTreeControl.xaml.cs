@@ -34,8 +34,10 @@ namespace GARDENOR.Configurator.UI
         private long _uid;
         private GTAccessGroupType _unitType;
 
-        [DependencyProperty]
-        public UIElement DetailsControl { get; set;  }
+        public static readonly DependencyProperty DetailsControlProperty =
+            DependencyProperty.Register(nameof(DetailsControl), typeof(UIElement), typeof(GTPrjUnitTreeControl));
+
+        public UIElement DetailsControl { get => (UIElement)GetValue(DetailsControlProperty); set => SetValue(DetailsControlProperty, value); }
 
         public GTPrjUnitTreeControl()
         {
@@ -204,7 +206,7 @@ namespace GARDENOR.Configurator.UI
                         break;
                 }
 
-                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Login_Failed_General", null, errorMsg));
+                GTMessenger.Send(new GTAskUserMessage("Global_Error", "Login_Failed_General", null, errorMsg, MessageDialogStyle.Affirmative));
                 // The requester is cleared after a failed login, so the next update click opens
                 // the login again.
                 GTContextProvider.LazyLoadContext.ValidationContext.Value.CustomAuthRequester = null;
