@@ -18,7 +18,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using GARDENOR.Shared.VerifySignature;
-using Shared.Diagnostics;
 
 
 namespace GARDENOR;

@@ -1,27 +1,22 @@
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Shared;
-using Shared.Diagnostics;
 using Shared.i18n;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Msg;
 using Shared.Themes;
 using Shared.Util;
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Database.Model.Templates.System.SingleContended;
 using GARDENOR.Comm;
 using GARDENOR.Context;
 using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.DApp.Inventor.UI.ViewModel;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.Msg;
-using GARDENOR.Shared.SysCore;
 using GARDENOR._Telemetry;
 using Dispatcher = System.Windows.Threading.Dispatcher;
-using GARDENOR.Shared.Comm.Impl;
 
 namespace GARDENOR;
 

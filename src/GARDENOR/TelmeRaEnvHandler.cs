@@ -17,7 +17,6 @@ using Shared.DB.DTO;
 using GARDENOR.Context;
 using Shared.DB.Model;
 using PostSharp.Patterns.Threading;
-using Microsoft.IdentityModel.Tokens;
 
 namespace GARDENOR
 {

@@ -41,6 +41,7 @@ namespace PostSharp.Patterns.Model
     {
     }
 
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public sealed class DependsOnAttribute : Attribute
     {
         public DependsOnAttribute(params string[] dependencies)

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using AutoProjectApp.DApp.Util;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using Shared.AppStatus;
-using Shared.Configuration;
 using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.License;

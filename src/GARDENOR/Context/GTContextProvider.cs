@@ -1,14 +1,7 @@
 using System;
 using GARDENOR.Context;
 using GARDENOR.Core.DApp;
-using GARDENOR.Enums.Menu.ProjectTree;
-using GARDENOR.Enums.Sys;
-using GARDENOR.FileOutput;
-using GARDENOR.Services.Auth;
 using GARDENOR.Shared.DApp;
-using GARDENOR.Shared.Dialogs;
-using GARDENOR.Shared.WCFServices;
-using GARDENOR.Translation.Messages;
 using GARDENOR.ValidationContext;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,7 +9,6 @@ using NLog;
 using Shared.AppStatus;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using GARDENOR.Shared.Dialogs.DialogBox;
 using Shared.DApp;
 using Shared.DB.Enums;
 

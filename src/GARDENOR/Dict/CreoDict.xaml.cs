@@ -1,6 +1,5 @@
 using GARDENOR.Context;
 using GARDENOR.Messages;
-using Shared.ControlModels;
 using Shared.DApp.Generic;
 using Shared.Enums;
 using Shared.Extensions;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using GARDENOR.Shared.DB.DTO;
-using Shared.DialogModels.Base;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;

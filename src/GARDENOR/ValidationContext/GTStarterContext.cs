@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using GARDENOR.Api.Interfaces.Context;
 using GARDENOR.Auth;
 using GARDENOR.Context;
 using GARDENOR.Core.DApp;

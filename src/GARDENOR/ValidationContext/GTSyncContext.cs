@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Database.Model.Templates.System;
-using GARDENOR.Api.Interfaces.Sys;
 using GARDENOR.Context;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.Quartz;

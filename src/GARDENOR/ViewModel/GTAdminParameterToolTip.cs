@@ -2,7 +2,6 @@ using PostSharp.Patterns.Model;
 
 using Shared.Extensions;
 using Shared.i18n;
-using Shared.Model;
 using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel

@@ -1,6 +1,5 @@
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.Shared.WPF.Message;
 using PostSharp.Patterns.Threading;
 using Shared.DB.DTO;
 using Shared.Extensions;

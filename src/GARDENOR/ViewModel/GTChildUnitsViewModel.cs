@@ -5,9 +5,6 @@ using System.Windows;
 using Shared.DB.DTO;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Messages.Providers;
-using Shared.Models;
-using Shared.Util.ObSerialization;
 using Shared.ViewModel;
 
 using GARDENOR.Shared.Config.Model;

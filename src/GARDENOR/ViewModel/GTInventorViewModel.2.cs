@@ -3,7 +3,6 @@ using System.IO;
 using Shared.Extensions;
 using Path = System.IO.Path;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.ViewModel.Admin;
 using Database.Model.Templates.System;
 using App_Inventor.DApp.Inventor.Enums;
 using Database.Model.System;
@@ -12,7 +11,6 @@ using PostSharp.Patterns.Model;
 using Shared.DB;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using Database.Model.Admin;
 using Shared.Enums.SUT;
 using Shared.Util;
 

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Database.Model.Templates.System;
 using Database.Model.System;
-using GARDENOR.Clients.Database;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.DB.Model;

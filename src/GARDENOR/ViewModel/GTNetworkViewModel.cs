@@ -1,10 +1,8 @@
-using GARDENOR.ViewModel.Model.SUT.Locator;
 using PostSharp.Patterns.Model;
 using Shared.Extensions;
 using Shared.i18n;
 using System.Windows;
 using System.Windows.Controls;
-using Shared.Interface.Locator;
 
 namespace GARDENOR.ViewModel
 {

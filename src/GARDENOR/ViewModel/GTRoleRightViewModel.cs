@@ -4,7 +4,6 @@ using Shared.ViewModel;
 
 using CommunityToolkit.Mvvm.Messaging;
 
-using GARDENOR.DB.GTAXConfig;
 using GARDENOR.Messages;
 
 namespace GARDENOR.ViewModel;

@@ -3,8 +3,6 @@ using AutoMapper;
 using Database.Model.System;
 using Database.Model.Templates.System;
 
-using GARDENOR.Shared.AppData;
-using GARDENOR.Shared.AppData.Windows;
 using GARDENOR.Shared.DApp.SolidWorks.UI.ToolTips;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;

@@ -1,8 +1,5 @@
 using System.Windows;
 using CommunityToolkit.Mvvm.Input;
-using GARDENOR.Core.Abstract;
-using GARDENOR.Core.Modal.ConfigParam;
-using GARDENOR.Core.Util;
 using GARDENOR.Shared.ViewModel.StatusBar;
 using PostSharp.Patterns.Model;
 

@@ -1,7 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using GARDENOR.Core.Abstract;
-using GARDENOR.Core.Modal.ConfigParam;
-using GARDENOR.Core.Util;
 using GARDENOR.Shared.ViewModel.StatusBar;
 using PostSharp.Patterns.Model;
 using Shared.i18n;

@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using GARDENOR.Database.Model.System;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;

@@ -8,7 +8,6 @@ using System.Net.NetworkInformation;
 using System.Text;
 using Database.Model.Templates.System;
 using GARDENOR.Context;
-using GARDENOR.Shared.Command;
 using GARDENOR.Shared.ViewModel.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using NLog;

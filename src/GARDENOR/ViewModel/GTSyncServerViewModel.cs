@@ -1,6 +1,4 @@
 using GARDENOR.Shared;
-using GARDENOR.Shared.BusinessContracts.System;
-using GARDENOR.Shared.Services;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.Enums.SUT;
@@ -11,16 +9,11 @@ using System.Windows.Input;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Enums;
 using GARDENOR.Shared.Util;
-using GARDENOR.Shared.SystemEnv;
-using GARDENOR.Shared.Manager;
-using GARDENOR.Shared.DB.NonDecrypt;
 using Shared.DB.Model;
 using Shared.i18n;
 using Database.Model;
 using Database.Model.System;
-using Database.Model.Sync.Sys.Shared;
 using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel

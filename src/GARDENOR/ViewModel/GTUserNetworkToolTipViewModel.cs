@@ -1,4 +1,3 @@
-using GARDENOR.Clients.Shared.Tooltips;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 

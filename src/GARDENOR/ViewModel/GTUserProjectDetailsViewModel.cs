@@ -1,8 +1,6 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
-using GARDENOR.Clocking.ViewModel.Model;
 using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Model;
-using Shared.Annotations;
 using Shared.DApp.Generic;
 using Shared.DB.Model;
 using Shared.ViewModel;

@@ -15,7 +15,6 @@ using Microsoft.Extensions.DependencyInjection;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.ViewModel;
-using Shared.Icons.Factory;
 using Shared.Threading;
 using CreoApp.DApp.Creo.UI.Starter.Helper;
 

@@ -1,9 +1,4 @@
-using GARDENOR.Clients;
-using GARDENOR.Clients.CustomControl;
-using GARDENOR.Database.Model.System;
-using GARDENOR.Database.Model.Templates.Plm;
 using Database.Model.Templates.System;
-using GARDENOR.Shared.Utilities;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.DB.Model;

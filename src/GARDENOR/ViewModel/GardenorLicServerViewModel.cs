@@ -1,6 +1,4 @@
-using Acl.Secure.Dto;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.Utilities;
 using PostSharp.Patterns.Model;
 using Shared.DB.Model;
 using Shared.Enums.SUT;

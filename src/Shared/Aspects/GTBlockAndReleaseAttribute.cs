@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using PostSharp.Aspects;
+using PostSharp.Aspects.Configuration;
 using PostSharp.Extensibility;
 using PostSharp.Serialization;
 

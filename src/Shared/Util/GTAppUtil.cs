@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using NLog;
 using Shared.DB.DTO;
-using Shared.DB.Enum;
 using Shared.Extensions;
 using Shared.i18n;
 

@@ -1,13 +1,9 @@
 using GARDENOR;
 using PostSharp.Patterns.Model;
 using Quartz.Util;
-using Shared.DB.BusinessObject.ENV;
 using Shared.DB.Enums;
-using Shared.DB.View.ENV;
 using Shared.Enums;
 using Shared.Extensions;
-using Shared.Ioc;
-using Shared.Persistence.Ambient;
 using Shared.Util;
 using System.IO;
 
@@ -66,19 +62,6 @@ namespace Shared.ViewModel
 
 
 
-
-        public GTConfigGroup(long id, string name, string description, string groupingType, long systemEnvId,
-            GTConfigType configType, bool locked, string folderName, bool isVisible)
-        {
-            Id = id;
-            Name = name;
-            Description = description;
-            SystemEnvId = systemEnvId;
-            ConfigType = configType;
-            Locked = locked;
-            IsVisible = isVisible;
-            SetGroupingType(groupingType, folderName);
-        }
 
         public GTAccessGroupType AccessGroupType { get; private set; }
 

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using static CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger;
-using static Shared.ApplicationDBContext;
 
 namespace Shared.ViewModel
 {

@@ -1,9 +1,6 @@
 using App_Inventor.DApp.Inventor.Enums;
 using Database.Model.Templates.System;
 using Database.Model.Templates.System.Dto;
-using GARDENOR.Resources.GUI.UI.Model;
-using GARDENOR.Resources.GUI.UI.Model.Definition.Messages;
-using GARDENOR.Resources.GUI.UI.Model.Sequence;
 using GARDENOR.Shared.UI.Generics;
 using Shared.DB.Enums;
 using Shared.DB.Model;

@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Controls;
-using GARDENOR.Resources.GUI.UI.Model;
-using GARDENOR.Resources.GUI.UI.Model.Definition;
-using GARDENOR.Resources.GUI.UI.Model.Sequence;
 using GARDENOR.Shared.UI.Generics;
-using GARDENOR.ViewModel.NameDefinition;
 using Shared.DB.Enums;
 using Shared.Messages;
 using Shared.Messages.Impl;

@@ -1,4 +1,3 @@
-using GARDENOR.Configurator.UI.Controls.OrgChart;
 using GARDENOR.Context;
 
 using Shared.Messages;

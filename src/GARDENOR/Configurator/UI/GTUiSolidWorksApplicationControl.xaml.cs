@@ -1,4 +1,3 @@
-using Client.UI.Core.Admin;
 using GARDENOR.Shared.UI.Generics;
 using Shared.DB.Enums;
 using Shared.Messages.Impl;

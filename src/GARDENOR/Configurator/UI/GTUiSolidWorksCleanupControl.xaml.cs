@@ -1,29 +1,14 @@
 using System.Windows;
 using System.Windows.Controls;
-using Client.UI.Current.Admin;
-using Client.UI.Inventor.Admin;
-using Client.UI.Inventor.Admin.Dtos;
-using Client.UI.Inventor.Admin.Messages;
 using Shared.DB.Model;
-using Client.UI.Inventor.Admin.UndoRedoOperations;
-using Client.UI.Inventor.Helper;
-using GARDENOR.Database.Inventor.Entities.General;
-using Shared.DB.Entities;
 using Shared.DB.Enums;
-using Shared.DB.Helpers;
 using System;
-using Shared.DB.Model.Inventor;
-using Shared.DB.Operations;
 using CommunityToolkit.Mvvm.Messaging;
 using Shared.Messages;
-using GARDENOR.UI.Core.Admin;
-using CommonOperations;
 using Shared.Messages.Impl;
-using Shared.UI.Generics;
 using GARDENOR.Shared.UI.Generics;
 using ControlzEx.Theming;
 using GARDENOR.ViewModel;
-using Shared.DB.Helpers.Model;
 
 namespace GARDENOR.Configurator.UI
 {

@@ -3,8 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using CommunityToolkit.Mvvm.DependencyInjection;
-using GARDENOR.Clients.Models;
-using GARDENOR.Configurator.UI.Models;
 using GARDENOR.ViewModel;
 using GARDENOR.Configurator.UI.Helpers;
 using GARDENOR.Shared.UI.Generics;
@@ -12,8 +10,6 @@ using NLog;
 using Shared.DB.Enums;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.UI.Helpers;
-using Shared.UI.Models;
 
 
 namespace GARDENOR.Configurator.UI

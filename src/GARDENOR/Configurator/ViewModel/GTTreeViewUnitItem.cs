@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using AutoMapper;
-using GARDENOR.Configurator.Utility;
 using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Model;
 using Shared.DB.DTO;

@@ -1,7 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using GARDENOR.Shared.Interface;
-using GT.Shared.Vm;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
 using CommunityToolkit.Mvvm.Messaging;

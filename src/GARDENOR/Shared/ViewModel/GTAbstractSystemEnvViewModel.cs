@@ -5,7 +5,6 @@ using System.Windows;
 
 using Database.Model;
 using Database.Model.Templates.System;
-using Database.Model.Templates.User;
 
 using global::Shared.DB.Enums;
 using global::Shared.Extensions;

@@ -11,7 +11,6 @@ using Shared;
 using Shared.Converter;
 using Shared.Extensions;
 using Shared.Messages.Impl;
-using Shared.Messages.Interfaces;
 
 namespace GARDENOR.Starter.UI;
 

@@ -1,5 +1,4 @@
 using GARDENOR.Context;
-using GARDENOR.Context.Access;
 using GARDENOR.ValidationContext;
 using System;
 using System.Globalization;

@@ -1,5 +1,4 @@
 using GARDENOR.Auth;
-using GARDENOR.Configurator.UI.Interfaces;
 using GARDENOR.Context;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.ValidationContext;

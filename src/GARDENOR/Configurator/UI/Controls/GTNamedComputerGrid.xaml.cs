@@ -1,5 +1,4 @@
 using GARDENOR.Configurator.UI.Controls.Dialogs;
-using GARDENOR.Configurator.UI.Interfaces;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.ViewModel;
 using Shared.DB.Enums;

@@ -1,5 +1,3 @@
-using GARDENOR.Configurator.UI.Middleware;
-using GARDENOR.Configurator.ViewModel.Middleware;
 using Shared.DB.Model;
 using Shared.Messages;
 using Shared.Messages.Impl;

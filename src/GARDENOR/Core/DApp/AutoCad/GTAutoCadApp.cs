@@ -1,11 +1,9 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
-using GARDENOR.Clients.Shared.Util;
 using GARDENOR.Core.DApp.AutoCad.ConfigTasks;
 using GARDENOR.Shared.DApp.AutoCad.UI;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.App;
-using GARDENOR.Shared.DApp.Generic.Project;
 using GARDENOR.Shared.Logging;
 using Database.Model.Templates.System;
 using AutoProjectApp.DApp;

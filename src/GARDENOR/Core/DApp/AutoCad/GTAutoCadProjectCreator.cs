@@ -4,7 +4,6 @@ using AutoProjectApp.DApp;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Database.Model.Templates.System;
 using Database.Model.System;
-using Database.Service.System;
 using GARDENOR.Core.DApp.AutoCad.Builder;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DApp.Generic;

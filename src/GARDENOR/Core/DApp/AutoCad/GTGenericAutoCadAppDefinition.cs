@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using GARDENOR.Clients.Shared.Util;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.App;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.Settings;
 
 using App_AutoCad.DApp.AutoCad.Enums;
 

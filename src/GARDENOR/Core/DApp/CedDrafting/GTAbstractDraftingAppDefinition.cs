@@ -1,7 +1,6 @@
 using Shared.DApp.Generic;
 using Shared.DB.DTO;
 using Shared.DB.Model;
-using Shared.DB.Model.Util;
 using Shared.Util;
 
 namespace GARDENOR.Core.DApp.CedDrafting

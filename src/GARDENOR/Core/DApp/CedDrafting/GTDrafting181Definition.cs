@@ -1,4 +1,3 @@
-using GARDENOR.Clients.Shared.Util;
 
 using Shared.Util;
 

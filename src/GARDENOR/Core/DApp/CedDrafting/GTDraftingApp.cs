@@ -4,7 +4,6 @@ using GARDENOR.Shared.DB.DTO;
 using Shared.Const;
 using Shared.DApp.Generic;
 using Shared.Util;
-using Database.Model.Project;
 using Database.Model.Templates.System;
 using AutoProjectApp.DApp;
 

@@ -1,16 +1,12 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
-using GARDENOR.Clients.Shared.Util;
 using GARDENOR.Shared.DApp.CedDrafting;
 using GARDENOR.Shared.DApp.CedDrafting.UI;
 using GARDENOR.Shared.DApp.Generic;
-using GARDENOR.Shared.DApp.Generic.DotNet;
-using GARDENOR.Shared.DApp.Generic.Project;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.Project;
 using GARDENOR.Shared.DB.DTO;
 using Database.Model.Templates.System;
-using Database.Model.Templates.System.Impl;
 using AutoProjectApp.DApp.CedDrafting.UI;
 using AutoProjectApp.DApp;
 

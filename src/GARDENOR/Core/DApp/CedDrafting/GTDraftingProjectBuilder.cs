@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using GARDENOR.Clients.Shared.Util;
 using GARDENOR.Shared.DApp.CedDrafting;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
@@ -17,7 +16,6 @@ using Shared.Util;
 
 using Database.Model.System;
 using Database.Model.Templates.System;
-using Database.Model.Templates.System.Impl;
 
 using NLog;
 

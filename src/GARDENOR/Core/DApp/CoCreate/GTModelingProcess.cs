@@ -1,17 +1,13 @@
 using App_CED.DApp.CoCreate.Enum;
-using Database.Model.Enums.System;
 using Database.Model.Templates.System;
 using GARDENOR.Core.DApp.CoCreate.License;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
-using GARDENOR.Shared.DApp.Generic.License;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.Logging;
 using Shared;
 using Shared.AppStatus;
 using Shared.DApp;
-using Shared.DApp.CoCreate;
-using Shared.DApp.CoCreate.Enum;
 using Shared.DApp.Generic;
 using Shared.DB.DTO;
 using Shared.DB.Model;

@@ -14,18 +14,12 @@ using System.Threading;
 using System.Windows;
 using Database.Model.Templates.System;
 using GARDENOR.Configurator.UI;
-using GARDENOR.Lib;
 using GARDENOR.Shared.Config;
 using GARDENOR.Shared.DApp.CoCreate.UI;
 using GARDENOR.Shared.DApp.Generic;
-using GARDENOR.Shared.DApp.Generic.Exceptions;
 using GARDENOR.Shared.DApp.Generic.UI.Admin;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;
-using Shared.Messaging;
-using Shared.NLog;
-using Shared.SignalR.CommonMessages;
-using Shared.Util.Serialization;
 
 namespace GARDENOR.Core.DApp.CoCreate
 {

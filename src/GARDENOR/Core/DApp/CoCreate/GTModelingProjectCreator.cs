@@ -6,7 +6,6 @@ using Shared.DB.Model;
 using Shared.Enums.SUT;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Messages.SystemMessages;
 using Shared.Threading;
 using App_CED.Database;
 

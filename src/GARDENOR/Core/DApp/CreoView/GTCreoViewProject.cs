@@ -1,11 +1,8 @@
 using LibGit2Sharp;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Credentials;
 using Shared.Enums;
 using AutoProjectApp.DApp;
-using Database.Model.Project;
-using Database.Model.Templates.Folders;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.CreoView.UI;
 using GARDENOR.Shared.DApp.Project;

@@ -4,13 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using App_Inventor.DApp.Inventor.Enums;
-using Database.Model.Context;
 using Database.Model.Templates.System;
-using GARDENOR.Core.Config;
-using GARDENOR.Core.DApp.Inventor.Util;
-using GARDENOR.Core.IO.FileSystem;
-using GARDENOR.Core.Properties;
-using GARDENOR.Core.Util;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using GARDENOR.Shared.DApp.Inventor;
@@ -25,7 +19,6 @@ using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Services.Security;
 using Shared.Util;
 
 namespace GARDENOR.Core.DApp.Inventor

@@ -23,15 +23,12 @@ using GARDENOR.Shared.Util;
 using GARDENOR.ViewModel;
 using Shared.DB.Model;
 using Shared.DApp.Generic;
-using Shared.DApp.Inventor;
 using Shared.Enums;
 using Shared.Extensions;
 using Shared.DB.DTO;
 using Shared.Util;
 using Shared.DApp;
 using Shared.AppStatus;
-using Shared.DTO.GenericUi;
-using Shared.DTO.View;
 
 namespace GARDENOR.Core.DApp.Inventor;
 

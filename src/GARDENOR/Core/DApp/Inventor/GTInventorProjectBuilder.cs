@@ -10,7 +10,6 @@ using Database.Model.System;
 using Database.Model.Templates.System;
 using GARDENOR.Context;
 using GARDENOR.Shared.Logging;
-using GARDENOR.Shared.Service;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Inventor;
 using GARDENOR.Shared.DB;

@@ -1,27 +1,12 @@
 using GARDENOR.Core.DApp.KeyShot.ConfigTasks;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Creo.UI;
-using GARDENOR.Shared.DApp.Creo.VrUi;
 using GARDENOR.Shared.DApp.Generic.App;
-using GARDENOR.Shared.DApp.Generic.App.Interface;
-using GARDENOR.Shared.DApp.Generic.GdtUi;
 using GARDENOR.Shared.DApp.KeyShot.UI;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Settings.User;
-using GARDENOR.Shared.DB.Setup;
-using GARDENOR.Shared.KeyShot;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Bracket.SectionFilter;
-using Shared.DApp.Generic.Generic.Interface;
-using Shared.DApp.Generic.License;
-using Shared.DApp.Generic.Project;
-using Shared.DApp.Generic.Project.Interface;
-using Shared.DApp.Generic.SchemaControl.Bracket;
-using Shared.DApp.Generic.SchemaControl.Schema;
-using Shared.DApp.Generic.ViewModel;
 using Shared.Enums;
-using Shared.KeyShotInterop;
 using Shared.Util;
 
 namespace GARDENOR.Core.DApp.KeyShot

@@ -1,22 +1,10 @@
 using GARDENOR.Shared.DApp.KeyVR.UI;
 using GARDENOR.Shared.DApp.Project;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Settings.User;
-using GARDENOR.Shared.DB.Setup;
 using PostSharp.Aspects;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Bracket.SectionFilter;
-using Shared.DApp.Generic.Generic.Interface;
-using Shared.DApp.Generic.License;
-using Shared.DApp.Generic.License.Interface;
-using Shared.DApp.Generic.Project;
-using Shared.DApp.Generic.Project.Interface;
-using Shared.DApp.Generic.SchemaControl.Bracket;
-using Shared.DApp.Generic.SchemaControl.Schema;
-using Shared.DApp.Generic.ViewModel;
 using Shared.Enums;
-using Shared.KeyShotInterop;
 using Shared.Util;
 
 namespace GARDENOR.Core.DApp.KeyVR

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Database.Model.Templates.WorkItem;
 using GARDENOR.Context;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.AppStatus;

@@ -5,7 +5,6 @@ using System.Reflection;
 using App_SolidWorks.DApp.SolidWorks.Enums;
 using Microsoft.Win32;
 using Shared.DApp.Generic;
-using Shared.Logging;
 using Shared.Util;
 
 namespace GARDENOR.Core.DApp.SolidWorks

@@ -1,5 +1,3 @@
-using Fluent.Metro.Util;
-using GARDENOR.Clients.Utility.Mvvm.CommandWpf;
 using static GARDENOR.Context.GTContextProvider;
 using GARDENOR.ValidationContext;
 using Microsoft.WindowsAPICodePack.Dialogs;

@@ -1,11 +1,6 @@
-using GARDENOR.Clients.Models.SignalRClient.DTO.SyncEngineRequest;
 using GARDENOR.Shared.ViewModel.Controls;
 using Shared.DB.DTO;
 using Shared.Extensions;
-using Shared.Extensions.WPF.DataBinding;
-using Shared.Extensions.WPF.DataBinding.GTCollection;
-using Shared.Helpers;
-using Shared.Logging;
 using Shared.ViewModel;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,10 +1,5 @@
-using GARDENOR.Clients.Models.SignalRClient.DTO.SyncEngineRequest;
-using GARDENOR.Shared.Model;
 using GARDENOR.Shared.ViewModel.Controls;
-using GARDENOR.Shared.ViewModel.SyncEngine;
-using GARDENOR.UltraSync_Serv.View.Controls;
 using Shared.DB.DTO;
-using Shared.Logging;
 using System.Windows;
 using Shared.Extensions;
 using System;

@@ -21,7 +21,6 @@ using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Core.DApp.FreeStyle;
 using GARDENOR.Core.DApp.Inventor;
 using GARDENOR.Core.DApp.SolidWorks;
-using GARDENOR.Core.DB;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Xaml;
 using Api.Enums.SUT;

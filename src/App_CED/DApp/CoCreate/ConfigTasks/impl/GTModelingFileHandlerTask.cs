@@ -5,7 +5,6 @@ using System.Linq;
 using Database.Model.Templates.System;
 using GARDENOR.Core.DApp.CoCreate;
 using GARDENOR.Shared;
-using GARDENOR.Shared.DApp.CoCreate.Tasks.Api;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.Model;
 using Shared.Enums.SUT;

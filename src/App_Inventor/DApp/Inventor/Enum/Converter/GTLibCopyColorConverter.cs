@@ -3,7 +3,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using MahApps.Metro.Converters;
 using MahApps.Metro.Controls;
 
 namespace App_Inventor.DApp.Inventor.Enum.Converter {

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
-using GARDENOR.Enums;
 using GARDENOR.Shared.ViewModel.Controls;
 using GARDENOR.ViewModel;
 using MahApps.Metro.Controls.Dialogs;

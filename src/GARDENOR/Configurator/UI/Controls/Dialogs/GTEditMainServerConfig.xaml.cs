@@ -1,5 +1,4 @@
 using GARDENOR.Shared.ViewModel.Controls;
-using GARDENOR.UI.Controls;
 using PostSharp.Patterns.Threading;
 using Shared.Messages;
 using Shared.Messages.Impl;

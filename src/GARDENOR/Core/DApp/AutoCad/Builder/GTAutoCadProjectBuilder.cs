@@ -10,7 +10,6 @@ using AutoProjectApp.DApp;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Database.Model.Templates.System;
 using Database.Model.System;
-using GTApplicationStarter.DApp.View.ViewModel;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.Logging;

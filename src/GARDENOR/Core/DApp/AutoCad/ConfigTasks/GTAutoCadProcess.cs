@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using GARDENOR.Clients.Shared.Util;
 using GARDENOR.Core.DApp.AutoCad;
 using GARDENOR.Shared.DApp;
 using GARDENOR.Shared.DApp.AutoCad.UI;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
-using GARDENOR.Shared.DApp.Generic.Project;
 using GARDENOR.Shared.Logging;
 using Database.Model.Templates.System;
 using AutoProjectApp.DApp;

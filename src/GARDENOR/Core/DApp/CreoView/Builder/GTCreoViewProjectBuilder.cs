@@ -1,16 +1,10 @@
-using Database.Connection.Core;
-using Database.Model.Folders;
-using Database.Model.Project;
 using Database.Model.System;
-using Database.Model.Templates.Credentials;
-using Database.Model.Templates.Folders;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.Messages;
 using NLog;
 using Shared.Const;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.ConfigTasks;
 using Shared.DB.Model;
 using Shared.Messages.Impl;
 using System;

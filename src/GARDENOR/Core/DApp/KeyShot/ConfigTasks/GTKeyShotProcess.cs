@@ -3,20 +3,8 @@ using GARDENOR.Core.DApp.KeyShot.ConfigTasks;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.KeyShot.UI;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Setup;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Bracket.SectionFilter;
-using Shared.DApp.Generic.Generic.Interface;
-using Shared.DApp.Generic.License;
-using Shared.DApp.Generic.Project;
-using Shared.DApp.Generic.Project.Interface;
-using Shared.DApp.Generic.SchemaControl.Bracket;
-using Shared.DApp.Generic.SchemaControl.Schema;
-using Shared.DApp.Generic.ViewModel;
 using Shared.Util;
-using GARDENOR.Shared.DB.Settings.User;
-using GARDENOR.Shared.KeyShot;
-using Shared.KeyShotInterop;
 
 namespace GARDENOR.Core.DApp.KeyShot.ConfigTasks
 {

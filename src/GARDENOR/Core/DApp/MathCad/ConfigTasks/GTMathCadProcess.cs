@@ -3,7 +3,6 @@ namespace GARDENOR.Core.DApp.MathCad.ConfigTasks;
 #nullable enable
 
 using AutoProjectApp.DApp;
-using Database.Model.Templates.Environments;
 using Database.Model.Templates.System;
 using global::Shared.DApp.Generic;
 using Shared.DApp.MathCad.UI;

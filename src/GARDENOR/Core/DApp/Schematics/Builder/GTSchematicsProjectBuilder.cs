@@ -4,9 +4,7 @@ namespace GARDENOR.Core.DApp.Schematics.Builder;
 
 using System;
 using System.Collections.Generic;
-using Hooks;
 
-using Shared.Extension;
 using Shared.DApp.Generic;
 using global::Shared.DApp.Generic;
 using global::Shared.DApp.Generic.Interfaces;
@@ -15,7 +13,7 @@ using global::Shared.Const;
 using global::Shared.Messages.Impl;
 using Shared.Messages;
 using Shared.DB.DTO;
-using Shared.License;
+using global::Shared.License;
 using global::Shared.DB.Model;
 using Database.Model.Templates.System;
 using Database.Model.System;

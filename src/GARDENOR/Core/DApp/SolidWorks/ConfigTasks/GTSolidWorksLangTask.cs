@@ -2,8 +2,6 @@
 
 using System.Threading;
 using App_SolidWorks.DApp.SolidWorks.Enums;
-using GARDENOR.Util;
-using GARDENOR.SutApp;
 using NLog;
 using Shared.DApp.Generic;
 using Shared.Enums;

@@ -7,7 +7,6 @@ using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using GARDENOR.Shared.DApp.Inventor;
-using GARDENOR.Shared.DApp.Task.impl;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Shared.Enums;
 using GARDENOR.Shared.Logging;

@@ -1,6 +1,4 @@
 using GARDENOR.Core.DApp.AutoCad;
-using GARDENOR.Shared.DApp.AutoCAD.Common.Logic;
-using GARDENOR.Core.DApp.AutoCAD.Common.Logic;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.Extensions;

@@ -1,4 +1,3 @@
-using Database.Model.Templates.MasterData;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.CoCreate.UI.ToolTips;
 using GARDENOR.Shared.ViewModel;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
 using Database.Model.Templates.System;
-using GARDENOR.Shared.DApp.CoCreate.UI.Properties;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using NLog;
@@ -19,8 +18,8 @@ using Shared.ViewModel;
 namespace GARDENOR.Shared.DApp.CoCreate.UI;
 
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-public sealed partial class GTCedViewModel(IGTModelViewModel model)
-    : GTAbstractProjectViewModel<GTCedToolTipViewModel>(model),
+public sealed partial class GTCedViewModel
+    : GTAbstractProjectViewModel<GTCedToolTipViewModel>,
         IGTCedSystemEnvs
 {
     /// <summary>

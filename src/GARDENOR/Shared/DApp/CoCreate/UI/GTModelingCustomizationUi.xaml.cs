@@ -7,7 +7,6 @@ using GARDENOR.ValidationContext;
 using Shared.Enums.SUT;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.UI.Enums;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI;
 

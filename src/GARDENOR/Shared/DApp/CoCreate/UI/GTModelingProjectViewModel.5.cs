@@ -3,14 +3,8 @@ using Database.Model.Templates.System;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;
 using Shared.Enums.SUT;
-using Shared.Extender;
-using Shared.Logging;
-using Shared.Services;
-using Shared.Tools;
 using GARDENOR.Shared.DApp.CoCreate.UI.ToolTips;
-using GARDENOR.Shared.Messages.Integrated;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.Shared.Messages.Core;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI;
 

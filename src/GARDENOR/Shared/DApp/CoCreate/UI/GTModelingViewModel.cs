@@ -7,7 +7,6 @@ using System.Net.Http;
 using CreoApp.DApp.Creo.UI.Starter.Helper;
 using GARDENOR.Core.DApp.CoCreate;
 using GARDENOR.Core.DApp.CoCreate.License;
-using GARDENOR.Core.DApp.Creo.Version;
 using GARDENOR.Shared.DApp.Generic;
 using HtmlAgilityPack;
 using PostSharp.Patterns.Model;

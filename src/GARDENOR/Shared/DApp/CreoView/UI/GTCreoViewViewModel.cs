@@ -1,5 +1,4 @@
 using GARDENOR.Core.DApp.CreoView;
-using GARDENOR.Shared.DApp.Design.Contracts;
 
 namespace GARDENOR.Shared.DApp.CreoView.UI
 {

@@ -1,6 +1,5 @@
 using GARDENOR.Core.DApp.GeomagicDesignX;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
-using GARDENOR.Shared.DApp.Model;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
 using System.Windows;

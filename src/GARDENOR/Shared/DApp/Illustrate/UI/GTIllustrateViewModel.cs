@@ -2,15 +2,8 @@ using GARDENOR.Core.DApp.Illustrate;
 using System.Xml.Serialization;
 using System.ComponentModel.DataAnnotations;
 using PostSharp.Patterns.Threading;
-using GARDENOR.Shared.DGeneric;
-using GARDENOR.Shared.DGeneric.Data;
-using GARDENOR.Shared.DNavigation.Data;
-using GARDENOR.Shared.DApp.Generic.Documents;
 using System.Windows;
-using GARDENOR.Shared.DGeneric.IdGenerator;
 using System.Windows.Markup;
-using GARDENOR.Shared.DSecurity;
-using static GARDENOR.Shared.DGenericConsts;
 using PostSharp.Patterns.Model;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 

@@ -16,7 +16,6 @@ using GARDENOR.Shared.DApp.ViewModel;
 using Shared.Enums.SUT;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Utility;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI
 {

@@ -1,13 +1,8 @@
-using App_Inventor.DApp.Inventor.PlugIns.Common.Enums;
 using CreoApp.DApp.Creo;
 using GARDENOR.Core.DApp.Inventor;
-using GARDENOR.Core.Enums;
-using GARDENOR.Core.Model;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.ViewModel;
-using GARDENOR.Shared.EventBus;
-using Shared.Events;
 using Shared.Threading;
 using PostSharp.Patterns.Model;
 using System;

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CreoApp.DApp.Creo;
 using GARDENOR.Core.DApp.Inventor;
-using GARDENOR.Core.Interfaces;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.ViewModel;

@@ -1,19 +1,11 @@
 using App_Inventor.DApp.Inventor.Enums;
-using Database.Model.Context;
-using GARDENOR.Core.Config;
-using GARDENOR.Core.IO.FileSystem;
-using GARDENOR.Core.Util;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.Logging;
 using MahApps.Metro.Controls.Dialogs;
 using Shared;
 using Shared.AppStatus;
 using Shared.DApp;
-using Shared.DApp.Generic.ViewModel.Selection;
 using Shared.Enums.SUT;
-using Shared.Interop;
-using Shared.ServiceInterface.Generic;
-using Shared.Services.Server.Srv;
 using Shared.Util;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI

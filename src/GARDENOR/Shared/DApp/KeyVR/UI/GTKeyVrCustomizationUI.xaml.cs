@@ -1,7 +1,5 @@
 using UserControl = System.Windows.Controls.UserControl;
 using NLog;
-using Shared.AssemblyFileExtensions;
-using Shared.DApp.Generic.SchemaControl;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using System.Windows;

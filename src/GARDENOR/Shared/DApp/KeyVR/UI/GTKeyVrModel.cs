@@ -1,11 +1,5 @@
 using GARDENOR.Core.DApp.KeyVR;
-using ArchiveDocViewWPF.Modules.DocView.UI;
-using Generic.UI;
-using GARDENOR.Shared.DApp.ADO;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
-using GARDENOR.Shared.DApp.Interface;
-using GARDENOR.Shared.DApp.Project.UI;
-using GARDENOR.Shared.DApp.Task.UI;
 using PostSharp.Patterns.Model;
 
 

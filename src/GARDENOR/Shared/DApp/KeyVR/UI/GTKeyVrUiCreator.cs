@@ -1,8 +1,4 @@
 using GARDENOR.Shared.DApp.Creo.UI;
-using Shared.DApp.Generic.Bracket.SectionFilter;
-using Shared.DApp.Generic.SchemaControl.Bracket;
-using Shared.DApp.Generic.SchemaControl.Schema;
-using Shared.DApp.Generic.ViewModel;
 
 namespace GARDENOR.Shared.DApp.KeyVR.UI
 {

@@ -2,15 +2,12 @@ using GARDENOR.Core.DApp.KeyVR;
 using GARDENOR.Shared.DApp.Creo.UI;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.KeyVR;
-using GARDENOR.Shared.DApp.View.CustomizationUi;
-using GARDENOR.Shared.DApp.View.Information;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
 using System.Windows;
 using System.Windows.Controls;
 using AutoProjectApp.DApp;
-using Shared.Util.NLog;
 
 namespace GARDENOR.Shared.DApp.MathCad.UI
 {

@@ -2,7 +2,6 @@ using GARDENOR.Core.DApp.Schematics;
 using System.Collections.Concurrent;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using MahApps.Metro.Controls;
-using PostSharp.Patterns.Collections;
 using PostSharp.Patterns.Model;
 using CommunityToolkit.Mvvm.ComponentModel;
 

@@ -15,8 +15,6 @@ using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Starter.UI;
 using NLog;
 using Shared.DB.DTO;
-using Shared.DB.Services.LocalDb;
-using Shared.DApp.SolidWorks.Settings.UI.VM;
 using Shared.Extensions;
 using Shared.Threading;
 using Shared.Util;

@@ -1,5 +1,4 @@
 using GARDENOR.Shared.DApp.Generic.ViewModel;
-using GARDENOR.Shared.DApp.SolidWorks.ViewModel;
 
 namespace GARDENOR.Shared.DApp.SolidWorks.UI;
 

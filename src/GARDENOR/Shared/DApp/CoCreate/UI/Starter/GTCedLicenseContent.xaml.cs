@@ -13,8 +13,6 @@ using GARDENOR.Shared.UI.Generics;
 using GARDENOR.ValidationContext;
 using GARDENOR.ViewModel;
 using Shared.Const;
-using Shared.Constant;
-using Shared.Enum;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.Messages;

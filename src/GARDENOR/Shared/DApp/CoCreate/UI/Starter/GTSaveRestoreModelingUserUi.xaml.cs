@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.Const;
-using Shared.Constant;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.Messages;
