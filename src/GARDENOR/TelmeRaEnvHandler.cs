@@ -16,6 +16,7 @@ using System.Linq;
 using Shared.DB.DTO;
 using GARDENOR.Context;
 using Shared.DB.Model;
+using Shared.Extensions;
 using PostSharp.Patterns.Threading;
 
 namespace GARDENOR

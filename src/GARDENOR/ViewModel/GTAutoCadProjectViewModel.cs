@@ -242,7 +242,7 @@ namespace GARDENOR.ViewModel
                     // so clearing the image still rebuilds the project.
                     if (!_projectImage.IsEmpty())
                     {
-                        GTSyncServerDto syncServer = SutDbContext.Db.GetSyncServer();
+                        GTSyncServerDto syncServer = SutDbContext.Db.GetSyncServer(1L);
                         string projImageFolder = GTAppUtil.GetProjectsImageFolder();
                         // The sync server's folder replaces the local image folder only when it
                         // has a path and is active, and the app status lacks Local or lacks
@@ -416,7 +416,7 @@ namespace GARDENOR.ViewModel
                 ExternStartCmdArgs = project.ExternStartCmdArgs;
                 StartupFolder = project.StartupFolder;
                 UseGroups = project.UseGroups;
-                InitToolTips();
+                InitToolTips(false);
                 // IsInit is set only after every field is loaded, so later edits trigger their
                 // side effects; when no project has that id it stays false and the view model
                 // remains inert.

@@ -280,7 +280,7 @@ public sealed class GTSolidWorksProjectViewModel : GTAbstractProjectViewModel<GT
             Lang = project.Lang;
             StartupFolder = project.StartupFolder;
             GlobalValues = new GTSolidWorksDatabase().GetSystemEnv(1L);
-            InitToolTips();
+            InitToolTips(false);
             IsInit = true;
         }
     }

@@ -23,5 +23,11 @@ namespace GARDENOR.ViewModel
         public ObservableCollection<GTGroupedProjectViewModel> ProjectGroups { get; set; }
         public string UserName { get; set; }
 
+        public GTUserProjectDetailsViewModel(long userId)
+        {
+            UserName = SutDbContext.Db.GetUserById(userId)?.TxtUserName;
+            ProjectGroups = new(SutDbContext.Db.GetProjectForUser(UserName).Select(g => new GTGroupedProjectViewModel { GroupName = g.Key, Projects = new(g.Value.OfType<IGTGenericProject>()) }));
+        }
+
     }
 }

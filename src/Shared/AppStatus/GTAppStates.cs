@@ -217,5 +217,8 @@ public enum GTAppStates
     AdminReadOnly,
 
     [GTString("CloudLicense")][GTAppStatusVoter(nameof(GTAppStatusVoterGroup.AppMode))]
-    CloudLicense
+    CloudLicense,
+
+    [GTString("FolderStructureStarter")][GTAppStatusVoter(nameof(GTAppStatusVoterGroup.AppMode))]
+    FolderStructureStarter
 }

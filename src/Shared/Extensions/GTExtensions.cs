@@ -104,6 +104,8 @@ namespace Shared.Extensions
         /// <returns>True if the List is either null or has zero items (rows)</returns>
         public static bool IsNullOrEmpty<T>(this List<T> list) => list == null || !list.Any();
 
+        public static bool IsNullOrEmpty<TKey, TValue>(this IDictionary<TKey, TValue> dict) => dict == null || dict.Count == 0;
+
         /// <summary>
         /// A deny rule for any read right wins over every allow rule; errors reading the ACL give
         /// false.

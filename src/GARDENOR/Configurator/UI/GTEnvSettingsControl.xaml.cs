@@ -43,7 +43,7 @@ public partial class GTEnvSettingsControl : GTUserControl
         AddLabels();
 
         // Points the help browser at the page for this screen.
-        GTMessenger.Send(value: new GTHelpBrowseMessage("config_variables.html"));
+        GTMessenger.Send(new GTHelpBrowseMessage("config_variables.html"));
     }
     #endregion
 

@@ -20,7 +20,7 @@ public partial class GTInventorLibControl : GTUserControl
         InitializeComponent();
         // Project units get the Project usage type; every other access group type is treated as
         // Admin.
-        var usageType = type == GTAccessGroupType.Project ? GTUsageType.Project : GTUsageType.Admin;
+        var usageType = type == GTAccessGroupType.Project ? GTUsageType.Project : GTUsageType.SysEnv;
         AppearanceLibs.Content = new GTInventorProteinLibs(new GTInvLibEntryViewModel<GTTblInvProteinLibDto, GTTblInvProteinLib>(), GTInvLibType.Appearance, id, usageType, name);
         MaterialLibs.Content = new GTInventorProteinLibs(new GTInvLibEntryViewModel<GTTblInvProteinLibDto, GTTblInvProteinLib>(), GTInvLibType.Physical, id, usageType, name);
         Workspace.Content = new GTInventorProjectPathLibs(new GTInvLibEntryViewModel<GTTblInvProjectPathLibDto, GTTblInvProjectPathLib>(), GTInvLibType.Workspace, id, usageType, name);

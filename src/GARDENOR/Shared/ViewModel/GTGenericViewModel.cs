@@ -2,6 +2,7 @@
 using GARDENOR.Shared.ViewModel.Base;
 using Shared.ViewModel;
 using System.ComponentModel;
+using System.Windows;
 
 namespace GARDENOR.Shared.ViewModel
 {

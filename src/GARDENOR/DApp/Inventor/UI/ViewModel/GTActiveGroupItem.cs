@@ -14,5 +14,12 @@ namespace GARDENOR.DApp.Inventor.UI.ViewModel
         public bool IsSelected { get; set; } = false;
         public string Name { get; set; }
         public long SysEnvId { get; set; }
+
+        public GTActiveGroupItem(string name, long sysEnvId, GTAccessGroupType accessType)
+        {
+            Name = name;
+            SysEnvId = sysEnvId;
+            AccessType = accessType;
+        }
     }
 }

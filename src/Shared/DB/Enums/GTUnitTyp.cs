@@ -1,0 +1,5 @@
+namespace Shared.DB.Enums {
+    public enum GTUnitTyp {
+        Last,
+    }
+}
