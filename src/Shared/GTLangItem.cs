@@ -17,6 +17,12 @@ public class GTLangItem : GTBindableBaseNoValidation
 
 	private string _key;
 
+	public GTLangItem(string displayName, string key)
+	{
+		_displayName = displayName;
+		_key = key;
+	}
+
 	public string DisplayName {
 		get => _displayName;
 

@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Database.Model.System;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;

@@ -1,3 +1,4 @@
+using Database.Model.System;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;

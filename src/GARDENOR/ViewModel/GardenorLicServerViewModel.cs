@@ -44,7 +44,7 @@ public class GARDENORLicServerViewModel: GTAbstractGardenorLicServerViewModel
             {
                 return null;
             }
-            return "Validation_Required".I18N();
+            return "Validation_Required".GetTranslation();
         }
     }
 

@@ -317,7 +317,7 @@ public static class GTAppUtil
     internal static IEnumerable<string> GetCurrentUnitFolders(string applicationFolder)
     {
         GARDENOR.GTGlobals globals = GARDENOR.Context.GTContextProvider.LazyLoadContext.Globals.Value;
-        List<GTTreeViewUnitItemDto> units = globals.CurrentUnits;
+        var units = globals.CurrentUnits;
         if (units.Count == 0)
             return new List<string>(0);
         List<string> unitFolders = new(units.Count);
