@@ -13,6 +13,8 @@ namespace Shared.DB.Enums {
         Unit = 4,
         Role = 5,
         Project = 6,
+        AllProjects = 7,
+        ExData = 8,
     }
     // ReSharper restore InconsistentNaming
     //!!AUTOGEN-STOP   CONSTANTS 

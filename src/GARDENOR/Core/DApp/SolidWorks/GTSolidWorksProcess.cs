@@ -132,7 +132,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
                 // enabled; otherwise they are empty.
                 var unitPaths = Globals.UseUnits() ? GTAppUtil.GetCurrentUnitFolders("solid_works").ToList() : new List<string>(0);
                 var userPath = Globals.HasAdvExtLic ? GTAppUtil.GetCurrentUserFolder("solid_works") : string.Empty;
-                WriteBatchFile(prj.SysEnv.EnableStopBatches == global::Shared.Enums.SUT.GTYesNo.Yes, workingDir, workBatch, execFile, logFile, projectPath, standardPath, unitPaths, userPath, string.Empty, "SolidWorks", start:true);
+                WriteBatchFile(prj.SysEnv.EnableStopBatches == global::Shared.Enums.SUT.GTYesNo.Yes, workingDir, workBatch, execFile, logFile, projectPath, standardPath, unitPaths, userPath, string.Empty, "SolidWorks", true);
 
                 // Stop batches enabled means the start is not detached, so those batches can run
                 // after the program exits.

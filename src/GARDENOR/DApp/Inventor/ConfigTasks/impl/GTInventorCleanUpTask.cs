@@ -147,8 +147,7 @@ public class GTInventorCleanUpTask : GTGenericInventorTask
 
             sb.AppendLine("\t" + _contentCenterDir + " has rwx");
 
-            sb.AppendLine("\tFinished calculate inventor files")
-                .AppendLine("**********");
+            sb.AppendLine("\tFinished calculate inventor files"); sb.AppendLine("**********");
         }
         finally
         {

@@ -30,7 +30,7 @@ public partial class GTAutoCadCustomizationUI : UserControl
     /// </summary>
     private void PrjInfo_Click(object sender, RoutedEventArgs e)
     {
-        GTMessenger.Send(new GTShowAppInformation());
+        GTMessenger.Send(new GTShowAppInformation(true));
         e.Handled = true;
     }
 }

@@ -7,6 +7,7 @@ using GARDENOR.ValidationContext;
 using Shared.Enums.SUT;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using Shared.UI.Enums;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI;
 

@@ -17,6 +17,15 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
 {
     public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
     {
+        public GTInventorInfoViewModel(GTInventorProject prj, string origLang)
+        {
+            ProjectRef = new WeakReference<GTInventorProject>(prj);
+            OrigLang = origLang;
+            GardenorAddIns = [];
+            GlobalAddInsDependent = [];
+            GlobalAddInsIndependent = [];
+        }
+
         public string Name { get; set; }
         public string OrigLang { get; }
         public GTGenericConfigViewModel PdmUiXmlViewModel { get; private set; }

@@ -126,7 +126,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
             }
 
             // Private configurations are shown read-only, unlike the other layers.
-            using var privateConfigUc = new GTConfigUC(_model.PrivateXmlViewModel, "Inventor_Information_UserConfigs", UserContext.UserRights.CanDisableConfigs, readOnly: true);
+            using var privateConfigUc = new GTConfigUC(_model.PrivateXmlViewModel, "Inventor_Information_UserConfigs", UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
             PrivateXmls.Content = privateConfigUc;
         }
 
@@ -156,7 +156,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
             }
 
             // Private UI configurations are shown read-only.
-            using var privateUiUc = new GTConfigUC(_model.PrivateUiXmlViewModel, "Inventor_Information_UserUis", UserContext.UserRights.CanDisableConfigs, readOnly: true);
+            using var privateUiUc = new GTConfigUC(_model.PrivateUiXmlViewModel, "Inventor_Information_UserUis", UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
             PrivateUiXmls.Content = privateUiUc;
         }
 

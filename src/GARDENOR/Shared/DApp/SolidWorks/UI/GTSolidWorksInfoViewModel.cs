@@ -24,6 +24,13 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public partial class GTSolidWorksInfoViewModel : GTGenericInfoViewModel, IDisposable
 {
+    public GTSolidWorksInfoViewModel(GTSolidWorksProject prj, string origLang, ObservableCollection<GTAddOnViewModel> addInNames)
+    {
+        Prj = new WeakReference<GTSolidWorksProject>(prj);
+        OrigLang = origLang;
+        AddInNames = addInNames;
+    }
+
     public GTProjectOptionsInfo AddInInfoModel { get; set; }
 
     public string DataDir { get; set; }

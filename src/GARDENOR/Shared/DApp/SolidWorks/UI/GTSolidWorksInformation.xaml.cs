@@ -39,18 +39,18 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 			_model = model;
 			DataContext = _model;
 
-			using (var exe = new GTConfigUC(_model.GlobalSldregViewModel, "SolidWorks_Information_GlobalConfigs", canDisable: UserContext.UserRights.CanDisableConfigs))
+			using (var exe = new GTConfigUC(_model.GlobalSldregViewModel, "SolidWorks_Information_GlobalConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
 			{
 				GlobalSldregs.Content = exe;
-				using (var com = new GTConfigUC(_model.PdmSldregViewModel, "SolidWorks_Information_PdmConfigs", canDisable: UserContext.UserRights.CanDisableConfigs))
+				using (var com = new GTConfigUC(_model.PdmSldregViewModel, "SolidWorks_Information_PdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
 				{
 					PdmSldregs.Content = com;
 					AddUnitsCPros();
 
-					using (var com0 = new GTConfigUC(_model.ProjectSldregViewModel, "SolidWorks_Information_ProjectConfigs", canDisable: UserContext.UserRights.CanDisableConfigs))
+					using (var com0 = new GTConfigUC(_model.ProjectSldregViewModel, "SolidWorks_Information_ProjectConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
 					{
 						ProjectSldregs.Content = com0;
-						using (var com3 = new GTConfigUC(_model.PrjPdmSldregViewModel, "SolidWorks_Information_ProjectPdmConfigs", canDisable: UserContext.UserRights.CanDisableConfigs))
+						using (var com3 = new GTConfigUC(_model.PrjPdmSldregViewModel, "SolidWorks_Information_ProjectPdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
 						{
 							ProjectPdmSldregs.Content = com3;
 
@@ -58,17 +58,17 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 							// HasAdvExtLic licence.
 							if (Globals.HasAdvExtLic)
 							{
-								using (var com2 = new GTConfigUC(_model.UserFolderSldregViewModel, "SolidWorks_Information_UserServerConfigs", canDisable: UserContext.UserRights.CanDisableConfigs))
+								using (var com2 = new GTConfigUC(_model.UserFolderSldregViewModel, "SolidWorks_Information_UserServerConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
 								{
 									UserFolderSldregs.Content = com2;
-									using (var com4 = new GTConfigUC(_model.UserPdmSldregViewModel, "SolidWorks_Information_UserServerPdmConfigs", canDisable: UserContext.UserRights.CanDisableConfigs))
+									using (var com4 = new GTConfigUC(_model.UserPdmSldregViewModel, "SolidWorks_Information_UserServerPdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
 									{
 										UserPdmSldregs.Content = com4;
 									}
 								}
 							}
 
-							var com1 = new GTConfigUC(_model.PrivateSldregViewModel, "SolidWorks_Information_UserConfigs", canDisable: UserContext.UserRights.CanDisableConfigs, isGlobalUserContext: true);
+							var com1 = new GTConfigUC(_model.PrivateSldregViewModel, "SolidWorks_Information_UserConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
 							try
 							{
 								PrivateSldregs.Content = com1;
@@ -189,13 +189,13 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 			// CurrentUnits order.
 			foreach (var key in Globals.CurrentUnits.Select(x => x.Unit).Select(unit => GTFileUtil.PathCombine(GTAppUtil.GetUnitsFolder("solid_works"), unit.TxtConfigPath)).Where(path => _model.UnitSldregViewModel.ContainsKey(path)))
 			{
-				UnitSldregs.Children.Add(new GTConfigUC(_model.UnitSldregViewModel[key], "SolidWorks_Information_UnitConfigs", canDisable: UserContext.UserRights.CanDisableConfigs));
+				UnitSldregs.Children.Add(new GTConfigUC(_model.UnitSldregViewModel[key], "SolidWorks_Information_UnitConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs));
 			}
 
 			UnitPdmSldregs.Children.Clear();
 			foreach (var key in Globals.CurrentUnits.Select(x => x.Unit).Select(unit => GTFileUtil.PathCombine(GTAppUtil.GetUnitsFolder("solid_works"), unit.TxtConfigPath)).Where(path => _model.UnitPdmSldregViewModel.ContainsKey(path)))
 			{
-				UnitPdmSldregs.Children.Add(new GTConfigUC(_model.UnitPdmSldregViewModel[key], "SolidWorks_Information_UnitPdmConfigs", canDisable: UserContext.UserRights.CanDisableConfigs));
+				UnitPdmSldregs.Children.Add(new GTConfigUC(_model.UnitPdmSldregViewModel[key], "SolidWorks_Information_UnitPdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs));
 			}
 
 		}

@@ -38,7 +38,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI.Starter
             // Version None has no display name to use, so the key name is built from the running
             // application's release instead; if the project reference is gone, the display name of
             // None is kept.
-            if (model.Version == App_SolidWorks.DApp.SolidWorks.Enums.GTSolidWorksVersion.None)
+            if (model.Version == App_SolidWorks.DApp.SolidWorks.Enums.GTSolidWorksVersion.Path)
             {
                 _model.Prj.TryGetTarget(out GTSolidWorksProject prj);
                 if (prj != null)
