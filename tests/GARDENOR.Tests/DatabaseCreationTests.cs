@@ -14,8 +14,6 @@ using Xunit;
 
 namespace GARDENOR.Tests;
 
-// Database tests that wait for the database folders to be in the build. They use the program's database classes on a
-// temporary folder, through paths that need no application context (that one registers WPF types).
 public partial class DatabaseTests : IDisposable
 {
     private readonly string _dir = Directory.CreateTempSubdirectory("gardenor-db").FullName;
