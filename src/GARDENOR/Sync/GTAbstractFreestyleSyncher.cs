@@ -8,7 +8,7 @@ namespace GARDENOR.Sync;
 /// Unlike the other tool bases, this one adds no registry check of its own. Freestyle synchers are
 /// held back only by the base requirements.
 /// </summary>
-public abstract class GTAbstractFreestyleSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th> where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler
+public abstract class GTAbstractFreestyleSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler
 {
     protected GTAbstractFreestyleSyncher(string name, GTAppStates syncRunningFlag = GTAppStates.SystemSyncRunning): base(name, syncRunningFlag)
     {

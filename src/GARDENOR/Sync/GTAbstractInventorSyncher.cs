@@ -5,7 +5,7 @@ using GARDENOR.Sync;
 
 namespace GARDENOR.Sync;
 
-public abstract class GTAbstractInventorSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th> where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler
+public abstract class GTAbstractInventorSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler
 {
     protected GTAbstractInventorSyncher(string name, GTAppStates syncRunningFlag = GTAppStates.SystemSyncRunning): base(name, syncRunningFlag)
     {

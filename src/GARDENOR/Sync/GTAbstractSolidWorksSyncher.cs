@@ -5,7 +5,7 @@ using GARDENOR.Sync;
 
 namespace GARDENOR.Sync;
 
-public abstract class GTAbstractSolidWorksSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th> where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler
+public abstract class GTAbstractSolidWorksSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFileSyncher where Sh : IGTSyncFileReadHandler where Th : IGTSyncFileWriteHandler
 {
     protected GTAbstractSolidWorksSyncher(string name, GTAppStates syncRunningFlag = GTAppStates.SystemSyncRunning): base(name, syncRunningFlag)
     {

@@ -3,6 +3,7 @@ using PostSharp.Patterns.Model;
 using Shared.ViewModel;
 using Shared.Enums.SUT;
 using Shared.Messages;
+using Shared.Messages.Impl;
 
 namespace GARDENOR.ViewModel
 {
@@ -19,6 +20,12 @@ namespace GARDENOR.ViewModel
         /// </summary>
         private string _interval;
         private string _ping;
+
+        public GTSyncInfo()
+        {
+            GTMessenger.Register<GTSyncServerInfo>(this, UpdateInformation);
+        }
+
         public string Hour { get; set; }
         public string Interval
         {

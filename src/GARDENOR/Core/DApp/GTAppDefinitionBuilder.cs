@@ -1,5 +1,7 @@
 using NLog;
 using Shared.DApp.Generic;
+using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.Util;
 using System;
 using System.Collections.Generic;
@@ -40,6 +42,7 @@ namespace GARDENOR.Core.DApp
             finally
             {
                 Logger.Info("Finished scanning for applications");
+                GTMessenger.Send(new GTAppDefinitionBuildedMessage(false, null));
             }
         }
     }

@@ -135,7 +135,7 @@ internal class GTDraftingProcessWatcher : GTGenericProcessWatcher
 internal class GTCreoViewProcessWatcher : GTGenericProcessWatcher
 {
     public GTCreoViewProcessWatcher()
-        : base("pview.exe", GTAppStates.CreoViewFound)
+        : base("pview", GTAppStates.CreoViewFound)
     {
     }
 }
