@@ -1,6 +1,8 @@
+using GARDENOR.Messages;
 using GARDENOR.Shared.Config;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.DB.Model;
+using Shared.Messages.Impl;
 
 namespace GARDENOR.ValidationContext;
 
@@ -11,9 +13,17 @@ public class GTUserCustomizations
 {
     private static GTFavDb Db => GTFavDb.Instance;
 
-    public void AddUserCustomization(long pid, GTProjectType type, string key, string value) => Db.AddToCustomContext(pid, type, key, value);
+    public void AddUserCustomization(long pid, GTProjectType type, string key, string value)
+    {
+        Db.AddToCustomContext(pid, type, key, value);
+        GTMessenger.Send(new GTCustomizationsChangedMessage());
+    }
 
-    public void RemoveUserCustomization(long pid, GTProjectType type, string key) => Db.RemoveUserCustomization(pid, type, key);
+    public void RemoveUserCustomization(long pid, GTProjectType type, string key)
+    {
+        Db.RemoveUserCustomization(pid, type, key);
+        GTMessenger.Send(new GTCustomizationsChangedMessage());
+    }
 
     public GTTblProjectCustom GetUserCustomization(long pid, GTProjectType type, string key) => Db.GetCustomizations(pid, type).FirstOrDefault(x => x.Key == key);
 

@@ -1,5 +1,7 @@
 using NLog;
 using Shared.DApp.Generic;
+using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.Util;
 using System;
 using System.Collections.Generic;
@@ -10,7 +12,7 @@ namespace GARDENOR.Core.DApp
     {
         private static readonly Logger Logger = LogManager.GetLogger(typeof(App).ToString());
 
-        public void ReadDefinitions()
+        public void ReadDefinitions(bool force)
         {
             try
             {
@@ -40,6 +42,7 @@ namespace GARDENOR.Core.DApp
             finally
             {
                 Logger.Info("Finished scanning for applications");
+                GTMessenger.Send(new GTAppDefinitionBuildedMessage(force, null));
             }
         }
     }

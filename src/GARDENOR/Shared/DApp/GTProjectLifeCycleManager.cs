@@ -119,7 +119,7 @@ public class GTProjectLifeCycleManager : IDisposable
         // are left unchecked.
         if (CheckSyncRunning(syncRunning) || _switchToLocal)
         {
-            _appBuilder.ReadDefinitions();
+            _appBuilder.ReadDefinitions(force);
             return;
         }
 
@@ -128,7 +128,7 @@ public class GTProjectLifeCycleManager : IDisposable
         //precheck database in case of replaced file which must be sync from server
         CheckDb();
         _systemEnv.Reset();
-        _appBuilder.ReadDefinitions();
+        _appBuilder.ReadDefinitions(force);
         GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
         {
             GTContextProvider.LazyLoadContext.SutDbContext.Value.Db.FillCache();
