@@ -12,7 +12,7 @@ namespace GARDENOR.Core.DApp
     {
         private static readonly Logger Logger = LogManager.GetLogger(typeof(App).ToString());
 
-        public void ReadDefinitions()
+        public void ReadDefinitions(bool force)
         {
             try
             {
@@ -42,7 +42,7 @@ namespace GARDENOR.Core.DApp
             finally
             {
                 Logger.Info("Finished scanning for applications");
-                GTMessenger.Send(new GTAppDefinitionBuildedMessage(false, null));
+                GTMessenger.Send(new GTAppDefinitionBuildedMessage(force, null));
             }
         }
     }
