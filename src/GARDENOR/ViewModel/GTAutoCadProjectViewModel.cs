@@ -37,6 +37,8 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTAutoCadProjectViewModel : GTAbstractProjectViewModel<GTAutoCadProjectToolTipViewModel>, IGTIsSortable, IGTAcadProject, IGTProjectConfiguration, ICloneable
     {
+        public GTAutoCadProjectViewModel() => GTMessenger.Register<GTPrjUseGroupsChangedMessage>(this, ReFetchPrj);
+
         #region Fields
 
         private string _comment;

@@ -29,6 +29,8 @@ namespace GARDENOR.ViewModel;
 
 public partial class GTCreoProjectViewModel : GTAbstractProjectViewModel<GTCreoProjectToolTipViewModel>, IGTIsSortable
 {
+    public GTCreoProjectViewModel() => GTMessenger.Register<GTPrjUseGroupsChangedMessage>(this, ReFetchPrj);
+
     public string ProjectName { get; set; }
 
     public bool ProjectNameFocus

@@ -37,6 +37,8 @@ namespace GARDENOR.ViewModel
   [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
   public class GTFreeStyleProjectViewModel : GTGenericProjectAdminViewModel, IGTIsSortable
   {
+    public GTFreeStyleProjectViewModel() => GTMessenger.Register<GTPrjUseGroupsChangedMessage>(this, ReFetchPrj);
+
     private string _comment;
     private bool _commentFocus;
     private string _displayName;

@@ -35,6 +35,8 @@ using System.Windows.Input;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTInventorProjectToolTipViewModel>, IGTIsSortable, IGTInvProject, IGTProjectConfiguration, ICloneable
 {
+    public GTInventorProjectViewModel() => GTMessenger.Register<GTPrjUseGroupsChangedMessage>(this, ReFetchPrj);
+
     private string comment;
     private bool commentFocus;
 

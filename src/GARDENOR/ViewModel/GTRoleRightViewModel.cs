@@ -5,6 +5,7 @@ using Shared.ViewModel;
 using CommunityToolkit.Mvvm.Messaging;
 
 using GARDENOR.Messages;
+using Shared.Messages.Impl;
 
 namespace GARDENOR.ViewModel;
 
@@ -16,6 +17,8 @@ namespace GARDENOR.ViewModel;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public class GTRoleRightViewModel : GTBindableBase
 {
+    public GTRoleRightViewModel() => GTMessenger.Register<GTCurrentGroupChanged>(this, OnGroupChanged);
+
     public bool CanBorrowLicenses { get; set; }
     public bool CanDisableConfigs { get; set; }
     public bool CanDisableUserConfigs { get; set; }

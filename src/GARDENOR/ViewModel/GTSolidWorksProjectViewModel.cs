@@ -31,6 +31,8 @@ namespace GARDENOR.ViewModel;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public sealed class GTSolidWorksProjectViewModel : GTAbstractProjectViewModel<GTSolidWorksProjectToolTipViewModel>, IGTIsSortable, IGTSwxProject, IGTProjectConfiguration, ICloneable
 {
+    public GTSolidWorksProjectViewModel() => GTMessenger.Register<GTPrjUseGroupsChangedMessage>(this, ReFetchPrj);
+
     #region Fields
 
     private string _comment;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using CommunityToolkit.Mvvm.DependencyInjection;
 using Api.Enums.SUT;
 using Database.Model.Templates.System;
 using GongSolutions.Wpf.DragDrop;
@@ -37,6 +38,15 @@ namespace GARDENOR.Shared.ViewModel
         private IGTGenericProject _selectedProject;
 
         private string _searchString;
+
+        public GTFilteredProjects()
+        {
+            _groupingViewModel = Ioc.Default.GetService<GTGroupingViewModel>();
+            _projects = Ioc.Default.GetService<GTProjectRegistry>();
+            _filteredProjects = new CollectionViewSource { Source = _projects };
+            _filteredProjects.Filter += ApplyFilter;
+            GTMessenger.Register<GTResetProjectSort>(this, ResetSortOrder);
+        }
         
         public ICollectionView AllProjects
         {

@@ -24,6 +24,8 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI;
 
 public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTCedProjectToolTipViewModel>, IGTIsSortable
 {
+    public GTModelingProjectViewModel() => GTMessenger.Register<GTPrjUseGroupsChangedMessage>(this, ReFetchPrj);
+
     #region [◆] Variables
     private string _wmdtProfile;
     private string _wmdtDir;
