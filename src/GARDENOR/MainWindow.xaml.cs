@@ -352,6 +352,7 @@ namespace GARDENOR
         {
             GTNavigation.Frame = new() {NavigationUIVisibility = NavigationUIVisibility.Hidden};
             GTNavigation.Frame.Navigated += SplitViewFrame_OnNavigated;
+            HamburgerMenuControl.Content = GTNavigation.Frame;
 
             string[] arguments = Environment.GetCommandLineArgs();
             if (!_appContext.CmdArgs.ContainsKey("gardenor:admin"))

@@ -45,7 +45,7 @@ namespace GARDENOR.Comm
         private static bool BringToForeGround()
         {
             Logger.Info("Received command: Show Window");
-            GTMessenger.Send<GTWindowStateMessage>();
+            GTDispatcherHelper.CheckBeginInvokeOnUI(() => GTMessenger.Send<GTWindowStateMessage>());
             return true;
         }
 

@@ -28,6 +28,12 @@ public class GTGroupingViewModel : GTBindableBaseNoValidation, IDropTarget
     private GTProjectGroupingDto _selectedGroup;
 
 
+    public GTGroupingViewModel()
+    {
+        ProjectGrouping = new ObservableCollection<GTProjectGroupingDto>();
+        _projectInGrouping = new ConcurrentDictionary<long, ConcurrentBag<GTCustomProjectGroupAssocEntity>>();
+    }
+
     public ObservableCollection<GTProjectGroupingDto> ProjectGrouping { get; set; }
     public GTProjectGroupingDto SelectedGroup
     {

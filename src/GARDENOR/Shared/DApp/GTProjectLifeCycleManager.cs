@@ -129,6 +129,7 @@ public class GTProjectLifeCycleManager : IDisposable
         CheckDb();
         _systemEnv.Reset();
         _appBuilder.ReadDefinitions();
+        GTMessenger.Send(new GTAppDefinitionBuildedMessage(force, null));
         GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
         {
             GTContextProvider.LazyLoadContext.SutDbContext.Value.Db.FillCache();

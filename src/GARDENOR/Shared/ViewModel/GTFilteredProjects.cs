@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using CommunityToolkit.Mvvm.DependencyInjection;
 using Api.Enums.SUT;
 using Database.Model.Templates.System;
 using GongSolutions.Wpf.DragDrop;
@@ -38,6 +39,15 @@ namespace GARDENOR.Shared.ViewModel
 
         private string _searchString;
         
+        public GTFilteredProjects()
+        {
+            _projects = Ioc.Default.GetService<GTProjectRegistry>();
+            _groupingViewModel = Ioc.Default.GetService<GTGroupingViewModel>();
+            _filteredProjects = new CollectionViewSource { Source = _projects };
+            _filteredProjects.Filter += ApplyFilter;
+            GTMessenger.Register<GTResetProjectSort>(this, ResetSortOrder);
+        }
+
         public ICollectionView AllProjects
         {
             get { return FilteredProjects.View; }
