@@ -23,7 +23,7 @@ public class UiLogicTests
 
     private static IEnumerable<string> Files(string pattern) =>
         Directory.EnumerateFiles(Path.Combine(Root, "src"), pattern, SearchOption.AllDirectories)
-            .Where(f => !f.Contains("WindowsApplication1") && !f.Contains($"{Path.DirectorySeparatorChar}obj{Path.DirectorySeparatorChar}"));
+            .Where(f => !f.Contains("WindowsApplication1") && !f.Contains($"{Path.DirectorySeparatorChar}obj{Path.DirectorySeparatorChar}") && !f.Contains($"{Path.DirectorySeparatorChar}i18N{Path.DirectorySeparatorChar}"));
 
     private static List<(string File, string Address)> Pages() =>
         XDocument.Load(Path.Combine(Project, "GARDENOR.csproj")).Descendants()

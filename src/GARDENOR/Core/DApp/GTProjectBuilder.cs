@@ -228,7 +228,7 @@ namespace GARDENOR.Core.DApp
             {
                 // With only "p" given, the "gardenor:p" lookup throws; the empty catch then skips the
                 // start silently.
-                GTMessenger.Send(new GTStartProjectMessage(AppContext.CmdArgs["gardenor:p"]));
+                GTMessenger.Send(new GTStartProjectMessage(AppContext.CmdArgs.GetCmdArg("gardenor:p").IsEmpty() ? AppContext.CmdArgs.GetCmdArg("p") : AppContext.CmdArgs.GetCmdArg("gardenor:p")));
             }
             catch
             {
