@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
@@ -17,9 +18,22 @@ using Xunit;
 namespace WindowsApplication1.Tests
 {
     // The jobs of Form1 (F1-F7) and Form2 (G1-G13), driven through the forms on one UI thread under Xvfb.
-    public class FormsTests
+    public class FormsTests : IClassFixture<FormsTests.TempFolder>
     {
+        // Removes this run's folder (test files and the file dialogs' recently-used list) after the last test.
+        public sealed class TempFolder : IDisposable
+        {
+            public void Dispose()
+            {
+                if (Directory.Exists(TempDir))
+                {
+                    Directory.Delete(TempDir, true);
+                }
+            }
+        }
+
         private static readonly BlockingCollection<Action> UiQueue = new BlockingCollection<Action>();
+        private static readonly string TempDir = Path.Combine(Path.GetTempPath(), "winapp-tests-" + Guid.NewGuid().ToString("N"));
 
         static FormsTests()
         {
@@ -44,7 +58,7 @@ namespace WindowsApplication1.Tests
                 {
                     try { action(); } catch (Exception e) { error = e; } finally { done.Set(); }
                 });
-                Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "The UI thread hangs (an unanswered dialog?)");
+                Assert.True(done.Wait(TimeSpan.FromSeconds(60)), "The UI thread hangs (an unanswered dialog?)");
             }
             if (error != null)
             {
@@ -52,40 +66,78 @@ namespace WindowsApplication1.Tests
             }
         }
 
-        // Runs act while answering the modal dialogs it opens (Mono's own forms): a message box gets OK and its
-        // text is returned, a file dialog gets `file` typed in and confirmed.
+        // Runs act while answering each modal dialog it opens once (Mono's own forms, polled every 50 ms): a message box gets
+        // OK and its text is returned, a file dialog gets `file` typed in and confirmed, recorded in this run's recently-used
+        // list (runs sharing ~/.recently-used corrupt it, then Open throws). An error, or a dialog still open 10 s after its
+        // answer, cancels the dialog and fails the test instead of blocking the UI thread.
         private static List<string> Answer(Action act, string file = null)
         {
             var shown = new List<string>();
+            var answered = new HashSet<Form>();
+            var since = Stopwatch.StartNew();
+            Exception error = null;
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            Action<Form, Action> attempt = (dialog, answer) =>
+            {
+                try { answer(); } catch (Exception e) { error = error ?? e; dialog.DialogResult = DialogResult.Cancel; }
+            };
             timer.Tick += (s, e) =>
             {
-                var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-                var text = dialog?.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                if (text != null)
+                var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !f.IsDisposed);
+                if (dialog == null || !answered.Add(dialog))
                 {
-                    shown.Add((string)text.GetValue(dialog));
-                    dialog.DialogResult = DialogResult.OK;
+                    if (dialog != null && since.Elapsed > TimeSpan.FromSeconds(10))
+                    {
+                        attempt(dialog, () => throw new TimeoutException("The dialog stays open: " + dialog.Text));
+                    }
+                    return;
                 }
-                else if (dialog != null)
+                since.Restart();
+                attempt(dialog, () =>
                 {
+                    var text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    if (text != null)
+                    {
+                        shown.Add((string)text.GetValue(dialog));
+                        dialog.DialogResult = DialogResult.OK;
+                        return;
+                    }
+                    var fileSystem = Field(Field(dialog.Controls.Cast<Control>().Single(c => c.GetType().Name == "MWFFileView"), "vfs"), "fileSystem");
+                    fileSystem.GetType().GetField("recently_used_path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fileSystem, Temp("recently-used"));
                     dialog.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    dialog.BeginInvoke((Action)(() => dialog.Controls.OfType<Button>().Single(b => b.Text == "Open" || b.Text == "Save").PerformClick()));
-                }
+                    dialog.BeginInvoke((Action)(() => attempt(dialog, dialog.Controls.OfType<Button>().Single(b => b.Text == "Open" || b.Text == "Save").PerformClick)));
+                });
             };
             timer.Start();
             try { act(); } finally { timer.Dispose(); }
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Capture(error).Throw();
+            }
             return shown;
+        }
+
+        private static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         private static void WithForm1(Action<Form1> test)
         {
             Ui(() =>
             {
-                using (var form = new Form1())
+                try
                 {
+                    var form = new Form1();
                     form.Show();
                     test(form);
+                }
+                finally
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        form.Dispose();
+                    }
                 }
             });
         }
@@ -122,9 +174,8 @@ namespace WindowsApplication1.Tests
 
         private static string Temp(string name)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "winapp-tests");
-            Directory.CreateDirectory(dir);
-            return Path.Combine(dir, name);
+            Directory.CreateDirectory(TempDir);
+            return Path.Combine(TempDir, name);
         }
 
         // A minimal .xlsx: one sheet, strings inline, numbers as values.
