@@ -37,6 +37,8 @@ namespace WindowsApplication1.Tests
 
         static FormsTests()
         {
+            // Mono's file dialogs open in ~/Desktop and first report it missing on a machine that has none.
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Desktop"));
             var thread = new Thread(() =>
             {
                 Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
