@@ -149,10 +149,6 @@ public class GTSolidWorksApp : GTAbstractDApp<GTSolidWorksApp, GTGenericSolidWor
         {
             DoBeforeStart(prj);
         }
-
-        // This runs on every path, so DoBeforeStart can run twice on one start, and once more from
-        // the sync callback.
-        DoBeforeStart(prj);
     }
 
     public override void OnStart(IGTProject<IGTSwxProject, IGTSwxSystemEnvs, GTSolidWorksViewModelHandler, GTSolidWorksLicenseContext> prj)

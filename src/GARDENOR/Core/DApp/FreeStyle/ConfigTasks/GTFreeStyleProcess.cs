@@ -92,7 +92,7 @@ namespace GARDENOR.Core.DApp.FreeStyle.ConfigTasks
 
 			SetEnvsFromPrj(prj.Prj);
 			SetEnvsUserAlias();
-			SetSutEnvVariables(prj, prj.SysEnv.StandardSystemEnvs, app, "schematics");
+			SetSutEnvVariables(prj, prj.SysEnv.StandardSystemEnvs, app, ApplicationFolder);
 			AddGlobalAndProjectEnvVariables(prj.Prj.IntId, prj, app);
 
 			// Runs last so every variable set above gets resolved.
