@@ -45,7 +45,7 @@ namespace Shared.i18n
         /// Returns a placeholder message when the key is missing, and an empty string when
         /// formatting fails twice.
         /// </summary>
-        internal static string GetTranslation(this string key, params object[] values)
+        internal static string GetTranslation(string key, params object[] values)
         {
             try
             {

@@ -226,8 +226,7 @@ namespace GARDENOR.Core.DApp
             _wasAutoStarted = true;
             try
             {
-                // With only "p" given, the "gardenor:p" lookup throws; the empty catch then skips the
-                // start silently.
+                // "gardenor:p" names the project; without it, "p" does.
                 GTMessenger.Send(new GTStartProjectMessage(AppContext.CmdArgs.GetCmdArg("gardenor:p").IsEmpty() ? AppContext.CmdArgs.GetCmdArg("p") : AppContext.CmdArgs.GetCmdArg("gardenor:p")));
             }
             catch

@@ -23,8 +23,7 @@ namespace GARDENOR.Shared.DB
         public override  IEnumerable<string> GetComputerForProject(long prjId, GTProjectType prjType)
         {
             var currentUnits = Globals.CurrentUnits;
-            // The HasValue test on IntId1 is already implied by comparing it with prjId, so only
-            // rows whose IntId1 equals the project id and whose type matches are used.
+            // Only rows whose item id equals the project id and whose type matches are used.
             var agUsageEntities = Cache.PrjUnitAggregationDto.Where(pr => pr.ItemId == prjId && pr.PrjType == prjType)
                 .ToList();
 

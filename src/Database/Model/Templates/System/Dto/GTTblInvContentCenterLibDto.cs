@@ -117,7 +117,7 @@ namespace Database.Model.Templates.System.Dto
                 AttachName = AttachName
             };
 
-            // Template copies point back to the first entry: a copy of a copy keeps the earliest
+            // System-environment copies point back to the first entry: a copy of a copy keeps the earliest
             // OriginalId instead of taking the Id of the copy it came from.
             if (UsageType == GTUsageType.SysEnv)
                 newDto.OriginalId = OriginalId ?? Id;

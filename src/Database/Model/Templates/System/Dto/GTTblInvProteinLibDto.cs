@@ -123,7 +123,7 @@ namespace Database.Model.Templates.System.Dto
 
             if (UsageType == GTUsageType.SysEnv)
             {
-                // For an active usage the copy points back to the first record in the chain: a
+                // For a system-environment usage the copy points back to the first record in the chain: a
                 // copy of a copy keeps the existing OriginalId instead of taking the intermediate
                 // Id.
                 newObject.OriginalId = OriginalId ?? Id;

@@ -96,7 +96,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                     }
 
                     // Only lines starting exactly with mapkey, with no leading whitespace, are
-                    // held back, and only when mapkey extraction is not OnStart.
+                    // held back, and only when mapkey extraction is not No.
                     if (text.StartsWith("mapkey") && prj.SysEnv.ExtractMapkeysPro != Api.Enums.SUT.GTExtractMapkeysPro.No)
                     {
                         if (Mapkeys.TryGetValue(fileName, out var mapkeyLines))

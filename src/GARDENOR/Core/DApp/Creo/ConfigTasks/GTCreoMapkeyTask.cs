@@ -32,7 +32,7 @@ internal class GTCreoMapkeyTask : GTGenericCreoTask {
         switch (prj.SysEnv.ExtractMapkeysPro)
         {
             case GTExtractMapkeysPro.Yes:
-            // AlwaysComaptibilityMode extracts from config.pro even when config.sup already
+            // YesAll extracts from config.pro even when config.sup already
             // supplied mapkeys; only Yes gives way to them.
             case GTExtractMapkeysPro.YesAll:
                 Logger.Info("Extract mapkeys from config.pro enabled");
@@ -130,7 +130,7 @@ internal class GTCreoMapkeyTask : GTGenericCreoTask {
             }
         }
         else {
-            // Outside the admin branch, only Both and User write a user file; any other location
+            // Outside the admin branch, only Start and HomeFolder write a user file; any other location
             // drops the config.pro mapkeys.
             switch (prj.SysEnv.ConfigFileLocation) {
                 case GTConfigFileLocation.Start:

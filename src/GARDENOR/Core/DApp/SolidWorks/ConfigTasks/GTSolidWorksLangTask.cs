@@ -59,7 +59,7 @@ namespace GARDENOR.Core.DApp.SolidWorks.ConfigTasks {
             var lang = prj.Prj.Lang == GTSolidWorksLang.None ? prj.SysEnv.Lang : prj.Prj.Lang;
             Logger.Info("Selected language: {0}", lang.GetStringAttribute());
 
-            // None and en leave the registry as it is, and nothing is restored later.
+            // None and English leave the registry as it is, and nothing is restored later.
             if (lang == GTSolidWorksLang.None || lang == GTSolidWorksLang.English) {
                 Logger.Info("Skip changing language in registry");
             } else {
