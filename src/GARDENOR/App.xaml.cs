@@ -158,17 +158,17 @@ namespace GARDENOR
             // depend on the rendered message arriving later than this point.
             GTMessenger.Register<GTWindowRenderedMessage>(this, AfterGuiLoaded);
             GTMessenger.Register<GTDoRestartMessage>(this, Restart);
-            if (noGui)
-            {
-                // trigger validation once its receivers are registered
-                GTMessenger.Send<GTWindowRenderedMessage>();
-                GTMessenger.Send<GTLoadProjectsMessage>();
-            }
 
             CheckWorkingDir();
 
             _logger.Info("Searching for applications");
             base.OnStartup(e);
+            if (noGui)
+            {
+                // As on the GUI path: Init (raised by base.OnStartup) has registered the receivers
+                // and set the run states; AfterGuiLoaded starts the one validation.
+                GTMessenger.Send<GTWindowRenderedMessage>();
+            }
         }
 
         private void AddKillTask(TextWriter textWriter)

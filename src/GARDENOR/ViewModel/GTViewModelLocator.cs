@@ -10,6 +10,7 @@ using GARDENOR.Shared.ViewModel.Group;
 using GARDENOR.Shared.DApp.CoCreate.UI;
 using GARDENOR.Shared.ViewModel;
 using GARDENOR.Shared.DApp.Creo.UI;
+using GARDENOR.Sync;
 
 using Microsoft.Extensions.DependencyInjection;
 using CommunityToolkit.Mvvm.DependencyInjection;
@@ -262,7 +263,7 @@ namespace GARDENOR.ViewModel
             // is running. ConfigureStarterServices maps the same two abstract types to the starter
             // implementations.
             services.AddSingleton<GTAbstractMainViewModel, GTAdminMainViewModel>();
-            services.AddSingleton<GTAbstractClientStatusBarViewModel, GTStatusBarAdminModelView>();
+            services.AddSingleton<GTAbstractClientStatusBarViewModel>(_ => new GTStatusBarAdminModelView { SyncResultHolder = new GTSyncResultHolder() });
             
             services.AddSingleton<GTGroupingViewModel>();
             services.AddSingleton<GTProjectGroupingViewModel>();
@@ -318,7 +319,7 @@ namespace GARDENOR.ViewModel
             // Starter counterpart of the abstract mappings in ConfigureAdminServices. Code that
             // resolves the abstract types works in both modes.
             services.AddSingleton<GTAbstractMainViewModel, GTStarterMainViewModel>();
-            services.AddSingleton<GTAbstractClientStatusBarViewModel, GTStatusBarStarterModelView>();
+            services.AddSingleton<GTAbstractClientStatusBarViewModel>(_ => new GTStatusBarStarterModelView { SyncResultHolder = new GTSyncResultHolder() });
             // Registered for constructor injection only, as in the admin set. No locator property
             // exposes it.
             services.AddSingleton<GTSelectedInfoHelper>();

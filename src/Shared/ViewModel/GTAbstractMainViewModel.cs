@@ -443,6 +443,13 @@ namespace Shared.ViewModel
 
         private void OpenProgress(object? recipient, GTOpenProgressDialogMessage obj)
         {
+            // As in ShowProgress: in worker mode no dialog is opened; the sender is released at once.
+            if (AppContext.CmdArgs.ContainsKey("gardenor:worker"))
+            {
+                obj.DoCallback();
+                return;
+            }
+
             Task.Run(
                 () =>
                 {
