@@ -678,7 +678,7 @@ CREATE TABLE "TblUserRightGroupAssociation" (
     "IntUserId" INTEGER NOT NULL DEFAULT 0,
     "TxtComment" TEXT
 );
-INSERT INTO "TblSYSTEMENV" ("Id") VALUES (1);
+INSERT INTO "TblSYSTEMENV" ("Id", "AuthProvider") VALUES (1, 'Windows User');
 INSERT INTO "TblSYSTEMCREO" ("Id", "SystemEnvId") VALUES (1, 1);
 INSERT INTO "TblSYSTEMCED" ("Id", "SystemEnvId") VALUES (1, 1);
 INSERT INTO "TblSYSTEMINV" ("Id", "SystemEnvId") VALUES (1, 1);
