@@ -1,5 +1,6 @@
 // Stand-in for MahApps.Metro HamburgerMenu: a pane with the item and option lists beside the content; a click on a
-// list entry (not on a button inside it) raises ItemInvoked. IsPaneOpen widens the pane.
+// list entry (not on a button inside it) runs the entry's Command, as the package does, and raises ItemInvoked.
+// IsPaneOpen widens the pane.
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
@@ -73,9 +74,12 @@ public class HamburgerMenu : ContentControl
         {
             if (d is ButtonBase) return;
             if (d is not ListBoxItem entry) continue;
+            var item = list.ItemContainerGenerator.ItemFromContainer(entry);
+            if (item is HamburgerMenuItem { IsEnabled: true, Command: { } command } && command.CanExecute(null))
+                command.Execute(null);
             RaiseEvent(new HamburgerMenuItemInvokedEventArgs(ItemInvokedEvent, this)
             {
-                InvokedItem = list.ItemContainerGenerator.ItemFromContainer(entry),
+                InvokedItem = item,
                 IsItemOptions = list.Name == "PART_OptionsListView"
             });
             return;

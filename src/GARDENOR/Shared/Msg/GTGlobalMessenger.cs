@@ -27,6 +27,7 @@ public class GTGlobalMessenger : GTAbstractUserMessenger
 
     protected override void DoCheckNewMessages()
     {
+        DoShowMsgs(false);
     }
 
     protected override void ForceShowMsg()

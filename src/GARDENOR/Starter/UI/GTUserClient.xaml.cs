@@ -77,6 +77,9 @@ namespace GARDENOR.Starter.UI
             GTMessenger.Register<GTRefreshViewMessage>(this, Refresh);
             _projectsSource = new GTFilteredProjects();
             PrjView.DataContext = _projectsSource;
+            // Each row shows the project with its favourite box, its error button and, while
+            // selected, its customization UI (options, language, start key and the tool buttons).
+            PrjView.ItemTemplate = (DataTemplate)new GARDENOR.Dict.GTCreoDict()["GTCreoProjectTemplate"];
             // This only holds when the FilteredProjects.View binding has already produced a
             // ListCollectionView. Otherwise _pView stays null, the project list is unsorted, and
             // Refresh reads _pView without a null check while SelectionChanged uses
@@ -636,7 +639,7 @@ namespace GARDENOR.Starter.UI
                 {
                     if (projectInfo2 is GTCreoProject creoPrj)
                     {
-                        if (creoPrj.Model.AppViewModel.SelectedStartKey.PsfKey.IsEmpty() && creoPrj.Model.AppViewModel.StartKeyList.Count > 1)
+                        if ((creoPrj.Model.AppViewModel.SelectedStartKey?.PsfKey).IsEmpty() && creoPrj.Model.AppViewModel.StartKeyList.Count > 1)
                         {
                             MessageBox.Show("Please choose a startkey.", "Project cannot be started!");
                             return;

@@ -214,6 +214,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
                 Shipcode = project.NeedsInstall ? project.App.Setup : project.App.GetVersion();
                 ShowAltPath = project.SysEnv.UseAltPath == GTYesNo.Yes && project.App.AppDefinition != null && project.App.AppDefinition.IsHigherThan("9.0.2.0");
                 AltPath = project.SysEnv.AltPath;
+                InstalledLang = new ObservableCollection<GTCreoLangId>(project.GetLangToShow());
                 try
                 {
                     // A missing or non-numeric language id falls back to None instead of failing
@@ -263,15 +264,15 @@ namespace GARDENOR.Shared.DApp.Creo.UI
                 GetUsedBy = project.SysEnv.GetUsedBy == GTYesNo.Yes;
                 LicCalc = project.SysEnv.ShowLics == GTYesNo.Yes;
 
-                // The start key list is replaced only when it holds an inactive key; the new list
-                // keeps active keys only, sorted by SortPos and then by DisplayName. If every key
-                // is already active, the current list stays as it is.
-                if(StartKeyList.Any(x => x.Active is false))
-                    this.StartKeyList = new ObservableCollection<GTPsfKeyUsageDto>(
-                        project.PsfKeyList.Where(o => o.Active == true)
-                            .OrderBy(o => o.SortPos)
-                            .ThenBy(o => o.DisplayName)
-                    );
+                // The start key list keeps the project's active keys only, sorted by SortPos and
+                // then by DisplayName; the project's own key is selected without storing it as the
+                // user's choice.
+                this.StartKeyList = new ObservableCollection<GTPsfKeyUsageDto>(
+                    project.PsfKeyList.Where(o => o.Active == true)
+                        .OrderBy(o => o.SortPos)
+                        .ThenBy(o => o.DisplayName)
+                );
+                SetProperty(ref _selectedStartKey, StartKeyList.FirstOrDefault(x => string.Equals(x.PsfKey, project.Prj.TxtProeKey, StringComparison.OrdinalIgnoreCase)), nameof(SelectedStartKey));
                 _init = true;
             });
         }

@@ -255,6 +255,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI
             ShowAltPath = prj.SysEnv.UseAltPath == GTYesNo.Yes && prj.App.AppDefinition != null &&
                           prj.App.AppDefinition.IsHigherThan("9.0.2.0");
             AltPath = prj.SysEnv.AltPath;
+            InstalledLang = new ObservableCollection<GTCreoLangId>(prj.GetLangToShow());
             try
             {
                 // A missing or non-numeric language id falls back to None instead of failing the
@@ -300,14 +301,12 @@ namespace GARDENOR.Shared.DApp.Creo.UI
 
             GetUsedBy = prj.SysEnv.GetUsedBy == GTYesNo.Yes;
             LicCalc = prj.SysEnv.ShowLics == GTYesNo.Yes;
-            // The list is rebuilt only when it holds an inactive key; the new one keeps active
-            // keys ordered by sort position, then display name.
-            if (StartKeyList.Any(x => !x.Active))
-            {
-                StartKeyList = new ObservableCollection<GTPsfKeyUsageDto>(prj.PsfKeyList.Where(o => o.Active)
-                                                                                   .OrderBy(o => o.SortPos)
-                                                                                   .ThenBy(o => o.DisplayName));
-            }
+            // The list holds the project's active keys ordered by sort position, then display name;
+            // the project's own key is selected without storing it as the user's choice.
+            StartKeyList = new ObservableCollection<GTPsfKeyUsageDto>(prj.PsfKeyList.Where(o => o.Active)
+                                                                               .OrderBy(o => o.SortPos)
+                                                                               .ThenBy(o => o.DisplayName));
+            SetProperty(ref _selectedStartKey, StartKeyList.FirstOrDefault(x => string.Equals(x.PsfKey, prj.Prj.TxtProeKey, StringComparison.OrdinalIgnoreCase)), nameof(SelectedStartKey));
 
             _init = true;
         }
