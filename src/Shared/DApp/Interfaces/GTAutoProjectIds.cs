@@ -15,4 +15,9 @@ public sealed class GTAutoProjectIds
     public static GTAutoProjectIds GetInstance() => Instance;
 
     public void Reset() => Interlocked.Exchange(ref _lastId, 0);
+
+    /// <summary>
+    /// The next id of this build: 1 after a reset, then counting up; safe for builders that run in parallel.
+    /// </summary>
+    public long NextId() => Interlocked.Increment(ref _lastId);
 }

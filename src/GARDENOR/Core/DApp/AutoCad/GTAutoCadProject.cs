@@ -24,6 +24,7 @@ public class GTAutoCadProject :
 {
     public GTAutoCadProject(GTAutoCadApp app, IGTAcadProject prj, IGTAcadSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
     {
+        DecideImage(app, prj);
     }
 
     /// <summary>

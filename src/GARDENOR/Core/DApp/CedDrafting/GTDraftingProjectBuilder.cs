@@ -61,7 +61,7 @@ namespace GARDENOR.Core.DApp.CedDrafting
                     };
                     // Each project gets its own fresh license context and system env table rather
                     // than the builder's instance.
-                    var prj = new GTDraftingProject(new GTDraftingApp(appDef), new GTCreoProjectDto(), autoProjectStdSystemEnvs, new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
+                    var prj = new GTDraftingProject(new GTDraftingApp(appDef), NewAutoProjectDto(appDef), autoProjectStdSystemEnvs, new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
                     autoProjects.Add(prj);
                 }
                 catch (Exception ex)

@@ -30,6 +30,12 @@ namespace GARDENOR.Core.DApp.CoCreate
     {
         public GTModelingProject(GTModelingApp app, GTTblCedProjectDTO prj, IGTCedSystemEnvs sysEnv, GTCedLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
         {
+            DecideImage(prj);
+            CreateViewModel(app);
+            if (AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.Admin)) return;
+            DoCustomizations();
+            // GTModelingApp.OnValidate keeps a validation error on the app and on this project.
+            app.OnValidate(this);
         }
 
         public override string BorrowEndDate { get; set; }

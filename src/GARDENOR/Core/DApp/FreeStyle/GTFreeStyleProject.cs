@@ -37,6 +37,7 @@ namespace GARDENOR.Core.DApp.FreeStyle
     {
         public GTFreeStyleProject(GTFreeStyleApp app, GTFreeStyleProjectDto prj, IGTFreestyleSystemEnvs sysEnv, GTFreeStyleLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
         {
+            Img = ExtractImage();
         }
 
         public override GTProjectType ProjectType => GTProjectType.FreeStyle;

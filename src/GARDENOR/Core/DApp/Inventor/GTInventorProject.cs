@@ -37,6 +37,14 @@ public sealed class GTInventorProject : GTAbstractProject<GTInventorApp, IGTInvP
 {
     public GTInventorProject(GTInventorApp app, IGTInvProject prj, IGTInvSystemEnvs sysEnv, GTInventorLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
     {
+        _origLang = prj.Lang.GetStringAttribute();
+        DecideImage(prj);
+        CreateViewModel(app);
+        if (AppContext.AppStatus.Contains(GTAppStates.Admin)) return;
+        DoCustomizations();
+        DoStarterValidations(app, prj);
+        DoValidate(app);
+        _ = LogFileAsync();
     }
 
     private readonly string _origLang;

@@ -41,6 +41,14 @@ namespace GARDENOR.Core.DApp.SolidWorks
     {
         public GTSolidWorksProject(GTSolidWorksApp app, IGTSwxProject prj, IGTSwxSystemEnvs sysEnv, GTSolidWorksLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
         {
+            _origLang = prj.Lang.GetStringAttribute();
+            DecideImage(prj);
+            CreateViewModel(app);
+            if (AppContext.AppStatus.Contains(AppStatus.GTAppStates.Admin)) return;
+            DoCustomizations();
+            DoStarterValidations(app, prj);
+            DoValidate(app);
+            _ = LogFileAsync();
         }
 
         private string _borrowEndDate = "";

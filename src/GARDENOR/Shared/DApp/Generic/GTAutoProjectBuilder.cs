@@ -16,6 +16,17 @@ public abstract class GTAutoProjectBuilder<Lc, Pc> : GTAbstractProjectBuilder<Lc
 {
     protected abstract List<IGTGenericProject> DoCreateAutoProject();
 
+    /// <summary>
+    /// The record of an auto project: the next auto-project id of this build and its application's name, so
+    /// that the registry and the groupings keep the auto projects apart and -p=NAME finds them.
+    /// </summary>
+    protected static GARDENOR.Shared.DB.DTO.GTCreoProjectDto NewAutoProjectDto(IGTAppDefinition definition) => new()
+    {
+        ProjectId = global::Shared.DApp.Interfaces.GTAutoProjectIds.GetInstance().NextId(),
+        ProjectName = definition.GetName(),
+        DisplayName = definition.GetName()
+    };
+
     #region Protected methods
 
     protected override List<IGTGenericProject> CreateAllProjects(List<Pc> projects)

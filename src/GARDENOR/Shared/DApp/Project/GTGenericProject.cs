@@ -1,6 +1,7 @@
 using AutoProjectApp.DApp;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.Generic;
+using Shared.AppStatus;
 using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.License;
@@ -25,12 +26,24 @@ namespace GARDENOR.Shared.DApp.Project
 
         /// <summary>
         /// The UI creator is made by reflection from the app view model, so C needs a public
-        /// constructor taking that model.
+        /// constructor taking that model. Outside admin mode the app then validates the project,
+        /// which prepares its process for the start.
         /// </summary>
         protected GTGenericProject(A app, P prj, S sysEnv, Lc licenseContext) : base(app, prj, sysEnv, licenseContext)
         {
             CreateViewModel(app);
             _uiCreator = (C)Activator.CreateInstance(typeof(C), Model.GetAppViewModel());
+            if (AppContext.AppStatus.Contains(GTAppStates.Admin)) return;
+            try
+            {
+                app.OnValidate(this);
+                IsValid = true;
+            }
+            catch (GTValidationException e)
+            {
+                IsValid = false;
+                ErrorObject = e.ErrorObject;
+            }
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace GARDENOR.Core.DApp.CreoView.Builder
 
 					sysEnv.StandardSystemEnvs = new GTTblSystemEnv().AsInterface();
 
-					var creoProject = new GTCreoViewProject(new GTCreoViewApp(regDef), new GTCreoProjectDto(), sysEnv, new GTAutoProjectLicenseContext());
+					var creoProject = new GTCreoViewProject(new GTCreoViewApp(regDef), NewAutoProjectDto(regDef), sysEnv, new GTAutoProjectLicenseContext());
 
 					list.Add(creoProject);
 				}

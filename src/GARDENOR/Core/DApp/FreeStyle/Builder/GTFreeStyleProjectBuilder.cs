@@ -45,6 +45,6 @@ public class GTFreeStyleProjectBuilder : GTAbstractProjectBuilder<GTFreeStyleLic
         {
             sysEnv = sysEnv.MergeSystemEnvs(ValidationContext.SystemEnvHandler.GetSysEnv<IGTFreestyleSystemEnvs>());
         }
-        return new GTFreeStyleProject(new GTFreeStyleApp(new GTFreeStyleAppDefinition()), p, sysEnv, LicContext);
+        return new GTFreeStyleProject(new GTFreeStyleApp(new GTFreeStyleAppDefinition(p.WorkingDir, p.Executable)), p, sysEnv, LicContext);
     }
 }

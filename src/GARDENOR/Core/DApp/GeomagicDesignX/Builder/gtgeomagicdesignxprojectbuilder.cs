@@ -51,7 +51,7 @@ namespace GARDENOR.Core.DApp.GeomagicDesignX.Builder
                     };
                     var glProject = new GTGeomagicDesignXProject(
               new GTGeomagicDesignXApp((GTGeomagicDesignXAppDefinition)def),
-              new GTCreoProjectDto(), tblSystemEnv,  new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
+              NewAutoProjectDto(def), tblSystemEnv,  new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
 
           realProjects.Add(glProject);
         }

@@ -50,7 +50,7 @@ namespace GARDENOR.Core.DApp.Illustrate.Builder
                     sysEnvsInter.StandardSystemEnvs = sysEnvs.AsInterface();
 
                     var prj = new GTIllustrateProject(new GTIllustrateApp(tAppDef),
-                        new GTCreoProjectDto(), sysEnvsInter, new GTAutoProjectLicenseContext());
+                        NewAutoProjectDto(tAppDef), sysEnvsInter, new GTAutoProjectLicenseContext());
                     tAutoProjects.Add(prj);
                 }
             }

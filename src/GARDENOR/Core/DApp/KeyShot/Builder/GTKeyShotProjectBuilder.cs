@@ -47,7 +47,7 @@ namespace GARDENOR.Core.DApp.KeyShot.Builder
                         StandardSystemEnvs = new GTTblSystemEnv().AsInterface(),
                         
                     };
-                    GTKeyShotProject prj = new GTKeyShotProject(new GTKeyShotApp(def), new GTCreoProjectDto(), systemEnvs, new GTAutoProjectLicenseContext());
+                    GTKeyShotProject prj = new GTKeyShotProject(new GTKeyShotApp(def), NewAutoProjectDto(def), systemEnvs, new GTAutoProjectLicenseContext());
                     projects.Add(prj);
                 }  
             }

@@ -47,7 +47,7 @@ namespace GARDENOR.Core.DApp.KeyVR.Builder
                         StandardSystemEnvs = new global::Shared.DB.Model.GTTblSystemEnv().AsInterface()
                     };
 
-                    var prj = new GTKeyVrProject(new GTKeyVrApp(kv), new GTCreoProjectDto(), sysEnv, new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
+                    var prj = new GTKeyVrProject(new GTKeyVrApp(kv), NewAutoProjectDto(kv), sysEnv, new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
 
                     list.Add(prj);
                 }

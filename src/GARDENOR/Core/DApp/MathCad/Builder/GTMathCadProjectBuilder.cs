@@ -42,7 +42,7 @@ namespace GARDENOR.Core.DApp.MathCad.Builder
                     GTMessenger.Send(new GTShowProgressDialogMessage(global::Shared.Const.GTShowMessageConst.Project, "MathCad"));
                     var systemEnv = new Database.Model.Templates.System.GTAutoProjectSysEnv();
                     systemEnv.StandardSystemEnvs = new global::Shared.DB.Model.GTTblSystemEnv().AsInterface();
-                    var prj = new GTMathCadProject(new GTMathCadApp(appDef), new GTCreoProjectDto(), systemEnv, new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
+                    var prj = new GTMathCadProject(new GTMathCadApp(appDef), NewAutoProjectDto(appDef), systemEnv, new AutoProjectApp.DApp.GTAutoProjectLicenseContext());
                     list.Add(prj);
                 }
             }

@@ -73,7 +73,7 @@ internal class GTSchematicsProjectBuilder : GTAutoProjectBuilder<GTAutoProjectLi
 
             var app = new GTSchematicsApp(def);
 
-            var prj = new GTSchematicsProject(app, new GTCreoProjectDto(), sysEnv, new GTAutoProjectLicenseContext());
+            var prj = new GTSchematicsProject(app, NewAutoProjectDto(def), sysEnv, new GTAutoProjectLicenseContext());
             list.Add(prj);
         }
         catch (Exception e)

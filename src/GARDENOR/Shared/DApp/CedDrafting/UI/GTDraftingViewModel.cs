@@ -13,6 +13,11 @@ namespace GARDENOR.Shared.DApp.CedDrafting.UI
     {
         public GTDraftingViewModel(GTDraftingProject project, GTDraftingApp app)
         {
+            // The folders are the application folder's names that the process and the information view use.
+            Name = project.Name;
+            ProjectDir = "ced_drafting";
+            DataDir = "ced_drafting";
+            WorkingDir = app.GetExecutionDir();
         }
 
         public string DataDir { get; set; }

@@ -12,6 +12,11 @@ namespace GARDENOR.Shared.DApp.CreoView.UI
     {
         public GTCreoViewViewModel(GTCreoViewProject project, GTCreoViewApp app)
         {
+            // The folders are the application folder's names that the process and the information view use.
+            Name = project.Name;
+            ProjectDir = "creo_view";
+            DataDir = "creo_view";
+            WorkingDir = app.GetExecutionDir();
         }
 
         private string _dataDir;

@@ -12,6 +12,13 @@ public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
 {
     public GTFreeStyleInfoViewModel(GTFreeStyleProject project, GTFreeStyleApp app)
     {
+        Prj = project;
+        Name = project.Name;
+        Executable = app.GetExecutionFile();
+        CommandArgs = project.Prj.CommandArgs;
+        ProjectDir = project.Prj.ProjectDir;
+        DataDir = project.Prj.DataDir;
+        WorkingDir = app.GetExecutionDir();
     }
 
     public string CommandArgs { get; set; }
@@ -24,7 +31,7 @@ public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
     public string Information { get; set; }
     public string Name { get; set; }
     /// <summary>
-    /// Get-only with no initializer or constructor shown, so this stays null.
+    /// The project this entry describes; the information view resolves its settings through its app.
     /// </summary>
     public GTFreeStyleProject Prj
     {

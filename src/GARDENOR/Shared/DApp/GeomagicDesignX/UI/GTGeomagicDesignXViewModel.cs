@@ -15,6 +15,11 @@ namespace GARDENOR.Shared.DApp.GeomagicDesignX.UI
     {
         public GTGeomagicDesignXViewModel(GTGeomagicDesignXProject project, GTGeomagicDesignXApp app)
         {
+            // The folders are the application folder's names that the process and the information view use.
+            Name = project.Name;
+            ProjectDir = "geomagic_design_x";
+            DataDir = "geomagic_design_x";
+            WorkingDir = app.GetExecutionDir();
         }
 
 

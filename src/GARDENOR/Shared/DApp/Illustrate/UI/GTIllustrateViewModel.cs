@@ -18,6 +18,11 @@ namespace GARDENOR.Shared.DApp.Illustrate.UI
     {
         public GTIllustrateViewModel(GTIllustrateProject project, GTIllustrateApp app)
         {
+            // The folders are the application folder's names that the process and the information view use.
+            Name = project.Name;
+            ProjectDir = "illustrate";
+            DataDir = "illustrate";
+            WorkingDir = app.GetExecutionDir();
         }
 
         private string _dataDir;

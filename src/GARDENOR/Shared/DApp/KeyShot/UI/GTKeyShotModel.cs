@@ -15,6 +15,11 @@ namespace GARDENOR.Shared.DApp.KeyShot.UI
     {
         public GTKeyShotModel(GTKeyShotProject project, GTKeyShotApp app)
         {
+            // The folders are the application folder's names that the process and the information view use.
+            Name = project.Name;
+            ProjectDir = "keyshot";
+            DataDir = "keyshot";
+            WorkingDir = app.GetExecutionDir();
         }
 
         public string DataDir { get; set; }

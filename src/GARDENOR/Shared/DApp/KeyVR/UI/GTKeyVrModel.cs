@@ -15,6 +15,11 @@ namespace GARDENOR.Shared.DApp.KeyVR.UI
     {
         public GTKeyVrModel(GTKeyVrProject project, GTKeyVrApp app)
         {
+            // The folders are the application folder's names that the process and the information view use.
+            Name = project.Name;
+            ProjectDir = "key_vr";
+            DataDir = "key_vr";
+            WorkingDir = app.GetExecutionDir();
         }
 
         public string DataDir{ get; set; }

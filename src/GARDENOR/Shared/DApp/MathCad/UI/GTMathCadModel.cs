@@ -14,6 +14,11 @@ public class GTMathCadModel : GTGenericInfoViewModel
 {
     public GTMathCadModel(GTMathCadProject project, GTMathCadApp app)
     {
+        // The folders are the application folder's names that the process and the information view use.
+        Name = project.Name;
+        ProjectDir = "mathcad";
+        DataDir = "mathcad";
+        WorkingDir = app.GetExecutionDir();
     }
 
     string dataDir;

@@ -16,6 +16,11 @@ namespace GARDENOR.Shared.DApp.Schematics.UI
     {
         public GTSchematicsModel(GTSchematicsProject project, GTSchematicsApp app)
         {
+            // The folders are the application folder's names that the process and the information view use.
+            Name = project.Name;
+            ProjectDir = "schematics";
+            DataDir = "schematics";
+            WorkingDir = app.GetExecutionDir();
         }
 
         string dataDir;
