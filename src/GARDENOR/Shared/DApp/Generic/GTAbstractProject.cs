@@ -56,6 +56,7 @@ public abstract partial class GTAbstractProject<A, P, S, M, Lc>
         ProjectChooseKeys = new ObservableCollection<GTProjectOptionsInfo>();
         SaveFav = new GTDelegateCommand(ExecuteSaveFav);
         Id = GetKey();
+        IsFav = UserContext.UserCustomization.GetFav(Id, ProjectType) != null;
         Name = PrjName = GetName();
         Description = GetDescription();
         IsHidden = GetHidden();
