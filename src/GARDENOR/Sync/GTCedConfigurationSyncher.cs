@@ -4,7 +4,7 @@ using Shared.Util;
 
 namespace GARDENOR.Sync;
 
-internal class GTCedConfigurationSyncher<Sh, Th> : GTAbstractCedSyncher<Sh, Th>
+internal class GTCedConfigurationSyncher<Sh, Th> : GTAbstractCedSyncher<Sh, Th>, IGTProjectSyncher
     where Sh : IGTSyncFileReadHandler
     where Th : IGTSyncFileWriteHandler
 {

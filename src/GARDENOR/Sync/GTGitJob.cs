@@ -146,9 +146,10 @@ namespace GARDENOR.Sync
                 // Throws if the job data has no "destination"; the catch below logs it, and the
                 // finally block still sends the finish status.
                 var destination = _context.JobDetail.JobDataMap.Get("destination").ToString();
-                // Only the first configured sync server is used; the constructor call does the
-                // sync itself, and the object is discarded.
-                _ = new GARDENOR.Shared.Sync.Impl_V2.GTGitSync(SyncContext.GetSyncServer[0].TxtPath, destination);
+                // Only the first configured sync server is used, with the Git login the database
+                // keeps for this role; the constructor call does the sync itself, and the object
+                // is discarded.
+                _ = new GARDENOR.Shared.Sync.Impl_V2.GTGitSync(SyncContext.GetSyncServer[0].TxtPath, destination, SutDbContext.Db.GetGitCredentials());
                 ShowProgress(GTLangUtil.GetTranslation("Dialog_CreateShortcuts"));
                 if (!AppContext.AppStatus.IsTesting)
                 {

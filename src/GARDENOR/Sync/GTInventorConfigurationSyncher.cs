@@ -5,7 +5,7 @@ using GARDENOR.Sync;
 
 namespace GARDENOR.Sync;
 
-internal class GTInventorConfigurationSyncher<Sh, Th> : GTAbstractInventorSyncher<Sh, Th>
+internal class GTInventorConfigurationSyncher<Sh, Th> : GTAbstractInventorSyncher<Sh, Th>, IGTProjectSyncher
     where Sh : IGTSyncFileReadHandler
     where Th : IGTSyncFileWriteHandler
 {

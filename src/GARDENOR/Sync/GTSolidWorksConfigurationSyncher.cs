@@ -5,7 +5,7 @@ using GARDENOR.Sync;
 
 namespace GARDENOR.Sync;
 
-internal class GTSolidWorksConfigurationSyncher<Sh, Th> : GTAbstractSolidWorksSyncher<Sh, Th>
+internal class GTSolidWorksConfigurationSyncher<Sh, Th> : GTAbstractSolidWorksSyncher<Sh, Th>, IGTProjectSyncher
     where Sh : IGTSyncFileReadHandler
     where Th : IGTSyncFileWriteHandler
 {

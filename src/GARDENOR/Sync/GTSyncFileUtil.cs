@@ -46,6 +46,12 @@ public static class GTSyncFileUtil
             File.SetLastWriteTimeUtc(destination, File.GetLastWriteTimeUtc(source));
             GTMessenger.Send(new GTAddSyncResultMessage(new GTSyncSuccess(syncerName, destination, new FileInfo(destination).Length)));
         }
+        catch (IOException) when (File.Exists(destination) && Path.GetFileName(destination) == "GARDENOR.exe")
+        {
+            // The running program holds its exe: the newer one waits beside it as GARDENOR_Update.exe, which the
+            // checksum step compares and GARDENORUpdater swaps in at the restart.
+            Copy(source, Path.Combine(Path.GetDirectoryName(destination)!, "GARDENOR_Update.exe"), syncerName);
+        }
         catch (IOException e) when (File.Exists(destination))
         {
             Logger.Warn("File {0} is locked: {1}", destination, e.Message);

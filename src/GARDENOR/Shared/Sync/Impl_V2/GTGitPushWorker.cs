@@ -6,13 +6,14 @@ using Shared.Util;
 namespace GARDENOR.Shared.Sync.Impl_V2;
 
 /// <summary>
-/// Commits the changes of the environment's repositories (the root and its direct sub folders) and pushes them.
+/// Commits the changes of the environment's repositories (the Git clone that holds the environment folder, and its
+/// direct sub folders) and pushes them.
 /// </summary>
 public static class GTGitPushWorker
 {
     private static readonly Logger Logger = LogManager.GetLogger(typeof(GTGitPushWorker).ToString());
 
-    public static void PushAllRepos(GTGitUserDTO credentials) => PushAllRepos(credentials, GTAppUtil.GetRootDir());
+    public static void PushAllRepos(GTGitUserDTO credentials) => PushAllRepos(credentials, Path.GetDirectoryName(GTAppUtil.GetRootDir()));
 
     internal static void PushAllRepos(GTGitUserDTO credentials, string root)
     {
