@@ -90,7 +90,7 @@ public class LanguageTests
         {
             var p = h.Pars.FindIndex(x => x.Name == n);
             if (h.Pars[p].This || Regex.IsMatch(t, $@"\bclass\s+{h.Method}\s*:\s*[\w.]*Attribute\b")) return [];
-            return Calls(h.Method).SelectMany(c =>
+            return Calls(h.Method, h.Private ? Path.GetFileName(f).Split('.')[0] : "").SelectMany(c =>
                 (c.Args.FirstOrDefault(a => Regex.IsMatch(a, $@"^{n}\s*:(?!:)")) ?? (p < c.Args.Count && !Regex.IsMatch(c.Args[p], @"^\w+\s*:(?!:)") ? c.Args[p] : null)) is { } arg
                     ? Eval(arg, c.File, c.Pos, depth + 1) : []).ToHashSet();
         }
@@ -103,16 +103,17 @@ public class LanguageTests
         .SelectMany(af => Regex.Matches(_src[af], $@"(?<![\w.])(?:[\w.]+\.)?{n}\s*=(?![=>])").Select(a => (af, a)))
         .SelectMany(x => Eval(Expr(_src[x.af], x.a.Index + x.a.Length), x.af, x.a.Index, depth + 1)).ToHashSet();
 
-    /// <summary>The nearest method or constructor before pos with a parameter named name.</summary>
-    private static (string Method, List<(string Name, bool This)> Pars)? Header(string t, int pos, string name) =>
-        Regex.Matches(t[..pos], @"\b(\w+)\s*\(").Reverse()
-            .Select(h => (h.Groups[1].Value, Args(t, h.Index + h.Length - 1).Select(a => Param.Match(a)).ToList()))
+    /// <summary>The nearest method or constructor before pos with a parameter named name; a private one is called only from its class's files.</summary>
+    private static (string Method, List<(string Name, bool This)> Pars, bool Private)? Header(string t, int pos, string name) =>
+        Regex.Matches(t[..pos], @"(?:\bprivate\b[^;{}()=\n]*)?\b(\w+)\s*\(").Reverse()
+            .Select(h => (h, Args(t, h.Index + h.Length - 1).Select(a => Param.Match(a)).ToList()))
             .Where(h => h.Item2.All(p => p.Success) && h.Item2.Any(p => p.Groups[2].Value == name))
-            .Select(h => ((string, List<(string, bool)>)?)(h.Item1, h.Item2.Select(p => (p.Groups[2].Value, p.Groups[1].Value.StartsWith("this"))).ToList()))
+            .Select(h => ((string, List<(string, bool)>, bool)?)(h.h.Groups[1].Value,
+                h.Item2.Select(p => (p.Groups[2].Value, p.Groups[1].Value.StartsWith("this"))).ToList(), h.h.Value.StartsWith("private")))
             .FirstOrDefault();
 
-    private IEnumerable<(string File, int Pos, List<string> Args)> Calls(string name) =>
-        from f in _src.Keys.Where(f => _src[f].Contains(name))
+    private IEnumerable<(string File, int Pos, List<string> Args)> Calls(string name, string stem) =>
+        from f in _src.Keys.Where(f => _src[f].Contains(name) && (stem == "" || Path.GetFileName(f).Split('.')[0] == stem))
         from Match c in Regex.Matches(_src[f], $@"(?:(?<![\w.])(\w+)\s+)?(?<!\w){name}\s*\(")
         where !c.Groups[1].Success || c.Groups[1].Value is "new" or "return" or "await" or "else" or "throw" or "yield"
         let a = Args(_src[f], c.Index + c.Length - 1)
