@@ -8,9 +8,10 @@ namespace GARDENOR.Tests;
 /// The language keys are read off the Compile items of the build: the lookups (GTLangUtil.GetTranslation and the
 /// string extensions Translate/GetTranslation) are followed back through constants, parameters (to the arguments of
 /// their callers: the messages' titles and texts, CheckAdvancedExtensions, GTConfigUC, AddNavigationItem and its
-/// "_Tooltip" ...), fields and *LangKey properties to their literals. A ToString() key takes the names of the member's
-/// bool or enum type; a value that the lookup takes only with a prefix takes the prefixed literals of the lists in the
-/// code. Attribute texts, which show the key itself when it is missing, are left out. The XAML looks up no language key.
+/// "_Tooltip" ...), fields and *LangKey properties to their literals. A value that the lookup takes only with a prefix
+/// takes the prefixed literals of the lists in the code; a member of a bool or enum type (also through ToString() or
+/// an interpolation) takes the type's names. Attribute texts, which show the key itself when it is missing, are left
+/// out. The XAML looks up no language key.
 /// </summary>
 public class LanguageTests
 {
@@ -77,15 +78,18 @@ public class LanguageTests
         if (Split(e, "+") is { Count: > 1 } terms)
             return terms.Aggregate(new HashSet<string> { "" }, (acc, term) => Eval(term, f, pos, depth + 1).SelectMany(v => acc.Select(a => a + v)).ToHashSet());
         if (Regex.IsMatch(e, $"^{Lit}$")) return [Regex.Unescape(e[1..^1])];
+        if (Regex.IsMatch(e, @"^\$""[^""]*""$"))
+            return Eval(string.Join(" + ", Regex.Split(e[2..^1], @"(\{[^}]*\})").Where(p => p != "").Select(p => p.StartsWith('{') ? $"({p[1..^1]})" : $"\"{p}\"")), f, pos, depth + 1);
         if (Regex.Match(e, @"^nameof\((\w+)\)$") is { Success: true } nm) return [nm.Groups[1].Value];
-        if (Regex.Match(e, @"^(?:[\w.]+\.)?(\w+)\s*\.ToString\(\)$") is { Success: true } ts)
-            return _types[ts.Groups[1].Value].SelectMany(ty => ty == "bool" ? ["True", "False"] : _enums.GetValueOrDefault(ty, [])).ToHashSet();
-        var m = Regex.Match(e, @"^(?:global::)?([\w.]+\.)?(\w+)$");
+        var m = Regex.Match(e, @"^(?:global::)?([\w.]+\.)?(\w+)(\s*\.ToString\(\))?$");
         if (!m.Success) return [];
         var (n, t) = (m.Groups[2].Value, _src[f]);
         var own = Regex.Matches(t, $@"\bconst\s+string\s+{n}\s*=\s*(?:""([^""]*)""|nameof\((\w+)\))").Select(c => c.Groups[1].Success ? c.Groups[1].Value : c.Groups[2].Value).ToHashSet();
         if (own.Count > 0) return own;
-        if (m.Groups[1].Success) return n.EndsWith("LangKey") ? Assigned(n, _src.Keys, depth) : _consts[n].ToHashSet();
+        if (_enums.GetValueOrDefault(m.Groups[1].Value.TrimEnd('.').Split('.')[^1], []).Contains(n)) return [n];
+        if (m.Groups[1].Success || m.Groups[3].Success)
+            return n.EndsWith("LangKey") ? Assigned(n, _src.Keys, depth)
+                : [.. _consts[n], .. _types[n].SelectMany(ty => ty == "bool" ? ["True", "False"] : _enums.GetValueOrDefault(ty, []))];
         if (Header(t, pos, n) is { } h)
         {
             var p = h.Pars.FindIndex(x => x.Name == n);
