@@ -40,6 +40,12 @@ namespace GARDENOR.ViewModel
 
         #endregion Fields
 
+        public GTAuthorizationGroupViewModel()
+        {
+            AccessGroups = new ObservableCollection<GTTblAccessGroupDto>();
+            FetchData();
+        }
+
         #region Properties
 
         public ObservableCollection<GTTblAccessGroupDto> AccessGroups { get; set; }

@@ -21,6 +21,13 @@ using DragDropEffects = System.Windows.DragDropEffects;
 public class GTCreoLicServerViewModel: GTBindableBaseNoValidation, IGTHasFetch, IDropTarget
 {
 
+	public GTCreoLicServerViewModel()
+	{
+		LicServer = new ObservableCollection<GTCreoLicServerDto>();
+		LicServerWithEmpty = new ObservableCollection<GTCreoLicServerDto>();
+		FetchData();
+	}
+
 	public GTCreoLicServerDto CurrentLicServer { get; set; }
 	
 	public ObservableCollection<GTCreoLicServerDto> LicServer { get; set; }

@@ -16,6 +16,12 @@ namespace GARDENOR.ViewModel
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTCreoPsfKeysViewModel : GTBindableBaseNoValidation, IGTHasFetch, IDropTarget
     {
+        public GTCreoPsfKeysViewModel()
+        {
+            PsfKeys = new ObservableCollection<GTCreoLicFilesDto>();
+            FetchData();
+        }
+
         public GTCreoLicFilesDto CurrentPsf { get; set; }
 
         public ObservableCollection<GTCreoLicFilesDto> PsfKeys { get; set; }

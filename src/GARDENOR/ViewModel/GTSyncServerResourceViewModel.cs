@@ -38,6 +38,8 @@ public class GTSyncServerResourceViewModel : GTBindableBaseNoValidation
         Logger = LogManager.GetLogger(typeof(App).ToString());
     }
 
+    public GTSyncServerResourceViewModel() => SatServer = new ObservableCollection<GTSatServer>();
+
     public bool DisableSatServer
     {
         get => _disableSatServer;

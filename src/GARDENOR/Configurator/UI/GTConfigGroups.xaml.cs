@@ -50,7 +50,7 @@ public partial class GTConfigGroups : GTGenericBrowserPage
         _allUserGroupTypes.Add(
             new GTProjectGroup(GTLangUtil.GetTranslation("Groups_CreoLicServer_Title"), 1, true, null, GTGroupType.CreoLicServer));
 
-        // The view wraps the ListView's ItemsSource, which is the GTCreoPsfKeysViewModel set as
+        // The view wraps the ListView's ItemsSource, the PsfKeys of the GTCreoPsfKeysViewModel set as
         // DataContext in XAML, so sorting here orders PsfList. Ties on SortPos fall back to
         // DisplayName and then IntId, giving a stable order when positions repeat.
         _psfView = (CollectionView)CollectionViewSource.GetDefaultView(PsfList.ItemsSource);

@@ -25,7 +25,12 @@ namespace GARDENOR.Configurator.ViewModel
         /// A new item (dropped on the tree) has no database row yet, Id 0; the root keeps the id of its group.
         /// </summary>
         public GTTreeViewUnitItem(GTConfigGroup group, GTTreeViewUnitItem parent, bool isNew)
-            : this(parent, isNew ? 0 : group.Id, group.Id, group.AccessGroupType, group.Name, group.IsVisible) => GroupingType = group.GroupingType;
+            : this(parent, isNew ? 0 : group.Id, group.Id, group.AccessGroupType, group.Name, group.IsVisible)
+        {
+            GroupingType = group.GroupingType;
+            if (!isNew)
+                AddChildUnits();
+        }
 
         public GTTreeViewUnitItem(GTSimpleProjectDto project, GTTreeViewUnitItem parent, bool isNew)
             : this(parent, isNew ? 0 : project.Id, project.Id, GTAccessGroupType.Project, project.Name, true) => ProjectType = project.ProjectType;
@@ -39,7 +44,11 @@ namespace GARDENOR.Configurator.ViewModel
             : this(parent, item.IntId, item.ItemId, item.ItemType, item.Name, true) => ProjectType = item.ProjectType;
 
         public GTTreeViewUnitItem(GTTreeViewUnitItemDto child, GTTreeViewUnitItem parent)
-            : this(parent, child.IntId, child.Unit.IntId, GTAccessGroupType.Unit, child.Unit.TxtUnitName, child.IsVisible) => GroupingType = child.Unit.UnitTyp;
+            : this(parent, child.IntId, child.Unit.IntId, GTAccessGroupType.Unit, child.Unit.TxtUnitName, child.IsVisible)
+        {
+            GroupingType = child.Unit.UnitTyp;
+            AddChildUnits();
+        }
 
         private GTTreeViewUnitItem(GTTreeViewUnitItem parent, long id, long unitId, GTAccessGroupType unitType, string name, bool isVisible)
         {
@@ -97,6 +106,16 @@ namespace GARDENOR.Configurator.ViewModel
             var _unit = new GTTreeViewUnitItem(child,this);
 
             return _unit;
+        }
+
+        /// <summary>
+        /// Each unit node reads its stored children (TblMultiUnitAggregation rows whose AncestorId is this
+        /// node's Id; the root "Standard" is -1), and they read theirs in turn.
+        /// </summary>
+        private void AddChildUnits()
+        {
+            foreach (var child in SutDbContext.Db.GetChildUnits(Id).ToList())
+                Children.Add(CreateNewUnitFromtChild(child));
         }
     }
 }

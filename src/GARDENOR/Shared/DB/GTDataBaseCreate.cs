@@ -690,7 +690,7 @@ public abstract class GTDataBaseCreate : GTDataBaseRead
         {
             // Only project and role nodes are stored in the project aggregation; other node types
             // are walked through for their children but not written.
-            if (item.UnitType is GTAccessGroupType.Project or GTAccessGroupType.Standard)
+            if (item.UnitType is GTAccessGroupType.Project or GTAccessGroupType.Role)
             {
                 SaveTreeItem(item, item.UnitType);
             }

@@ -239,7 +239,7 @@ namespace GARDENOR.Shared.DB {
 
                 // Only children of the given ancestor with the requested access group type are
                 // read.
-                foreach (GTTblPrjUnitAggregation t in Cache.PrjUnitAggregationDto.Where(x => x.AncestorId == id && x.ItemType == type)) {
+                foreach (GTTblPrjUnitAggregation t in Cache.PrjUnitAggregationDto.Where(x => x.AncestorId == id && x.AncestorType == type)) {
                     var dto = new GTTreeViewPrjItemDto { IntId = t.Id, AncestorId = t.AncestorId, Locked = t.Locked == GTYesNo.Yes, ItemId = t.ItemId, ProjectType = t.PrjType, ItemType = t.ItemType };
 
                     // Items are kept only when SetTreeItemName accepts them.

@@ -25,6 +25,11 @@ namespace GARDENOR.Shared.ViewModel
       /// </summary>
       public override string Error => string.Empty;
 
+      protected GTAbstractProjectViewModel()
+      {
+         WeakEventManager<GTAbstractProjectViewModel<T>, PropertyChangedEventArgs>.AddHandler(this, nameof(PropertyChanged), Save);
+      }
+
       private void UnRegisterForChange()
       {
          // Removal matches only a handler added for this same source and event name through

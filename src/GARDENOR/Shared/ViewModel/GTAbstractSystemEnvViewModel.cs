@@ -19,6 +19,13 @@ public abstract class GTAbstractSystemEnvViewModel<I, T> : GTAbstractHasToolTipV
   
   public    string? Title { get; set; } = "";
 
+  protected GTAbstractSystemEnvViewModel()
+  {
+    // Every property change (after ChangeSetting has copied it into the record) stores the
+    // settings row; OnDispose takes the handler off again.
+    WeakEventManager<GTAbstractSystemEnvViewModel<I, T>, PropertyChangedEventArgs>.AddHandler(this, "PropertyChanged", this.Save);
+  }
+
   public virtual void FetchData(long id, GTAccessGroupType type)
   {
     // Cleared before the record is reloaded so property changes raised while loading are not

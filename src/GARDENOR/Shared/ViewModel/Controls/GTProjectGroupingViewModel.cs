@@ -48,6 +48,14 @@ namespace GARDENOR.Shared.ViewModel.Controls
         private ObservableCollection<GTProjectGroupingDto> _projectGroups;
         private IGTGenericProject _selectedPrj;
 
+        public GTProjectGroupingViewModel()
+        {
+            _registry = CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetService<GTProjectRegistry>();
+            _projectGroups = new ObservableCollection<GTProjectGroupingDto>();
+            _prjList = new ObservableCollection<IGTGenericProject>();
+            FetchData();
+        }
+
         public GTProjectGroupingDto CurrentGrouping
         {
             get => _currentGrouping;

@@ -1,0 +1,64 @@
+using GARDENOR.Shared.DB.Model;
+using Microsoft.Data.Sqlite;
+using Shared.DB.Enums;
+using Shared.DB.Model;
+using GARDENOR.Shared.DApp.Generic;
+using Xunit;
+
+namespace GARDENOR.Tests;
+
+// The Configurator's database class names its logger after the WPF App type, so these tests write and read sut.db through
+// SutEntities the way GTDataBaseCreate writes the unit and project trees and GTDataBaseRead reads them back.
+public class ConfiguratorTests : IDisposable
+{
+    private readonly string _dir = Directory.CreateTempSubdirectory("gardenor-cfg").FullName;
+
+    public void Dispose()
+    {
+        SqliteConnection.ClearAllPools();
+        Directory.Delete(_dir, true);
+    }
+
+    private SutEntities OpenSut()
+    {
+        var file = Path.Combine(_dir, "sut.db");
+        if (!File.Exists(file))
+            SutEntities.CreateDatabase(file);
+        return new SutEntities($"data source={file};Password=<DATABASE_PASSWORD>");
+    }
+
+    // J27/J28: a unit dropped under "Standard" (-1), a role under that unit and a project under the role are stored with
+    // their ancestor's id and type; read back by ancestor (as GetChildUnits/GetChildItems do) they rebuild the same tree.
+    [Fact]
+    public void UnitRoleAndProjectTreeIsReadBackByAncestor()
+    {
+        long unitNode, roleNode;
+        using (var db = OpenSut())
+        {
+            var unit = new GTMultiUnitEntity { AncestorId = -1, UnitId = 7, IsVisible = true };
+            db.TblMultiUnitAggregation.Add(unit);
+            db.SaveChanges(true);
+            unitNode = unit.IntId;
+            var role = new GTTblPrjUnitAggregation { AncestorId = unitNode, AncestorType = GTAccessGroupType.Unit, ItemId = 3, ItemType = GTAccessGroupType.Role };
+            db.TblPrjUnitAggregation.Add(role);
+            db.SaveChanges(true);
+            roleNode = role.Id;
+            db.TblPrjUnitAggregation.Add(new GTTblPrjUnitAggregation
+            {
+                AncestorId = roleNode, AncestorType = GTAccessGroupType.Role, ItemId = 11, ItemType = GTAccessGroupType.Project, PrjType = GTProjectType.Creo
+            });
+            db.SaveChanges(true);
+        }
+
+        using (var db = OpenSut())
+        {
+            Assert.Equal(7, db.TblMultiUnitAggregation.Single(x => x.AncestorId == -1).UnitId);
+            var underUnit = db.TblPrjUnitAggregation.Where(x => x.AncestorId == unitNode && x.AncestorType == GTAccessGroupType.Unit).ToList();
+            Assert.Equal(GTAccessGroupType.Role, Assert.Single(underUnit).ItemType);
+            var underRole = db.TblPrjUnitAggregation.Where(x => x.AncestorId == roleNode && x.AncestorType == GTAccessGroupType.Role).ToList();
+            Assert.Equal((11L, GTProjectType.Creo), (Assert.Single(underRole).ItemId, underRole[0].PrjType));
+            // Read by the child's own type, as the tree once did, the unit's child is not found.
+            Assert.Empty(db.TblPrjUnitAggregation.Where(x => x.AncestorId == unitNode && x.ItemType == GTAccessGroupType.Unit));
+        }
+    }
+}
