@@ -68,6 +68,7 @@ public class GARDENORLicServerViewModel: GTAbstractGardenorLicServerViewModel
         TblLicServer.MainServers = MainServers;
         TblLicServer.TenantShortName = TenantShortName;
         TblLicServer.TenantId = TenantId;
+        TblLicServer = SutDbContext.Db.SaveGardenorLicServer(TblLicServer);
     }
     #endregion
 

@@ -32,6 +32,13 @@ namespace GARDENOR.Shared.ViewModel
 
         public string Title { get; set; }
 
+        protected GTAbstractSyncServerViewModel()
+        {
+            // Every property change (after ChangeSetting has copied it into the records) stores
+            // them; RemoveSaveHandler takes the handler off again.
+            WeakEventManager<GTAbstractSyncServerViewModel, PropertyChangedEventArgs>.AddHandler(this, "PropertyChanged", new EventHandler<PropertyChangedEventArgs>(Save));
+        }
+
         private void Save(object sender, PropertyChangedEventArgs e)
         {
             // Changes made before IsInit is set, such as while loading, are not written back.

@@ -35,6 +35,13 @@ public partial class GTRoleView : GTUserControl
         }
 
         _model = model;
+
+        // The member grids shown below the role; the view model fetches them again whenever
+        // CurrentGroup changes.
+        var groupId = model.CurrentGroup?.IntId ?? 0;
+        model.UserContent = new GTNamedUserGrid(groupId, true);
+        model.ComputerContent = new GTNamedComputerGrid(groupId, true);
+        model.LdpaContent = new GTAuthMemberControl(groupId, true);
     }
 
     private void DataGrid_OnPreviewMouseWheel(object sender, MouseWheelEventArgs e)
