@@ -25,6 +25,11 @@ namespace GARDENOR.Shared.ViewModel
 
         public T Tbl { get => tbl; protected set => tbl = value; }
 
+        protected GTGenericViewModel()
+        {
+            WeakEventManager<GTGenericViewModel<T, U>, PropertyChangedEventArgs>.AddHandler(this, nameof(PropertyChanged), Save);
+        }
+
         public void Dispose()
         {
             Dispose(true);
