@@ -1,0 +1,69 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Mono.Cecil;
+using Mono.Cecil.Cil;
+using Shared.DB.DTO;
+using Xunit;
+
+namespace GARDENOR.Tests;
+
+/// <summary>
+/// The aspects of the stand-in PostSharp are woven into GARDENOR.dll at build time: [NotifyPropertyChanged] by
+/// PropertyChanged.Fody, [Dispatched]/[Background] by the weaver in stubs/PostSharp/Weaver. The threading ones name
+/// WPF's dispatcher, so they are read from the built assembly's IL.
+/// </summary>
+public class WeavingTests
+{
+    private static readonly ModuleDefinition Module = ModuleDefinition.ReadModule(typeof(GTUnitDto).Assembly.Location);
+
+    private static List<MethodDefinition> Marked(string attribute) =>
+        Module.GetTypes().SelectMany(t => t.Methods)
+            .Where(m => m.CustomAttributes.Any(a => a.AttributeType.FullName == $"PostSharp.Patterns.Threading.{attribute}"))
+            .ToList();
+
+    private static List<string> Calls(MethodDefinition method) =>
+        method.Body.Instructions.Where(i => i.OpCode == OpCodes.Call || i.OpCode == OpCodes.Callvirt || i.OpCode == OpCodes.Ldftn)
+            .Select(i => ((MethodReference)i.Operand).DeclaringType.Name + "." + ((MethodReference)i.Operand).Name).ToList();
+
+    [Fact]
+    public void AutoPropertyOfANotifyingDtoRaisesPropertyChangedForItselfAndWhatDependsOnIt()
+    {
+        // The unit tree's DTO, without its constructor (the base's context lookup builds WPF windows).
+        var unit = (GTUnitDto)RuntimeHelpers.GetUninitializedObject(typeof(GTUnitDto));
+        var raised = new List<string>();
+        ((INotifyPropertyChanged)unit).PropertyChanged += (_, e) => raised.Add(e.PropertyName);
+
+        unit.UnitImage = "unit.png";
+
+        Assert.Equal(new[] { "UnitImage", "VisibilityBackupIcon", "VisibilityImage" }, raised.Order());
+    }
+
+    [Fact]
+    public void DispatchedMethodsHandTheirCallToTheUiDispatcherWhenOffItsThread()
+    {
+        var methods = Marked("DispatchedAttribute");
+        Assert.Equal(16, methods.Count);
+        foreach (var method in methods)
+        {
+            var calls = Calls(method);
+            Assert.Equal(
+                new[] { "Application.get_Current", "Application.get_Current", "DispatcherObject.get_Dispatcher", "Dispatcher.CheckAccess",
+                    $"{method.DeclaringType.Name}.{method.Name}", "Dispatcher.Invoke" },
+                calls.Take(6));
+        }
+    }
+
+    [Fact]
+    public void BackgroundMethodsHandTheirCallToAPoolThread()
+    {
+        var methods = Marked("BackgroundAttribute");
+        Assert.Equal(6, methods.Count);
+        foreach (var method in methods)
+        {
+            var run = method.ReturnType.FullName == "System.Threading.Tasks.Task" ? "RunAsync" : "Run";
+            Assert.Equal(
+                new[] { "BackgroundMethods.Resume", $"{method.DeclaringType.Name}.{method.Name}", $"BackgroundMethods.{run}" },
+                Calls(method).Take(3));
+        }
+    }
+}
