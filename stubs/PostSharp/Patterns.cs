@@ -1,4 +1,5 @@
-// Stand-in for PostSharp (PostSharp.Patterns.*): model, threading, XAML, contract and logging attributes; plain markers, nothing is woven.
+// Stand-in for PostSharp (PostSharp.Patterns.*): model, threading, XAML, contract and logging attributes. [NotifyPropertyChanged]
+// classes are woven by PropertyChanged.Fody, [Dispatched]/[Background] methods by stubs/PostSharp/Weaver; the rest are plain markers.
 using System;
 
 namespace PostSharp.Patterns.Model

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using GARDENOR.DApp.SolidWorks.License.Data;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using Shared.DB.DTO;
@@ -36,6 +37,18 @@ public class WeavingTests
         unit.UnitImage = "unit.png";
 
         Assert.Equal(new[] { "UnitImage", "VisibilityBackupIcon", "VisibilityImage" }, raised.Order());
+    }
+
+    [Fact]
+    public void PropertyWithAWrittenOutSetterStaysUnwovenWhereTheAspectExcludesExplicitProperties()
+    {
+        var response = (GTSwLicServerResponse)RuntimeHelpers.GetUninitializedObject(typeof(GTSwLicServerResponse));
+        var raised = new List<string>();
+        response.PropertyChanged += (_, e) => raised.Add(e.PropertyName);
+
+        response.BorrowedTimeLeft = 5;
+
+        Assert.Empty(raised);
     }
 
     [Fact]

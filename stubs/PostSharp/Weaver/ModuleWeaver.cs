@@ -3,6 +3,9 @@
 // (Invoke, so the caller waits for the result); a method marked [Background] gets one that hands the call to a
 // thread-pool thread through PostSharp.Patterns.Threading.BackgroundMethods. The hand-over calls the method
 // itself again, where the prologue lets the body run.
+// [NotifyPropertyChanged] is woven by PropertyChanged.Fody, which runs next and weaves every INotifyPropertyChanged
+// class: here the properties of classes without the aspect (on them or a base class), and with
+// ExcludeExplicitProperties those whose setter is written out, get its [DoNotNotify], so it weaves what the aspect did.
 using System.Collections.Generic;
 using System.Linq;
 using Fody;
@@ -14,9 +17,10 @@ public class ModuleWeaver : BaseModuleWeaver
 {
     const string DispatchedName = "PostSharp.Patterns.Threading.DispatchedAttribute";
     const string BackgroundName = "PostSharp.Patterns.Threading.BackgroundAttribute";
+    const string NotifyName = "PostSharp.Patterns.Model.NotifyPropertyChangedAttribute";
 
     public override IEnumerable<string> GetAssembliesForScanning() =>
-        new[] { "netstandard", "mscorlib", "System.Runtime", "WindowsBase", "PresentationFramework", "PostSharp" };
+        new[] { "netstandard", "mscorlib", "System.Runtime", "WindowsBase", "PresentationFramework", "PostSharp", "PropertyChanged" };
 
     public override void Execute()
     {
@@ -28,6 +32,27 @@ public class ModuleWeaver : BaseModuleWeaver
             else if (names.Contains(BackgroundName))
                 WeaveBackground(method);
         }
+
+        var doNotNotify = ModuleDefinition.ImportReference(FindTypeDefinition("PropertyChanged.DoNotNotifyAttribute").Methods.First(m => m.IsConstructor));
+        foreach (var type in ModuleDefinition.GetTypes().Where(t => t.IsClass))
+        {
+            var aspect = NotifyAspect(type);
+            var excludeExplicit = aspect?.Properties.Any(p => p.Name == "ExcludeExplicitProperties" && (bool)p.Argument.Value) == true;
+            foreach (var property in type.Properties.Where(p => p.SetMethod is { IsAbstract: false }))
+                if (aspect == null || excludeExplicit && !property.SetMethod.CustomAttributes.Any(a => a.AttributeType.Name == "CompilerGeneratedAttribute"))
+                    property.CustomAttributes.Add(new CustomAttribute(doNotNotify));
+        }
+    }
+
+    static CustomAttribute NotifyAspect(TypeDefinition type)
+    {
+        for (; type != null; type = type.BaseType?.Resolve())
+        {
+            var aspect = type.CustomAttributes.FirstOrDefault(a => a.AttributeType.FullName == NotifyName);
+            if (aspect != null)
+                return aspect;
+        }
+        return null;
     }
 
     void WeaveDispatched(MethodDefinition method)
