@@ -119,7 +119,7 @@ public class BindingTests
                 var childCtx = property switch
                 {
                     null => ctx,
-                    "Columns" => items ?? ctx,
+                    "Columns" => e.Name.LocalName == "GridView" ? ctx : items ?? Unknown,
                     "ItemTemplate" or "ItemContainerStyle" or "View" or "CellStyle" or "RowStyle" => items ?? Unknown,
                     "CellTemplate" or "CellEditingTemplate" => ctx,
                     "HeaderTemplate" or "ContentTemplate" => bound.GetValueOrDefault(property[..^8], Unknown),
