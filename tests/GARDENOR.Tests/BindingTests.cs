@@ -20,29 +20,18 @@ public class BindingTests
     private static readonly ModuleDefinition Module = Load();
     private static readonly Lazy<(List<string> Bindings, List<string> ToolTips, int Checked)> Found = new(Walk);
 
-    // TEMPORARY, for the lead to remove after merging: views that other developers bind and tag in parallel to this
-    // branch (the Configurator views and the project editors), and GTFreeStyleInformation, a first-commit view whose
-    // bindings (AppInfo, PrjInfo, DataInfo, SystemInfo, Provider, Option, Prj.App.Resources ...) name a view model
-    // that exists nowhere.
-    private static readonly string[] OthersViews =
-    [
-        "Configurator/", "Shared/DApp/AutoCad/UI/GTAutoCadProjectAdminUi.xaml", "Shared/DApp/Creo/UI/GTCreoProjectAdminUi.xaml",
-        "Shared/DApp/FreeStyle/UI/GTFreeStyleProjectAdminUi.xaml", "Shared/DApp/Inventor/UI/GTInventorProjectAdminUi.xaml",
-        "Shared/DApp/SolidWorks/UI/GTSolidWorksProjectAdminUi.xaml", "Shared/DApp/FreeStyle/UI/GTFreeStyleInformation.xaml"
-    ];
-
     [Fact]
     public void EveryBindingPathNamesAMemberOfItsDataContextsType()
     {
         Assert.True(Found.Value.Checked > 100, $"only {Found.Value.Checked} paths were checked against a known type");
-        var failed = Found.Value.Bindings.Where(f => !OthersViews.Any(f.StartsWith)).ToList();
+        var failed = Found.Value.Bindings.Where(f => !f.StartsWith("Shared/DApp/FreeStyle/UI/GTFreeStyleInformation.xaml")).ToList();
         Assert.True(failed.Count == 0, string.Join("\n", failed));
     }
 
     [Fact]
     public void EveryToolTipElementCarriesATagThatItsViewModelAnswers()
     {
-        var failed = Found.Value.ToolTips.Where(f => !OthersViews.Any(f.StartsWith)).ToList();
+        var failed = Found.Value.ToolTips;
         Assert.True(failed.Count == 0, string.Join("\n", failed));
     }
 

@@ -12,6 +12,8 @@ namespace GARDENOR.ViewModel
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 	public class GTStoolsClientToolTipViewModel : GTAbstractToolTipViewModel
 	{
+		public GTAdminParameterToolTip AuthProvider { get; set; }
+		public GTAdminParameterToolTip AuthProviderConfig { get; set; }
 		public GTAdminParameterToolTip CalcLicExtensions { get; set; }
 		public GTAdminParameterToolTip CreateDesktopLink { get; set; }
 		public GTAdminParameterToolTip DeleteFromClient { get; set; }
@@ -23,6 +25,9 @@ namespace GARDENOR.ViewModel
 		public GTAdminParameterToolTip DisplayLangSel { get; set; }
 		public GTAdminParameterToolTip GetLicExtensions { get; set; }
 		public GTAdminParameterToolTip GetUsedBy { get; set; }
+		public GTAdminParameterToolTip HelpUrl { get; set; }
+		public GTAdminParameterToolTip ItemsPerPage { get; set; }
+		public GTAdminParameterToolTip LicenseAutoCheckin { get; set; }
 		public GTAdminParameterToolTip LogNoProjectPermissions { get; set; }
 		public GTAdminParameterToolTip PaaDisableSupport { get; set; }
 		public GTAdminParameterToolTip SendErrorResult { get; set; }
