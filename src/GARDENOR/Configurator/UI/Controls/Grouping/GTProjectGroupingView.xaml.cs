@@ -109,7 +109,7 @@ public partial class GTProjectGroupingView : GTUserControl
     /// </summary>
     private bool GroupFilterFunc(object o)
     {
-        if (_context?.FilterFunc(o) == false)
+        if (_context?.FilterFunc?.Invoke(o) == false)
             return false;
         if (FilterBox.Text.Length < 3)
             return true;
