@@ -24,7 +24,7 @@ public class BindingTests
     public void EveryBindingPathNamesAMemberOfItsDataContextsType()
     {
         Assert.True(Found.Value.Checked > 100, $"only {Found.Value.Checked} paths were checked against a known type");
-        var failed = Found.Value.Bindings.Where(f => !f.StartsWith("Shared/DApp/FreeStyle/UI/GTFreeStyleInformation.xaml")).ToList();
+        var failed = Found.Value.Bindings;
         Assert.True(failed.Count == 0, string.Join("\n", failed));
     }
 

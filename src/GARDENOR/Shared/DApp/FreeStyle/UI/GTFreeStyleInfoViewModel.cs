@@ -19,7 +19,31 @@ public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
         ProjectDir = project.Prj.ProjectDir;
         DataDir = project.Prj.DataDir;
         WorkingDir = app.GetExecutionDir();
+        // The information view's drop-downs; "project" and "data" entries open under the application's
+        // folders, "setting" entries are resolved as settings.
+        AppInfo = new(KeyValuePair.Create("setting", Executable), KeyValuePair.Create("setting", WorkingDir));
+        PrjInfo = new(KeyValuePair.Create("project", ProjectDir));
+        DataInfo = new(KeyValuePair.Create("data", DataDir));
+        SystemInfo = new(KeyValuePair.Create("setting", CommandArgs));
     }
+
+    public GTFreeStyleInfoList AppInfo { get; }
+    public GTFreeStyleInfoList PrjInfo { get; }
+    public GTFreeStyleInfoList DataInfo { get; }
+    public GTFreeStyleInfoList SystemInfo { get; }
+    /// <summary>
+    /// The drop-downs stay open to the mouse, so a double-click on an entry reaches OpenFolder.
+    /// </summary>
+    public bool IsAppInfoSelectable { get; } = true;
+    public bool IsPrjInfoSelectable { get; } = true;
+    public bool IsDataInfoSelectable { get; } = true;
+    public bool IsSystemInfoSelectable { get; } = true;
+    /// <summary>
+    /// A freely configured program has no languages: the view's language list stays empty and disabled.
+    /// </summary>
+    public List<string> Provider { get; } = [];
+    public string Option { get; set; }
+    public bool ContainsActiveLanguages => Provider.Count > 0;
 
     public string CommandArgs { get; set; }
     public string DataDir { get; set; }
@@ -55,4 +79,17 @@ public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
     public override void FetchData(long id)
     {
     }
+}
+
+/// <summary>
+/// Entries of one drop-down of the information view (Key tells how the view opens the Value); the first is shown.
+/// </summary>
+public class GTFreeStyleInfoList : List<KeyValuePair<string, string>>
+{
+    public GTFreeStyleInfoList(params KeyValuePair<string, string>[] entries) : base(entries)
+    {
+        SelectedItem = entries[0];
+    }
+
+    public KeyValuePair<string, string> SelectedItem { get; set; }
 }
