@@ -166,8 +166,10 @@ namespace GARDENOR
             if (noGui)
             {
                 // As on the GUI path: Init (raised by base.OnStartup) has registered the receivers
-                // and set the run states; AfterGuiLoaded starts the one validation.
-                GTMessenger.Send<GTWindowRenderedMessage>();
+                // and set the run states; AfterGuiLoaded starts the one validation. Sent through the
+                // dispatcher, as the window's message is, so that the licence manager queued by
+                // StarterContext.Configure exists before the definitions are read.
+                GTDispatcherHelper.CheckBeginInvokeOnUI(static () => GTMessenger.Send<GTWindowRenderedMessage>());
             }
         }
 
