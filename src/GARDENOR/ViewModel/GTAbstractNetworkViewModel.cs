@@ -43,7 +43,7 @@ namespace GARDENOR.ViewModel
         public GTYesNo Connect
         {
             get { return _connect; }
-            set { _connect = value; }
+            set { _connect = value; OnPropertyChanged(); }
         }
 
 
@@ -102,7 +102,7 @@ namespace GARDENOR.ViewModel
         public string Lw
         {
             get { return _lw; }
-            set { _lw = value; }
+            set { _lw = value; OnPropertyChanged(); }
         }
 
         public string PathLabel
@@ -114,7 +114,7 @@ namespace GARDENOR.ViewModel
         public GTYesNo Reconnect
         {
             get { return _reconnect; }
-            set { _reconnect = value; }
+            set { _reconnect = value; OnPropertyChanged(); }
         }
 
         [IgnoreAutoChangeNotification]
@@ -144,7 +144,7 @@ namespace GARDENOR.ViewModel
         public string UserServer
         {
             get { return _userServer; }
-            set { _userServer = value; }
+            set { _userServer = value; OnPropertyChanged(); }
         }
 
         

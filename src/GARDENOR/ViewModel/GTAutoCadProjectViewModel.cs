@@ -74,6 +74,7 @@ namespace GARDENOR.ViewModel
                 {
                     // Wir können das projekt updaten 
                     UpdateProjectInRegistry();
+                    OnPropertyChanged("Comment");
                 }
             }
         }
@@ -296,7 +297,7 @@ namespace GARDENOR.ViewModel
         public int SortPos
         {
             get { return _sortPos; }
-            set { _sortPos = value; }
+            set { _sortPos = value; OnPropertyChanged(); }
         }
 
         [Required(ErrorMessageResourceName = "Validation_Required", ErrorMessageResourceType = typeof(GTLangRes))]
@@ -366,7 +367,7 @@ namespace GARDENOR.ViewModel
         public GTYesNo UseGroups
         {
             get { return _useGroups; }
-            set { _useGroups = value; }
+            set { _useGroups = value; OnPropertyChanged(); }
         }
 
         [GTResetable]

@@ -36,7 +36,7 @@ namespace GARDENOR.ViewModel
     {
         #region Fields
 
-        private List<string> _creoVersions;
+        private List<string> _creoVersions = new();
         private string _comment;
         private bool _commentFocus;
         private string _displayName;
@@ -83,9 +83,9 @@ namespace GARDENOR.ViewModel
 
         #region Properties
 
-        public string ApplProjectDir { get => applProjectDirValue; set => SetProperty(ref applProjectDirValue, value); }
+        public string ApplProjectDir { get => applProjectDirValue; set { applProjectDirValue = value; OnPropertyChanged(); } }
 
-        public GTCreoAppId AppType { get => appTypeValue; set => SetProperty(ref appTypeValue, value); }
+        public GTCreoAppId AppType { get => appTypeValue; set { appTypeValue = value; OnPropertyChanged(); } }
 
         public string Comment
         {
@@ -131,9 +131,9 @@ namespace GARDENOR.ViewModel
         /// <summary>
         /// Name des Datendir 
         /// </summary>
-        public string DataDir { get => dataDirValue; set => SetProperty(ref dataDirValue, value); }
+        public string DataDir { get => dataDirValue; set { dataDirValue = value; OnPropertyChanged(); } }
 
-        public int? DefaultBorrowDuration { get => borrowDurationCache; set => SetProperty(ref borrowDurationCache, value); }
+        public int? DefaultBorrowDuration { get => borrowDurationCache; set { borrowDurationCache = value; OnPropertyChanged(); } }
 
         public string DisplayName
         {
@@ -149,9 +149,9 @@ namespace GARDENOR.ViewModel
             }
         }
 
-        public string ExternStartCmd { get => description; set => SetProperty(ref description, value); }
+        public string ExternStartCmd { get => description; set { description = value; OnPropertyChanged(); } }
 
-        public string ExternStartCmdArgs { get => comment; set => SetProperty(ref comment, value); }
+        public string ExternStartCmdArgs { get => comment; set { comment = value; OnPropertyChanged(); } }
 
         /// <summary>
         /// Choosing Yes does not store the value at once; it shows a licence warning first and the
@@ -188,15 +188,15 @@ namespace GARDENOR.ViewModel
             }
         }
 
-        public string AdditionalFiles { get => additionalFilesValue; set => SetProperty(ref additionalFilesValue, value); }
+        public string AdditionalFiles { get => additionalFilesValue; set { additionalFilesValue = value; OnPropertyChanged(); } }
 
-        public string PathToInstall { get => installDirectory; set => SetProperty(ref installDirectory, value); }
+        public string PathToInstall { get => installDirectory; set { installDirectory = value; OnPropertyChanged(); } }
 
-        public GTCreoInstallType InstallType { get => installType; set => SetProperty(ref installType, value); }
+        public GTCreoInstallType InstallType { get => installType; set { installType = value; OnPropertyChanged(); } }
 
-        public GTCreoInstallMethod InstallMethod { get => installMethod; set => SetProperty(ref installMethod, value); }
+        public GTCreoInstallMethod InstallMethod { get => installMethod; set { installMethod = value; OnPropertyChanged(); } }
 
-        public GTYesNo FilterCreoLang { get => filterCreoLangValue; set => SetProperty(ref filterCreoLangValue, value); }
+        public GTYesNo FilterCreoLang { get => filterCreoLangValue; set { filterCreoLangValue = value; OnPropertyChanged(); } }
 
         public GTCreoLicServerDto GlobalLicServer { get => globalLicServerValue; set => SetProperty(ref globalLicServerValue, value); }
 
@@ -295,21 +295,21 @@ namespace GARDENOR.ViewModel
             }
         }
 
-        public GTCreoLangId Lang { get => langValue; set => SetProperty(ref langValue, value); }
+        public GTCreoLangId Lang { get => langValue; set { langValue = value; OnPropertyChanged(); } }
 
-        public GTCreoLicServerDto LicServer { get => licServerValue; set => SetProperty(ref licServerValue, value); }
+        public GTCreoLicServerDto LicServer { get => licServerValue; set { licServerValue = value; OnPropertyChanged(); } }
 
-        public int? MaxBorrowDuration { get => buildNumber; set => SetProperty(ref buildNumber, value); }
+        public int? MaxBorrowDuration { get => buildNumber; set { buildNumber = value; OnPropertyChanged(); } }
 
-        public string MaxVersion { get => configFile; set => SetProperty(ref configFile, value); }
+        public string MaxVersion { get => configFile; set { configFile = value; OnPropertyChanged(); } }
 
-        public string MinVersion { get => minVersionValue; set => SetProperty(ref minVersionValue, value); }
+        public string MinVersion { get => minVersionValue; set { minVersionValue = value; OnPropertyChanged(); } }
 
-        public string ProeDir { get => proeDirValue; set => SetProperty(ref proeDirValue, value); }
+        public string ProeDir { get => proeDirValue; set { proeDirValue = value; OnPropertyChanged(); } }
 
-        public string ProeStdKey { get => executablePath; set => SetProperty(ref executablePath, value); }
+        public string ProeStdKey { get => executablePath; set { executablePath = value; OnPropertyChanged(); } }
 
-        public string ProeUserDir { get => owner; set => SetProperty(ref owner, value); }
+        public string ProeUserDir { get => owner; set { owner = value; OnPropertyChanged(); } }
 
         /// <summary>
         /// Saves the project only when the new image file exists in the resolved image folder, or

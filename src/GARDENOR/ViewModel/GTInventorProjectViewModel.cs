@@ -124,7 +124,7 @@ public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTIn
     {
         get => filterLang;
 
-        set => filterLang = value;
+        set { filterLang = value; OnPropertyChanged(); }
     }
 
     public IGTInvSystemEnvs GlobalValues { get; set; }
@@ -215,14 +215,14 @@ public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTIn
     {
         get => lang;
 
-        set => lang = value;
+        set { lang = value; OnPropertyChanged(); }
     }
 
     public GTYesNo Pdm
     {
         get => pdm;
 
-        set => pdm = value;
+        set { pdm = value; OnPropertyChanged(); }
     }
 
     public string ProjectDir { get; set; }
@@ -286,7 +286,7 @@ public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTIn
     {
         get => sortPos;
 
-        set => sortPos = value;
+        set { sortPos = value; OnPropertyChanged(); }
     }
 
     public string StartupFolder { get; set; }
@@ -295,7 +295,7 @@ public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTIn
     {
         get => syncBeforeProjectStart;
 
-        set => syncBeforeProjectStart = value;
+        set { syncBeforeProjectStart = value; OnPropertyChanged(); }
     }
 
     public ICommand TextBoxButtonCmdWithParameter => TxTBoxButtonCmdWithParameter ??= new GTSimpleCommand
@@ -339,28 +339,28 @@ public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTIn
     {
         get => useExternStart;
 
-        set => useExternStart = value;
+        set { useExternStart = value; OnPropertyChanged(); }
     }
 
     public GTYesNo UseGroups
     {
         get => useGroups;
 
-        set => useGroups = value;
+        set { useGroups = value; OnPropertyChanged(); }
     }
 
     public GTYesNo UseReadOnlyMode
     {
         get => useReadOnlyMode;
 
-        set => useReadOnlyMode = value;
+        set { useReadOnlyMode = value; OnPropertyChanged(); }
     }
 
     public GTInventorVersion Version
     {
         get => version;
 
-        set => version = value;
+        set { version = value; OnPropertyChanged(); }
     }
 
     [SuppressMessage("Design", "CA1062:Validate arguments of public methods", Justification = "<Pending>")]

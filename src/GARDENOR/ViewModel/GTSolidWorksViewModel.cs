@@ -58,31 +58,31 @@ IGTSwxSystemEnvs, IGTHasStandardSystemEnvs {
 
     public global::Shared.Enums.SUT.GTYesNo CopySldReg {
         get => _CopySldReg;
-        set => _CopySldReg = value;
+        set { _CopySldReg = value; OnPropertyChanged(); }
     }
 
 
     public string Data {
         get => _Data;
-        set => _Data = value;
+        set { _Data = value; OnPropertyChanged(); }
     }
 
 
     public string DefaultLicBorrowDuration {
         get => _DefaultLicBorrowDuration;
-        set => _DefaultLicBorrowDuration = value;
+        set { _DefaultLicBorrowDuration = value; OnPropertyChanged(); }
     }
 
 
     public global::Shared.Enums.SUT.GTYesNo DelConfigCurrentUser {
         get => _DelConfigCurrentUser;
-        set => _DelConfigCurrentUser = value;
+        set { _DelConfigCurrentUser = value; OnPropertyChanged(); }
     }
 
 
     public global::Shared.Enums.SUT.GTYesNo EnableStopBatches {
         get => _EnableStopBatches;
-        set => _EnableStopBatches = value;
+        set { _EnableStopBatches = value; OnPropertyChanged(); }
     }
 
     /// <inheritdoc />
@@ -91,13 +91,13 @@ IGTSwxSystemEnvs, IGTHasStandardSystemEnvs {
 
     public global::Shared.Enums.SUT.GTYesNo FilterLang {
         get => _FilterLang;
-        set => _FilterLang = value;
+        set { _FilterLang = value; OnPropertyChanged(); }
     }
 
 
     public global::Shared.Enums.SUT.GTYesNo GetUsedBy {
         get => _GetUsedBy;
-        set => _GetUsedBy = value;
+        set { _GetUsedBy = value; OnPropertyChanged(); }
     }
 
 
@@ -115,7 +115,7 @@ IGTSwxSystemEnvs, IGTHasStandardSystemEnvs {
 
     public string InstallDir {
         get => _InstallDir;
-        set => _InstallDir = value;
+        set { _InstallDir = value; OnPropertyChanged(); }
     }
 
     /// <inheritdoc />
@@ -136,19 +136,19 @@ IGTSwxSystemEnvs, IGTHasStandardSystemEnvs {
 
     public App_SolidWorks.DApp.SolidWorks.Enums.GTSolidWorksLang Lang {
         get => _Lang;
-        set => _Lang = value;
+        set { _Lang = value; OnPropertyChanged(); }
     }
 
 
     public int? MaxLicBorrowDuration {
         get => _MaxLicBorrowDuration;
-        set => _MaxLicBorrowDuration = value;
+        set { _MaxLicBorrowDuration = value; OnPropertyChanged(); }
     }
 
 
     public global::Shared.Enums.SUT.GTYesNo ShowLics {
         get => _ShowLics;
-        set => _ShowLics = value;
+        set { _ShowLics = value; OnPropertyChanged(); }
     }
 
 
@@ -160,13 +160,13 @@ IGTSwxSystemEnvs, IGTHasStandardSystemEnvs {
 
     public string StartupFolder {
         get => _StartupFolder;
-        set => _StartupFolder = value;
+        set { _StartupFolder = value; OnPropertyChanged(); }
     }
 
 
     public global::Shared.Enums.SUT.GTYesNo SyncBeforeProjectStart {
         get => _SyncBeforeProjectStart;
-        set => _SyncBeforeProjectStart = value;
+        set { _SyncBeforeProjectStart = value; OnPropertyChanged(); }
     }
 
 
@@ -211,19 +211,19 @@ IGTSwxSystemEnvs, IGTHasStandardSystemEnvs {
 
     public int? TimeoutFlexNetServer {
         get => _TimeoutFlexNetServer;
-        set => _TimeoutFlexNetServer = value;
+        set { _TimeoutFlexNetServer = value; OnPropertyChanged(); }
     }
 
 
     public string UserConfigDir {
         get => _UserConfigDir;
-        set => _UserConfigDir = value;
+        set { _UserConfigDir = value; OnPropertyChanged(); }
     }
 
 
     public string UserConfigSldreg {
         get => _UserConfigSldreg;
-        set => _UserConfigSldreg = value;
+        set { _UserConfigSldreg = value; OnPropertyChanged(); }
     }
 
 

@@ -15,7 +15,7 @@ namespace GARDENOR.Shared.ViewModel
     {
         #region fields
         private bool _isGlobal;
-        private T _toolTips;
+        private T _toolTips = Activator.CreateInstance<T>();
 
         #endregion fields
 

@@ -36,14 +36,14 @@ public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTC
     private GTYesNo _useProjectGroups;
     #endregion
     #region [◆] Properties
-    public string WorkDir { get => _workDir; set => _workDir = value; }
-    public GTYesNo UseProjectGroups { get => _useProjectGroups; set => _useProjectGroups = value; }
+    public string WorkDir { get => _workDir; set { _workDir = value; OnPropertyChanged(); } }
+    public GTYesNo UseProjectGroups { get => _useProjectGroups; set { _useProjectGroups = value; OnPropertyChanged(); } }
     public string UserDir { get; set; }
-    public GTYesNo UseTsPro { get => _useTsPro; set => _useTsPro = value; }
-    public string WmdtProfile { get => _wmdtProfile; set => _wmdtProfile = value; }
-    public string WmdtDir { get => _wmdtDir; set => _wmdtDir = value; }
-    public string WmdtDirCustom { get => _wmdtDirCustom; set => _wmdtDirCustom = value; }
-    public string WgmHome { get => _wgmHome; set => _wgmHome = value; }
+    public GTYesNo UseTsPro { get => _useTsPro; set { _useTsPro = value; OnPropertyChanged(); } }
+    public string WmdtProfile { get => _wmdtProfile; set { _wmdtProfile = value; OnPropertyChanged(); } }
+    public string WmdtDir { get => _wmdtDir; set { _wmdtDir = value; OnPropertyChanged(); } }
+    public string WmdtDirCustom { get => _wmdtDirCustom; set { _wmdtDirCustom = value; OnPropertyChanged(); } }
+    public string WgmHome { get => _wgmHome; set { _wgmHome = value; OnPropertyChanged(); } }
     #endregion
     #region [◆] Initialize
     public void FetchData(long id)
