@@ -114,7 +114,7 @@ namespace GARDENOR.Shared.DApp.Creo
             int i = 1;
             // Each check opens a new database object. Names go "New Project", then "New Project
             // (1)", "New Project (2)" and so on, until CheckProjectName reports the name as free.
-            while (!new CreoApp.Database.GTCreoDatabase().CheckProjectName(name))
+            while (!new CreoApp.Database.GTCreoDatabase().CheckProjectName(name, true))
             {
                 name = $"New Project ({i})";
                 i++;
@@ -178,7 +178,7 @@ namespace GARDENOR.Shared.DApp.Creo
             var newName = coppyPrefix + " " + template.TxtProjectName;
 
             int i = 1;
-            while (!new CreoApp.Database.GTCreoDatabase().CheckProjectName(newName))
+            while (!new CreoApp.Database.GTCreoDatabase().CheckProjectName(newName, true))
             {
                 coppyPrefix = $"Copy ({i}) of";
                 newName = coppyPrefix + " " + template.TxtProjectName;
