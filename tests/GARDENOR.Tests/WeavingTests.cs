@@ -1,9 +1,11 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using GARDENOR.DApp.SolidWorks.License.Data;
+using GARDENOR.Shared.DApp.Inventor.UI;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using Shared.DB.DTO;
+using Shared.Enums.SUT;
 using Xunit;
 
 namespace GARDENOR.Tests;
@@ -47,6 +49,19 @@ public class WeavingTests
         response.PropertyChanged += (_, e) => raised.Add(e.PropertyName);
 
         response.BorrowedTimeLeft = 5;
+
+        Assert.Empty(raised);
+    }
+
+    [Fact]
+    public void PropertyMarkedIgnoreAutoChangeNotificationRaisesNothingAndStoresNothing()
+    {
+        // The Inventor info view model's ChangeSetting stores a notified UseReadOnlyMode into the project.
+        var info = (GTInventorInfoViewModel)RuntimeHelpers.GetUninitializedObject(typeof(GTInventorInfoViewModel));
+        var raised = new List<string>();
+        info.PropertyChanged += (_, e) => raised.Add(e.PropertyName);
+
+        info.UseReadOnlyMode = GTYesNo.Yes;
 
         Assert.Empty(raised);
     }

@@ -5,7 +5,8 @@
 // itself again, where the prologue lets the body run.
 // [NotifyPropertyChanged] is woven by PropertyChanged.Fody, which runs next and weaves every INotifyPropertyChanged
 // class: here the properties of classes without the aspect (on them or a base class), and with
-// ExcludeExplicitProperties those whose setter is written out, get its [DoNotNotify], so it weaves what the aspect did.
+// ExcludeExplicitProperties those whose setter is written out, and those marked [IgnoreAutoChangeNotification] get its
+// [DoNotNotify], so it weaves what the aspect did.
 using System.Collections.Generic;
 using System.Linq;
 using Fody;
@@ -18,6 +19,7 @@ public class ModuleWeaver : BaseModuleWeaver
     const string DispatchedName = "PostSharp.Patterns.Threading.DispatchedAttribute";
     const string BackgroundName = "PostSharp.Patterns.Threading.BackgroundAttribute";
     const string NotifyName = "PostSharp.Patterns.Model.NotifyPropertyChangedAttribute";
+    const string IgnoreName = "PostSharp.Patterns.Model.IgnoreAutoChangeNotificationAttribute";
 
     public override IEnumerable<string> GetAssembliesForScanning() =>
         new[] { "netstandard", "mscorlib", "System.Runtime", "WindowsBase", "PresentationFramework", "PostSharp", "PropertyChanged" };
@@ -39,7 +41,8 @@ public class ModuleWeaver : BaseModuleWeaver
             var aspect = NotifyAspect(type);
             var excludeExplicit = aspect?.Properties.Any(p => p.Name == "ExcludeExplicitProperties" && (bool)p.Argument.Value) == true;
             foreach (var property in type.Properties.Where(p => p.SetMethod is { IsAbstract: false }))
-                if (aspect == null || excludeExplicit && !property.SetMethod.CustomAttributes.Any(a => a.AttributeType.Name == "CompilerGeneratedAttribute"))
+                if (aspect == null || excludeExplicit && !property.SetMethod.CustomAttributes.Any(a => a.AttributeType.Name == "CompilerGeneratedAttribute")
+                    || property.CustomAttributes.Any(a => a.AttributeType.FullName == IgnoreName))
                     property.CustomAttributes.Add(new CustomAttribute(doNotNotify));
         }
     }
