@@ -78,22 +78,27 @@ namespace GARDENOR.Core.DApp
 
         public void DoValidateProjects(bool force)
         {
-            // Worker and initial-sync sessions build synchronously without the progress dialog, so
-            // nothing waits for a dialog callback that no one will see.
+            // Worker and initial-sync sessions build without the progress dialog, so nothing waits for
+            // a dialog callback that no one will see. The build runs on a pool thread, as the dialog
+            // callback's does: the builders' [Dispatched] calls and the registry's StoreProject need
+            // the UI thread free, and CheckAutoStartPrj sleeps on the thread that runs it.
             if (AppContext.AppStatus.Contains(GTAppStates.Worker) ||
                 AppContext.AppStatus.Contains(GTAppStates.InitSync))
             {
-                try
+                Task.Run(() =>
                 {
-                    BuildProjects(force);
-                }
-                catch (Exception e)
-                {
-                    Logger.Debug(e);
-                }
-                // Runs after the try/catch, so the borrowed licence is returned even when building
-                // throws.
-                ReleaseSubscriptionLicense();
+                    try
+                    {
+                        BuildProjects(force);
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.Debug(e);
+                    }
+                    // Runs after the try/catch, so the borrowed licence is returned even when building
+                    // throws.
+                    ReleaseSubscriptionLicense();
+                });
                 return;
             }
 
