@@ -1324,7 +1324,7 @@ namespace GARDENOR
                 // After the kill, a 20-second wait gives the file handles of the killed processes
                 // time to be released before the folder is removed.
                 tw.WriteLine("TIMEOUT /t 20 /nobreak > NUL");
-                tw.WriteLine("@RD /FreeSpace /Q \"" + localPath + "\"");
+                tw.WriteLine("@RD /S /Q \"" + localPath + "\"");
             }
 
             ProcessStartInfo info = new ProcessStartInfo(batchFile)

@@ -9,6 +9,7 @@ using GARDENOR.Shared.DB.Model;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Shared.DB.Model;
+using Shared.Enums;
 using Shared.Enums.SUT;
 using Xunit;
 
@@ -50,6 +51,22 @@ public partial class DatabaseTests : IDisposable
         Assert.NotEqual("SQLite format 3", Encoding.ASCII.GetString(File.ReadAllBytes(SutFile), 0, 15));
         using var wrong = OpenSut("wrong");
         Assert.ThrowsAny<SqliteException>(() => wrong.TblSystemenv.Count());
+    }
+
+    // J06: a new sut.db holds the Favorite grouping (id 0) and one standard grouping per application, which the
+    // Starter puts the projects in.
+    [Fact]
+    public void SutDbHoldsTheFavoriteAndOneGroupingPerApplication()
+    {
+        using var db = OpenSut();
+        var groups = db.TblCustomProjectGroup.ToList();
+
+        Assert.Equal((int)GTProjectGrouping.Favorite, groups.Single(g => g.IntId == 0).GroupType);
+        foreach (var app in Enum.GetValues<GTProjectGrouping>().Where(v => v > GTProjectGrouping.Custom))
+        {
+            var g = groups.Single(x => x.GroupType == (int)app);
+            Assert.Equal((app.GetDefaultSortPos(), 0), ((int)g.Pos, g.Locked));
+        }
     }
 
     // J26: a project of each application is stored and read back with the settings its aspect introduces.

@@ -236,10 +236,10 @@ namespace GARDENOR.Shared.ViewModel
         {
            
             var prj = (IGTGenericProject) e.Item;
-            // Unknown and Favorite groupings show projects of every default grouping; any other
-            // grouping only shows projects whose default grouping matches it.
+            // Unknown, Favorite and Custom groupings show projects of every default grouping; any
+            // other grouping only shows projects whose default grouping matches it.
             var displayAll = GroupingType == GTProjectGrouping.Unknown ||
-                             GroupingType == GTProjectGrouping.Favorite 
+                             GroupingType == GTProjectGrouping.Favorite || GroupingType == GTProjectGrouping.Custom
                              || prj.GetDefaultGrouping() == GroupingType;
             // A missing standard system environment counts as Inherit, which selects the two
             // branches that also hide projects with errors.

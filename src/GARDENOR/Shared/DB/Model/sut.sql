@@ -1,4 +1,4 @@
--- sut.db: the tables of SutEntities' model and the global settings (Id 1) of each product.
+-- sut.db: the tables of SutEntities' model, the global settings (Id 1) of each product and the standard project groupings.
 CREATE TABLE "TblSYSTEMACAD" (
     "Id" INTEGER NOT NULL PRIMARY KEY AUTOINCREMENT,
     "Data" TEXT,
@@ -685,3 +685,23 @@ INSERT INTO "TblSYSTEMINV" ("Id", "SystemEnvId") VALUES (1, 1);
 INSERT INTO "TblSYSTEMSWX" ("Id", "SystemEnvId") VALUES (1, 1);
 INSERT INTO "TblSYSTEMACAD" ("Id", "SystemEnvId") VALUES (1, 1);
 INSERT INTO "TblFreeStyleSystemEnv" ("Id", "SystemEnvId") VALUES (1, 1);
+INSERT INTO "TblCustomProjectGroup" ("IntId", "GroupType", "Pos", "Name", "Image", "Locked") VALUES (0, -1, -1, 'Favorites', '', 0);
+INSERT INTO "TblCustomProjectGroup" ("GroupType", "Pos", "Name", "Image", "Locked") VALUES
+    (1, 100, 'Creo Parametric', '', 0),
+    (3, 102, 'Creo Simulate', '', 0),
+    (4, 103, 'Creo Elements/Direct Modeling', '', 0),
+    (5, 104, 'Creo Elements/Direct Drafting', '', 0),
+    (6, 150, 'Apps', '', 0),
+    (10, 105, 'Inventor', '', 0),
+    (15, 106, 'SolidWorks', '', 0),
+    (20, 107, 'AutoCAD', '', 0),
+    (21, 108, 'AutoCAD Architecture', '', 0),
+    (22, 109, 'AutoCAD Mechanical', '', 0),
+    (23, 110, 'AutoCAD LT', '', 0),
+    (24, 111, 'Install', '', 0),
+    (100, 200, 'MathCad', '', 0),
+    (101, 300, 'Illustrate', '', 0),
+    (104, 400, 'Schematics', '', 0),
+    (105, 500, 'KeyShot', '', 0),
+    (106, 800, 'GeomagicDesignX', '', 0),
+    (107, 600, 'Creo View', '', 0);
