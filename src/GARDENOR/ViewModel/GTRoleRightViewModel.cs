@@ -73,6 +73,7 @@ public class GTRoleRightViewModel : GTBindableBase
                 // This case writes right ids 6 and 7 together, taking the second value from
                 // CanDisableUserConfigs.
                 case nameof(CanDisableConfigs):
+                case nameof(CanDisableUserConfigs):
                     SutDbContext.Db.ModifyGroupRightRight(_groupId, 6, CanDisableConfigs);
                     SutDbContext.Db.ModifyGroupRightRight(_groupId, 7, CanDisableUserConfigs);
                     break;

@@ -147,7 +147,10 @@ public class GTUnitViewModel : GTBindableBaseNoValidation
             TxtConfigPath = unit.TxtConfigPath;
             UnitTyp = unit.UnitTyp;
 
-            AccessGroups.Clear();
+            if (AccessGroups == null)
+                AccessGroups = [];
+            else
+                AccessGroups.Clear();
             // The entry with IntId -1 is always first in the list. It is the choice for no access
             // group.
             AccessGroups.Add(new GTTblAccessGroupDto { IntId = -1 });
