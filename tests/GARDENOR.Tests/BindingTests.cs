@@ -9,8 +9,8 @@ namespace GARDENOR.Tests;
 /// <summary>
 /// The views join their inputs to the view models by binding paths and their tooltips by Tags; WPF does not run here,
 /// so each binding path of the XAML files in the build is read against the compiled GARDENOR types (metadata only, no
-/// WPF type is loaded) wherever the DataContext's type is known: a Locator binding, d:DataContext, a DataType, or what
-/// the view's code assigns to DataContext or to a named control's ItemsSource.
+/// WPF type is loaded) wherever the DataContext's type is known: a Locator binding, d:DataContext, a DataType, a
+/// DataContext property element, or what the view's code assigns to DataContext or to a named control's ItemsSource.
 /// </summary>
 public class BindingTests
 {
@@ -82,6 +82,8 @@ public class BindingTests
                 ctx = Check(dc, ctx, e);
             if (e.Attribute(D + "DataContext")?.Value is { } design && design.Contains("DesignInstance"))
                 ctx = TypeOf(design.Split(' ', '=', '}', ',').Last(s => s.Contains(':')), e);
+            if (e.Elements().FirstOrDefault(c => c.Name.LocalName.EndsWith(".DataContext"))?.Elements().FirstOrDefault() is { } instance)
+                ctx = TypeOf($"{instance.GetPrefixOfNamespace(instance.Name.Namespace)}:{instance.Name.LocalName}", instance);
             if (key != null && Assigned.TryGetValue((key, "DataContext"), out var assigned))
                 ctx = assigned;
 

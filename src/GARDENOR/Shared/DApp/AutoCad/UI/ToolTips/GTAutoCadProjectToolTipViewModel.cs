@@ -11,9 +11,19 @@ namespace GARDENOR.Shared.DApp.AutoCad.UI.ToolTips {
     public class GTAutoCadProjectToolTipViewModel : GTAbstractToolTipViewModel {
         private IGTAcadProject _project;
 
+        public GTAdminParameterToolTip AppId { get; set; }
+
         public GTAdminParameterToolTip Comment { get; set; }
 
+        public GTAdminParameterToolTip DataDir { get; set; }
+
         public GTAdminParameterToolTip DisplayName { get; set; }
+
+        public GTAdminParameterToolTip ExternStartCmd { get; set; }
+
+        public GTAdminParameterToolTip ExternStartCmdArgs { get; set; }
+
+        public GTAdminParameterToolTip InstallDir { get; set; }
 
         public GTAdminParameterToolTip IsHidden { get; set; }
 
@@ -28,6 +38,10 @@ namespace GARDENOR.Shared.DApp.AutoCad.UI.ToolTips {
         public GTAdminParameterToolTip Release { get; set; }
 
         public GTAdminParameterToolTip SortPos { get; set; }
+
+        public GTAdminParameterToolTip StartupFolder { get; set; }
+
+        public GTAdminParameterToolTip SyncBeforeProjectStart { get; set; }
 
         public GTAdminParameterToolTip UseProjectGroups { get; set; }
 

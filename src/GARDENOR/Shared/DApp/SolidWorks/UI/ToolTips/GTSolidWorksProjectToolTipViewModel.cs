@@ -14,14 +14,21 @@ public class GTSolidWorksProjectToolTipViewModel : GTAbstractToolTipViewModel
     private IGTSwxProject _project;
 
     public GTAdminParameterToolTip Comment { get; set; }
+    public GTAdminParameterToolTip DataDir { get; set; }
     public GTAdminParameterToolTip DisplayName { get; set; }
+    public GTAdminParameterToolTip ExternStartCmd { get; set; }
+    public GTAdminParameterToolTip ExternStartCmdArgs { get; set; }
+    public GTAdminParameterToolTip InstallDir { get; set; }
     public GTAdminParameterToolTip IsHidden { get; set; }
     public GTAdminParameterToolTip IsLocked { get; set; }
+    public GTAdminParameterToolTip Lang { get; set; }
+    public GTAdminParameterToolTip Pdm { get; set; }
     public GTAdminParameterToolTip ProjectDir { get; set; }
     public GTAdminParameterToolTip ProjectImage { get; set; }
     public GTAdminParameterToolTip ProjectName { get; set; }
     public GTAdminParameterToolTip Release { get; set; }
     public GTAdminParameterToolTip SortPos { get; set; }
+    public GTAdminParameterToolTip StartupFolder { get; set; }
     public GTAdminParameterToolTip UseProjectGroups { get; set; }
 
     /// <summary>
