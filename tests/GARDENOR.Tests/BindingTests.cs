@@ -129,8 +129,11 @@ public class BindingTests
         private void CheckToolTip(XElement e, TypeReference ctx)
         {
             var tag = e.Attribute("Tag")?.Value;
+            // The handler reads the Tag only where the view model has tooltips; elsewhere the element keeps its own ToolTip.
             if (string.IsNullOrEmpty(tag))
             {
+                if (ctx != Unknown && ctx != null && !Implements(ctx, "GARDENOR.Shared.ViewModel.IGTHasToolTip"))
+                    return;
                 ToolTips.Add($"{File}:{Line(e)}: <{e.Name.LocalName}> has no Tag for RefreshToolTipValues");
                 return;
             }

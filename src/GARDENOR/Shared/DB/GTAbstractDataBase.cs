@@ -262,18 +262,6 @@ namespace GARDENOR.Shared.DB
             CheckMultipleDbs(GTFileUtil.NormalizePath(dbFile));
         }
 
-        /// <summary>
-        /// Closes the context and its pooled connections, so the database file can be copied or replaced.
-        /// </summary>
-        public void DisposeConnection()
-        {
-            lock (Obj)
-            {
-                Entities?.Close();
-                Entities = null;
-            }
-        }
-
         public abstract bool CheckChildUnitIsInTree(long ancestorId, long unitId);
 
         public abstract List<GTMultiUnitEntity> CheckChildUnitIsLeaf(long intId);

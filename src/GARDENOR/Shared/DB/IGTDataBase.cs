@@ -19,8 +19,6 @@ public interface IGTDataBase : IGTDataBaseRead, IGTDataBaseCreate, IGTDataBaseDe
 
     void ChangeDatabase(string dbFile);
 
-    void DisposeConnection();
-
     void CopyDbFromMain();
 
     void CreateEntities();
