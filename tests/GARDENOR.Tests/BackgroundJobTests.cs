@@ -1,5 +1,8 @@
 using System.Diagnostics;
+using System.IO.Pipes;
+using GARDENOR.Comm;
 using GARDENOR.Shared.ProcessWatcher;
+using Newtonsoft.Json.Linq;
 using Shared.AppStatus;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -31,5 +34,34 @@ public class BackgroundJobTests
             GTMessenger.UnregisterAll(recipient);
             Directory.Delete(Path.GetDirectoryName(exe)!, true);
         }
+    }
+
+    // J41: a start-project call crosses the instance pipe as one length-prefixed JSON frame (over 255 bytes, with
+    // non-ASCII text), and the handled message comes back as the reply that the caller reads.
+    [Fact]
+    public async Task PipeFramesCarryAStartProjectCallAndItsReply()
+    {
+        var pipe = GTCommUtil.GenerateNamedPipe(GTCommClient.Starter);
+        var call = new List<string> { GTCommUtil.GenerateToken(), "Prüfstand", "-trail " + new string('x', 300) };
+        List<string> received = null;
+        var server = Task.Run(() =>
+        {
+            using var stream = new NamedPipeServerStream(pipe, PipeDirection.InOut, 3, PipeTransmissionMode.Byte, PipeOptions.CurrentUserOnly);
+            stream.WaitForConnection();
+            var channel = new GTStreamSender(stream);
+            var msg = channel.Receive();
+            received = JArray.FromObject(msg.Payload).ToObject<List<string>>();
+            msg.Result = msg.MessageType == GTRemoteMessageType.StartProject;
+            channel.Send(msg);
+        });
+
+        using var client = new NamedPipeClientStream(".", pipe, PipeDirection.InOut);
+        client.Connect(5000);
+        var sender = new GTStreamSender(client);
+        sender.Send(new GTRemoteMessage(GTRemoteMessageType.StartProject, call));
+
+        Assert.True(sender.Receive().Result);
+        await server.WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.Equal(call, received);
     }
 }
