@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using GARDENOR.Shared.AppStatus.Voter;
 using GARDENOR.Shared.Sync.Impl_V2;
 using GARDENOR.Sync;
 using LibGit2Sharp;
@@ -156,6 +157,26 @@ public class SyncTests : IDisposable
 
         Assert.Equal("v1", File.ReadAllText(local));
         Assert.Equal("v2", File.ReadAllText(Path.Combine(_root, "local", "env", "software", "GARDENOR_Update.exe")));
+    }
+
+    // J36: pausing (UnderConstruction) in sync mode swaps the sync flags for SyncPaused, is refused while a sync runs,
+    // and resuming brings SyncEnabled back.
+    [Fact]
+    public void PausingSwapsTheSyncFlagsForSyncPausedAndResumingEnablesTheSyncAgain()
+    {
+        var voter = new GTSyncVoter();
+        List<GTAppStates> added = [], removed = [];
+
+        Assert.False(voter.VoteAdd(GTAppStates.UnderConstruction, [GTAppStates.SyncMode, GTAppStates.SyncEnabled, GTAppStates.SyncRunning], added, removed));
+        Assert.True(voter.VoteAdd(GTAppStates.UnderConstruction, [GTAppStates.SyncMode, GTAppStates.SyncEnabled], added, removed));
+        Assert.Equal([GTAppStates.SyncPaused], added);
+        Assert.Contains(GTAppStates.SyncEnabled, removed);
+        added.Clear();
+        removed.Clear();
+
+        Assert.True(voter.VoteRemove(GTAppStates.UnderConstruction, [GTAppStates.SyncMode, GTAppStates.UnderConstruction, GTAppStates.SyncPaused], added, removed));
+        Assert.Equal([GTAppStates.SyncEnabled], added);
+        Assert.Equal([GTAppStates.SyncPaused], removed);
     }
 
     /// <summary>

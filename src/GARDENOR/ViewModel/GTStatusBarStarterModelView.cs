@@ -3,11 +3,16 @@ using GARDENOR.Shared.ViewModel.StatusBar;
 using PostSharp.Patterns.Model;
 using Shared.i18n;
 using Shared.Messages;
+using Shared.Messages.Impl;
 using System.Windows;
 
 namespace GARDENOR.ViewModel {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTStatusBarStarterModelView : GTAbstractClientStatusBarViewModel {
+
+        public GTStatusBarStarterModelView() {
+            GTMessenger.Register<GTSuccessSyncMessage>(this, LastSuccessSyncMessage);
+        }
 
         /// <summary>
         /// The empty override means setting changes leave this status bar untouched.
