@@ -158,6 +158,33 @@ public class SyncTests : IDisposable
         Assert.Equal("v2", File.ReadAllText(Path.Combine(_root, "local", "env", "software", "GARDENOR_Update.exe")));
     }
 
+    // J44: at the start the images that a sync brought as *.new / *.~tmp replace the environment's and the user's images.
+    [Fact]
+    public void NewEnvironmentAndUserImagesReplaceTheOldOnesAtTheStart()
+    {
+        var envImage = Write("env/_Images/env.png", "old");
+        Write("env/_Images/env.png.new", "new");
+        var user = GTAppUtil.GetUserName();
+        var userImage = Write($"env/userdata/{user}/{user}.jpg.~tmp", "me");
+        var rootDir = typeof(GTAppUtil).GetField("_rootDir", BindingFlags.NonPublic | BindingFlags.Static)!;
+        var appSystem = typeof(GTAppUtil).GetField("_appSystem", BindingFlags.NonPublic | BindingFlags.Static)!;
+        var (oldRoot, oldSystem) = (rootDir.GetValue(null), appSystem.GetValue(null));
+        rootDir.SetValue(null, Path.Combine(_root, "env"));
+        appSystem.SetValue(null, "env");
+        try
+        {
+            GTAppUtil.CheckNewUserOrEnvImages("");
+        }
+        finally
+        {
+            rootDir.SetValue(null, oldRoot);
+            appSystem.SetValue(null, oldSystem);
+        }
+
+        Assert.Equal(("new", false), (File.ReadAllText(envImage), File.Exists(envImage + ".new")));
+        Assert.Equal(("me", false), (File.ReadAllText(userImage[..^5]), File.Exists(userImage)));
+    }
+
     /// <summary>
     /// A Git server on localhost that asks for a Basic login and serves the bare repositories under its folder
     /// through git http-backend (CGI).

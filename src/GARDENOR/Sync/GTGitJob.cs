@@ -161,15 +161,15 @@ namespace GARDENOR.Sync
                     if (ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().CreateDesktopLink != GTCreateDesktopLinkType.Disabled)
                     {
                         GTShortcutUtil.CreateShortcut(true, Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), appDisplayName, "",
-                            destination, ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkExecutionPath,
+                            Path.Combine(destination, GTAppUtil.GetAppSystem()), ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkExecutionPath,
                             arguments: new[] { ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkArguments });
                     }
                     // Registers or removes the startup entry depending on the Autostart setting,
                     // then also places a shortcut in the Startup folder.
-                    GTShortcutUtil.SetStartup(GTAppUtil.AppName, GTAppUtil.GetExecutable(destination),
+                    GTShortcutUtil.SetStartup(GTAppUtil.AppName, GTAppUtil.GetExecutable(Path.Combine(destination, GTAppUtil.GetAppSystem())),
                         ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().Autostart);
                     var startupFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
-                    GTShortcutUtil.CreateShortcut(false, startupFolderPath, appDisplayName, "", destination,
+                    GTShortcutUtil.CreateShortcut(false, startupFolderPath, appDisplayName, "", Path.Combine(destination, GTAppUtil.GetAppSystem()),
                         ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkExecutionPath,
                         arguments: new[] { ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkArguments});
                         
