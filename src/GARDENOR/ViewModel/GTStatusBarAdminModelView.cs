@@ -7,6 +7,11 @@ namespace GARDENOR.ViewModel {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     internal class GTStatusBarAdminModelView : GTAbstractClientStatusBarViewModel {
 
+        public GTStatusBarAdminModelView() {
+            global::Shared.Messages.Impl.GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, DbLoaded);
+            global::Shared.Messages.Impl.GTMessenger.Register<global::Shared.Messages.GTSuccessSyncMessage>(this, LastSuccessSyncMessage);
+        }
+
         /// <summary>
         /// Both handlers write the same InfoMessage, so the bar shows whichever arrived last: the
         /// database path or the sync time.
