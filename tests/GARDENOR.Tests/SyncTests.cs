@@ -3,11 +3,13 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using GARDENOR.Context;
 using GARDENOR.Shared.AppStatus.Voter;
 using GARDENOR.Shared.Sync.Impl_V2;
 using GARDENOR.Sync;
 using LibGit2Sharp;
 using Shared.AppStatus;
+using Shared.Config;
 using Shared.Messages;
 using Shared.DB.DTO;
 using Shared.Messages.Impl;
@@ -204,6 +206,37 @@ public class SyncTests : IDisposable
 
         Assert.Equal(("new", false), (File.ReadAllText(envImage), File.Exists(envImage + ".new")));
         Assert.Equal(("me", false), (File.ReadAllText(userImage[..^5]), File.Exists(userImage)));
+    }
+
+    // J14: the settings menu's theme and language go to the role's own gardenor.config and are announced to the menus.
+    [Fact]
+    public void ThemeAndLanguageAreKeptPerRoleAndAnnouncedToTheMenus()
+    {
+        var fields = new[] { "_rootDir", "_appSystem", "_appData" }.Select(n => typeof(GTAppUtil).GetField(n, BindingFlags.NonPublic | BindingFlags.Static)!).ToArray();
+        var old = fields.Select(f => f.GetValue(null)).ToArray();
+        foreach (var (f, v) in fields.Zip(new object[] { Path.Combine(_root, "env"), "env", _root })) f.SetValue(null, v);
+        var changes = new List<(string, string)>();
+        var recipient = new object();
+        GTMessenger.Register<GTConfigChangeMessage>(recipient, (_, m) => changes.Add((m.Key, m.NewValue)));
+        try
+        {
+            var starter = new GTAppContext();
+            var admin = new GTAppContext();
+            admin.CmdArgs["gardenor:admin"] = "gardenor:admin";
+
+            new GTConfig(starter).Set("theme", "DarkTheme");
+            new GTConfig(admin).Set("lang", "en");
+
+            Assert.Equal([("theme", "DarkTheme"), ("lang", "en")], changes);
+            Assert.Equal(("DarkTheme", "LightTheme"), (new GTConfig(starter).Get("theme"), new GTConfig(admin).Get("theme")));
+            Assert.Equal("en", new GTConfig(admin).Get("lang"));
+            Assert.True(File.Exists(Path.Combine(_root, "GALRORA", "GENIUS_TOOLS", "GARDENOR", "env", "Configurator", "gardenor.config")));
+        }
+        finally
+        {
+            GTMessenger.UnregisterAll(recipient);
+            for (var i = 0; i < fields.Length; i++) fields[i].SetValue(null, old[i]);
+        }
     }
 
     /// <summary>

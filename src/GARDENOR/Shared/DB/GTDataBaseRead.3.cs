@@ -120,11 +120,8 @@ namespace GARDENOR.Shared.DB
             }
             else
             {
-                // The flat list excludes lastUnit itself, so the result never contains the unit
-                // passed in; with a null lastUnit the tree as stored in Globals is returned
-                // unflattened.
-                var unitList = Globals.CurrentUnits.Where(x => x.IntId != lastUnit.IntId).ToList();
-                authList = unitList;
+                // The chain from the root down to lastUnit (or on to its first usable leaf).
+                authList = GetUnitChain(lastUnit);
             }
 
             return (authList);
