@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Reflection;
 using AutoProjectApp.DApp;
+using GARDENOR.Core.DApp.Creo.ConfigTasks;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using Shared.DApp.Generic;
@@ -40,6 +41,22 @@ public class ProjectSetupTests
         Parallel.For(0, 200, _ => ids.Add(GTAutoProjectIds.GetInstance().NextId()));
 
         Assert.Equal(Enumerable.Range(1, 200).Select(i => (long)i), ids.OrderBy(i => i));
+    }
+
+    // J07: the start batch runs, from the working folder, the start batches of the standard folder, the units'
+    // folders, the project folder and the user folder, in that order, so the more specific ones run later.
+    [Fact]
+    public void StartBatchRunsTheStandardUnitProjectAndUserStartBatchesInThatOrder()
+    {
+        using var batch = new StringWriter();
+        typeof(GTCreoProcessTask).BaseType!.GetMethod("AppendBatches", BindingFlags.NonPublic | BindingFlags.Static)!
+            .Invoke(null, ["work", "log", "batlog", "prj", "std", new[] { "unit1", "unit2" }, "user", batch, "start"]);
+
+        var text = batch.ToString();
+        var at = new[] { "std", "unit1", "unit2", "prj", "user" }.Select(f => text.IndexOf($"\"{Path.Combine(f, "start*.bat")}\"")).ToList();
+        Assert.StartsWith("cd /D \"work\"", text);
+        Assert.DoesNotContain(-1, at);
+        Assert.Equal(at.Order(), at);
     }
 
     // The application definitions name their groups through the application context (WPF), so a plain one stands in.

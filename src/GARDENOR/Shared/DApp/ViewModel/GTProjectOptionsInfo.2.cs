@@ -242,7 +242,7 @@ namespace GARDENOR.Shared.DApp.ViewModel
 				return;
 
 			if (!(Newtonsoft.Json.JsonConvert.DeserializeObject(UserContext.UserCustomization.GetUserCustomization(prj.Id, prj.ProjectType, key).Value)
-				is Newtonsoft.Json.Linq.JArray array))
+				is Newtonsoft.Json.Linq.JObject array))
 				return;
 
 			DisplayName = array.Children().Values<string>().ToArray()[0];
