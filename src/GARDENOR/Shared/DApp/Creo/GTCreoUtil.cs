@@ -17,7 +17,7 @@ namespace GARDENOR.Shared.DApp.Creo
         /// </summary>
         /// <param name="appType">The current application for wich to create the customization file name</param>
         /// <param name="isAdmin">If this is a admin ui file (e.g. creo_proe_admin_customization.ui)</param>
-        public static string GenerateUiFileName(string appType, bool isAdmin = true)
+        public static string GenerateUiFileName(string appType, bool isAdmin = false)
         {
             // For example, appType "proe" gives "creo_proe_customization.ui", or
             // "creo_proe_admin_customization.ui" for the admin file.
