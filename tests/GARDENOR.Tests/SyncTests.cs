@@ -230,7 +230,7 @@ public class SyncTests : IDisposable
             Assert.Equal([("theme", "DarkTheme"), ("lang", "en")], changes);
             Assert.Equal(("DarkTheme", "LightTheme"), (new GTConfig(starter).Get("theme"), new GTConfig(admin).Get("theme")));
             Assert.Equal("en", new GTConfig(admin).Get("lang"));
-            Assert.True(File.Exists(Path.Combine(_root, "GALRORA", "GENIUS_TOOLS", "GARDENOR", "env", "Configurator", "gardenor.config")));
+            Assert.True(File.Exists(Path.Combine(_root, GTAppUtil.Galrora, GTAppUtil.GT, GTAppUtil.Gardenor, "env", "Configurator", "gardenor.config")));
         }
         finally
         {
