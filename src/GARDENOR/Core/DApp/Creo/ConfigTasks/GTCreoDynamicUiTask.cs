@@ -70,16 +70,11 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             {
                 try
                 {
-                    foreach (var dirInfo in GTAppUtil.GetCurrentUnitFolders("parametric")
-                        .Reverse().Select(unitFolder => new DirectoryInfo(unitFolder)))
+                    foreach (var unitFolder in GTAppUtil.GetCurrentUnitFolders("parametric").Reverse())
                     {
-                        SearchFolder(dirInfo, files);
+                        SearchFolder(new DirectoryInfo(unitFolder), files);
+                        SearchFolder(new DirectoryInfo(GTFileUtil.PathCombine(unitFolder, Searchmode)), files);
                     }
-
-                    // This searches the standard PDM folder a second time, so its files appear
-                    // twice in the result when units are used.
-                    SearchFolder(new DirectoryInfo(GTFileUtil.PathCombine(GTAppUtil.GetStandardFolder("parametric"), Searchmode)),
-                        files);
                 }
                 catch (Exception e)
                 {
