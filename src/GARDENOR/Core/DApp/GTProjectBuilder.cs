@@ -145,7 +145,7 @@ namespace GARDENOR.Core.DApp
             {
                 _licManagers = GTClassUtil.GetInstancesForType<IGTDAppLicManager>(typeof(IGTDAppLicManager));
             }
-            else if (!AppContext.AppStatus.Contains(GTAppStates.Admin))
+            else if (AppContext.AppStatus.Contains(GTAppStates.Worker))
             {
                 _licManagers = null;
             }
