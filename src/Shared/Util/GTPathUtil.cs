@@ -10,10 +10,11 @@ public static class GTPathUtil
     private static readonly Logger Logger = LogManager.GetLogger(typeof(GTPathUtil).ToString());
 
     /// <summary>
-    /// The folder above path, a trailing separator ignored; null above a root or for null.
+    /// The folder above path, a trailing separator ignored; null above a root. Null or empty throws, which ends
+    /// the install-root searches that walk upward until the executable is found.
     /// </summary>
     public static string GetParentDirectory(this string path) =>
-        string.IsNullOrEmpty(path) ? null : Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(path));
+        string.IsNullOrEmpty(path) ? throw new ArgumentException("No path", nameof(path)) : Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(path));
 
     /// <summary>
     /// Subfolders of path matching pattern, the path itself excluded. Folders that cannot be read

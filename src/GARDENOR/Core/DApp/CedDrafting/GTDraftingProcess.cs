@@ -79,7 +79,7 @@ namespace GARDENOR.Core.DApp.CedDrafting
                 var usersFolder = Globals.HasAdvExtLic
                     ? GTAppUtil.GetCurrentUserFolder("ced_drafting")
                     : string.Empty;
-                WriteBatchFile(false, workingDir, randomBatchFile, app.GetExecutionFile(), logFolder, projectFolder, standardFolder, unitFolders,
+                WriteBatchFile(false, workingDir, randomBatchFile, $"call \"{app.GetExecutionFile()}\"", logFolder, projectFolder, standardFolder, unitFolders,
                                usersFolder, string.Empty, "Creo Elements/Direct Drafting", false);
 
                 // Collapses empty PATH entries and trailing semicolons left by the variable
