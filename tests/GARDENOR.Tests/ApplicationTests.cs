@@ -1,5 +1,7 @@
 using System.Reflection;
+using App_AutoCad.DApp.AutoCad.Enums;
 using App_CED.DApp.CoCreate.Enum;
+using GARDENOR.Core.DApp.AutoCad;
 using GARDENOR.Core.DApp.CoCreate;
 using Shared.Enums;
 using Xunit;
@@ -28,5 +30,18 @@ public class ApplicationTests
     public void ModelingVersionsCompareByTheirFourParts(string version, long expected)
     {
         Assert.Equal(expected, new GTModelingStrategy("20.5").ConvertToComparableVersion(version));
+    }
+
+    // J22: every AutoCAD version of sut.db names the definition the project is looked up under, one the AutoCAD
+    // definition builder creates: an LT one without arguments, the others for an application id.
+    [Fact]
+    public void EveryAutoCadVersionNamesADefinitionTheBuilderCreates()
+    {
+        var named = Enum.GetValues<GTAutoCadVersion>().Where(v => v > GTAutoCadVersion.Highest).ToList();
+
+        Assert.Equal(10, named.Select(v => v.GetDefinitionAttribute()).Distinct().Count());
+        Assert.All(named, v => Assert.True(typeof(GTGenericAutoCadAppDefinition).IsAssignableFrom(v.GetDefinitionAttribute())));
+        Assert.All(named, v => Assert.NotNull(v.GetDefinitionAttribute().GetConstructor(
+            v.ToString().StartsWith("AcadLt") ? Type.EmptyTypes : [typeof(GTAutoCadAppId)])));
     }
 }

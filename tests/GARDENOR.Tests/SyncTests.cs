@@ -124,8 +124,8 @@ public class SyncTests : IDisposable
         Assert.Equal("db2", File.ReadAllText(Path.Combine(local, "env", "configuration", "database", "sut.db")));
     }
 
-    // J34 pre-start sync (ProjectSyncerOnly): of the synchers GTFileSyncer finds by IGTFileSyncher it keeps those marked
-    // IGTProjectSyncher, the configuration synchers of the applications that sync before their start.
+    // J34/J23 pre-start sync (ProjectSyncerOnly): of the synchers GTFileSyncer finds by IGTFileSyncher it keeps those marked
+    // IGTProjectSyncher, the configuration synchers of the applications (the FreeStyle "Apps" one too).
     [Fact]
     public void PreStartSyncKeepsTheConfigurationSynchersOfTheCadApplications()
     {
@@ -141,7 +141,7 @@ public class SyncTests : IDisposable
 
         var kept = types.Where(t => typeof(IGTFileSyncher).IsAssignableFrom(t) && !t.IsAbstract && t.GetInterfaces().Contains(typeof(IGTProjectSyncher)));
 
-        Assert.Equal(["GTCedConfigurationSyncher`2", "GTInventorConfigurationSyncher`2", "GTSolidWorksConfigurationSyncher`2"], kept.Select(t => t.Name).Order());
+        Assert.Equal(["GTCedConfigurationSyncher`2", "GTFreestyleConfigurationSyncher`2", "GTInventorConfigurationSyncher`2", "GTSolidWorksConfigurationSyncher`2"], kept.Select(t => t.Name).Order());
     }
 
     // J35: a newer GARDENOR.exe that the running program holds is written beside it as GARDENOR_Update.exe, which the

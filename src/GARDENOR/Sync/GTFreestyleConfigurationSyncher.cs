@@ -5,7 +5,7 @@ using GARDENOR.Sync;
 
 namespace GARDENOR.Sync;
 
-internal class GTFreestyleConfigurationSyncher<Sh, Th> : GTAbstractFreestyleSyncher<Sh, Th>
+internal class GTFreestyleConfigurationSyncher<Sh, Th> : GTAbstractFreestyleSyncher<Sh, Th>, IGTProjectSyncher
     where Sh : IGTSyncFileReadHandler
     where Th : IGTSyncFileWriteHandler
 {
