@@ -126,7 +126,7 @@ public partial class GTNamedUserGrid : UserControl
             _model?.FetchNamedUserGroupsEntries(_groupId);
             if (!_isEditable)
             {
-                Tag = _model?.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+                Visibility = _model?.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
             }
         });
     }

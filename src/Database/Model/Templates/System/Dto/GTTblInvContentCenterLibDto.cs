@@ -24,6 +24,20 @@ namespace Database.Model.Templates.System.Dto
         private string _libFile;
         private GTSimpleCommand _textBoxButtonCmdWithParameter;
 
+        public GTTblInvContentCenterLibDto()
+        {
+        }
+
+        /// <summary>
+        /// The blank row of a library list (see GTInvLibEntryViewModel); the type is always ContentCenter.
+        /// </summary>
+        public GTTblInvContentCenterLibDto(string name, GTUsageType usageType, long usageId, GTInvLibType libType)
+        {
+            LibFile = name;
+            UsageType = usageType;
+            UsageId = usageId;
+        }
+
         public string AttachName { get; set; }
 
         public string DisplayName => LibFile;

@@ -16,6 +16,21 @@ namespace Database.Model.Templates.System.Dto;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public class GTTblInvProjectPathLibDto : GTBindableBaseNoValidation, IGTInvLibDto, ICloneable
 {
+    public GTTblInvProjectPathLibDto()
+    {
+    }
+
+    /// <summary>
+    /// The blank row of a library list (see GTInvLibEntryViewModel).
+    /// </summary>
+    public GTTblInvProjectPathLibDto(string name, GTUsageType usageType, long usageId, GTInvLibType libType)
+    {
+        LibPath = name;
+        UsageType = usageType;
+        UsageId = usageId;
+        PathType = libType;
+    }
+
 	#region Properties
 
 	public string DisplayName => LibPath;

@@ -23,6 +23,21 @@ namespace Database.Model.Templates.System.Dto
 
         #endregion Members
 
+        public GTTblInvProteinLibDto()
+        {
+        }
+
+        /// <summary>
+        /// The blank row of a library list (see GTInvLibEntryViewModel).
+        /// </summary>
+        public GTTblInvProteinLibDto(string name, GTUsageType usageType, long usageId, GTInvLibType libType)
+        {
+            LibPath = name;
+            UsageType = usageType;
+            UsageId = usageId;
+            ProteinLibType = libType;
+        }
+
         #region Properties
 
         #region Active
