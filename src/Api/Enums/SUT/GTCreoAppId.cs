@@ -14,7 +14,7 @@ namespace Api.Enums.SUT
 		[GTDisplayName("Creo Parametric")]
 		[GTApplicationType("parametric")]
 		[GTExec("parametric.exe")]
-		[GTValidReleases("Creo2, Creo3, Creo4, Creo5, Creo6, Creo7, Creo8, Creo9, Creo10, Creo10Plus, Creo11")]
+		[GTValidReleases("Creo2, Creo3, Creo4, Creo5, Creo6, Creo7, Creo8, Creo9, Creo10, Creo10Plus, Creo11, Creo12")]
 		Parametric = 0,
 	}
 }
