@@ -113,17 +113,17 @@ namespace App_CED.DApp.CoCreate.ConfigTasks.impl
                 // under the elements_direct apps folder.
                 if (prj.Prj.SiteDir.IsEmpty())
                 {
-                    // Rootedness is tested on the resolved setting, but the path stored is the
-                    // unresolved one.
+                    // Rootedness is tested on the resolved setting, and the path stored is the
+                    // resolved one.
                     var corpPath = (!prj.Prj.CorpDir.IsEmpty() && System.IO.Path.IsPathRooted(app.ResolveSetting(prj.Prj.CorpDir)))
-                                   ? prj.Prj.CorpDir
+                                   ? app.ResolveSetting(prj.Prj.CorpDir)
                                    : GTFileUtil.PathCombine(GTAppUtil.GetAppsFolder("elements_direct"), prj.Prj.CorpDir ?? "");
                     _plotdefSourcePath = prj.Prj.CorpDir.IsEmpty() ? string.Empty : GTFileUtil.PathCombine(corpPath, PowerXStyles, Plotdefs);
                 }
                 else
                 {
                     var sitePath = System.IO.Path.IsPathRooted(app.ResolveSetting(prj.Prj.SiteDir))
-                                   ? prj.Prj.SiteDir
+                                   ? app.ResolveSetting(prj.Prj.SiteDir)
                                    : GTFileUtil.PathCombine(GTAppUtil.GetAppsFolder("elements_direct"), prj.Prj.SiteDir);
                     _plotdefSourcePath = GTFileUtil.PathCombine(sitePath, PowerXStyles, Plotdefs);
                 }
