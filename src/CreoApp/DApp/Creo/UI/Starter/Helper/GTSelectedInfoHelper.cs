@@ -6,8 +6,8 @@ using Shared.DApp.Generic;
 namespace CreoApp.DApp.Creo.UI.Starter.Helper
 {
    /// <summary>
-   /// Maps projects to integer values; the serialization constructor reads no state from the
-   /// stream.
+   /// Maps projects to integer values; the serialization constructor hands the stream state to the
+   /// base dictionary.
    /// </summary>
    [Serializable]
    public class GTSelectedInfoHelper : Dictionary<IGTGenericProject,int>
@@ -21,6 +21,7 @@ namespace CreoApp.DApp.Creo.UI.Starter.Helper
       /// Needed for binary deserialization of a type marked Serializable.
       /// </summary>
       protected GTSelectedInfoHelper(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+         : base(info, context)
       {
       }
    }
