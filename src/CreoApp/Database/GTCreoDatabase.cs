@@ -219,8 +219,8 @@ namespace CreoApp.Database
 
         public GTCreoProjectDto DeleteProjectByName(string projectName)
         {
-            // Matches with Equals on the whole project object, not on a name field.
-            var project = _creoProjectDto.First(x => x.Equals(projectName));
+            // Matches on TxtProjectName, the field CheckProjectName uses.
+            var project = _creoProjectDto.First(x => x.TxtProjectName == projectName);
             var dbProject = MapTo<GTCreoProjectDto, GTTblProject>(project);
 
             SutDbContext.Db.Delete(dbProject);
