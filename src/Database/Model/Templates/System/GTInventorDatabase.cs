@@ -74,6 +74,7 @@ namespace Database.Model.Templates.System {
                                                               ParamValue  = gTblSwxProjectEnvAddDto.TxtParamValue,
                                                             });
       }
+      SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
     }
 
     public override ITelmeRaEnvs CreateNewSysEnv() => new GTTblInvSystemEnv().AsInterface();
@@ -141,20 +142,24 @@ namespace Database.Model.Templates.System {
       foreach (var gTblInvProteinLibDto in SutDbContext.Db.GetCache<GTTblInvProteinLibDto>().Where(x => x.UsageId == id && x.UsageType == GTUsageType.Project)) {
         SutDbContext.Db.Delete(gTblInvProteinLibDto.MapTo<GTTblInvProteinLibDto, GTTblInvProteinLib>());
       }
+      SutDbContext.Db.ResetCache<GTTblInvProteinLibDto>(typeof(GTTblInvProteinLibDto));
 
       foreach (var gTblInvProjectPathLibDto in SutDbContext.Db.GetCache<GTTblInvProjectPathLibDto>().Where(x => x.UsageId == id && x.UsageType == GTUsageType.Project)) {
         SutDbContext.Db.Delete(gTblInvProjectPathLibDto.MapTo<GTTblInvProjectPathLibDto, GTTblInvProjectPathLib>());
       }
+      SutDbContext.Db.ResetCache<GTTblInvProjectPathLibDto>(typeof(GTTblInvProjectPathLibDto));
 
       foreach (var gTblInvContentCenterLibDto in SutDbContext.Db.GetCache<GTTblInvContentCenterLibDto>().Where(x => x.UsageId == id && (x.UsageType == GTUsageType.Project))) {
         SutDbContext.Db.Delete(gTblInvContentCenterLibDto.MapTo<GTTblInvContentCenterLibDto, GTTblInvContentCenterLib>());
       }
+      SutDbContext.Db.ResetCache<GTTblInvContentCenterLibDto>(typeof(GTTblInvContentCenterLibDto));
     }
 
     public IGTInvProject DeleteProjectById(long id) {
       // First throws when the Id is not in the project list cached at construction.
       var element = this._invProjectDto.First(x => x.ProjectId == id);
       SutDbContext.Db.Delete(element);
+      this._invProjectDto.Remove(element);
       this.DeletePrjLibEntries(id);
       return element;
     }
