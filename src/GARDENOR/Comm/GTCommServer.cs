@@ -19,7 +19,7 @@ public sealed class GTCommServer
     /// </summary>
     public GTCommServer(CancellationToken token)
     {
-        _server = new Thread(StartServer);
+        _server = new Thread(StartServer) { IsBackground = true };
         _server.Start();
         _token = token;
 
