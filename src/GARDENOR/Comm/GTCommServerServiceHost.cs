@@ -27,8 +27,7 @@ public sealed class GTCommServerServiceHost : IHostedService
         {
             //cancel all workers
             Logger.Debug("Cancel all Workers");
-            // The source is cancelled, but the server was given the start token, so its loops may
-            // not see this.
+            // The source is cancelled; the server was given its token, so its loops see this.
             await _cts.CancelAsync();
         }
         finally
@@ -44,7 +43,7 @@ public sealed class GTCommServerServiceHost : IHostedService
         try
         {
             // The constructor already starts the pipe thread, separate from the task below.
-            var worker1 = new GTCommServer(cancellationToken);
+            var worker1 = new GTCommServer(_cts.Token);
 
             var task1 = Task.Run(async () =>
                                     {
