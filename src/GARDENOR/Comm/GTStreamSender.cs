@@ -23,7 +23,13 @@ namespace GARDENOR.Comm
             length = _ioStream.ReadByte() * 256;
             length += _ioStream.ReadByte();
             byte[] inBuffer = new byte[length];
-            _ioStream.Read(inBuffer, 0, length);
+            int offset = 0;
+            while (offset < length)
+            {
+                int read = _ioStream.Read(inBuffer, offset, length - offset);
+                if (read <= 0) break;
+                offset += read;
+            }
             using var memoryStream = new MemoryStream(inBuffer);
             var readObject =
                 JsonConvert.DeserializeObject<GTRemoteMessage>(Encoding.Unicode.GetString(inBuffer));
