@@ -80,11 +80,11 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
       }
       catch
       {
-        // One retry after a failure; an exception from the retry is swallowed, although the retry
-        // can itself retry again, so repeated failures recurse.
+        // One retry after a failure; an exception from the retry is swallowed.
         try
         {
-          this.SendDatabaseSelected();
+          Thread.Sleep(300);
+          GTMessenger.Send<GTLoadProjectsMessage>();
         }
         catch
         {
