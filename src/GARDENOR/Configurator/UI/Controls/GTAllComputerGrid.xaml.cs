@@ -33,7 +33,7 @@ public partial class GTAllComputerGrid : UserControl
     {
         // Takes the first entry whose Id is 0 as the new-computer template; if there is none, no
         // flyout opens.
-        var entry = (ComputerList?.ItemsSource as GTComputerGroupEntryViewModel)?.First(x => x.Id == 0);
+        var entry = (ComputerList?.ItemsSource as GTComputerGroupEntryViewModel)?.FirstOrDefault(x => x.Id == 0);
         if (entry == null) return;
         GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, new GTEditComputerFlyOut(entry)));
     }
