@@ -44,7 +44,7 @@ public partial class GTPrjEnvSettingsControl
     /// A language change rebuilds the labels, keeping the current label count rather than the view
     /// model count.
     /// </summary>
-    private void AddLabels(object recipient, GTLangChangedMessage message) => this.AddLabels(null!, new GTEnvsettingsCount(this.LabelDock.Children.Count));
+    private void AddLabels(object recipient, GTLangChangedMessage message) => this.AddLabels(null!, new GTEnvsettingsCount(this.LabelDock.Children.Count + 1));
 
     private void AddLabels(object? sender, NotifyCollectionChangedEventArgs e) => this.AddLabels();
 
