@@ -288,7 +288,7 @@ namespace GARDENOR.Configurator.UI
 
             // Only the children of the first root node are searched; an empty model or root
             // without children leaves the tree unchanged.
-            if (!(_treeControl.Tree.ItemsSource is GTPrjTreeViewModel model) || model[0]?.Children == null)
+            if (!(_treeControl.Tree.ItemsSource is GTPrjTreeViewModel model) || model.Count == 0 || model[0]?.Children == null)
             {
                 return;
             }
@@ -303,7 +303,7 @@ namespace GARDENOR.Configurator.UI
                 return;
             }
 
-            if (!(_treeControl.Tree.ItemsSource is GTPrjTreeViewModel model) || model[0]?.Children == null)
+            if (!(_treeControl.Tree.ItemsSource is GTPrjTreeViewModel model) || model.Count == 0 || model[0]?.Children == null)
             {
                 return;
             }
@@ -318,7 +318,7 @@ namespace GARDENOR.Configurator.UI
                 return;
             }
 
-            if (!(_treeControl.Tree.ItemsSource is GTPrjTreeViewModel model) || model[0]?.Children == null)
+            if (!(_treeControl.Tree.ItemsSource is GTPrjTreeViewModel model) || model.Count == 0 || model[0]?.Children == null)
             {
                 return;
             }
