@@ -38,8 +38,8 @@ namespace GARDENOR.Configurator.UI
     public partial class GTProjectUi : GTGenericBrowserPage
     {
         /// <summary>
-        /// The project whose config area is shown; cleared only indirectly, and used by copy and
-        /// delete without a null check.
+        /// The project whose config area is shown; cleared only indirectly, and copy and delete
+        /// do nothing while it is null.
         /// </summary>
         private IGTGenericProject _currentSelectedProject;
 
@@ -123,6 +123,9 @@ namespace GARDENOR.Configurator.UI
         {
             var creator = GtGroups.SelectedItem as GTProjectGroup;
 
+            if (_currentSelectedProject == null)
+                return;
+
             // The database is chosen by the runtime project type; anything not matched above falls
             // through to the free-style store. With no group selected the copy is null.
             var copy = _currentSelectedProject switch
@@ -153,6 +156,9 @@ namespace GARDENOR.Configurator.UI
 
         private void DeleteProjectAction(object sender, RoutedEventArgs e)
         {
+            if (_currentSelectedProject == null)
+                return;
+
             // The dialog is asynchronous; the callback reads _currentSelectedProject when the user
             // answers, not when the button was pressed.
             GTMessenger.Send(new GTAskUserMessage("Delete_Project", "Delete_Project_Permanent", null, _currentSelectedProject.DisplayName,
