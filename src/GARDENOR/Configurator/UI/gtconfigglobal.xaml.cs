@@ -221,7 +221,7 @@ namespace GARDENOR.Configurator.UI
             // The environment id is always looked up again from the selected node's UnitId and
             // UnitType. This replaces any value set on _envId earlier. First throws when no group
             // matches, and UnitUsage_OnSelectedItemChanged catches that.
-            _envId = new GTConfigGroupsViewModel().First(x => x.Id == _selectedItem?.UnitId && x.AccessGroupType == _selectedItem?.UnitType).SystemEnvId;
+            _envId = new GTConfigGroupsViewModel().First(x => (x.Id == _selectedItem?.UnitId || (_selectedItem?.UnitType != GTAccessGroupType.Standard && x.Id == -_selectedItem?.UnitId)) && x.AccessGroupType == _selectedItem?.UnitType).SystemEnvId;
             var groups = new GTConfigGroupsViewModel();
             // _configGroup becomes the first group that uses this environment. If several groups
             // share one SystemEnvId, the first one in the view model wins.
