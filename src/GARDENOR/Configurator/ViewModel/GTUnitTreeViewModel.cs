@@ -186,7 +186,10 @@ namespace GARDENOR.Configurator.ViewModel
     {
       // Check if itemToRemove is in the root level
       if (Contains(itemToRemove))
+      {
+        Remove(itemToRemove);
         return;
+      }
 
       // Search for itemToRemove's parent
       foreach (var item in Items)
