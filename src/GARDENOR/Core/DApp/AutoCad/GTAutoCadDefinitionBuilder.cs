@@ -15,11 +15,12 @@ internal class GTAutoCadDefinitionBuilder : GTAutoProjectDefinitionBuilder
     {
         var values = Enum.GetValues(typeof(GTAutoCadAppId));
         var list = new List<IGTAppDefinition>();
+        var setOnlyProduct = new List<Type>();
         var autoCadDefs = GTClassUtil.GetClassesOfType(typeof(GTGenericAutoCadAppDefinition)).ToList();
         foreach (GTAutoCadAppId value in values)
         {
             if (value != GTAutoCadAppId.AutoCadLt)
-                CreateAndAddToList(list, autoCadDefs, value);
+                CreateAndAddToList(list, autoCadDefs, value, setOnlyProduct);
         }
 
         return list;
@@ -28,11 +29,10 @@ internal class GTAutoCadDefinitionBuilder : GTAutoProjectDefinitionBuilder
 
     /// <summary>
     /// Each definition type is first tried with the app id constructor; a type without one throws
-    /// and is then built parameterless, at most once per call.
+    /// and is then built parameterless, at most once per build.
     /// </summary>
-    private static void CreateAndAddToList(List<IGTAppDefinition> list, IEnumerable<Type> autoCadDefs, GTAutoCadAppId v)
+    private static void CreateAndAddToList(List<IGTAppDefinition> list, IEnumerable<Type> autoCadDefs, GTAutoCadAppId v, List<Type> setOnlyProduct)
     {
-        var setOnlyProduct = new List<Type>();
         foreach (var type in autoCadDefs)
         {
             try
@@ -44,7 +44,7 @@ internal class GTAutoCadDefinitionBuilder : GTAutoProjectDefinitionBuilder
             }
             catch
             {
-                // Guards against adding the same parameterless definition twice within one call.
+                // Guards against adding the same parameterless definition twice within one build.
                 if (!setOnlyProduct.Contains(type))
                 {
                     var created = (IGTAutoCadDefinition)Activator.CreateInstance(type)!;
