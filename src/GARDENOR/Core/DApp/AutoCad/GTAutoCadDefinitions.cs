@@ -20,17 +20,17 @@ public class GTAutoCad2025Definition : GTGenericAutoCadAppDefinition
 
 
     /// <summary>
-    /// Equality is by type alone, so two instances with different app ids compare equal while their
-    /// hash codes can differ.
+    /// Equality is by type and app id, so two instances with different app ids compare unequal and
+    /// equal instances share a hash code.
     /// </summary>
     public override bool Equals(object? obj)
     {
-        return obj is GTAutoCad2025Definition;
+        return obj is GTAutoCad2025Definition other && AppId.Equals(other.AppId);
     }
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(AppId, Strategy);
+        return HashCode.Combine(AppId);
     }
 }
 
