@@ -34,9 +34,9 @@ namespace GARDENOR.Core.DApp.CedDrafting
 
 					if (key == null)
 					{
-						// Stops at the first location without the key, so the WOW6432Node key is
-						// never read when the first key is missing.
-						break;
+						// Skips a location without the key, so the WOW6432Node key is
+						// still read when the first key is missing.
+						continue;
 					}
 
 					var path = key.GetValue("Path").ToString();
