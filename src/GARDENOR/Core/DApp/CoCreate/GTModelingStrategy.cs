@@ -19,9 +19,9 @@ public class GTModelingStrategy:GTAbstractCoCreateStrategy<GTAbstractModelingApp
             try
             {
                 var baseKey = GTRegistryReaderUtil.ReadLocalMachine($@"{loc}{RegVersion}");
-                // This ends the whole loop, so when the native key is missing the WOW6432Node view
-                // is never tried.
-                if (baseKey == null) break;
+                // This skips only this location, so when the native key is missing the WOW6432Node view
+                // is still tried.
+                if (baseKey == null) continue;
                 // CurrentVersion names the sibling key that holds the real install values; a
                 // missing value throws here and the catch drops this location.
                 var currentVersion = baseKey.GetValue("CurrentVersion").ToString();
