@@ -68,11 +68,11 @@ namespace GARDENOR.Core.DApp.CoCreate.License
                 return;
             });
             t.Start();
-            // Join returns false if the ping thread outlives two seconds, so Reachable means only
-            // that the check finished in time, not that the host answered; a late thread is left
-            // running and can still write ret afterwards.
-            Reachable = t.Join(2000);
-            return ret;
+            // Join returns false if the ping thread outlives two seconds; its late result is then
+            // ignored, and Reachable is true only when the host answered in time.
+            long result = t.Join(2000) ? ret : -1;
+            Reachable = result >= 0;
+            return result;
         }
     }
 }
