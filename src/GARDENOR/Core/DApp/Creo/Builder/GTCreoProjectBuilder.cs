@@ -120,6 +120,10 @@ namespace GARDENOR.Core.DApp.Creo.Builder
                 tmp.SortPos = (int)(custom.CustomProjectId - 1000000);
 
                 var prj = DoCreateOne(tmp);
+                if (prj == null)
+                {
+                    continue;
+                }
                 // Links the custom copy to the application name of its base project.
                 prj.BasePrjName = p.TxtApplProiName;
 
