@@ -74,7 +74,7 @@ internal class GTCreo11ConfigSupAppenderTask : GTCreoConfigSupAppenderTask {
                             .EnabledConfig ?? false
                             ? groups[2].Value
                             : groups[3].Value;
-                    result = result.Replace(oldValue, newValue);
+                    if (matches.Success) result = result.Replace(oldValue, newValue);
                 }
 
                 // Mapkey lines are held back from the config output whenever ExtractMapkeysSup is
