@@ -218,9 +218,9 @@ internal class GTCreoInstallTask : GTGenericCreoTask
                 return;
             }
 
-            adminP.StartInfo.Arguments = "-NoProfile -ExecutionPolicy remotesigned -File " +
+            adminP.StartInfo.Arguments = "-NoProfile -ExecutionPolicy remotesigned -File \"" +
                                          _doInstallCreoScript +
-                                         " -Verb RunAs";
+                                         "\" -Verb RunAs";
             adminP.StartInfo.RedirectStandardError = true;
             SetAdminCredentials(adminP, prj, out ssPwd);
 
