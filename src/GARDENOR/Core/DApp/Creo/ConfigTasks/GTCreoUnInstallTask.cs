@@ -41,7 +41,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             }
             var process = new Process();
             process.StartInfo.FileName = GTFileUtil.PathCombine(process.StartInfo.EnvironmentVariables["WINDIR"], "System32", "WindowsPowerShell", "v1.0", "powershell.exe");
-            process.StartInfo.Arguments = @"-NoProfile -ExecutionPolicy remotesigned -File " + scriptFile + " -Verb RunAs";
+            process.StartInfo.Arguments = "-NoProfile -ExecutionPolicy remotesigned -File \"" + scriptFile + "\" -Verb RunAs";
             // The script gets the parent of the common files location of the installed app.
             process.StartInfo.EnvironmentVariables["CREO_SWR_DIR"] = Directory.GetParent(app.AppDefinition.CommonFilesLocation).ToString();
             var secPassword = new SecureString();
@@ -55,6 +55,12 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             try
             {
                 process.Start();
+                if (process.StartInfo.RedirectStandardError)
+                {
+                    string errOutput = process.StandardError.ReadToEnd();
+                    if (!string.IsNullOrEmpty(errOutput))
+                        Logger.Error(errOutput);
+                }
                 process.WaitForExit(); 
             }
             catch (Exception ex)
