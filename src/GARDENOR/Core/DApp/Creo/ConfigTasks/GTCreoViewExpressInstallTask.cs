@@ -80,7 +80,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             // WINDIR is read from the child process environment block, which starts as a copy of
             // the current process environment.
             process.StartInfo.FileName = GTFileUtil.PathCombine(process.StartInfo.EnvironmentVariables["WINDIR"], "System32", "WindowsPowerShell", "v1.0", "powershell.exe");
-            process.StartInfo.Arguments = @"-NoProfile -ExecutionPolicy remotesigned -File " + scriptFile + " -Verb RunAs";
+            process.StartInfo.Arguments = @"-NoProfile -ExecutionPolicy remotesigned -File """ + scriptFile + @""" -Verb RunAs";
 
             // With an admin user name set, the script runs under that account; an empty name runs
             // it as the current user.
@@ -93,6 +93,9 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                     GTCryptor.SetInfos(process, secPassword, prj.SysEnv.AdminUserName, prj.SysEnv.AdminPassword, prj.SysEnv.AdminPwdOrgId);
                     process.StartInfo.RedirectStandardError = true;
                     process.Start();
+                    string errorOutput = process.StandardError.ReadToEnd();
+                    if (!string.IsNullOrEmpty(errorOutput))
+                        Logger.Error("{0}", errorOutput);
                     // Blocks until the script ends; its exit code is not checked, so the finish
                     // message is logged either way.
                     process.WaitForExit();
