@@ -80,7 +80,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                 Logger.Error("Invalid signature of {0}", scriptFile);
                 return;
             }
-            process.StartInfo.Arguments = @"-NoProfile -ExecutionPolicy remotesigned -File " + scriptFile + " -Verb RunAs";
+            process.StartInfo.Arguments = @"-NoProfile -ExecutionPolicy remotesigned -File """ + scriptFile + @""" -Verb RunAs";
             // With an admin user name set, the script runs under that account; an empty name runs
             // it as the current user.
             if (!prj.SysEnv.AdminUserName.IsEmpty())
@@ -90,6 +90,9 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                     GTCryptor.SetInfos(process, secPassword, prj.SysEnv.AdminUserName, prj.SysEnv.AdminPassword, prj.SysEnv.AdminPwdOrgId);
                     process.StartInfo.RedirectStandardError = true;
                     process.Start();
+                    string errorOutput = process.StandardError.ReadToEnd();
+                    if (!errorOutput.IsEmpty())
+                        Logger.Error("{0}", errorOutput);
                     // Blocks until the script ends; its exit code is not checked, so the finish
                     // message is logged either way.
                     process.WaitForExit();
