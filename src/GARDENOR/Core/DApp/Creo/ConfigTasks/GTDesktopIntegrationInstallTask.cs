@@ -99,7 +99,12 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
 
         process.StartInfo.RedirectStandardError = true;
         process.Start();
+        var errorOutput = process.StandardError.ReadToEnd();
         process.WaitForExit();
+        if (!string.IsNullOrEmpty(errorOutput))
+        {
+          Logger.Error("{0}", errorOutput);
+        }
       }
       else
       {
