@@ -84,7 +84,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             // Unlike the other install tasks, the definition folder, destination and license
             // source go to the script as command-line arguments, and the definition folder is
             // named "Mathcad" plus the main version.
-            process.StartInfo.Arguments = $@"-NoProfile -ExecutionPolicy remotesigned -File {scriptFile} -progressbar -Verb RunAs " + 
+            process.StartInfo.Arguments = $@"-NoProfile -ExecutionPolicy remotesigned -File ""{scriptFile}"" -progressbar -Verb RunAs " + 
                 $"\"{(GTFileUtil.PathCombine(GTAppUtil.GetInstallFolder("parametric"), "definition", prj.SysEnv.XmlFiles, $"Mathcad{mainVersion}"))}\" -destination \"{prj.SysEnv.InstallTargetFolder}\" -licensesource {creoLicPath}";
 
             // With an admin user name set, the script runs under that account; an empty name runs
@@ -95,7 +95,9 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                 {
                     GTCryptor.SetInfos(process, secPassword, prj.SysEnv.AdminUserName, prj.SysEnv.AdminPassword, prj.SysEnv.AdminPwdOrgId);
                     process.StartInfo.RedirectStandardError = true;
+                    process.ErrorDataReceived += (sender, e) => { if (e.Data != null) Logger.Error("{0}", e.Data); };
                     process.Start();
+                    process.BeginErrorReadLine();
                     // Blocks until the script ends; its exit code is not checked, so the finish
                     // message is logged either way.
                     process.WaitForExit();
