@@ -123,15 +123,16 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
         Logger.Info("Writing db File {0}", wfFile);
         var engine = new VelocityEngine();
         engine.Init();
-        // The file is opened for writing before the template resource is read, so a missing
-        // resource leaves an empty file and is only logged.
-        using (TextWriter writer = new StreamWriter(wfFile))
+        // The template is rendered in memory before the file is written, so a missing resource
+        // leaves the file as it was and is only logged.
+        using (TextWriter writer = new StringWriter())
         {
           var appDef = app.GetAppDefinition() as GTGenericCreoAppDefinition;
           using (TextReader streamReader = new StreamReader(typeof(App).Assembly.GetManifestResourceStream(appDef.GetWtTemplate()) ?? throw new InvalidOperationException()))
           {
             engine.Evaluate(context, writer, null, streamReader);
           }
+          File.WriteAllText(wfFile, writer.ToString());
         }
       }
       catch (Exception e)
