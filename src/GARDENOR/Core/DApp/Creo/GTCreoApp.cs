@@ -77,7 +77,7 @@ namespace GARDENOR.Core.DApp.Creo
             // handler always runs before the config writers.
             _workingLogic = new Queue<GTGenericCreoTask>();
             NeedsInstall = SetInstallLogic(appDefinition, prjDto, envs);
-            if (NeedsInstall)
+            if (NeedsInstall || appDefinition == null)
             {
                 return;
             }
@@ -339,6 +339,10 @@ namespace GARDENOR.Core.DApp.Creo
                     replacement = value2;
                     firstPerc = -1;
                 }
+                if (replacement == noVariable)
+                {
+                    continue;
+                }
                 // Prevents weird recursion errors
                 if (replacement.Contains(noVariable, StringComparison.OrdinalIgnoreCase))
                 {
@@ -514,6 +518,10 @@ namespace GARDENOR.Core.DApp.Creo
             var low = p.LowestShipCode.IsEmpty() ? long.MinValue : def.Strategy.ConvertToComparableVersion(p.LowestShipCode);
             var res = "";
             var curSetupfolder = GTFileUtil.IsFullPath(envs.SetupFolder) ? envs.SetupFolder : CalculateSetupFolder(envs);
+            if (curSetupfolder.IsEmpty())
+            {
+                return res;
+            }
             var setups = Directory.GetDirectories(curSetupfolder);
             foreach (var c in setups)
             {
@@ -580,7 +588,7 @@ namespace GARDENOR.Core.DApp.Creo
             }
             Setup = SearchInstallMedia(a, p, envs);
             // When no fitting media is found, no install task is queued and the normal start logic
-            // is built instead.
+            // is built instead when a definition exists.
             if (Setup.IsEmpty())
             {
                 return false;
