@@ -21,11 +21,11 @@ namespace GARDENOR.Core.DApp.Creo
                 return 0;
             }
 
-            // The weights overlap: any part above 9, or a fourth part above 9, carries into the
-            // next position. The int products overflow once the first part exceeds 21.
-            long mapped = int.Parse(parts[0]) * 100000000 + int.Parse(parts[1]) * 10000000 + int.Parse(parts[2]) * 1000000;
+            // Each of the four parts gets three decimal digits and the build suffix five, so parts
+            // up to 999 stay in their own position; the arithmetic is done in long.
+            long mapped = ((int.Parse(parts[0]) * 1000L + int.Parse(parts[1])) * 1000L + int.Parse(parts[2])) * 1000L;
             var parts2 = parts[3].Split('_');
-            mapped += int.Parse(parts2[0]) * 100000;
+            mapped = (mapped + int.Parse(parts2[0])) * 100000L;
             return parts2.Length == 2 ? mapped + int.Parse(parts2[1]) : mapped;
         }
 
