@@ -374,8 +374,11 @@ namespace GARDENOR.Core.DApp.Inventor
                     GTProjectLogger.GetInstance().AddMessage(prj.Prj.ProjectId, GTProjectType.Inventor,
                         new[] { "ERROR: " + e.ErrorObject.Error });
                 }
-                catch
+                catch (System.Exception ex)
                 {
+                    Logger.Debug(ex);
+                    GTProjectLogger.GetInstance().AddMessage(prj.Prj.ProjectId, GTProjectType.Inventor,
+                        new[] { "ERROR: " + ex.Message });
                 }
             });
         }
@@ -475,11 +478,15 @@ namespace GARDENOR.Core.DApp.Inventor
                 prj.Model.SelectableChooseKeysBeforeSync =
                     new ObservableCollection<GARDENOR.Shared.DApp.ViewModel.GTProjectOptionsInfo>(prj.Model.SelectableChooseKeys);
 
-                // OnValidate posts its work to the UI dispatcher and returns; the fixed 3 second
-                // pause gives that revalidation time to run before DoBeforeStart reads the
+                // OnValidate posts its work to the UI dispatcher and returns; a second item posted
+                // after it signals once that revalidation has run, before DoBeforeStart reads the
                 // refreshed models.
                 OnValidate(prj);
-                Thread.Sleep(3000);
+                using (var validated = new ManualResetEventSlim(false))
+                {
+                    GTDispatcherHelper.CheckBeginInvokeOnUI(() => validated.Set());
+                    validated.Wait();
+                }
                 DoBeforeStart(prj);
                 Logger.Info("Finished sync project before start");
             }
