@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -319,7 +320,7 @@ namespace GARDENOR.Core.DApp.SolidWorks.ConfigTasks
                             }
                         }
                         if (projectOptions?.HasChooseKeys == true &&
-                            outputFile.Contains("gardenor_choose"))
+                            Regex.IsMatch(outputFile, pattern))
                         {
                             // Only the first gardenor_choose token in a line is resolved. Group 1
                             // is the key, group 2 the value used when the key is enabled, group 3
@@ -379,7 +380,7 @@ namespace GARDENOR.Core.DApp.SolidWorks.ConfigTasks
             catch (DecoderFallbackException)
             {
                 //Not UTF8, we asume its Ansi
-                return Encoding.Default;
+                return CodePagesEncodingProvider.Instance.GetEncoding(CultureInfo.CurrentCulture.TextInfo.ANSICodePage) ?? Encoding.Default;
             }
         }
 
