@@ -119,7 +119,8 @@ namespace GARDENOR.Core.DApp.SolidWorks
                     HasWarnings = false;
                     ErrorObject = prj.ErrorObject;
                 }
-                else if (prj.ErrorObject?.ErrorNumber == "8")
+                else if (prj.ErrorObject?.ErrorNumber == "8" &&
+                         !(lic.FreeLicCount < 1 && prj.SysEnv.StandardSystemEnvs.DisplayWarnings == GTYesNo.Yes))
 
                 {
                     prj.ErrorObject = null;
