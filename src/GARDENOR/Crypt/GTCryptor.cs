@@ -145,7 +145,8 @@ namespace GARDENOR.Crypt
             }
             
             File.WriteAllLines(binaryFile, linesWithoutItems.Append(id + Convert.ToHexString("__geniustools__"u8.ToArray()) + MixedKey(n) + Convert.ToHexString("__galrora__"u8.ToArray()) + MixedKey(k) + Convert.ToHexString("__solutions__"u8.ToArray()) + Convert.ToHexString(BitConverter.GetBytes(date.ToBinary()))));
-            FindInfosInFile(out nonce, out key, date, id);
+            nonce = UnMixedKey(MixedKey(n));
+            key = UnMixedKey(MixedKey(k));
         }
 
         private static string MixedKey(byte[] k) {
