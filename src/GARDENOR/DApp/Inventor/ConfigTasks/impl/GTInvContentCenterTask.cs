@@ -60,10 +60,10 @@ public class GTInvContentCenterTask : GTGenericInventorTask
         {
             Logger.Info("Copy Content Center data enabled.");
 
-            // A rooted DataDir is used as is; an empty or relative one is combined under the app's
-            // inventor data folder.
+            // A DataDir that resolves to a rooted path is used resolved; an empty or relative one
+            // is combined under the app's inventor data folder.
             var basePath = !prj.Prj.DataDir.IsEmpty() && Path.IsPathRooted(app.ResolveSetting(prj.Prj.DataDir))
-                ? prj.Prj.DataDir
+                ? app.ResolveSetting(prj.Prj.DataDir)
                 : GTFileUtil.PathCombine(GTAppUtil.GetDataFolder("inventor"), prj.Prj.DataDir ?? "");
 
             var versionDir = prj.Prj.Version.GetDisplayNameAttribute();
