@@ -177,6 +177,8 @@ public class GTInventorAddInTask : GTGenericInventorTask
 
     private void AnalyzeAddInFile(GTLogStringBuilder logMessages, IGTBasicProject<IGTInvProject, IGTInvSystemEnvs, GTInventorLicenseContext> prj)
     {
+        _addInProjectOptions.Clear();
+
         // An empty search result is silent unless the debug argument is given.
         if (_addInFiles.Count == 0)
         {
