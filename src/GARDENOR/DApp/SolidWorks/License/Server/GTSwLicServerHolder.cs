@@ -56,8 +56,9 @@ public class GTSwLicServerHolder : ConcurrentDictionary<string, GTSolidWorksLicS
         }
 
         Cancellation = true;
-        // Waits at most 100 ms. The loop only checks Cancellation after WaitOne returns, so it may
-        // still be blocked.
+        // Waits at most 100 ms. The loop only checks Cancellation after WaitOne returns, so the
+        // handle is signalled first to wake it.
+        _waitHandle?.Set();
         _thread.Join(100);
 
         _queue?.Dispose();
