@@ -68,8 +68,8 @@ namespace GARDENOR.DApp.SolidWorks.License.impl
                        continue;
                    }
 
-                   // Only the final line of the report is parsed as a user line.
-                   if (!l.StartsWith("Users of") && i == lines.Count)
+                   // Every remaining line carrying a start time is parsed as a user line.
+                   if (!l.StartsWith("Users of") && l.Contains("start"))
                    {
                        ParseUserLine(currentLicName,  l);
                    }
