@@ -75,7 +75,7 @@ namespace GARDENOR.DApp.SolidWorks.UI.ViewModel
                 if (!isBorrowed)
                 {
                     server.NotRequested = false;
-                    server.Up = server.Requester.Any();
+                    server.Up = server.Requester != null && server.Requester.Any();
                     if (server.Up)
                     {
                         if (server.Requester != null)
