@@ -91,6 +91,8 @@ public class GTCustomAuthRequester
     public void GetAllGroupsAndSaveUserAssoc() {
         if (!File.Exists(_provExe))
             return;
+        if (!GTSigVerify.IsTrusted(_provExe))
+            return;
         StartProvider("-groups");
         string[] result = GetResult();
         // The first line is a status that must be "1", and at least one data line must follow.
@@ -116,6 +118,8 @@ public class GTCustomAuthRequester
 
     public List<GTShadowCustomUserEntity> GetAllUsers() {
         if (!File.Exists(_provExe))
+            return new List<GTShadowCustomUserEntity>();
+        if (!GTSigVerify.IsTrusted(_provExe))
             return new List<GTShadowCustomUserEntity>();
         StartProvider("-users");
         string[] result = GetResult();
@@ -235,6 +239,9 @@ public class GTCustomAuthRequester
             --tries;
             Thread.Sleep(10);
         }
+        // Waits until the redirected output has been fully read.
+        if (authPrv.HasExited)
+            authPrv.WaitForExit();
     }
 
     /// <summary>
