@@ -149,8 +149,8 @@ namespace GARDENOR {
         }
 
         /// <summary>
-        /// This only ever sets flags to true. Local adds just the configurator right. Hotline adds
-        /// every right, including those a database read would deny.
+        /// Local adds just the configurator right. Hotline adds every right, including those a
+        /// database read would deny. When Hotline is left the rights are read again from the database.
         /// </summary>
         private void AfterAppStatusChanged(object recipient, GTAppStatusChangedMessage msg) {
             if(msg != null) _logger.Info(msg.AppStatus);
@@ -178,6 +178,8 @@ namespace GARDENOR {
                     CanOpenConfigs = true;
                     CanSavePrivateConfig = true;
                 }
+            } else if(msg?.PropertyChangedEventArgs.PropertyName == ((int)GTAppStates.Hotline).ToString()) {
+                ReadRights(true);
             }
         }
 
