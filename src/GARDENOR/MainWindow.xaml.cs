@@ -195,7 +195,14 @@ namespace GARDENOR
             {
                 Thread.Sleep(3000);
 
-                ShowUserDbLocked(File.ReadAllText(GTAbstractDataBase.DbLockFile), new FileInfo(GTAbstractDataBase.DbLockFile).CreationTime);
+                try
+                {
+                    ShowUserDbLocked(File.ReadAllText(GTAbstractDataBase.DbLockFile), new FileInfo(GTAbstractDataBase.DbLockFile).CreationTime);
+                }
+                catch (IOException exception)
+                {
+                    Logger.Warn(exception);
+                }
                 GTMessenger.Unregister<GTShowReadOnly>(this);
             });
 
