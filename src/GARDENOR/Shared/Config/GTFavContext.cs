@@ -74,8 +74,8 @@ internal class GTFavContext : DbContext
 		}
 		catch (Exception e)
 		{
-			Logger.Debug(e);
-			return 0;
+			Logger.Error(e);
+			throw;
 		}
 	}
 }
