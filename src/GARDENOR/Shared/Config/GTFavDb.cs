@@ -94,7 +94,8 @@ public class GTFavDb
                 Key = key,
                 Value = value,
                 ProjectId = pid,
-                ProjectType = type
+                ProjectType = type,
+                CustomProjectId = pid >= 900000 ? pid : 0
             };
             try
             {
@@ -391,6 +392,17 @@ public class GTFavDb
                     };
 
                     _entities.TblProjectCustom.Add(newCustomItem);
+                }
+
+                if (cust_in_db.Count == 0)
+                {
+                    _entities.TblProjectCustom.Add(new GTTblProjectCustom
+                    {
+                        ProjectId = pid,
+                        ProjectType = type,
+                        CustomProjectId = customPid,
+                        CustomProjectName = name
+                    });
                 }
 
                 GTTblFavProjects fav_db = new()
