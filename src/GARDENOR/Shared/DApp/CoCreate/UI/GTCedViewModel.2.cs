@@ -163,6 +163,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
             SystemEnvId = setting.SystemEnvId;
             StandardSystemEnvs = setting.StandardSystemEnvs;
             FetchDelFiles(setting);
+            DelFiles = setting.DelFiles;
             InstallDir = setting.InstallDir;
             WorkDir = setting.WorkDir;
             PlotFile = setting.PlotFile;
