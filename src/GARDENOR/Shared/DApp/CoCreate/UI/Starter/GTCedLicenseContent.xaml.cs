@@ -175,6 +175,8 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.Starter
                                                                                         {
                                                                                           //ignored
                                                                                         }
+
+                                                                                        count++;
                                                                                       }
 
                                                                                       // Sent after the loop in every case, since the
