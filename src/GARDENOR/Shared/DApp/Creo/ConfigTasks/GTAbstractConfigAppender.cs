@@ -142,7 +142,9 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                             var opt = prj.ProjectChooseKeys.FirstOrDefault(x => string.Equals(x.ChooseKey, gps[1].Value));
                             var chosen = true == opt?.EnabledConfig ? gps[2].Value : gps[3].Value;
                             
-                            utf8 = utf8.Replace(matched, chosen);
+                            if (match.Success) {
+                                utf8 = utf8.Replace(matched, chosen);
+                            }
                         }
 
                         s.WriteLine(TryResolveSetting(utf8, app));
@@ -745,18 +747,19 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                         }
                         else {
                             startLine = startLine == 0 ? i : startLine;
-                            if (sb.Length == 0) {
+                            bool firstLine = sb.Length == 0;
+                            if (firstLine) {
                                 sb.Append(strLine).Append("\n");
                             }
 
                             //mapkey ends with ';'
                             if (strLine.Trim().EndsWith(';')) {
                                 model.AddEntry(new GTPtcConfigOption(startLine, "mapkey",
-                                    sb.Append(strLine).Append("\n").ToString(), cpro));
+                                    (firstLine ? sb : sb.Append(strLine).Append("\n")).ToString(), cpro));
                                 startLine = 0;
                                 sb = new StringBuilder();
                             }
-                            else {
+                            else if (!firstLine) {
                                 sb.Append(strLine).Append("\n");
                             }
                         }
