@@ -133,6 +133,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
             _helpDictLeft = new();
             // Every "mapkey" entry is excluded from the comparison. For duplicate keys, the last
             // occurrence wins.
+            if (SelectedLeft != null)
             foreach (var item in SelectedLeft.Model.AppViewModel.GetConfigData().Where(x => x.Key != "mapkey").ToList())
             {
                 _helpDictLeft[item.Key] = item;
@@ -159,6 +160,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
             Right.Clear();
 
             _helpDictRight = new();
+            if (SelectedRight != null)
             foreach (var item in SelectedRight.Model.AppViewModel.GetConfigData().Where(x => x.Key != "mapkey").ToList())
             {
                 _helpDictRight[item.Key] = item;
