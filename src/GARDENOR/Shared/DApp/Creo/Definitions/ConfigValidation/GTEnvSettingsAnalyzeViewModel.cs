@@ -154,6 +154,12 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
             Right.Clear();
             _helpDictRight = new Dictionary<string, GTEnvironmentSettingCompare>();
 
+            if (SelectedRight == null)
+            {
+                DoCompare();
+                return;
+            }
+
             // Load Right side
             foreach (DictionaryEntry envEntryLeft in SelectedRight.App.GetEnvSettings())
             {
