@@ -72,6 +72,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.UI
         {
             var dataview1 = CollectionViewSource.GetDefaultView(GARDENOREnvironment.ItemsSource);
             var dataview2 = CollectionViewSource.GetDefaultView(ProjectEnvironment.ItemsSource);
+            if (dataview1 == null || dataview2 == null) return;
 
             // Fewer than three characters clears the name filter, so short input shows every
             // entry. Clearing it also drops any Equals or Not equals filter, because both share
