@@ -8,7 +8,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
     /// The aspect raises PropertyChanged when a property's setter runs, so bindings refresh without
     /// hand-written notification code.
     /// </summary>
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    [NotifyPropertyChanged]
     public class GTConfgProDetail : GTProjectDetail
 
     {
