@@ -440,8 +440,8 @@ namespace GARDENOR.Shared.DApp.Creo.UI
                 SearchModeCsupViewModel = project.App.GetViewModel(GTConfigProType.SearchmodeSup);
                 UnitSearchModeCsupViewModel = project.App.GetUnitViewModel(GTConfigProType.UnitSupSearchmode);
                 PrjSearchModeCsupViewModel = project.App.GetViewModel(GTConfigProType.ProjectSearchmodeSup);
-                // Assigned twice; the second call simply replaces the first result.
-                PrjSearchModeCsupViewModel = project.App.GetViewModel(GTConfigProType.ProjectSearchmodeSup);
+                // Unit support settings are read through the unit view model.
+                UnitCsupViewModel = project.App.GetUnitViewModel(GTConfigProType.UnitSup);
                 ProjectCsupViewModel = project.App.GetViewModel(GTConfigProType.ProjectSup);
 
                 GlobalCproViewModel = project.App.GetViewModel(GTConfigProType.Global);
