@@ -57,16 +57,17 @@ public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable {
     public override bool PressedUpdateButton => IsGeneratingProdev ||
         IsGeneratingProtk ||
         IsGeneratingCreotk;
-    public bool IsReadyForGenerateCreotk => SelectedPsfKey != null;
+    public bool IsReadyForGenerateCreotk => SelectedPsfKey != null && SelectedCreoModel != null;
     /// <summary>
-    /// Prodev waits for every generation to finish. Protk only needs a workspace and a model.
+    /// Prodev waits for every generation to finish. Protk only needs a workspace, a model and a key.
     /// </summary>
     public bool IsReadyForGenerateProdev => !PressedUpdateButton && SelectedWorkspace != null && SelectedModel != null;
-    public bool IsReadyForGenerateProtk => SelectedWorkspace != null && SelectedModel != null;
+    public bool IsReadyForGenerateProtk => SelectedWorkspace != null && SelectedModel != null && SelectedPsfKey != null;
 
     public GTCreoInfoViewModel() {
         
-        PropertyChanged += (_, __) => {
+        PropertyChanged += (_, e) => {
+            if (e.PropertyName is nameof(InputModel) or nameof(IsReadyForGenerateCreotk) or nameof(IsReadyForGenerateProdev) or nameof(IsReadyForGenerateProtk) or nameof(PressedUpdateButton)) return;
             RaisePropertyChanged(nameof(InputModel));
             RaisePropertyChanged(nameof(IsReadyForGenerateCreotk));
             RaisePropertyChanged(nameof(IsReadyForGenerateProdev));
@@ -165,7 +166,7 @@ public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable {
             RaisePropertyChanged(nameof(PressedUpdateButton));
         }
 
-        if (!value && isToken) {
+        if (!value && (isToken || eventToken.creoModel != null)) {
             eventToken = default;
             RaisePropertyChanged(nameof(IsGeneratingCreotk));
             RaisePropertyChanged(nameof(IsGeneratingProdev));
@@ -266,7 +267,7 @@ public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable {
         IsGeneratingProdev = true; 
         try {
 
-            var outFile = protkFromDir(SelectedWorkspace.ProdevPath);
+            var outFile = prodevFromDir(SelectedWorkspace.ProdevPath);
 
             var sourceInfo = new GTProdevBuilder() {
                 GeneratedExe = SelectedCreoModel.ExportedExeDir,
