@@ -53,15 +53,15 @@ namespace GARDENOR.Shared.DApp.Creo.UI
             //fix get images for env, if folder was deleted
             GTAppUtil.CheckNewUserOrEnvImages("parametric");
 
-            using var configControl = new GTConfigUC(_viewModel.GlobalCsupViewModel, "Creo_Information_GlobalConfigSups",
+            var configControl = new GTConfigUC(_viewModel.GlobalCsupViewModel, "Creo_Information_GlobalConfigSups",
                 UserContext.UserRights.CanDisableConfigs);
             GlobalCsups.Content = configControl;
 
-            using var searchControl = new GTConfigUC(_viewModel.SearchModeCsupViewModel,
+            var searchControl = new GTConfigUC(_viewModel.SearchModeCsupViewModel,
                 "Creo_Information_SearchModeConfigSups", UserContext.UserRights.CanDisableConfigs);
             SearchModeCsups.Content = searchControl;
 
-            using var projectControl = new GTConfigUC(_viewModel.ProjectCsupViewModel,
+            var projectControl = new GTConfigUC(_viewModel.ProjectCsupViewModel,
                 "Creo_Information_ProjectConfigSups",
                 UserContext.UserRights.CanDisableConfigs);
             // The unit supplementary panels are filled here, between the project and global
@@ -69,25 +69,25 @@ namespace GARDENOR.Shared.DApp.Creo.UI
             AddUnitsCSups();
             ProjectConfigSups.Content = projectControl;
 
-            using var projectSearchControl = new GTConfigUC(_viewModel.PrjSearchModeCsupViewModel,
+            var projectSearchControl = new GTConfigUC(_viewModel.PrjSearchModeCsupViewModel,
                 "Creo_Information_ProjectSearchModeConfigSups",
                 UserContext.UserRights.CanDisableConfigs);
             ProjectSearchModeCsups.Content = projectSearchControl;
 
-            using var configCproControl = new GTConfigUC(_viewModel.GlobalCproViewModel, "Creo_Information_GlobalConfigs",
+            var configCproControl = new GTConfigUC(_viewModel.GlobalCproViewModel, "Creo_Information_GlobalConfigs",
                 UserContext.UserRights.CanDisableConfigs);
             GlobalCpros.Content = configCproControl;
 
-            using var searchCproControl = new GTConfigUC(_viewModel.SearchModeCproViewModel, "Creo_Information_SearchModeConfig",
+            var searchCproControl = new GTConfigUC(_viewModel.SearchModeCproViewModel, "Creo_Information_SearchModeConfig",
                 UserContext.UserRights.CanDisableConfigs);
             SearchModeCpros.Content = searchCproControl;
             AddUnitsCPros();
 
-            using var projectCproControl = new GTConfigUC(_viewModel.ProjectCproViewModel, "Creo_Information_ProjectConfigs",
+            var projectCproControl = new GTConfigUC(_viewModel.ProjectCproViewModel, "Creo_Information_ProjectConfigs",
                 UserContext.UserRights.CanDisableConfigs);
             ProjectConfigs.Content = projectCproControl;
 
-            using var projectSearchCproControl = new GTConfigUC(_viewModel.PrjSearchModeCproViewModel, "Creo_Information_ProjectSearchModeConfig",
+            var projectSearchCproControl = new GTConfigUC(_viewModel.PrjSearchModeCproViewModel, "Creo_Information_ProjectSearchModeConfig",
                 UserContext.UserRights.CanDisableConfigs);
             ProjectSearchModeCpros.Content = projectSearchCproControl;
 
@@ -95,16 +95,16 @@ namespace GARDENOR.Shared.DApp.Creo.UI
             // licence. Without it those ContentControls stay empty.
             if (Globals.HasAdvExtLic)
             {
-                using var userCproControl = new GTConfigUC(_viewModel.UserFolderCproViewModel, "Creo_Information_UserServerConfigs",
+                var userCproControl = new GTConfigUC(_viewModel.UserFolderCproViewModel, "Creo_Information_UserServerConfigs",
                     UserContext.UserRights.CanDisableConfigs);
                 UserFolderCpros.Content = userCproControl;
 
-                using var userSearchModeCproControl = new GTConfigUC(_viewModel.UserSearchmodeCproViewModel, "Creo_Information_SearchModeConfig",
+                var userSearchModeCproControl = new GTConfigUC(_viewModel.UserSearchmodeCproViewModel, "Creo_Information_SearchModeConfig",
                     UserContext.UserRights.CanDisableConfigs);
                 UserSearchModeCpros.Content = userSearchModeCproControl;
             }
 
-            using var privateCproControl = new GTConfigUC(_viewModel.PrivateCproViewModel, "Creo_Information_UserConfigs",
+            var privateCproControl = new GTConfigUC(_viewModel.PrivateCproViewModel, "Creo_Information_UserConfigs",
                 UserContext.UserRights.CanDisableConfigs, true);
             PrivateCpros.Content = privateCproControl;
 
