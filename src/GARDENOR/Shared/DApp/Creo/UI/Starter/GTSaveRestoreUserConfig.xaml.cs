@@ -84,26 +84,26 @@ namespace GARDENOR.Shared.DApp.Creo.UI.Starter
 
         private void DoRestore(object sender, RoutedEventArgs e)
         {
-            // When the interface file exists the copy waits on the dialog, so the delete-backup
-            // question and the refresh below run before the user has answered it.
+            // When the interface file exists the copy waits on the dialog, and the delete-backup
+            // question follows only once the user has confirmed the overwrite.
             if (File.Exists(_userCui))
             {
                 GTMessenger.Send(new GTAskUserMessage("Dialog_User_Ui_Exsists",
                     "Dialog_User_Ui_Overwrite_With_Backup",
                     MessageDialogStyle.AffirmativeAndNegative, (ret) =>
                 {
-                    if (ret == MessageDialogResult.Affirmative)
-                        File.Copy(_userCuiBak, _userCui, true);
+                    if (ret != MessageDialogResult.Affirmative) return;
+                    File.Copy(_userCuiBak, _userCui, true);
+                    DoAskDeleteBackup();
                 },
                     GTAskUserMessage.YesNoDialogSettings));
             }
             else
             {
                 File.Copy(_userCuiBak, _userCui, true);
+                DoAskDeleteBackup();
+                SetButtonVisibility();
             }
-
-            DoAskDeleteBackup();
-            SetButtonVisibility();
         }
 
         private void OpenFolder(object sender, RoutedEventArgs e)
