@@ -49,7 +49,9 @@ namespace GARDENOR.Shared.DApp {
             InitializeComponent();
             _prj = null;
             if (model?.Prj.TryGetTarget(out _prj) != true) {
-                Close();
+                // Closed once shown: the caller calls Show, which throws on a window closed here.
+                Dispatcher.InvokeAsync(Close);
+                return;
             }
             GTPrjInfoPageToc.Create(model, _prj, Document_View, true);
             GTPrjInfoPageInfo.Create(model, _prj, Document_View, true);
