@@ -226,6 +226,10 @@ namespace GARDENOR.Shared.DApp.Generic
             {
                 IsSyncRunning = AppContext.AppStatus.Contains(App.GetAppDefinition().GetSyncRunningFlag());
             }
+            else
+            {
+                IsSyncRunning = false;
+            }
 
             // Falls back to the install-sync state only for system environments that carry
             // credentials.
