@@ -711,14 +711,14 @@ namespace GARDENOR.Shared.DApp.Generic
 			{
 				textWriter.WriteLine(@"echo #######################################################>> """ + logFile + @"""");
 				textWriter.WriteLine(@"echo generate debug.logger.cfg >> """ + logFile + @"""");
-				textWriter.WriteLine(@"BROWSER_IPC_LOG_ACTIVATE = t");
-				textWriter.WriteLine(@"BSC_LOG_ACTIVATE = t");
-				textWriter.WriteLine(@"PTC_BROWSER_LOG_ACTIVATE = t");
-				textWriter.WriteLine(@"PTC_BR_LOG_ACTIVATE = t");
-				textWriter.WriteLine(@"PTC_JS_COMMAND_LOG = t");
-				textWriter.WriteLine(@"PTC_LOG_ACTIVATE = t");
-				textWriter.WriteLine(@"PTC_WGM_STDFILES = t");
-				textWriter.WriteLine(@"UWGM_PRINT_XML_FILES = yes");
+				textWriter.WriteLine(@"set BROWSER_IPC_LOG_ACTIVATE=t");
+				textWriter.WriteLine(@"set BSC_LOG_ACTIVATE=t");
+				textWriter.WriteLine(@"set PTC_BROWSER_LOG_ACTIVATE=t");
+				textWriter.WriteLine(@"set PTC_BR_LOG_ACTIVATE=t");
+				textWriter.WriteLine(@"set PTC_JS_COMMAND_LOG=t");
+				textWriter.WriteLine(@"set PTC_LOG_ACTIVATE=t");
+				textWriter.WriteLine(@"set PTC_WGM_STDFILES=t");
+				textWriter.WriteLine(@"set UWGM_PRINT_XML_FILES=yes");
 			}
 
 			var configFile = GTFileUtil.PathCombine(GTAppUtil.GetTempFolder(), "logger.cfg.debug");
@@ -730,10 +730,10 @@ namespace GARDENOR.Shared.DApp.Generic
 			}
 			textWriter.WriteLine("\n");
 			textWriter.WriteLine("cd /D \"" + GTFileUtil.PathCombine(GTAppUtil.GetTempFolder()) + "\"");
-			textWriter.WriteLine("set PTC_LOG_DIR = \"%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\"");
-			textWriter.WriteLine("set PTC_LOG_CONFIG = \"%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\\logger.cfg.debug\"");
-			textWriter.WriteLine("set PTC_WGM_STARTUP_DIR = \"%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\"");
-			textWriter.WriteLine("set VC_LOG_DIR = \"%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\"");
+			textWriter.WriteLine("set \"PTC_LOG_DIR=%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\"");
+			textWriter.WriteLine("set \"PTC_LOG_CONFIG=%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\\logger.cfg.debug\"");
+			textWriter.WriteLine("set \"PTC_WGM_STARTUP_DIR=%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\"");
+			textWriter.WriteLine("set \"VC_LOG_DIR=%HOMEDRIVE%%HOMEPATH%\\ANALYSEWF\"");
 			textWriter.WriteLine("if not exist \"%PTC_LOG_DIR%\" mkdir \"%PTC_LOG_DIR%\"");
 
 			// Copies the temporary config to %HOMEDRIVE%%HOMEPATH%\ANALYSEWF, resolved against the
