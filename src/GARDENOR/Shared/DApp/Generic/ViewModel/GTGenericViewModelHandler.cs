@@ -450,6 +450,10 @@ public abstract class GTGenericViewModelHandler<M> : IGTViewModelHandler where M
     {
         switch (type)
         {
+            case GTConfigProType.UnitSup:
+                return FindInfoModel(_unitAdminViewModel, file, fileInfo);
+            case GTConfigProType.UnitSupSearchmode:
+                return FindInfoModel(_unitAdminPdmViewModel, file, fileInfo);
             case GTConfigProType.UnitSearchmode:
                 // Unit scopes search all folders, as SearchViewModel does.
                 return FindInfoModel(_unitPdmViewModel, file, fileInfo);
