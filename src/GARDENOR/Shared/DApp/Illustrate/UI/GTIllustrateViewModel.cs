@@ -11,9 +11,9 @@ namespace GARDENOR.Shared.DApp.Illustrate.UI
 {
     /// <summary>
     /// Each property set raises a change notification so bound screens refresh.
-    /// ExcludeExplicitProperties keeps properties marked to opt out from being woven.
+    /// Explicit properties with backing fields are woven as well.
     /// </summary>
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    [NotifyPropertyChanged(ExcludeExplicitProperties = false)]
     public class GTIllustrateViewModel : GTGenericInfoViewModel
     {
         public GTIllustrateViewModel(GTIllustrateProject project, GTIllustrateApp app)
