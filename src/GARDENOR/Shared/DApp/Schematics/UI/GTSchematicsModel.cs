@@ -8,10 +8,10 @@ using CommunityToolkit.Mvvm.ComponentModel;
 namespace GARDENOR.Shared.DApp.Schematics.UI
 {
     /// <summary>
-    /// PostSharp's aspect injects change notification into these auto-implemented setters;
-    /// ExcludeExplicitProperties keeps it off properties that raise PropertyChanged themselves.
+    /// PostSharp's aspect injects change notification into these property setters,
+    /// including those with explicit bodies.
     /// </summary>
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    [NotifyPropertyChanged]
     public class GTSchematicsModel : GTGenericInfoViewModel
     {
         public GTSchematicsModel(GTSchematicsProject project, GTSchematicsApp app)
