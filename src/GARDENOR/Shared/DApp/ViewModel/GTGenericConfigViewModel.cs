@@ -27,10 +27,13 @@ namespace GARDENOR.Shared.DApp.ViewModel
             Creo.GTProjectOptionsCustomizationContext customizationContext)
         {
             var entity = new GTProjectOptionsInfo(customizationContext, fileInfo, prj, Names);
-            // This check ignores case, but Get below compares paths exactly.
+            // This check ignores case, and so does the lookup below.
             if (this.Contains(fileInfo.FullName))
             {
-                return Get(fileInfo.FullName);
+                lock (_lock)
+                {
+                    return this.FirstOrDefault(x => string.Equals(x.FullName, fileInfo.FullName, System.StringComparison.OrdinalIgnoreCase));
+                }
             }
             // The entity is returned to the caller even when the add to the list is handed off to
             // the UI thread.
