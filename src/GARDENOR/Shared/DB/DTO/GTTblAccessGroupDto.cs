@@ -62,6 +62,11 @@ public class GTTblAccessGroupDto : GTBindableBaseNoValidation
         return false;
     }
 
+    public override int GetHashCode()
+    {
+        return IntId.GetHashCode();
+    }
+
     private object GetStandardIcon()
     {
         // Ids 1 and 2 are the fixed everyone and administrators groups; any other id gets the
