@@ -877,7 +877,8 @@ namespace GARDENOR.Shared.DB
 
         /// <summary>
         /// Shutdown handler. Only an unsaved, unlocked database leads to the save dialog. Every
-        /// other case releases the lock file and lets shutdown continue at once.
+        /// other case releases the lock file when this session holds it and lets shutdown continue
+        /// at once.
         /// </summary>
         private void CopyDbBack(object recipient, GTPreShutdownMessage obj)
         {
@@ -887,7 +888,10 @@ namespace GARDENOR.Shared.DB
             }
             else
             {
-                DeleteLockFile();
+                if (!_isReadOnly)
+                {
+                    DeleteLockFile();
+                }
                 obj.InvokeCallback();
             }
         }
@@ -1086,19 +1090,17 @@ namespace GARDENOR.Shared.DB
                 // The last argument is false here, while the backup copies pass true.
                 var success = SutEntities.CopyDbToServer(DatabasePath, serverPath, false);
 
-                // The change flag is cleared right after the copy attempt, before success is
-                // checked.
-                _hasChanges = false;
-
+                // The change flag is cleared only when the copy succeeded.
                 if (success)
                 {
+                    _hasChanges = false;
                     obj?.Execute(true, string.Empty);
                 }
                 else
                 {
                     if (obj != null)
                     {
-                        obj.WasExecuted = true;
+                        obj.Execute(false, "Database could not be written to server!");
                     }
                 }
             }
