@@ -39,7 +39,7 @@ namespace GARDENOR.Shared.DB
                     // The backup is moved rather than copied, so the .bak file is consumed by this
                     // attempt.
                     System.IO.File.Move(
-                        GTFileUtil.PathCombine(GTStageUtil.GetUserAppFolderWithStage(true), System.IO.Path.GetFileName(dbBackupPath) + ".bak"), dbBackupPath ?? throw new InvalidOperationException());
+                        GTFileUtil.PathCombine(GTStageUtil.GetUserAppFolderWithStage(true), System.IO.Path.GetFileName(dbBackupPath) + ".bak"), dbBackupPath ?? throw new InvalidOperationException(), true);
                     StartingDatabase();
                 }
                 catch (Exception errorInner1)
