@@ -412,6 +412,8 @@ public class GTDataBaseCache
         _tblInventorProjectEnvAddDto = null;
         _tblAcadSystemEnv = null;
         _tblAutoCadProjectDto = null;
+        _tblAutoCadProjectEnvAddDto = null;
+        _tblGitUserDto = null;
         _tblCedSystemEnv = null;
         _tblCreoSystemEnv = null;
         _tblInvSystemEnv = null;
@@ -471,6 +473,8 @@ public class GTDataBaseCache
         _tblInventorProjectEnvAddDto = GTDataBase.GetCacheCreate().CreateTblInventorProjectEnvAddCache();
         _tblAcadSystemEnv = GTDataBase.GetCacheCreate().CreateAcadSystemEnvCache();
         _tblAutoCadProjectDto = GTDataBase.GetCacheCreate().CreateTblAutoCadProjectCache();
+        _tblAutoCadProjectEnvAddDto = GTDataBase.GetCacheCreate().CreateTblAutoCadProjectEnvAddCache();
+        _tblGitUserDto = GTDataBase.GetCacheCreate().CreateGitUserCache();
         _tblCedSystemEnv = GTDataBase.GetCacheCreate().CreateCedSystemEnvCache();
         _tblCreoSystemEnv = GTDataBase.GetCacheCreate().CreateCreoSystemEnvCache();
         _tblInvSystemEnv = GTDataBase.GetCacheCreate().CreateInvSystemEnvCache();
