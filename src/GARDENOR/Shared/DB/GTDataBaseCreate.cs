@@ -389,9 +389,10 @@ public abstract class GTDataBaseCreate : GTDataBaseRead
 
     public override GTShadowUserEntity CreateShadowUser(GTShadowUserEntity shadowUser)
     {
+        GTShadowUserEntity sSU = null;
         try
         {
-            var sSU = MapTo<GTShadowUserEntity, GTShadowUserEntity>(shadowUser);
+            sSU = MapTo<GTShadowUserEntity, GTShadowUserEntity>(shadowUser);
             Entities.TblShadowUser.Add(sSU);
             Entities.SaveChanges();
             var getDto = MapTo<GTShadowUserEntity, GTShadowUserEntity>(sSU);
@@ -400,7 +401,11 @@ public abstract class GTDataBaseCreate : GTDataBaseRead
         }
         catch (Exception ex)
         {
-            Logger.Debug(ex);
+            Logger.Error(ex);
+            if (sSU != null)
+            {
+                Entities.TblShadowUser.Remove(sSU);
+            }
         }
 
         return shadowUser;
@@ -627,9 +632,9 @@ public abstract class GTDataBaseCreate : GTDataBaseRead
             return;
         }
 
-        // Roles are separated by ';'. A name is trimmed for lookup, but an unknown role is created
-        // with the untrimmed text, and empty parts between separators are processed as well.
-        var roles = roleString.Split(';');
+        // Roles are separated by ';'. Each name is trimmed, and empty parts between separators are
+        // skipped.
+        var roles = roleString.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
         foreach (var roleName in roles)
         {
             var dbGroup = Entities.TblAccessGroup.FirstOrDefault(x => x.TxtGroupName == roleName.Trim()) ??
