@@ -356,8 +356,8 @@ public abstract class GTDataBaseDelete(GTUserDatabaseContext dbContext) : GTData
 
     /// <summary>
     /// First throws when no member row matches, so the null check is not reached in that case.
-    /// Cache removal comes before the entity removal, so a member missing from the cache aborts the
-    /// database delete. Failures are only logged at debug level.
+    /// A member missing from the cache does not stop the database delete. Failures are only logged
+    /// at debug level.
     /// </summary>
     private void RemoveFromRole(long uid, long rid, GTAccessType type)
     {
@@ -367,7 +367,7 @@ public abstract class GTDataBaseDelete(GTUserDatabaseContext dbContext) : GTData
                 x => x.IntGroupId == rid && x.IntMemberId == uid && x.AccessType == type);
             if (itemToRemove == null)
                 return;
-            Cache.TblAccessGroupMembersDto.Remove(Cache.TblAccessGroupMembersDto.First(x =>
+            Cache.TblAccessGroupMembersDto.Remove(Cache.TblAccessGroupMembersDto.Find(x =>
                 x.IntGroupId == rid && x.IntMemberId == uid && x.AccessType == type));
             Entities.TblAccessGroupMembers.Remove(itemToRemove);
             Entities.SaveChanges();
