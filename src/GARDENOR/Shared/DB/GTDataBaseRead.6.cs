@@ -387,10 +387,10 @@ namespace GARDENOR.Shared.DB
             {
                 var unitId = Cache.MultiUnitAggregationDto.First(x => x.IntId == ancestorId);
 
-                ancestorId = unitId.AncestorId;
                 // First throws when the unit has no usage row; the exception is swallowed by the
                 // caller's catch, so that aggregation path adds no group.
-                long? roleId = Cache.TblAccessGroupUsageDto.First(x => x.UserId == unitId.UnitId).GroupId;
+                long? roleId = Cache.TblAccessGroupUsageDto.First(x =>
+                    x.UserId == unitId.UnitId && x.UsageType == GTAccessGroupType.Unit).GroupId;
 
                 // A unit counts as reachable when its role group has the user as a User member, or
                 // has the everyone member -1.
@@ -400,6 +400,7 @@ namespace GARDENOR.Shared.DB
                     break;
 
                 paths.Add(Cache.TblUnitDto.First(x => x.IntId == unitId.UnitId).TxtUnitName);
+                ancestorId = unitId.AncestorId;
             }
 
             paths.Reverse();
