@@ -19,7 +19,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     /// </summary>
     private List<string> GetAuthGroupsForRoles(List<long?> roleIds)
     {
-        List<string> list = new List<string>();
+        List<string> list = null;
         foreach (long? roleId in roleIds)
         {
             // ReSharper disable once ReplaceWithSingleCallToAny
@@ -30,9 +30,9 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
                 select lq.lq.Id).Any())
             {
                 // The first role that has members seeds the list, and each later one narrows it.
-                // Once the intersection becomes empty, the next role with members seeds the list
-                // again, because Count == 0 is the seeding test.
-                list = ((list.Count == 0) ? (from lq in (from agm in Cache.TblAccessGroupMembersDto
+                // Once the intersection becomes empty it stays empty, because a null list is the
+                // seeding test.
+                list = ((list == null) ? (from lq in (from agm in Cache.TblAccessGroupMembersDto
                                                             where agm.IntGroupId == roleId
                                                             select agm).Join(Cache.TblShadowCustomGroupDto, (GTAccessGroupMemberEntity agm) => agm.IntMemberId, (GTShadowCustomGroupEntity lq) => lq.IntId, (agm, lq) => new { agm, lq })
                                         where lq.agm.AccessType == GTAccessType.AuthProvider
@@ -43,7 +43,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
                                         select lq.lq.Id).ToList());
             }
         }
-        return list;
+        return list ?? new List<string>();
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     /// </summary>
     private List<string> GetComputersForRoles(List<long?> roleIds)
     {
-        List<string> list = new List<string>();
+        List<string> list = null;
         foreach (long? roleId in roleIds)
         {
             // ReSharper disable once ReplaceWithSingleCallToAny
@@ -64,7 +64,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
             {
                 // Intersect also removes duplicates, while the seeding ToList keeps any duplicate
                 // names from the first role.
-                list = ((list.Count == 0) ? (from a in (from agm in Cache.TblAccessGroupMembersDto
+                list = ((list == null) ? (from a in (from agm in Cache.TblAccessGroupMembersDto
                             where agm.IntGroupId == roleId
                             select agm).Join(Cache.TblComputerDto, (GTAccessGroupMemberEntity agm) => agm.IntMemberId, (GTComputerEntity c) => c.IntComputerId, (agm, c) => new { agm, c })
                     where a.agm.AccessType == GTAccessType.Computer && a.c.BlnLocked != GTYesNo.Yes
@@ -75,7 +75,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
                     select a.c.TxtComputerName.ToLower()).ToList());
             }
         }
-        return list;
+        return list ?? new List<string>();
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     /// </summary>
     private List<string> GetLdapForRoles(List<long?> roleIds)
     {
-        List<string> list = new List<string>();
+        List<string> list = null;
         foreach (long? roleId in roleIds)
         {  
             // ReSharper disable once ReplaceWithSingleCallToAny
@@ -94,7 +94,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
                 where lq.agm.AccessType == GTAccessType.Ldap
                 select lq.lq.Query).Any())
             {
-                list = ((list.Count == 0) ? (from lq in (from agm in Cache.TblAccessGroupMembersDto
+                list = ((list == null) ? (from lq in (from agm in Cache.TblAccessGroupMembersDto
                             where agm.IntGroupId == roleId
                             select agm).Join(Cache.TblLdapQueryDto, (GTAccessGroupMemberEntity agm) => agm.IntMemberId, (GTLdapQueryEntity lq) => lq.IntId, (agm, lq) => new { agm, lq })
                     where lq.agm.AccessType == GTAccessType.Ldap
@@ -105,7 +105,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
                     select lq.lq.Query).ToList());
             }
         }
-        return list;
+        return list ?? new List<string>();
     }
 
     /// <summary>
@@ -219,7 +219,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     /// </summary>
     private List<string> GetUsersForRoles(List<long?> roleIds)
     {
-        List<string> list = new List<string>();
+        List<string> list = null;
         foreach (long? roleId in roleIds)
         {
             // ReSharper disable once ReplaceWithSingleCallToAny
@@ -229,7 +229,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
                     where a.agm.AccessType == GTAccessType.User && a.u.BlnLocked != 1
                     select a.u.TxtUserName.ToLower()).Any())
             {
-                list = ((list.Count == 0) ? (from a in (from agm in Cache.TblAccessGroupMembersDto
+                list = ((list == null) ? (from a in (from agm in Cache.TblAccessGroupMembersDto
                                             where agm.IntGroupId == roleId
                                             select agm).Join(Cache.TblUserDto, (GTAccessGroupMemberEntity agm) => agm.IntMemberId, (GTUserEntity u) => u.IntUserId, (agm, u) => new { agm, u })
                         where a.agm.AccessType == GTAccessType.User && a.u.BlnLocked != 1
@@ -245,7 +245,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
                         select a.u.TxtUserName.ToLower()).ToList());
             }
         }
-        return list;
+        return list ?? new List<string>();
     }
 
     /// <summary>
