@@ -239,8 +239,11 @@ public abstract class GTDataBaseUpdate : GTDataBaseCreate
             Entities.SaveChanges();
         }
 
-        // A membership row is added on every call, for new and existing groups alike.
-        AddToAccessGroupMember(group.IntId, roleId, GTAccessType.AuthProvider);
+        // A membership row is added only when the group is not yet a member of the role.
+        if (!Cache.TblAccessGroupMembersDto.Exists(x => x.IntMemberId == group.IntId && x.IntGroupId == roleId && x.AccessType == GTAccessType.AuthProvider))
+        {
+            AddToAccessGroupMember(group.IntId, roleId, GTAccessType.AuthProvider);
+        }
 
         return group;
     }
@@ -643,8 +646,8 @@ public abstract class GTDataBaseUpdate : GTDataBaseCreate
     /// Moves a unit to the bottom of the unit tree. Every node below the unit's current tree nodes
     /// is deleted, the unit gets a root entry (AncestorId -1) if it has none, and a new node for
     /// the unit is hung under every cached node that isn't already the parent of one of its nodes.
-    /// Units typed "Last", the unit's own nodes and nodes with UnitId below -1 are skipped as
-    /// parents.
+    /// Units typed "Last", the unit's own nodes, the deleted nodes and nodes with UnitId below -1
+    /// are skipped as parents.
     /// </summary>
     public override void UpdateUnitToAlwaysLast(long unitId)
     {
@@ -682,8 +685,8 @@ public abstract class GTDataBaseUpdate : GTDataBaseCreate
         }
 
         // Nodes that already parent one of the unit's nodes are left out so that existing link is
-        // not added a second time.
-        foreach (var element in cacheEntries.Where(x => treeItems.All(y => y.AncestorId != x.IntId)))
+        // not added a second time. Nodes being deleted above are left out as well.
+        foreach (var element in cacheEntries.Where(x => treeItems.All(y => y.AncestorId != x.IntId) && childItems.All(c => c.IntId != x.IntId)))
         {
             if (element.UnitId == unitId || element.UnitId < -1)
             {
