@@ -46,10 +46,9 @@ namespace GARDENOR.Shared.DB.Model
                 if (File.Exists(dbFile) && File.Exists(providerConnectionString))
                 {
                     Logger.Debug("Move old database {0}", dbFile);
-                    // File.Copy without overwrite throws if a .bak remains from an earlier failed
-                    // run. The catch below then skips the refresh and the stale local file is
-                    // used.
-                    File.Copy(dbFile, dbFile + ".bak");
+                    // A .bak left from an earlier failed run is overwritten, so the refresh below
+                    // still runs.
+                    File.Copy(dbFile, dbFile + ".bak", true);
                 }
 
                 if (File.Exists(providerConnectionString))
@@ -109,9 +108,9 @@ namespace GARDENOR.Shared.DB.Model
             }
             catch (Exception e)
             {
+                Logger.Error("Cannot save database changes");
                 Logger.Debug<Exception>(e);
-                GTMessenger.Send(new GTSuccessSyncMessage(e.ToString()));
-                return 0;
+                throw;
             }
         }
         
