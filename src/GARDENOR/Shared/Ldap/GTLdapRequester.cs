@@ -44,6 +44,8 @@ public static class GTLdapRequester
             using var ctx = new PrincipalContext(ContextType.Domain);
             using var user2 = UserPrincipal.Current; //Current - same as FindByIdentity(name);
 
+            try
+            {
             foreach (Principal auth in user2.GetAuthorizationGroups())
             {
                 try
@@ -54,6 +56,11 @@ public static class GTLdapRequester
                 {
                     //group empty or object not found
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                Logger.Debug(ex);
             }
 
             foreach (Principal t in user2.GetGroups())
