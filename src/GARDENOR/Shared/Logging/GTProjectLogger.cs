@@ -43,10 +43,10 @@ public class GTProjectLog : ConcurrentQueue<string>
         var textLine = $"End of project {prjName}";
         // Centres the text in a 66-wide field: "End of project Alpha" is 20 long, giving 23 spaces
         // of left padding.
-        var tl = $"-{new string(' ', (66 - textLine.Length) / 2)}{textLine}";
-        // Pads the line to 67 characters and closes it with "-", matching the 68-dash rules above
+        var tl = $"-{new string(' ', Math.Max(0, (66 - textLine.Length) / 2))}{textLine}";
+        // Pads the line to at least 67 characters and closes it with "-", matching the 68-dash rules above
         // and below.
-        var textLine1 = tl + new string(' ', 67 - tl.Length) + "-";
+        var textLine1 = tl + new string(' ', Math.Max(0, 67 - tl.Length)) + "-";
         sb.AppendLine(textLine1);
         sb.AppendLine(new string('-', 68));
         return sb.ToString();
