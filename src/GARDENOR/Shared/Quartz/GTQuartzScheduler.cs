@@ -17,17 +17,19 @@ public class GTQuartzScheduler
 {
     private static readonly GTQuartzScheduler Instance = new GTQuartzScheduler();
     private IScheduler _scheduler;
+    private readonly Task _startTask;
 
     public GTLicenseCloudRouteProvider LicenseController { get; set; }
     public GTFileSyncControllerJob SyncController { get; set; }
 
     /// <summary>
-    /// The scheduler start is fire-and-forget, so _scheduler can still be null when a message or
-    /// call arrives shortly after construction.
+    /// The scheduler start is not awaited here; members wait for it to complete before using
+    /// _scheduler. It runs on the thread pool, so a caller blocking the UI thread on a member
+    /// cannot stall it.
     /// </summary>
     private GTQuartzScheduler()
     {
-        StartSchedulerAsync().ConfigureAwait(false);
+        _startTask = Task.Run(StartSchedulerAsync);
 
         GTMessenger.Register<GTPreShutdownMessage>(this, StopAllJobs);
         GTMessenger.Register<GTForceSynchronizationMessage>(this, ForceStartJobs);
@@ -35,6 +37,7 @@ public class GTQuartzScheduler
 
     public async Task ForceStartJobsAsync()
     {
+        await _startTask.ConfigureAwait(false);
         var groups = await _scheduler.GetJobGroupNames().ConfigureAwait(false);
         // GroupContains is a substring match, so a group whose name contains another group's name
         // is matched twice and its jobs are triggered twice.
@@ -65,6 +68,7 @@ public class GTQuartzScheduler
     {
         try
         {
+            await _startTask.ConfigureAwait(false);
             await _scheduler.ScheduleJob(job, trigger).ConfigureAwait(true);
             if (triggerJob)
             {
@@ -79,16 +83,18 @@ public class GTQuartzScheduler
 
     public void StopJob(JobKey jobKey)
     {
-        _scheduler.DeleteJob(jobKey);
+        _startTask.ContinueWith(_ => _scheduler.DeleteJob(jobKey), TaskScheduler.Default);
     }
 
-    internal Task PauseJobAsync(string jobName, string jobGroup)
+    internal async Task PauseJobAsync(string jobName, string jobGroup)
     {
-        return _scheduler.PauseJob(new JobKey(jobName, jobGroup));
+        await _startTask.ConfigureAwait(true);
+        await _scheduler.PauseJob(new JobKey(jobName, jobGroup)).ConfigureAwait(true);
     }
 
     internal async Task TriggerJobGroupAsync(string jobGroup, Action callback = null)
     {
+        await _startTask.ConfigureAwait(true);
         var jobsToTrigger = await _scheduler.GetJobKeys(GroupMatcher<JobKey>.GroupContains(jobGroup)).ConfigureAwait(true);
         foreach (var jobKey in jobsToTrigger)
         {
