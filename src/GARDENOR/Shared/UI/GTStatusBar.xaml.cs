@@ -49,8 +49,8 @@ namespace GARDENOR.Shared.UI
 
             _statusBarModelView = _model;
 
-            // Subscribes only when a view model is present, but Dispose and SetTrafficLights use
-            // it unconditionally.
+            // Subscribes only when a view model is present; Dispose unsubscribes under the same
+            // condition.
             if (_statusBarModelView is GTAbstractClientStatusBarViewModel)
             {
                 _statusBarModelView.SyncResultHolder.ErrorList.CollectionChanged +=
@@ -106,12 +106,15 @@ namespace GARDENOR.Shared.UI
             _worker.DoWork -= Worker_DoWork;
             _worker.RunWorkerCompleted -= Worker_RunWorkerCompleted;
 
-            _statusBarModelView.SyncResultHolder.ErrorList.CollectionChanged -=
-                SetTrafficLights;
-            _statusBarModelView.SyncResultHolder.WarningList.CollectionChanged -=
-                SetTrafficLights;
-            _statusBarModelView.SyncResultHolder.SuccessList.CollectionChanged -=
-                SetTrafficLights;
+            if (_statusBarModelView != null)
+            {
+                _statusBarModelView.SyncResultHolder.ErrorList.CollectionChanged -=
+                    SetTrafficLights;
+                _statusBarModelView.SyncResultHolder.WarningList.CollectionChanged -=
+                    SetTrafficLights;
+                _statusBarModelView.SyncResultHolder.SuccessList.CollectionChanged -=
+                    SetTrafficLights;
+            }
 
             // Disposes the worker shared by every status bar, not one owned by this control.
             _worker.Dispose();
