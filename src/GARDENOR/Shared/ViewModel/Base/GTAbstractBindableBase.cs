@@ -25,8 +25,12 @@ namespace GARDENOR.Shared.ViewModel.Base {
         /// applies.
         /// </summary>
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null) {
-            ChangeSetting(propertyName);
             base.OnPropertyChanged(propertyName);
+        }
+
+        protected override void OnPropertyChanged(PropertyChangedEventArgs e) {
+            ChangeSetting(e.PropertyName);
+            base.OnPropertyChanged(e);
         }
     }
 }
