@@ -175,7 +175,8 @@ namespace GARDENOR.Shared.ViewModel.Controls
             var result = DoSaveInDb(sb.ToString());
             // After a rename the old file is deleted only after the new one was written, so one
             // copy always exists.
-            if (!string.Equals(OriginalFileName, ConfigFileName, StringComparison.OrdinalIgnoreCase))
+            if (!string.Equals(OriginalFileName, ConfigFileName, StringComparison.OrdinalIgnoreCase)
+                && File.Exists($@"{confDir}\{ConfigFileName}"))
             {
                GTFileUtil.Delete($@"{confDir}\{OriginalFileName}", true, true);
             }
@@ -247,9 +248,9 @@ namespace GARDENOR.Shared.ViewModel.Controls
          var cfg = File.ReadAllLines(newFile);
          foreach (var row in cfg)
          {
-            // Only the first two parts are used, so text after a second '=' in a value is dropped;
+            // The line is split at the first '=' only, so a value may itself contain '=';
             // lines without '=' are skipped.
-            var tmpEntry = row.Split('=');
+            var tmpEntry = row.Split('=', 2);
             if (tmpEntry.Length < 2)
                continue;
 
@@ -495,9 +496,16 @@ namespace GARDENOR.Shared.ViewModel.Controls
                                                      if (confDir == null)
                                                         return;
                                                      newFile = confDir + "\\" + ConfigFileName;
-                                                     using (StreamWriter sw = new(newFile))
+                                                     try
                                                      {
-                                                        sw.Write(content);
+                                                        using (StreamWriter sw = new(newFile))
+                                                        {
+                                                           sw.Write(content);
+                                                        }
+                                                     }
+                                                     catch (Exception e)
+                                                     {
+                                                        Logger.Error(e);
                                                      }
                                                   },
                                                   GTAskUserMessage.YesNoDialogSettings));
