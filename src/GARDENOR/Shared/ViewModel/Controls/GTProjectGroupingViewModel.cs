@@ -190,10 +190,10 @@ namespace GARDENOR.Shared.ViewModel.Controls
 
             FetchData();
 
-            // If the selected group was deleted, the first remaining group is selected.
+            // If the selected group was deleted, the first remaining group, if any, is selected.
             if (!ProjectGroups.Contains(CurrentGrouping))
             {
-                CurrentGrouping = ProjectGroups[0];
+                CurrentGrouping = ProjectGroups.FirstOrDefault();
             }
         }
 
