@@ -8,7 +8,7 @@ namespace GARDENOR.Shared.ViewModel.StatusBar
     /// The aspect raises PropertyChanged when SyncResultHolder is assigned, so the setter needs no
     /// manual notification.
     /// </summary>
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    [NotifyPropertyChanged(ExcludeExplicitProperties = false)]
     public abstract class GTAbstractClientStatusBarViewModel : GTStatusBarModelView
     {
         private GTSyncResultHolder m_syncResultHolder;
