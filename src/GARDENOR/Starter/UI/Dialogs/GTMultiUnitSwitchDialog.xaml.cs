@@ -252,7 +252,7 @@ public partial class GTMultiUnitSwitchDialog
 
     /// <summary>
     /// Waits 300 ms before asking for the project reload. If sending fails it tries once more,
-    /// because the second call's own catch returns without calling again.
+    /// and a second failure is ignored without calling again.
     /// </summary>
     private static void SendDatabaseSelected()
     {
@@ -266,7 +266,8 @@ public partial class GTMultiUnitSwitchDialog
             // ignore
             try
             {
-                SendDatabaseSelected();
+                Thread.Sleep(300);
+                GTMessenger.Send<GTLoadProjectsMessage>();
             }
             catch
             {
