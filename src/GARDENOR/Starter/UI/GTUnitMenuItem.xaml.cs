@@ -89,7 +89,7 @@ public partial class GTUnitMenuItem
         {
             //Warte damit die Daten definitiv synchron in der DB landen.
             Thread.Sleep(300);
-            // If sending fails, the catch runs the whole method again, including the wait. Any
+            // If sending fails, the catch waits again and sends once more. Any
             // failure of that second call is swallowed.
             GTMessenger.Send<GTLoadProjectsMessage>();
         }
@@ -97,7 +97,8 @@ public partial class GTUnitMenuItem
         {
             try
             {
-                SendDatabaseSelected();
+                Thread.Sleep(300);
+                GTMessenger.Send<GTLoadProjectsMessage>();
             }
             catch
             {
