@@ -80,8 +80,8 @@ namespace GARDENOR.Sync
                 GTMessenger.Send(new GTAddAppStatus(AppStatus.GTAppStates.SyncRunning));
                 GTMessenger.Send(new GTRemoveAppStatus(AppStatus.GTAppStates.SyncServerNotReachable));
                 // StopSync is hooked to pre-shutdown so the syncer threads can be stopped before
-                // the app exits. It is unregistered at the end of Execute, even though the
-                // background worker may still be running then.
+                // the app exits. It stays registered while the background worker is running and
+                // is unregistered when DoWork ends.
                 GTMessenger.Register<GTPreShutdownMessage>(this, StopSync);
                 StatusBarViewModel = Ioc.Default.GetService<GTAbstractClientStatusBarViewModel>();
 
@@ -125,7 +125,10 @@ namespace GARDENOR.Sync
                 Logger.Debug(e);
             }
 
-            GTMessenger.Unregister<GTPreShutdownMessage>(this);
+            if (!GTProgressBarHandler.GetInstance().GetWorker().IsBusy)
+            {
+                GTMessenger.Unregister<GTPreShutdownMessage>(this);
+            }
             await Task.Delay(1);
         }
 
@@ -300,6 +303,7 @@ namespace GARDENOR.Sync
                 GTMessenger.Send(new GTAddAppStatus(AppStatus.GTAppStates.SyncAlertServerUpdate));
                 GTMessenger.Send(new GTRemoveAppStatus(AppStatus.GTAppStates.SyncRunning));
                 GTMessenger.Send(new GTCloseProgressDialogMessage(GTShowMessageConst.Sync, null));
+                GTMessenger.Unregister<GTPreShutdownMessage>(this);
                 return;
             }
 
@@ -379,6 +383,7 @@ namespace GARDENOR.Sync
                 AppContext.AppStatus.IsTesting = false;
                 SendFinishStatus();
                 GTMessenger.Send(new GTRemoveAppStatus(AppStatus.GTAppStates.ProjectSyncerOnly));
+                GTMessenger.Unregister<GTPreShutdownMessage>(this);
             }
         }
 
