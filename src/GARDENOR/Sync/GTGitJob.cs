@@ -70,9 +70,8 @@ namespace GARDENOR.Sync
                 }
                 _context = context;
 
-                // SyncRunning is set here and cleared only in SendFinishStatus; if an exception
-                // happens after this line and before the worker starts, the flag stays set and
-                // later triggers return early.
+                // SyncRunning is set here and cleared in SendFinishStatus, or in the catch below
+                // if setup fails before the worker starts.
                 GTMessenger.Send(new GTAddAppStatus(GTAppStates.SyncRunning));
                 GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.SyncServerNotReachable));
                 // Shutdown detaches and cancels the worker. The handler is unregistered again at
@@ -107,6 +106,7 @@ namespace GARDENOR.Sync
             catch (Exception e)
             {
                 Logger.Debug(e);
+                GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.SyncRunning));
             }
             GTMessenger.Unregister<GTPreShutdownMessage>(this);
             await Task.Delay(1).ConfigureAwait(true);
@@ -127,6 +127,7 @@ namespace GARDENOR.Sync
 
         private void DoWork(object sender, DoWorkEventArgs e)
         {
+            GTDispatcherHelper.CheckBeginInvokeOnUI(() => GTProgressBarHandler.GetInstance().GetWorker().DoWork -= DoWork);
             // A .gitpause file in the root directory pauses syncing: the status is marked paused
             // and finished, and nothing is copied.
             if (File.Exists(Path.Combine(GTAppUtil.GetRootDir(),".gitpause")))
