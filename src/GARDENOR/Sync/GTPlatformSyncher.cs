@@ -48,8 +48,8 @@ internal class GTPlatformSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFile
                                                                                 .Where(serverDirectory =>
                                                                                          !serverDirectory.StartsWith(GTFileUtil.PathCombine(worker.SourceFileHandler.Source, "parametric") + Path.DirectorySeparatorChar, StringComparison.InvariantCultureIgnoreCase))) {
         serverDirectoriesTmp.Enqueue(serverDirectory);
-        // Prefix matching can add a file once for each enclosing kept directory.
-        serverFilesTmp.AddRange(worker.SourceFileHandler.Files.Where(x => !x.FullName.IsEmpty() && x.FullName.StartsWith(serverDirectory, StringComparison.OrdinalIgnoreCase)));
+        // Only files lying directly in this kept directory are added.
+        serverFilesTmp.AddRange(worker.SourceFileHandler.Files.Where(x => !x.FullName.IsEmpty() && string.Equals(Path.GetDirectoryName(x.FullName), serverDirectory, StringComparison.OrdinalIgnoreCase)));
       }
 
       worker.SourceFileHandler.Files = serverFilesTmp;
@@ -65,7 +65,7 @@ internal class GTPlatformSyncher<Sh, Th> : GTGenericFileSyncher<Sh, Th>, IGTFile
           .Where(clientDirectory =>
                    !clientDirectory.StartsWith(GTFileUtil.PathCombine(worker.DestinationFileHandler.Destination, "elements_direct") + Path.DirectorySeparatorChar, StringComparison.InvariantCultureIgnoreCase))
           .Where(clientDirectory =>
-                   !clientDirectory.Equals(GTFileUtil.PathCombine(worker.DestinationFileHandler.Destination, "parametric"), StringComparison.InvariantCultureIgnoreCase)).ToList();
+                   !(clientDirectory + Path.DirectorySeparatorChar).StartsWith(GTFileUtil.PathCombine(worker.DestinationFileHandler.Destination, "parametric") + Path.DirectorySeparatorChar, StringComparison.InvariantCultureIgnoreCase)).ToList();
       worker.DestinationFileHandler.Directories = filteredClientQueue;
     }
     catch (Exception exception) {
