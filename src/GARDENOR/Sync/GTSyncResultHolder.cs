@@ -107,15 +107,18 @@ public class GTSyncResultHolder : GTBindableBaseNoValidation
     [MethodImpl(MethodImplOptions.Synchronized)]
     private void Clear(object s, GTSyncErrorClearMessage obj)
     {
-        this.ErrorList.Clear();
-        this.WarningList.Clear();
-        this.SuccessList.Clear();
+        lock (Sync)
+        {
+            this.ErrorList.Clear();
+            this.WarningList.Clear();
+            this.SuccessList.Clear();
 
-        // Tooltips are rebuilt after clearing so the success text shows the no-files message
-        // again.
-        this.CreateSuccessToolTip();
-        this.CreateErrorToolTip();
-        this.CreateWarningToolTip();
+            // Tooltips are rebuilt after clearing so the success text shows the no-files message
+            // again.
+            this.CreateSuccessToolTip();
+            this.CreateErrorToolTip();
+            this.CreateWarningToolTip();
+        }
     }
 
     private void CreateErrorToolTip()
