@@ -258,13 +258,15 @@ public class GTSyncWorker<Sh, Th> where Sh : IGTSyncFileReadHandler
     {
         try
         {
-            // Directory entries are skipped; any exception is logged at debug level only and the
-            // file still counts as done in CopyFiles.
+            // Directory entries are skipped; any exception is logged and reported as a sync error,
+            // and the file still counts as done in CopyFiles.
             if (!SourceFileHandler.IsDirectory(kvp.Key.FullName)) CopyFile(kvp.Key.FullName, kvp.Value, alwaysUseCheckSum);
         }
         catch (Exception ex)
         {
+            _logger.Error("Error copying file {0} to {1} Couse: {2}", kvp.Key.FullName, kvp.Value, ex.Message);
             _logger.Debug(ex);
+            GTMessenger.Send(new GTAddSyncResultMessage(new GTSyncError(_name, kvp.Value, ex)));
         }
     }
 
