@@ -7,10 +7,10 @@ using GARDENOR.Shared.DB.DTO;
 namespace GARDENOR.ViewModel
 {
     /// <summary>
-    /// PostSharp raises change notifications for the auto-style properties; ChangeSetting reacts to
+    /// PostSharp raises change notifications for the properties; ChangeSetting reacts to
     /// those notifications, so the save happens on each user change.
     /// </summary>
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    [NotifyPropertyChanged(ExcludeExplicitProperties = false)]
     public class GTAccessGroupUsageViewModel : GTBindableBaseNoValidation
     {
         private long _id;
