@@ -412,13 +412,24 @@ namespace GARDENOR.ViewModel
                 {
                     var syncServer =
                         SyncContext.GetSyncServer?.FirstOrDefault();
-                    // On git sync only the auth flag is reset; the success and error dialogs and
-                    // the re-disabling of the save item are skipped.
+                    // On git sync the auth flag is reset only after a successful save and only the
+                    // error dialog is shown; the success dialog and the re-disabling of the save
+                    // item are skipped.
                     if (syncServer?.SyncType == GTSyncType.Git)
                     {
-                        GTContextProvider
-                            .LazyLoadContext.StarterContext.Value
-                            .AuthChanged = false;
+                        if (result)
+                        {
+                            GTContextProvider
+                                .LazyLoadContext.StarterContext.Value
+                                .AuthChanged = false;
+                        }
+                        else
+                        {
+                            GTMessenger.Send(new GTAskUserMessage(
+                                "Dialog_SavingDataBaseError", "Global_Empty",
+                                null, error, MessageDialogStyle.Affirmative,
+                                GTAskUserMessage.OkCancelDialogSettings));
+                        }
                     }
                     else
                     {
