@@ -45,10 +45,10 @@ namespace GARDENOR.ViewModel
             if (dropInfo.Data is not GTCreoLicFilesDto data) return;
             // InsertIndex still counts the dragged key at its old place, so targets past it move
             // down one once it is removed from the list.
-            var insertIndex = dropInfo.InsertIndex > data.SortPos ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
             var addedVideos = PsfKeys.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId)
                 .Select(o => o as GTCreoLicFilesDto)
                 .ToList();
+            var insertIndex = dropInfo.InsertIndex > addedVideos.IndexOf(data) ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
 
             addedVideos.Remove(data);
             // An index of -1 puts the key first, and an index past the end appends it.
