@@ -46,8 +46,8 @@ namespace GARDENOR.ViewModel
             if (IsInit && propertyName != "IsValid" && Validate())
             {
                 // The chosen licence server is copied into the stored id on each save, so the
-                // database keeps the current selection. LicServer must not be null here.
-                PTCDefaultLicServer = (int)LicServer.IntId;
+                // database keeps the current selection. Without a selection the stored id is kept.
+                PTCDefaultLicServer = (int?)LicServer?.IntId ?? PTCDefaultLicServer;
                 var db = SutDbContext.Db;
                 db.Save(this.AsInterface());
             }
@@ -180,9 +180,9 @@ namespace GARDENOR.ViewModel
                 // is then looked up in the selectable list by its IntId.
                 var licSrv = new CreoApp.Database.GTCreoDatabase().GetPtcLicServerById(envs.PTCDefaultLicServer);
                 // LicServer must be set before IsInit becomes true, because ChangeSetting reads
-                // LicServer.IntId on every save. First throws if no entry in LicServerWithEmpty
+                // LicServer.IntId on every save. LicServer stays null if no entry in LicServerWithEmpty
                 // has the stored server's IntId.
-                LicServer = Ioc.Default.GetService<GTCreoLicServerViewModel>()?.LicServerWithEmpty.First(x => x.IntId == licSrv.IntId);
+                LicServer = Ioc.Default.GetService<GTCreoLicServerViewModel>()?.LicServerWithEmpty.FirstOrDefault(x => x.IntId == licSrv?.IntId);
                 ShowNewVersionNotification = envs.ShowNewVersionNotification;
                 AltPath = envs.AltPath;
                 UseAltPath = envs.UseAltPath;
