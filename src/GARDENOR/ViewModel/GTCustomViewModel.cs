@@ -7,7 +7,7 @@ namespace GARDENOR.ViewModel {
     /// The setters raise no events themselves, so any change notification for these properties has
     /// to come from this aspect.
     /// </summary>
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    [NotifyPropertyChanged]
     class GTCustomViewModel : GTBindableBaseNoValidation {
         private string _newValue;
         public string NewValue { get => _newValue; set => _newValue = value; }
