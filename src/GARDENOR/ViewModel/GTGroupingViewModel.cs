@@ -81,7 +81,7 @@ public class GTGroupingViewModel : GTBindableBaseNoValidation, IDropTarget
                 int insertIndex = dropInfo.InsertIndex;
                 // First throws when the dragged project is not in favourites, and the empty catch
                 // below then drops the whole move without saving.
-                var currentIndex = modifiedGrouping.First(x => x.PrjId == sourceItem.Id && x.PrjType == sourceItem.ProjectType).Pos;
+                var currentIndex = modifiedGrouping.IndexOf(modifiedGrouping.First(x => x.PrjId == sourceItem.Id && x.PrjType == sourceItem.ProjectType));
                 // The drop position counts the dragged item in its old place, so moving down
                 // shifts the target by one.
                 if (currentIndex < dropInfo.InsertIndex)
@@ -180,9 +180,9 @@ public class GTGroupingViewModel : GTBindableBaseNoValidation, IDropTarget
                 group.ShowInApp = !group.Locked;
                 if (_projectInGrouping.TryGetValue(group.IntId, out var addHere))
                 {
-                    // This duplicate check looks at PrjId only, so a project of another type with
-                    // the same id is not added.
-                    if (addHere.All(x => x.PrjId != pId))
+                    // This duplicate check looks at PrjId and PrjType together, so a project of
+                    // another type with the same id is still added.
+                    if (addHere.All(x => x.PrjId != pId || x.PrjType != pType))
                     {
                         addHere.Add(new GTCustomProjectGroupAssocEntity
                         {
