@@ -231,7 +231,7 @@ namespace GARDENOR.ViewModel
          int maxBase = freeBase + usedBase;
          if (_isCalcExtensions)
          {
-            foreach (GTLicServerResponse lic in Extensions.Where(lic => freeExt < lic.Free))
+            foreach (GTLicServerResponse lic in Extensions.Where(lic => freeExt == int.MinValue || lic.Free <= freeExt))
             {
                if (freeExt == lic.Free)
                {
