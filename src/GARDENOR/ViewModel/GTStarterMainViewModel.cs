@@ -101,8 +101,8 @@ namespace GARDENOR.ViewModel
 
         protected override void RefreshCmd()
         {
-            // The load runs through the UI dispatcher helper, so the sleep inside
-            // SendDatabaseSelected runs there too.
+            // The load runs through the UI dispatcher helper, so the waits inside
+            // SendDatabaseSelected resume there too.
             GTDispatcherHelper.CheckBeginInvokeOnUI(SendDatabaseSelected);
         }
 
@@ -152,11 +152,11 @@ namespace GARDENOR.ViewModel
         /// Waits 300 ms before each attempt. If sending throws, the method calls itself again, so
         /// it keeps retrying until a send succeeds.
         /// </summary>
-        private void SendDatabaseSelected()
+        private async void SendDatabaseSelected()
         {
             try
             {
-                Thread.Sleep(300);
+                await System.Threading.Tasks.Task.Delay(300);
                 GTMessenger.Send<GTLoadProjectsMessage>();
             }
             catch
@@ -205,8 +205,8 @@ namespace GARDENOR.ViewModel
                     };
 
                     // Any index below 1, including a match at position 0, appends a new item
-                    // instead of replacing one. The same index is used for both lists, so it
-                    // relies on the two lists holding the messages item at the same position.
+                    // instead of replacing one. Each list has the item replaced at its own
+                    // position.
                     if (index < 1)
                     {
                         OptionsMenu.Add(newMsg);
@@ -214,8 +214,10 @@ namespace GARDENOR.ViewModel
                     }
                     else
                     {
+                        var listIndex = ((System.Collections.IList)MenuItemList).IndexOf(OptionsMenu[index]);
                         OptionsMenu[index] = newMsg;
-                        MenuItemList[index] = newMsg;
+                        if (listIndex >= 0) MenuItemList[listIndex] = newMsg;
+                        else MenuItemList.Add(newMsg);
                     }
                     return;
                 }
@@ -243,8 +245,10 @@ namespace GARDENOR.ViewModel
                     }
                     else
                     {
+                        var listIndex = ((System.Collections.IList)MenuItemList).IndexOf(OptionsMenu[index]);
                         OptionsMenu[index] = newMsg;
-                        MenuItemList[index] = newMsg;
+                        if (listIndex >= 0) MenuItemList[listIndex] = newMsg;
+                        else MenuItemList.Add(newMsg);
                     }
                     return;
                 }
@@ -272,8 +276,10 @@ namespace GARDENOR.ViewModel
                     }
                     else
                     {
+                        var listIndex = ((System.Collections.IList)MenuItemList).IndexOf(OptionsMenu[index]);
                         OptionsMenu[index] = newMsg;
-                        MenuItemList[index] = newMsg;
+                        if (listIndex >= 0) MenuItemList[listIndex] = newMsg;
+                        else MenuItemList.Add(newMsg);
                     }
                     return;
                 } 
