@@ -76,7 +76,7 @@ public class GTSyncServerResourceViewModel : GTBindableBaseNoValidation
         var sat = satServer.Exists(x => x.IntId == 1) ? satServer.Skip(1) : satServer;
         SatServer.Clear();
         foreach (var itm in sat)
-            SatServer.Add(new GTSatServer(itm, MainServer.TxtServername));
+            SatServer.Add(new GTSatServer(itm, MainServer?.TxtServername));
             
         // Without the advanced-extension status, satellites are forced off; this goes through the
         // setter with true, so it is persisted.
