@@ -265,8 +265,6 @@ namespace GARDENOR.ViewModel
             // When the server connection is not in use, the server fields are not required and the
             // record is valid.
             if (TbxSearchMode != GTTbxSearchMode.Yes) return IsValid;
-            // Only a record with Id 0 gets the field checks; any other Id counts as valid.
-            if (Id != 0) return IsValid;
 
             if (SutWcSrvName.IsEmpty()) IsValid = false;
             if (!SutWcSrvUrl.IsValidHttpUrl(true)) IsValid = false;
