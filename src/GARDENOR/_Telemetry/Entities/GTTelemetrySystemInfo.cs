@@ -53,8 +53,8 @@ public class GTTelemetrySystemInfo : GTAbstractTelemetryData, IGTTelemetrySystem
 		// Capacity and Speed come from the final memory module only, not a total across modules.
 		foreach (ManagementBaseObject item in new ManagementObjectSearcher("select * from Win32_PhysicalMemory").Get())
 		{
-			MemoryCapacity = item["Capacity"].ToString();
-			MemorySpeed = item["Speed"].ToString();
+			MemoryCapacity = item["Capacity"]?.ToString();
+			MemorySpeed = item["Speed"]?.ToString();
 		}
 	}
 
@@ -62,9 +62,9 @@ public class GTTelemetrySystemInfo : GTAbstractTelemetryData, IGTTelemetrySystem
 	{
 		foreach (ManagementBaseObject item in new ManagementObjectSearcher("select * from Win32_OperatingSystem").Get())
 		{
-			OsName = item["Caption"].ToString();
-			OsVersionDetail = item["Version"].ToString();
-			OsManufacturer = item["Manufacturer"].ToString();
+			OsName = item["Caption"]?.ToString();
+			OsVersionDetail = item["Version"]?.ToString();
+			OsManufacturer = item["Manufacturer"]?.ToString();
 		}
 	}
 
@@ -72,9 +72,9 @@ public class GTTelemetrySystemInfo : GTAbstractTelemetryData, IGTTelemetrySystem
 	{
 		foreach (ManagementBaseObject item in new ManagementObjectSearcher("select * from Win32_Processor").Get())
 		{
-			ProcessorName = item["Name"].ToString();
-			ProcessorId = item["ProcessorId"].ToString();
-			ProcessorManufacturer = item["Manufacturer"].ToString();
+			ProcessorName = item["Name"]?.ToString();
+			ProcessorId = item["ProcessorId"]?.ToString();
+			ProcessorManufacturer = item["Manufacturer"]?.ToString();
 		}
 	}
 
