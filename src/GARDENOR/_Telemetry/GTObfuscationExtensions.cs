@@ -24,6 +24,8 @@ public static class GTObfuscationExtensions
     public static string ObfuscateEnvironment(this string input)
     {
         var environment = GTAppUtil.GetAppSystem();
+        if (string.IsNullOrEmpty(environment))
+            return input;
         var obfuscatedName = @"****";
         // Keeps the first and last two characters, for example "PRODUCTION" becomes "PR******ON";
         // names of four characters or fewer become "****".
@@ -34,8 +36,8 @@ public static class GTObfuscationExtensions
             obfuscatedName = $"{environment[..2]}{obfuscatedMiddlePart}{environment[(environment.Length - 2)..]}";
         }
 
-        // An empty environment string as the pattern matches at every position and inserts "****"
-        // between every character.
+        // An empty environment returns early above: as the pattern it would match at every
+        // position and insert "****" between every character.
         return Regex.Replace(input, environment, obfuscatedName, RegexOptions.IgnoreCase);
     }
 
