@@ -166,7 +166,7 @@ public class GTTelemetryProxy : IHostedService
     {
         try
         {
-            var server = new GTCommServer(cancellationToken);
+            var server = new GTCommServer(CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, Cts.Token).Token);
             // The comm server runs in the background; StartAsync returns without waiting for it,
             // and StopAsync awaits it after cancelling.
             var commServerTask = Task.Run(async () => { await server.DoWork(); }, cancellationToken);
