@@ -63,6 +63,8 @@ internal class GTTelemetrySender : IGTTelemetrySender
     /// </summary>
     public async void SendErrorAsync(GTTelemetryError error)
     {
+        try
+        {
         using HttpClient client = new();
         using MultipartFormDataContent content = new();
 
@@ -89,6 +91,11 @@ internal class GTTelemetrySender : IGTTelemetrySender
         content.Add(jsonContent, "json");
 
         await client.PostAsync(error.Url, content);
+        }
+        catch (Exception e)
+        {
+            Logger.Debug($"Failed to send error. {e.Message}");
+        }
     }
 
     public async Task<HttpResponseMessage> SendMessage(object message, string url)
@@ -124,7 +131,14 @@ internal class GTTelemetrySender : IGTTelemetrySender
         // failed send's result is ignored.
         while (!cancellationToken.IsCancellationRequested)
             if (_telemetryQueue.TryDequeue(out var telemetryData))
-                await SendTelemetryDataAsync(telemetryData);
+                try
+                {
+                    await SendTelemetryDataAsync(telemetryData);
+                }
+                catch (Exception e)
+                {
+                    Logger.Debug($"Failed to send telemetry data. {e.Message}");
+                }
             else
                 await Task.Delay(100);
     }
