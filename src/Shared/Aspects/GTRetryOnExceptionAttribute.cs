@@ -25,11 +25,10 @@ namespace Shared.Aspects
                 {
                     tries++;
                     // With the default of 20, the method runs at most 21 times; after the last
-                    // failure the loop ends and the exception is swallowed, so callers see a
-                    // normal return.
+                    // failure the exception is rethrown to the caller.
                     if (tries > MaxRetries)
                     {
-                        break;
+                        throw;
                     }
                     // Short pause between attempts; this blocks the calling thread, so on the UI
                     // thread the window stalls for the whole retry sequence.
@@ -39,7 +38,7 @@ namespace Shared.Aspects
         }
 
         /// <summary>
-        /// Zero means a single attempt with no retries, and the failure is still swallowed.
+        /// Zero means a single attempt with no retries, and the failure is passed to the caller.
         /// </summary>
         public int MaxRetries { get; set; }
 
