@@ -31,6 +31,6 @@ public class GTCustomUserGroupAssocEntity
 
     public override int GetHashCode()
     {
-        return IntId.GetHashCode();
+        return (UserId, GroupId).GetHashCode();
     }
 }
