@@ -35,7 +35,7 @@ public abstract class GTAbstractGlobals
         {
             var path = GTFileUtil.PathCombine(GTAppUtil.GetLocalizationDir(), "lang.xaml");
 
-            using var stream = File.Open(path, FileMode.Open);
+            using var stream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             if (System.Windows.Markup.XamlReader.Load(stream) is not System.Windows.ResourceDictionary document)
             {
                 return;
