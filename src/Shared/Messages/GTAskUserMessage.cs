@@ -79,9 +79,10 @@ public class GTAskUserMessage
     {
         ButtonStyle = buttonStyle;
         Callback = callback;
-        CopyValues(StandardDialogSettings, dialogSettings ?? YesNoDialogSettings);
-        // Stores the caller's settings as given, so it is null when none was passed.
-        DialogSettings = dialogSettings;
+        MetroDialogSettings mergedSettings = StandardDialogSettings;
+        CopyValues(mergedSettings, dialogSettings ?? YesNoDialogSettings);
+        // Stores the standard settings merged with the caller's, or with yes/no when none was passed.
+        DialogSettings = mergedSettings;
         _title = title;
         _message = message;
     }
