@@ -92,6 +92,7 @@ namespace Shared.Themes
 
         private void SwitchTheme(Theme theme)
         {
+            var themeName = theme.Name;
             // The theme change is queued on the UI thread, but the setting below is saved at once,
             // so the saved name can be ahead of the visible theme.
             GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
@@ -101,7 +102,7 @@ namespace Shared.Themes
             });
             // The chosen theme's name is saved even in hotline mode, so the user's choice returns
             // once hotline mode ends.
-            GTContextProvider.LazyLoadContext.StarterContext.Value.Config.Set("theme", theme.Name);
+            GTContextProvider.LazyLoadContext.StarterContext.Value.Config.Set("theme", themeName);
         }
     }
 }
