@@ -346,7 +346,7 @@ public static class GTAppUtil
             if (depotDir is not null)
                 return depotDir;
             depotDir = GTFileUtil.DirectoryExists(GTFileUtil.PathCombine(GTPathUtil.GetParentDirectory(GTPathUtil.GetParentDirectory(AppContext.BaseDirectory)), InstallDepot)) 
-                           ? GTPathUtil.GetParentDirectory(GTPathUtil.GetParentDirectory(AppContext.BaseDirectory)) : null;
+                           ? GTFileUtil.PathCombine(GTPathUtil.GetParentDirectory(GTPathUtil.GetParentDirectory(AppContext.BaseDirectory)), InstallDepot) : null;
         }
         catch
         {
