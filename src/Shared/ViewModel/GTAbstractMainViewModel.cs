@@ -349,13 +349,7 @@ namespace Shared.ViewModel
 
                 }
 
-                _msgWaiting.Remove(id);
                 _waitingDialog.Remove(firstOrDefault);
-
-                if (_waitingDialog.Count == 0)
-                {
-                    _currentOpenDialog = GTShowMessageConst.None;
-                }
             }
             else
             {
@@ -368,7 +362,7 @@ namespace Shared.ViewModel
             try
             {
                 // The wait result is ignored. After 8 seconds the code goes on without the
-                // semaphore, and Release is still called in finally.
+                // semaphore, and Release is still called when the close task ends.
                 Semaphore2.Wait(8000);
                 Logger.Debug("Dialog closing event received.");
                 Task.Run(
@@ -406,15 +400,15 @@ namespace Shared.ViewModel
                         {
                             // ignored
                         }
+                        finally
+                        {
+                            Semaphore2.Release();
+                        }
                     });
             }
             catch (Exception exception)
             {
                 Logger.Debug(exception);
-            }
-            finally
-            {
-                Semaphore2.Release();
             }
         }
 
@@ -455,9 +449,12 @@ namespace Shared.ViewModel
                 {
                     try
                     {
-                        // The 100 ms wait result is ignored, so two opens can run concurrently
-                        // after a timeout, and Release still runs in finally.
-                        Semaphore.Wait(100);
+                        // Opens run one at a time, and Release runs in finally.
+                        Semaphore.Wait();
+                        // A close still in progress finishes before this open touches the
+                        // shared state.
+                        Semaphore2.Wait();
+                        Semaphore2.Release();
                         // An id that is already open is ignored. The finally block still calls the
                         // callback.
                         if (_msgWaiting.ContainsKey(obj.Id))
