@@ -499,8 +499,8 @@ namespace WindowsApplication1
                 E = (double)((xi + h) * Math.Cos(lat) * Math.Sin(lon));
                 H = (double)((xi * (1 - e) + h) * Math.Sin(lat));
 
-                // The list boxes are only appended to, and the file below is written from all
-                // their items.
+                // The list boxes are cleared at the start of each run, and the file below is
+                // written from all their items.
                 ListBoxOutput11.Items.Add(ID.ToString());
                 ListBoxOutput22.Items.Add(N.ToString("F3"));
                 ListBoxOutput33.Items.Add(E.ToString("F3"));
