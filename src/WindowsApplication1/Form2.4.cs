@@ -30,6 +30,8 @@ namespace WindowsApplication1
             double Height = 0;
             string pnt = null;
             Excel.Application pXLApp1 = new Excel.Application();
+            try
+            {
             Excel.Workbook pWorkBooks = pXLApp1.Workbooks.Open(TextBox3.Text);
             Excel.Worksheet pWorkSheet = (Excel.Worksheet)pWorkBooks.Sheets.get_Item(1);
             object pdat = RuntimeHelpers.GetObjectValue(pWorkSheet.UsedRange.get_Value(Missing.Value));
@@ -136,7 +138,12 @@ namespace WindowsApplication1
                 writer.Close();
             }
 
-            ((Excel._Workbook)pXLApp1.ActiveWorkbook).Close(false, TextBox3.Text, Missing.Value);
+            }
+            finally
+            {
+                if (pXLApp1.ActiveWorkbook != null) ((Excel._Workbook)pXLApp1.ActiveWorkbook).Close(false, TextBox3.Text, Missing.Value);
+                pXLApp1.Quit();
+            }
             Interaction.MsgBox("CONVERSION DONE", MsgBoxStyle.OkOnly, null);
 
         }
@@ -158,6 +165,8 @@ namespace WindowsApplication1
             double Zone = 0;
 
             Excel.Application pXLApp1 = new Excel.Application();
+            try
+            {
             Excel.Workbook pWorkBooks = pXLApp1.Workbooks.Open(TextBox3.Text);
             Excel.Worksheet pWorkSheet = (Excel.Worksheet)pWorkBooks.Sheets.get_Item(1);
 
@@ -278,7 +287,12 @@ namespace WindowsApplication1
                 writer.Close();
             }
 
-            ((Excel._Workbook)pXLApp1.ActiveWorkbook).Close(false, TextBox3.Text, Missing.Value);
+            }
+            finally
+            {
+                if (pXLApp1.ActiveWorkbook != null) ((Excel._Workbook)pXLApp1.ActiveWorkbook).Close(false, TextBox3.Text, Missing.Value);
+                pXLApp1.Quit();
+            }
             Interaction.MsgBox("CONVERSION DONE", MsgBoxStyle.OkOnly, null);
         }
     }
