@@ -221,7 +221,7 @@ namespace GARDENOR.Configurator.UI
             changedItem.SetGroupingType(message.ChangedUnit.UnitTyp, message.ChangedUnit.TxtConfigPath);
 
             // Only the children of the first root item are searched.
-            if (_treeControl.Tree.ItemsSource is not GTUnitTreeViewModel unitTreeViewModel || unitTreeViewModel?[0]?.Children == null)
+            if (_treeControl.Tree.ItemsSource is not GTUnitTreeViewModel unitTreeViewModel || unitTreeViewModel.Count == 0 || unitTreeViewModel[0]?.Children == null)
             {
                 return;
             }
@@ -240,7 +240,7 @@ namespace GARDENOR.Configurator.UI
                 return;
             }
 
-            if (_treeControl.Tree.ItemsSource is not GTUnitTreeViewModel unitTreeViewModel || unitTreeViewModel?[0]?.Children == null)
+            if (_treeControl.Tree.ItemsSource is not GTUnitTreeViewModel unitTreeViewModel || unitTreeViewModel.Count == 0 || unitTreeViewModel[0]?.Children == null)
             {
                 return;
             }
