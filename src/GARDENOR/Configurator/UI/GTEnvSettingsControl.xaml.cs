@@ -51,9 +51,9 @@ public partial class GTEnvSettingsControl : GTUserControl
 
     private void AddLabels (object recipient, GTLangChangedMessage message)
     {
-        // The current label count is passed on, so a language change only retranslates the labels
-        // and keeps their number.
-        this.AddLabels(message: new GTEnvsettingsCount(this.LabelDock.Children.Count));
+        // The current label count plus one is passed on, since one label fewer than the count is
+        // built, so a language change only retranslates the labels and keeps their number.
+        this.AddLabels(message: new GTEnvsettingsCount(this.LabelDock.Children.Count + 1));
     }
 
     private void AddLabels (object sender, NotifyCollectionChangedEventArgs e)
