@@ -84,7 +84,8 @@ namespace GARDENOR.Comm
             {
                 try
                 {
-                    SendDatabaseSelected();
+                    Thread.Sleep(300);
+                    GTMessenger.Send<GTLoadProjectsMessage>();
                 }
                 catch
                 {
