@@ -99,9 +99,9 @@ public partial class GTAllUserGrid : UserControl
 	private void AddUser(object sender, RoutedEventArgs e)
 	{
 		var userGroupEntryViewModel = this.UserCards?.ItemsSource as GTUserGroupEntryViewModel;
-		// The entry with Id 0 is the blank template for a new user; First throws if the view model
-		// holds no such entry.
-		var entryDto = userGroupEntryViewModel?.First(x => x.Id == 0);
+		// The entry with Id 0 is the blank template for a new user; if the view model holds no
+		// such entry, no flyout opens.
+		var entryDto = userGroupEntryViewModel?.FirstOrDefault(x => x.Id == 0);
 
 		if (entryDto == null)
 		{
