@@ -448,6 +448,8 @@ namespace WindowsApplication1
             double H;
             Microsoft.Office.Interop.Excel.Application ExcelObj;
             ExcelObj = new Microsoft.Office.Interop.Excel.Application();
+            try
+            {
             Microsoft.Office.Interop.Excel.Workbook excelbook;
             Microsoft.Office.Interop.Excel.Worksheet worksheet;
             excelbook = ExcelObj.Workbooks.Open(this.TextBox1.Text, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
@@ -514,8 +516,13 @@ namespace WindowsApplication1
                     outfile.Write(string.Format("{0}, {1}, {2}, {3}\r\n", ListBoxOutput11.Items[i], ListBoxOutput22.Items[i], ListBoxOutput33.Items[i], ListBoxOutput44.Items[i]));
                 outfile.Close();
             }
-            // Closes the workbook without saving it.
-            ExcelObj.ActiveWorkbook.Close(false, this.TextBox1.Text, Type.Missing);
+            }
+            finally
+            {
+                // Closes the workbook without saving it.
+                if (ExcelObj.ActiveWorkbook != null) ExcelObj.ActiveWorkbook.Close(false, this.TextBox1.Text, Type.Missing);
+                ExcelObj.Quit();
+            }
             Interaction.MsgBox("TRANSFORMATION DONE", MsgBoxStyle.OkOnly, null);
         }
 
