@@ -53,6 +53,8 @@ namespace WindowsApplication1
 			int num;
 
 		    excelApplication = new Microsoft.Office.Interop.Excel.Application();
+			try
+			{
 			workbook = excelApplication.Workbooks.Open(TextBox1.Text, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
 			worksheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Sheets.get_Item(1);
 			inputarray = worksheet.UsedRange.get_Value(Missing.Value);
@@ -202,7 +204,12 @@ namespace WindowsApplication1
 				}
 				myFile.Close();
 			}
-			((Microsoft.Office.Interop.Excel._Workbook)excelApplication.ActiveWorkbook).Close(false, TextBox1.Text, Missing.Value);
+			}
+			finally
+			{
+				if (excelApplication.ActiveWorkbook != null) ((Microsoft.Office.Interop.Excel._Workbook)excelApplication.ActiveWorkbook).Close(false, TextBox1.Text, Missing.Value);
+				excelApplication.Quit();
+			}
 			Interaction.MsgBox("CONVERSION DONE", MsgBoxStyle.OkOnly, null);
 		}
 
