@@ -2269,6 +2269,8 @@ namespace WindowsApplication1
 		{
 			foreach (ListBox box in new[] { this.ListBoxOutput, this.ListBoxOutput2, this.ListBoxOutput3, this.ListBoxOutput4, this.ListBoxOutput5, this.ListBoxOutput6, this.ListBoxOutput7, this.ListBoxOutput8 }) box.Items.Clear();
 			Microsoft.Office.Interop.Excel.Application application = new Microsoft.Office.Interop.Excel.Application();
+			try
+			{
 			Microsoft.Office.Interop.Excel.Workbook workbook = application.Workbooks.Open(this.TextBox1.Text, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 			Microsoft.Office.Interop.Excel.Worksheet worksheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Sheets[1];
 			object value = RuntimeHelpers.GetObjectValue(worksheet.UsedRange.Value2);
@@ -2577,10 +2579,14 @@ namespace WindowsApplication1
 						((IDisposable)streamWriter).Dispose();
 					}
 				}
-				((Microsoft.Office.Interop.Excel._Workbook)application.ActiveWorkbook).Close(false, this.TextBox1.Text, Type.Missing);
-				((Microsoft.Office.Interop.Excel._Application)application).Quit();
-				Interaction.MsgBox("TRANSFORMATION DONE", MsgBoxStyle.OkOnly, null);
 			}
+			}
+			finally
+			{
+				if (application.ActiveWorkbook != null) ((Microsoft.Office.Interop.Excel._Workbook)application.ActiveWorkbook).Close(false, this.TextBox1.Text, Type.Missing);
+				((Microsoft.Office.Interop.Excel._Application)application).Quit();
+			}
+			Interaction.MsgBox("TRANSFORMATION DONE", MsgBoxStyle.OkOnly, null);
 		}
 
 		private void ButtonBatchReset_Click(object sender, EventArgs e)
