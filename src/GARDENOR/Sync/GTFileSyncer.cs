@@ -296,6 +296,7 @@ namespace GARDENOR.Sync
 
         private void DoWork(object sender, DoWorkEventArgs e)
         {
+            GTDispatcherHelper.CheckBeginInvokeOnUI(() => GTProgressBarHandler.GetInstance().GetWorker().DoWork -= DoWork);
             // A recent server lock pauses the full sync but not a project-only sync.
             if (CheckForLockFile() && !AppContext.AppStatus.Contains(AppStatus.GTAppStates.ProjectSyncerOnly))
             {
