@@ -64,4 +64,32 @@ public class BackgroundJobTests
         await server.WaitAsync(TimeSpan.FromSeconds(5));
         Assert.Equal(call, received);
     }
+
+    // J41: a frame that arrives in pieces (the pipe hands over a few bytes per read) is read whole before it is decoded.
+    [Fact]
+    public void PipeFrameArrivingInPiecesIsReadWhole()
+    {
+        var call = new List<string> { "Prüfstand", new string('x', 300) };
+        var frame = new MemoryStream();
+        new GTStreamSender(frame).Send(new GTRemoteMessage(GTRemoteMessageType.StartProject, call));
+        frame.Position = 0;
+
+        var msg = new GTStreamSender(new PiecewiseStream(frame)).Receive();
+
+        Assert.Equal(call, JArray.FromObject(msg.Payload).ToObject<List<string>>());
+    }
+
+    private sealed class PiecewiseStream(Stream inner) : Stream
+    {
+        public override bool CanRead => true;
+        public override bool CanSeek => false;
+        public override bool CanWrite => false;
+        public override long Length => inner.Length;
+        public override long Position { get => inner.Position; set => throw new NotSupportedException(); }
+        public override void Flush() { }
+        public override int Read(byte[] buffer, int offset, int count) => inner.Read(buffer, offset, Math.Min(count, 7));
+        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+        public override void SetLength(long value) => throw new NotSupportedException();
+        public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
+    }
 }
