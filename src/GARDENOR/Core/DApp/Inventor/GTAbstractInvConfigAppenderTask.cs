@@ -347,7 +347,7 @@ namespace GARDENOR.Core.DApp.Inventor
             // alternative; otherwise, or if the key is unknown, the third is used. Example:
             // gardenor_choose{k||A||B} becomes A when k is enabled.
             if (model?.HasChooseKeys == true)
-              if (writeLine.Contains("gardenor_choose"))
+              if (writeLine.Contains("gardenor_choose") && regex.IsMatch(writeLine))
               {
                 var match = regex.Match(writeLine);
                 var matches = match.Groups;
