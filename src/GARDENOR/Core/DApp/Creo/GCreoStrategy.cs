@@ -405,16 +405,16 @@ internal class GTCreoPlusStrategy : GTAbstractCreoStrategy
                 rvess = int.Parse(release[0].Split(' ')[1]);
             }
 
-            var exp = (rvess * 100000000) +
-                      (int.Parse(release[1]) * 10000000) +
-                      (int.Parse(release[2]) * 1000000);
+            // Same weights as GTCreoNewStrategy, so releases of both strategies compare: three
+            // digits per part and five for the build suffix.
+            var exp = ((rvess * 1000L + int.Parse(release[1])) * 1000L + int.Parse(release[2])) * 1000L;
 
             var fr = release[3].Split('_');
             // Only the text before the first space in the fourth part is parsed, so trailing words
             // after the build number are ignored.
             var qq = fr[0].Split(' ');
 
-            exp += int.Parse(qq[0]) * 100000;
+            exp = (exp + int.Parse(qq[0])) * 100000L;
 
             if (fr.Length != 2)
             {
