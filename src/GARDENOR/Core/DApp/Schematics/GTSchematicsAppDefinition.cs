@@ -66,10 +66,10 @@ namespace GARDENOR.Core.DApp.Schematics
 					return 0;
 				}
 
-				var tmp = int.Parse(split[0]) * 100000000 + int.Parse(split[1]) * 10000000 + int.Parse(split[2]) * 1000000;
+				var tmp = ((int.Parse(split[0]) * 1000L + int.Parse(split[1])) * 1000L + int.Parse(split[2])) * 1000L;
 
 				split = split[3].Split ('_');
-				tmp += int.Parse(split[0]) * 100000;
+				tmp = (tmp + int.Parse(split[0])) * 100000L;
 
 				return split.Length == 2 ? tmp + int.Parse(split[1]) : tmp;
 			}
