@@ -59,6 +59,19 @@ public class ProjectSetupTests
         Assert.Equal(at.Order(), at);
     }
 
+    // The install and config choice compares Creo releases: a part of 10 or more stays in its place, and the Creo 10+
+    // strategy maps a release to the same number as the thresholds taken from the new strategy.
+    [Fact]
+    public void CreoReleasesWithTwoDigitPartsCompareInOrderAcrossStrategies()
+    {
+        var creoNew = new GARDENOR.Core.DApp.Creo.GTCreoNewStrategy();
+        var creoPlus = new GARDENOR.Core.DApp.Creo.GTCreoPlusStrategy();
+
+        Assert.True(creoNew.ConvertToComparableVersion("9.0.10.0") < creoNew.ConvertToComparableVersion("9.1.0.0"));
+        Assert.True(creoPlus.ConvertToComparableVersion("10.0.10.0") < creoPlus.ConvertToComparableVersion("10.1.0.0"));
+        Assert.Equal(creoNew.ConvertToComparableVersion("11.0.0.0_3"), creoPlus.ConvertToComparableVersion("11.0.0.0_3"));
+    }
+
     // The application definitions name their groups through the application context (WPF), so a plain one stands in.
     private sealed class GTNamedDefinition(string name) : IGTAppDefinition
     {
