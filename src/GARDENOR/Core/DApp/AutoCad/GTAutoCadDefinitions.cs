@@ -80,12 +80,12 @@ public class GTAutoCad2021Definition : GTGenericAutoCadAppDefinition
 
     public override bool Equals(object? obj)
     {
-        return obj is GTAutoCad2021Definition;
+        return obj is GTAutoCad2021Definition other && AppId.Equals(other.AppId);
     }
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(AppId, Strategy);
+        return HashCode.Combine(AppId);
     }
 }
 
@@ -126,12 +126,12 @@ public class GTAutoCad2022Definition : GTGenericAutoCadAppDefinition
 
     public override bool Equals(object? obj)
     {
-        return obj is GTAutoCad2022Definition;
+        return obj is GTAutoCad2022Definition other && AppId.Equals(other.AppId);
     }
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(AppId, Strategy);
+        return HashCode.Combine(AppId);
     }
 }
 
@@ -217,12 +217,12 @@ public class GTAutoCad2024Definition : GTGenericAutoCadAppDefinition
 
     public override bool Equals(object? obj)
     {
-        return obj is GTAutoCad2024Definition;
+        return obj is GTAutoCad2024Definition other && AppId.Equals(other.AppId);
     }
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(AppId, Strategy);
+        return HashCode.Combine(AppId);
     }
 }
 
@@ -239,11 +239,11 @@ public class GTAutoCad2023Definition : GTGenericAutoCadAppDefinition
 
     public override bool Equals(object? obj)
     {
-        return obj is GTAutoCad2023Definition;
+        return obj is GTAutoCad2023Definition other && AppId.Equals(other.AppId);
     }
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(AppId, Strategy);
+        return HashCode.Combine(AppId);
     }
 }
