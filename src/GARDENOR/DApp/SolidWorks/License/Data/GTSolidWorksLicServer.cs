@@ -112,9 +112,10 @@ public class GTSolidWorksLicServer : GTBindableBaseNoValidation
         });
         t.Start();
         // Join waits at most 2000 ms, so a hung or slow ping thread leaves Reachable false even if
-        // the reply arrives later; ret stays -1 then.
-        Reachable = t.Join(2000);
-        return ret;
+        // the reply arrives later; its late result is ignored and -1 returned then.
+        var result = t.Join(2000) ? ret : -1;
+        Reachable = result >= 0;
+        return result;
     }
 
     /// <summary>
