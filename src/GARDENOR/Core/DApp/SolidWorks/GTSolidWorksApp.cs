@@ -191,8 +191,10 @@ public class GTSolidWorksApp : GTAbstractDApp<GTSolidWorksApp, GTGenericSolidWor
                 prj.ErrorObject = ex.ErrorObject;
                 GTProjectLogger.GetInstance().AddMessage(prj.Prj.ProjectId, GTProjectType.SolidWorks, "ERROR: " + ex.ErrorObject.Error);
             }
-            catch
+            catch (System.Exception ex)
             {
+                Logger.Debug(ex);
+                GTProjectLogger.GetInstance().AddMessage(prj.Prj.ProjectId, GTProjectType.SolidWorks, "ERROR: " + ex.Message);
             }
         });
     }
@@ -247,9 +249,13 @@ public class GTSolidWorksApp : GTAbstractDApp<GTSolidWorksApp, GTGenericSolidWor
 
             OnValidate(prj);
 
-            // A fixed 3-second pause after revalidation, which is queued onto the UI thread,
-            // before the before steps run.
-            Thread.Sleep(3000);
+            // Revalidation is queued onto the UI thread; a second item posted after it signals
+            // once it has run, before the before steps run.
+            using (var validated = new ManualResetEventSlim(false))
+            {
+                GTDispatcherHelper.CheckBeginInvokeOnUI(() => validated.Set());
+                validated.Wait();
+            }
 
             DoBeforeStart(prj);
 
