@@ -627,7 +627,11 @@ namespace GARDENOR.Core.DApp.Creo
                 prj.Model.SelectableChooseKeysBeforeSync = new ObservableCollection<GTProjectOptionsInfo>(prj.Model.SelectableChooseKeys);
                 // Validation runs again on the synced data before the pre-start steps.
                 OnValidate(prj);
-                Thread.Sleep(3_000);
+                using (var validated = new ManualResetEventSlim(false))
+                {
+                    GTDispatcherHelper.CheckBeginInvokeOnUI(() => validated.Set());
+                    validated.Wait();
+                }
                 DoBeforeStart(prj);
                 Logger.Info("Finished sync project before start");
             }
