@@ -111,7 +111,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                 // path, folder names included. Exclusion is never applied to such files.
                 bool searchmode = file.ToUpper().Contains(Searchmode);
                 // The encoding is detected per file, so one target can mix UTF-8 and
-                // Encoding.Default sources. Both are normalised to UTF-8 before writing.
+                // ANSI code page sources. Both are normalised to UTF-8 before writing.
                 Encoding encoding = GetFileTextFromUtf8WithoutBomOrAnsiEncoding(file);
                 using (var sr = new StreamReader(file, encoding)) {
                     s.WriteLine("!--------------- config block: " + file + " ---------------");
@@ -771,7 +771,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
 
         /// <summary>
         /// Decodes the whole file as strict UTF-8. Any invalid byte sequence throws and selects
-        /// Encoding.Default instead. A UTF-8 file with a BOM also decodes and returns UTF-8.
+        /// the ANSI code page instead. A UTF-8 file with a BOM also decodes and returns UTF-8.
         /// </summary>
         protected static Encoding GetFileTextFromUtf8WithoutBomOrAnsiEncoding(string inputFileName) {
             var sb = new StringBuilder();
@@ -786,7 +786,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                 Array.ForEach(utf8Chars, c => sb.Append(c));
                 return Encoding.UTF8;
             } catch (DecoderFallbackException) {
-                    return Encoding.Default;
+                    return CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage) ?? Encoding.Default;
             }
         }
 
