@@ -261,7 +261,7 @@ public class GTInventorAddInTask : GTGenericInventorTask
                 var unicodeDecoder = Encoding.Unicode.GetDecoder();
                 unicodeDecoder.Fallback = new DecoderExceptionFallback();
                 // Odd-length input or unpaired surrogates fail UTF-16 decoding and end at
-                // Encoding.Default.
+                // the ANSI code page.
                 var txtUnicode = new char[unicodeDecoder.GetCharCount(contents, 0, contents.Length, true)];
                 unicodeDecoder.GetChars(contents, 0, contents.Length, txtUnicode, 0);
                 Array.ForEach(txtUnicode, c => sb.Append(c));
@@ -269,7 +269,7 @@ public class GTInventorAddInTask : GTGenericInventorTask
             }
             catch (DecoderFallbackException)
             {
-                return Encoding.Default;
+                return CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage) ?? Encoding.Default;
             }
         }
     }
