@@ -369,7 +369,7 @@ namespace GARDENOR.Core.DApp.Inventor
     }
 
     /// <summary>
-    /// Strict UTF-8 is tried first, then strict UTF-16, and Encoding.Default is the fallback when
+    /// Strict UTF-8 is tried first, then strict UTF-16, and the ANSI code page is the fallback when
     /// both throw on invalid bytes.
     /// </summary>
     private static Encoding GetFileEncoding(string inputFileName)
@@ -411,7 +411,7 @@ namespace GARDENOR.Core.DApp.Inventor
         catch (DecoderFallbackException)
         {
           //go for the default encoding
-          encoding = Encoding.Default;
+          encoding = CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage) ?? Encoding.Default;
           return encoding;
         }
       }
