@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using GARDENOR.DApp.SolidWorks.License.Data;
 using GARDENOR.Shared.DApp.Inventor.UI;
+using GARDENOR.Shared.DApp.Schematics.UI;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using Shared.DB.DTO;
@@ -51,6 +52,19 @@ public class WeavingTests
         response.BorrowedTimeLeft = 5;
 
         Assert.Empty(raised);
+    }
+
+    [Fact]
+    public void PropertyWithAWrittenOutSetterRaisesPropertyChangedWhereTheAspectWeavesExplicitProperties()
+    {
+        // The Schematics info view model's properties all have written-out setters; its screen binds to them.
+        var model = (GTSchematicsModel)RuntimeHelpers.GetUninitializedObject(typeof(GTSchematicsModel));
+        var raised = new List<string>();
+        model.PropertyChanged += (_, e) => raised.Add(e.PropertyName);
+
+        model.Lang = "de";
+
+        Assert.Equal(new[] { "Lang" }, raised);
     }
 
     [Fact]
