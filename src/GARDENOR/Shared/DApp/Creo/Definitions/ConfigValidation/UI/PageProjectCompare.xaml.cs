@@ -74,6 +74,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.UI
         {
             var dataview1 = CollectionViewSource.GetDefaultView(LeftProject.ItemsSource);
             var dataview2 = CollectionViewSource.GetDefaultView(RightProject.ItemsSource);
+            if (dataview1 == null || dataview2 == null) return;
 
             // Under three characters the name filter and any Equals, Not equals or All filter are
             // cleared together, since they share one Filter per view.
