@@ -100,63 +100,63 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
 
         private void AddConfigContent()
         {
-            using var globalConfigUc = new GTConfigUC(_model.GlobalXmlViewModel, "Inventor_Information_GlobalConfigs", UserContext.UserRights.CanDisableConfigs);
+            var globalConfigUc = new GTConfigUC(_model.GlobalXmlViewModel, "Inventor_Information_GlobalConfigs", UserContext.UserRights.CanDisableConfigs);
             GlobalXmls.Content = globalConfigUc;
 
-            using var pdmConfigUc = new GTConfigUC(_model.PdmXmlViewModel, "Inventor_Information_PdmConfigs", UserContext.UserRights.CanDisableConfigs);
+            var pdmConfigUc = new GTConfigUC(_model.PdmXmlViewModel, "Inventor_Information_PdmConfigs", UserContext.UserRights.CanDisableConfigs);
             PdmXmls.Content = pdmConfigUc;
 
             AddUnitsXmls();
 
-            using var prjConfigUc = new GTConfigUC(_model.ProjectXmlViewModel, "Inventor_Information_ProjectConfigs", UserContext.UserRights.CanDisableConfigs);
+            var prjConfigUc = new GTConfigUC(_model.ProjectXmlViewModel, "Inventor_Information_ProjectConfigs", UserContext.UserRights.CanDisableConfigs);
             ProjectXmls.Content = prjConfigUc;
 
-            using var prjPdmConfigUc = new GTConfigUC(_model.PrjPdmXmlViewModel, "Inventor_Information_ProjectPdmConfigs", UserContext.UserRights.CanDisableConfigs);
+            var prjPdmConfigUc = new GTConfigUC(_model.PrjPdmXmlViewModel, "Inventor_Information_ProjectPdmConfigs", UserContext.UserRights.CanDisableConfigs);
             ProjectPdmXmls.Content = prjPdmConfigUc;
 
             // The user-folder and user PDM configurations are only filled with the HasAdvExtLic
             // licence. Otherwise those content controls stay empty.
             if (Globals.HasAdvExtLic)
             {
-                using var userFolderConfigUc = new GTConfigUC(_model.UserFolderXmlViewModel, "Inventor_Information_UserServerConfigs", UserContext.UserRights.CanDisableConfigs);
+                var userFolderConfigUc = new GTConfigUC(_model.UserFolderXmlViewModel, "Inventor_Information_UserServerConfigs", UserContext.UserRights.CanDisableConfigs);
                 UserFolderXmls.Content = userFolderConfigUc;
 
-                using var userPdmConfigUc = new GTConfigUC(_model.UserPdmXmlViewModel, "Inventor_Information_UserServerPdmConfigs", UserContext.UserRights.CanDisableConfigs);
+                var userPdmConfigUc = new GTConfigUC(_model.UserPdmXmlViewModel, "Inventor_Information_UserServerPdmConfigs", UserContext.UserRights.CanDisableConfigs);
                 UserPdmXmls.Content = userPdmConfigUc;
             }
 
             // Private configurations are shown read-only, unlike the other layers.
-            using var privateConfigUc = new GTConfigUC(_model.PrivateXmlViewModel, "Inventor_Information_UserConfigs", UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
+            var privateConfigUc = new GTConfigUC(_model.PrivateXmlViewModel, "Inventor_Information_UserConfigs", UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
             PrivateXmls.Content = privateConfigUc;
         }
 
         private void AddConfigUiContent()
         {
-            using var globalUiUc = new GTConfigUC(_model.GlobalUiXmlViewModel, "Inventor_Information_GlobalUis", UserContext.UserRights.CanDisableConfigs);
+            var globalUiUc = new GTConfigUC(_model.GlobalUiXmlViewModel, "Inventor_Information_GlobalUis", UserContext.UserRights.CanDisableConfigs);
             GlobalUiXmls.Content = globalUiUc;
 
-            using var pdmUiUc = new GTConfigUC(_model.PdmUiXmlViewModel, "Inventor_Information_PdmUis", UserContext.UserRights.CanDisableConfigs);
+            var pdmUiUc = new GTConfigUC(_model.PdmUiXmlViewModel, "Inventor_Information_PdmUis", UserContext.UserRights.CanDisableConfigs);
             PdmUiXmls.Content = pdmUiUc;
 
             AddUnitsUiXmls();
 
-            using var prjUiUc = new GTConfigUC(_model.ProjectUiXmlViewModel, "Inventor_Information_ProjectUis", UserContext.UserRights.CanDisableConfigs);
+            var prjUiUc = new GTConfigUC(_model.ProjectUiXmlViewModel, "Inventor_Information_ProjectUis", UserContext.UserRights.CanDisableConfigs);
             ProjectUiXmls.Content = prjUiUc;
 
-            using var prjPdmUiUc = new GTConfigUC(_model.PrjPdmUiXmlViewModel, "Inventor_Information_ProjectPdmUis", UserContext.UserRights.CanDisableConfigs);
+            var prjPdmUiUc = new GTConfigUC(_model.PrjPdmUiXmlViewModel, "Inventor_Information_ProjectPdmUis", UserContext.UserRights.CanDisableConfigs);
             ProjectPdmUiXmls.Content = prjPdmUiUc;
 
             if (Globals.HasAdvExtLic)
             {
-                using var userFolderUiUc = new GTConfigUC(_model.UserFolderUiXmlViewModel, "Inventor_Information_UserServerUis", UserContext.UserRights.CanDisableConfigs);
+                var userFolderUiUc = new GTConfigUC(_model.UserFolderUiXmlViewModel, "Inventor_Information_UserServerUis", UserContext.UserRights.CanDisableConfigs);
                 UserFolderUiXmls.Content = userFolderUiUc;
 
-                using var userPdmUiUc = new GTConfigUC(_model.UserPdmUiXmlViewModel, "Inventor_Information_UserServerPdmUis", UserContext.UserRights.CanDisableConfigs);
+                var userPdmUiUc = new GTConfigUC(_model.UserPdmUiXmlViewModel, "Inventor_Information_UserServerPdmUis", UserContext.UserRights.CanDisableConfigs);
                 UserPdmUiXmls.Content = userPdmUiUc;
             }
 
             // Private UI configurations are shown read-only.
-            using var privateUiUc = new GTConfigUC(_model.PrivateUiXmlViewModel, "Inventor_Information_UserUis", UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
+            var privateUiUc = new GTConfigUC(_model.PrivateUiXmlViewModel, "Inventor_Information_UserUis", UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
             PrivateUiXmls.Content = privateUiUc;
         }
 
