@@ -39,18 +39,18 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 			_model = model;
 			DataContext = _model;
 
-			using (var exe = new GTConfigUC(_model.GlobalSldregViewModel, "SolidWorks_Information_GlobalConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
+			var exe = new GTConfigUC(_model.GlobalSldregViewModel, "SolidWorks_Information_GlobalConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs);
 			{
 				GlobalSldregs.Content = exe;
-				using (var com = new GTConfigUC(_model.PdmSldregViewModel, "SolidWorks_Information_PdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
+				var com = new GTConfigUC(_model.PdmSldregViewModel, "SolidWorks_Information_PdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs);
 				{
 					PdmSldregs.Content = com;
 					AddUnitsCPros();
 
-					using (var com0 = new GTConfigUC(_model.ProjectSldregViewModel, "SolidWorks_Information_ProjectConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
+					var com0 = new GTConfigUC(_model.ProjectSldregViewModel, "SolidWorks_Information_ProjectConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs);
 					{
 						ProjectSldregs.Content = com0;
-						using (var com3 = new GTConfigUC(_model.PrjPdmSldregViewModel, "SolidWorks_Information_ProjectPdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
+						var com3 = new GTConfigUC(_model.PrjPdmSldregViewModel, "SolidWorks_Information_ProjectPdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs);
 						{
 							ProjectPdmSldregs.Content = com3;
 
@@ -58,10 +58,10 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 							// HasAdvExtLic licence.
 							if (Globals.HasAdvExtLic)
 							{
-								using (var com2 = new GTConfigUC(_model.UserFolderSldregViewModel, "SolidWorks_Information_UserServerConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
+								var com2 = new GTConfigUC(_model.UserFolderSldregViewModel, "SolidWorks_Information_UserServerConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs);
 								{
 									UserFolderSldregs.Content = com2;
-									using (var com4 = new GTConfigUC(_model.UserPdmSldregViewModel, "SolidWorks_Information_UserServerPdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs))
+									var com4 = new GTConfigUC(_model.UserPdmSldregViewModel, "SolidWorks_Information_UserServerPdmConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs);
 									{
 										UserPdmSldregs.Content = com4;
 									}
@@ -69,7 +69,6 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 							}
 
 							var com1 = new GTConfigUC(_model.PrivateSldregViewModel, "SolidWorks_Information_UserConfigs", canDisableConfig: UserContext.UserRights.CanDisableConfigs, isPrivateConfig: true);
-							try
 							{
 								PrivateSldregs.Content = com1;
 
@@ -139,10 +138,6 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 								{
 									SelectFirstVisibleTab(_model);
 								}
-							}
-							finally
-							{
-								com1.Dispose();
 							}
 						}
 					}
