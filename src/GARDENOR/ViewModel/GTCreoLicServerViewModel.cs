@@ -52,11 +52,10 @@ public class GTCreoLicServerViewModel: GTBindableBaseNoValidation, IGTHasFetch, 
 	{
 		var draggedNode = dropInfo.Data as GTCreoLicServerDto;
 		if (draggedNode is null) return;
-		// SortPos is 1-based after FetchData while InsertIndex is 0-based, so an index past the
-		// dragged item's slot is shifted down by one to account for its removal.
-		var insertIndex = dropInfo.InsertIndex > draggedNode.SortPos ? dropInfo.InsertIndex -1 : dropInfo.InsertIndex;
-		
 		var newList = LicServer.OrderBy(x=>x.SortPos).ThenBy(x=>x.DisplayName).ThenBy(x=>x.IntId).Cast<object>().Select(o => o as GTCreoLicServerDto).ToList();
+		// SortPos is 1-based after FetchData while InsertIndex is 0-based, so the dragged item's
+		// slot is its list index; an index past it is shifted down by one to account for its removal.
+		var insertIndex = dropInfo.InsertIndex > newList.IndexOf(draggedNode) ? dropInfo.InsertIndex -1 : dropInfo.InsertIndex;
 		newList.Remove(draggedNode);
 		if (insertIndex == -1)
 			newList.Insert(0, draggedNode);
