@@ -1,4 +1,5 @@
 using System.Reflection;
+using Api.Enums.SUT;
 using App_AutoCad.DApp.AutoCad.Enums;
 using App_CED.DApp.CoCreate.Enum;
 using GARDENOR.Core.DApp.AutoCad;
@@ -30,6 +31,16 @@ public class ApplicationTests
     public void ModelingVersionsCompareByTheirFourParts(string version, long expected)
     {
         Assert.Equal(expected, new GTModelingStrategy("20.5").ConvertToComparableVersion(version));
+    }
+
+    // The Creo definition builder creates a definition only for the releases the Parametric app accepts, so every
+    // release with a definition of its own is in that list.
+    [Fact]
+    public void EveryCreoReleaseWithADefinitionIsAcceptedByTheParametricApp()
+    {
+        var defined = Enum.GetValues<GTProePathId>().Where(v => v.GetDefinitionAttribute() != null).Select(v => v.ToString());
+
+        Assert.Equal(defined.Order(), GTCreoAppId.Parametric.GetValidReleasesAttribute().Order());
     }
 
     // J22: every AutoCAD version of sut.db names the definition the project is looked up under, one the AutoCAD
