@@ -269,7 +269,7 @@ namespace GARDENOR.Core.DApp.Creo.Builder
                 GTProePathId.Creo10 => new GTCreo10Definition(creoType),
                 GTProePathId.Creo10Plus => new GTCreo10PlusDefinition(creoType),
                 GTProePathId.Creo11 => new GTCreo11Definition(creoType),
-                GTProePathId.Creo12 => new GTCreo11Definition(creoType),
+                GTProePathId.Creo12 => new GTCreo12Definition(creoType),
                 _ => new GTCreo5Definition(creoType)
             };
         }
