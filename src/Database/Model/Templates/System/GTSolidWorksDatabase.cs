@@ -47,6 +47,7 @@ namespace Database.Model.Templates.System {
                                                                 ParamValue  = gTblSwxProjectEnvAddDto.TxtParamValue,
                                                               });
       }
+      SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
     }
 
     public override ITelmeRaEnvs CreateNewSysEnv() {
