@@ -55,6 +55,7 @@ public class GTAutoCadDatabase : GTAbstractAppDatabase<IGTAcadSystemEnvs>
                 ParamValue = param.TxtParamValue
             });
         }
+        SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
     }
 
     public override ITelmeRaEnvs CreateNewSysEnv()
