@@ -58,6 +58,7 @@ namespace App_CED.Database
                 // row owned by the target project.
                 SutDbContext.Db.Save(new GTTblCedProjectEnvAdd { CedProjectId = copyProjectId, Param = pi.TxtParam, ParamValue = pi.TxtParamValue });
             }
+            SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
         }
         public override ITelmeRaEnvs CreateNewSysEnv()
         {
