@@ -192,7 +192,7 @@ public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
             if (pa.AncestorType == GTAccessGroupType.Unit)
             {
                 GTTreeViewUnitItemDto treeItem = currentUnits.First((GTTreeViewUnitItemDto x) => x.IntId == pa.AncestorId);
-                roleIds.Add(Cache.TblAccessGroupUsageDto.First((GTAccessGroupUsageEntity x) => x.UserId == treeItem.Unit.IntId).GroupId);
+                roleIds.Add(Cache.TblAccessGroupUsageDto.First((GTAccessGroupUsageEntity x) => x.UserId == treeItem.Unit.IntId && x.UsageType == GTAccessGroupType.Unit).GroupId);
                 return roleIds;
             }
             if (pa.AncestorType == GTAccessGroupType.Role)
