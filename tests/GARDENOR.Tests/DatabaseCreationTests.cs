@@ -158,4 +158,22 @@ public partial class DatabaseTests : IDisposable
         using (var db = GTFavContext.Create(fav))
             Assert.Equal(7, db.TblFavProjects.Single().ProjectId);
     }
+
+    // A save of fav.db that fails (here a row with a taken key) reaches the caller instead of reporting no rows written.
+    [Fact]
+    public void AFailedSaveOfTheFavouritesIsNotReportedAsNothingWritten()
+    {
+        var fav = Path.Combine(_dir, "fav.db");
+        using (var db = GTFavContext.Create(fav))
+        {
+            db.TblFavProjects.Add(new GTTblFavProjects { Id = 5, ProjectId = 7 });
+            db.SaveChanges();
+        }
+
+        using (var db = GTFavContext.Create(fav))
+        {
+            db.TblFavProjects.Add(new GTTblFavProjects { Id = 5, ProjectId = 8 });
+            Assert.ThrowsAny<DbUpdateException>(() => db.SaveChanges());
+        }
+    }
 }
