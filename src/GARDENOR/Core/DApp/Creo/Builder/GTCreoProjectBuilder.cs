@@ -120,6 +120,10 @@ namespace GARDENOR.Core.DApp.Creo.Builder
                 tmp.SortPos = (int)(custom.CustomProjectId - 1000000);
 
                 var prj = DoCreateOne(tmp);
+                if (prj == null)
+                {
+                    continue;
+                }
                 // Links the custom copy to the application name of its base project.
                 prj.BasePrjName = p.TxtApplProiName;
 
@@ -265,7 +269,7 @@ namespace GARDENOR.Core.DApp.Creo.Builder
                 GTProePathId.Creo10 => new GTCreo10Definition(creoType),
                 GTProePathId.Creo10Plus => new GTCreo10PlusDefinition(creoType),
                 GTProePathId.Creo11 => new GTCreo11Definition(creoType),
-                GTProePathId.Creo12 => new GTCreo11Definition(creoType),
+                GTProePathId.Creo12 => new GTCreo12Definition(creoType),
                 _ => new GTCreo5Definition(creoType)
             };
         }

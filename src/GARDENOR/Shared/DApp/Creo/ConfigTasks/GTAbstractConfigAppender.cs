@@ -111,7 +111,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                 // path, folder names included. Exclusion is never applied to such files.
                 bool searchmode = file.ToUpper().Contains(Searchmode);
                 // The encoding is detected per file, so one target can mix UTF-8 and
-                // Encoding.Default sources. Both are normalised to UTF-8 before writing.
+                // ANSI code page sources. Both are normalised to UTF-8 before writing.
                 Encoding encoding = GetFileTextFromUtf8WithoutBomOrAnsiEncoding(file);
                 using (var sr = new StreamReader(file, encoding)) {
                     s.WriteLine("!--------------- config block: " + file + " ---------------");
@@ -142,7 +142,9 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                             var opt = prj.ProjectChooseKeys.FirstOrDefault(x => string.Equals(x.ChooseKey, gps[1].Value));
                             var chosen = true == opt?.EnabledConfig ? gps[2].Value : gps[3].Value;
                             
-                            utf8 = utf8.Replace(matched, chosen);
+                            if (match.Success) {
+                                utf8 = utf8.Replace(matched, chosen);
+                            }
                         }
 
                         s.WriteLine(TryResolveSetting(utf8, app));
@@ -745,18 +747,19 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                         }
                         else {
                             startLine = startLine == 0 ? i : startLine;
-                            if (sb.Length == 0) {
+                            bool firstLine = sb.Length == 0;
+                            if (firstLine) {
                                 sb.Append(strLine).Append("\n");
                             }
 
                             //mapkey ends with ';'
                             if (strLine.Trim().EndsWith(';')) {
                                 model.AddEntry(new GTPtcConfigOption(startLine, "mapkey",
-                                    sb.Append(strLine).Append("\n").ToString(), cpro));
+                                    (firstLine ? sb : sb.Append(strLine).Append("\n")).ToString(), cpro));
                                 startLine = 0;
                                 sb = new StringBuilder();
                             }
-                            else {
+                            else if (!firstLine) {
                                 sb.Append(strLine).Append("\n");
                             }
                         }
@@ -768,7 +771,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
 
         /// <summary>
         /// Decodes the whole file as strict UTF-8. Any invalid byte sequence throws and selects
-        /// Encoding.Default instead. A UTF-8 file with a BOM also decodes and returns UTF-8.
+        /// the ANSI code page instead. A UTF-8 file with a BOM also decodes and returns UTF-8.
         /// </summary>
         protected static Encoding GetFileTextFromUtf8WithoutBomOrAnsiEncoding(string inputFileName) {
             var sb = new StringBuilder();
@@ -783,7 +786,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                 Array.ForEach(utf8Chars, c => sb.Append(c));
                 return Encoding.UTF8;
             } catch (DecoderFallbackException) {
-                    return Encoding.Default;
+                    return CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage) ?? Encoding.Default;
             }
         }
 
