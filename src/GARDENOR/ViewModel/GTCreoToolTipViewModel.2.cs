@@ -190,7 +190,7 @@ public partial class GTCreoToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstra
                    // A new, unsaved record is created on each call and reset to defaults on the
                    // next line. Global tooltips therefore show default values, not what is
                    // currently stored.
-                   Database.Model.Templates.System.IGTCreoSystemEnvs systemEnvs = Database.Model.System.GTDabaseExtensions.AsInterface(new global::Shared.DB.Model.GTTblCreoSystemEnv());
+                   Database.Model.Templates.System.IGTCreoSystemEnvs systemEnvs = Database.Model.System.GTDatabaseExtensions.AsInterface(new global::Shared.DB.Model.GTTblCreoSystemEnv());
                    // This must run before GenerateGlobal. Without it, GenerateGlobal would read
                    // whatever values a newly constructed record happens to hold instead of the
                    // defaults.

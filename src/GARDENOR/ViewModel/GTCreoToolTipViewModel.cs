@@ -44,7 +44,7 @@ namespace GARDENOR.ViewModel
 				tooltip.SetDefaultValue(string.Empty, string.Empty);
 				if (isGlobal)
 				{
-					var systemEnvs = Database.Model.System.GTDabaseExtensions.AsInterface(new global::Shared.DB.Model.GTTblCreoSystemEnv());
+					var systemEnvs = Database.Model.System.GTDatabaseExtensions.AsInterface(new global::Shared.DB.Model.GTTblCreoSystemEnv());
 					systemEnvs.SetToDefault();
 					GenerateGlobal(tooltip, propertyName, projectValue, systemEnvs);
 				}

@@ -19,7 +19,7 @@ using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.Util;
 using Shared.ViewModel;
-using GTDabaseExtensions = Database.Model.System.GTDabaseExtensions;
+using GTDatabaseExtensions = Database.Model.System.GTDatabaseExtensions;
 
 namespace GARDENOR.Shared.DB;
 

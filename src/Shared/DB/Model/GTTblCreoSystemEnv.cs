@@ -17,13 +17,13 @@ namespace Shared.DB.Model
             }
             // Compares through the interface, so any IGTCreoSystemEnvs with the same Id counts as
             // equal, not only this class.
-            return GTDabaseExtensions.AsInterface(this).Id == other.Id;
+            return GTDatabaseExtensions.AsInterface(this).Id == other.Id;
         }
 
         public override int GetHashCode()
         {
             // Hashes only the Id to stay consistent with Equals.
-            return GTDabaseExtensions.AsInterface(this).Id.GetHashCode();
+            return GTDatabaseExtensions.AsInterface(this).Id.GetHashCode();
         }
     }
 }

@@ -271,7 +271,7 @@ namespace GARDENOR.Core.DApp.Creo
                 {
                     GTMessenger.Send(new GTAddPtcLicenseContextMessage(server, app.BaseLics, app.Features,
                         app.AppDefinition.Strategy.GetPfPlStatus(), app.GetLicResFile(),
-                        GTDabaseExtensions.AsMilliseconds(envs.TimeoutFlexServer)));
+                        GTDatabaseExtensions.AsMilliseconds(envs.TimeoutFlexServer)));
                 }
             }
             catch (Exception e)

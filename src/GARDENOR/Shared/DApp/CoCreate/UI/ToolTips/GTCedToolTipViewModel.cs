@@ -50,7 +50,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.ToolTips
                         // For global mode the text shows the built-in defaults, so a fresh record
                         // is reset to defaults instead of being read from the database.
                         var systemEnv = new global::Shared.DB.Model.GTTblSystemEnv();
-                        Database.Model.System.GTDabaseExtensions.AsInterface(systemEnv).SetToDefault();
+                        Database.Model.System.GTDatabaseExtensions.AsInterface(systemEnv).SetToDefault();
                         GenerateGlobal(tooltip, propertyName, projectValue, systemEnv);
                     }
                     else

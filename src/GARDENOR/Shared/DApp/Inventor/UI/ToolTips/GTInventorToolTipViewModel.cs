@@ -53,7 +53,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
                 {
                     // Global settings show factory defaults: a new, unsaved environment record is
                     // reset to its built-in values instead of being read from the database.
-                    var env = Database.Model.System.GTDabaseExtensions.AsInterface(new global::Shared.DB.Model.GTTblSystemEnv());
+                    var env = Database.Model.System.GTDatabaseExtensions.AsInterface(new global::Shared.DB.Model.GTTblSystemEnv());
                     env.SetToDefault();
 
                     GenerateGlobal(tooltip, propertyName, projectValue, env);

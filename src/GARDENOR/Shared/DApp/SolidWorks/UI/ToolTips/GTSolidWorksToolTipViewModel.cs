@@ -57,7 +57,7 @@ public class GTSolidWorksToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstract
             {
                 // Global tooltips show built-in defaults: a fresh system environment is reset with
                 // SetToDefault rather than read from stored settings.
-                var sysEnv = Database.Model.System.GTDabaseExtensions.AsInterface(new GTTblSystemEnv());
+                var sysEnv = Database.Model.System.GTDatabaseExtensions.AsInterface(new GTTblSystemEnv());
                 sysEnv.SetToDefault();
                 GenerateGlobal(pValue, propertyName, projectValue, sysEnv);
             }

@@ -5,7 +5,7 @@ namespace Database.Model.System;
 /// <summary>
 /// Typed views of entities and view models on the interface their aspect introduces.
 /// </summary>
-public static class GTDabaseExtensions
+public static class GTDatabaseExtensions
 {
     public static IGTStandardSystemEnvs AsInterface(this IGTStandardSystemEnvs item) => item;
 
