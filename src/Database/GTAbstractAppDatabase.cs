@@ -59,8 +59,8 @@ namespace Database
         }
         protected static T MapTo<S, T>(S src) => GTAbstractDataBase.MapTo<S, T>(src);
 
-        public abstract Model.Templates.System.ITelmeRaEnvs CreateNewSysEnv();
+        public abstract Model.Templates.System.IGTSystemEnvs CreateNewSysEnv();
 
-        public abstract Model.Templates.System.ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units);
+        public abstract Model.Templates.System.IGTSystemEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units);
     }
 }

@@ -25,7 +25,7 @@ namespace GARDENOR
     {
         #region Properties and Fields
 
-        Dictionary<Type, ITelmeRaEnvs> _productSystemEnvs;
+        Dictionary<Type, IGTSystemEnvs> _productSystemEnvs;
 
         #endregion Properties and Fields
 
@@ -53,7 +53,7 @@ namespace GARDENOR
             if (_productSystemEnvs.IsNullOrEmpty())
                 CalcEnvSettings();
 
-            _productSystemEnvs.TryGetValue(typeof(T), out ITelmeRaEnvs? sysEnv);
+            _productSystemEnvs.TryGetValue(typeof(T), out IGTSystemEnvs? sysEnv);
             // An unregistered type returns default, which is null for interfaces.
             return (T?)sysEnv!;
         }
@@ -85,7 +85,7 @@ namespace GARDENOR
             GTMessenger.Send(new GTShowSupport(ss == GTYesNo.No || ss == GTYesNo.Inherit));
             // Entries are keyed by the first interface of the concrete type, and GetSysEnv<T>
             // looks up typeof(T), so T must be that interface.
-            _productSystemEnvs[stdEnvSettings.GetType().GetInterfaces()[0]] = (ITelmeRaEnvs)stdEnvSettings;
+            _productSystemEnvs[stdEnvSettings.GetType().GetInterfaces()[0]] = (IGTSystemEnvs)stdEnvSettings;
 
             // Null instances are skipped. A creator that throws is logged and skipped, so the
             // other products still get their settings.

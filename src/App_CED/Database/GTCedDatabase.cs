@@ -60,11 +60,11 @@ namespace App_CED.Database
             }
             SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
         }
-        public override ITelmeRaEnvs CreateNewSysEnv()
+        public override IGTSystemEnvs CreateNewSysEnv()
         {
             return new GTTblCedSystemEnv().AsInterface();
         }
-        public override ITelmeRaEnvs CreatesSystemEnvs(System.Collections.Generic.IEnumerable<GTTreeViewUnitItemDto> units)
+        public override IGTSystemEnvs CreatesSystemEnvs(System.Collections.Generic.IEnumerable<GTTreeViewUnitItemDto> units)
         {
             // In admin state the stored system environment with id 1 is returned as is, with no
             // unit merge.

@@ -154,7 +154,7 @@ namespace CreoApp.Database
             return server;
         }
 
-        public override ITelmeRaEnvs CreateNewSysEnv()
+        public override IGTSystemEnvs CreateNewSysEnv()
         {
             return new GTTblCreoSystemEnv().AsInterface();
         }
@@ -176,7 +176,7 @@ namespace CreoApp.Database
         /// Administrators get the global settings row with id 1 as it stands; everyone else gets a
         /// fresh empty env merged with the settings of the given units.
         /// </summary>
-        public override ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units)
+        public override IGTSystemEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units)
         {
             return
                 AppContext.AppStatus.Contains(GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTCreoSystemEnvs>(1) :

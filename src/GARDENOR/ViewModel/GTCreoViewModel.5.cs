@@ -12,7 +12,7 @@ namespace GARDENOR.ViewModel
     Database.Model.Templates.System.IGTHasStandardSystemEnvs,
     Database.Model.Templates.System.IGTHasDefaults<Database.Model.Templates.System.IGTCreoSystemEnvs>,
     Database.Model.Templates.System.IGTHasIdentifier,
-    Database.Model.Templates.System.ITelmeRaEnvs,
+    Database.Model.Templates.System.IGTSystemEnvs,
     Entities.Model.Templates.System.IGTHasCredentials 
   {
 

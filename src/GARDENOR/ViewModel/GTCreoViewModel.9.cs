@@ -13,7 +13,7 @@ using Shared.Enums.Sysadmin;
 namespace GARDENOR.ViewModel
 {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-	public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoToolTipViewModel>, IGTCreoSystemEnvs, IGTHasStandardSystemEnvs, IGTHasDefaults<IGTCreoSystemEnvs>, IGTHasIdentifier, ITelmeRaEnvs, IGTHasCredentials
+	public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoToolTipViewModel>, IGTCreoSystemEnvs, IGTHasStandardSystemEnvs, IGTHasDefaults<IGTCreoSystemEnvs>, IGTHasIdentifier, IGTSystemEnvs, IGTHasCredentials
 	{
 		#region .................................. ENV ..................................
 

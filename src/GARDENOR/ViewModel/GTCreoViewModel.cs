@@ -18,7 +18,7 @@ namespace GARDENOR.ViewModel
         , IGTHasStandardSystemEnvs
         , IGTHasDefaults<IGTCreoSystemEnvs>
         , IGTHasIdentifier
-        , ITelmeRaEnvs
+        , IGTSystemEnvs
         , IGTHasCredentials
     {
         private DateTime? _maxCredentialsEol;

@@ -18,7 +18,7 @@ namespace GARDENOR.ViewModel;
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public sealed partial class GTInventorViewModel
     : GTAbstractProjectViewModel<GTInventorToolTipViewModel>, IGTInvSystemEnvs, IGTHasStandardSystemEnvs,
-        IGTHasDefaults<IGTInvSystemEnvs>, IGTHasIdentifier, ITelmeRaEnvs
+        IGTHasDefaults<IGTInvSystemEnvs>, IGTHasIdentifier, IGTSystemEnvs
 {
     #region Fields
 

@@ -11,7 +11,7 @@ using global::Shared.Extensions;
 using global::Shared.i18n;
 
 public abstract class GTAbstractSystemEnvViewModel<I, T> : GTAbstractHasToolTipViewModel<T>
-  where I : class, IGTHasIdentifier, ITelmeRaEnvs
+  where I : class, IGTHasIdentifier, IGTSystemEnvs
   where T : GTAbstractToolTipViewModel
 {
   protected bool         IsInit;

@@ -58,12 +58,12 @@ public class GTAutoCadDatabase : GTAbstractAppDatabase<IGTAcadSystemEnvs>
         SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
     }
 
-    public override ITelmeRaEnvs CreateNewSysEnv()
+    public override IGTSystemEnvs CreateNewSysEnv()
     {
         return new GTTblAcadSystemEnv().AsInterface();
     }
 
-    public override ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units)
+    public override IGTSystemEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units)
     {
         // Admins get the stored defaults with id 1; everyone else gets a fresh settings object
         // merged from the chosen units.

@@ -77,9 +77,9 @@ namespace Database.Model.Templates.System {
       SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
     }
 
-    public override ITelmeRaEnvs CreateNewSysEnv() => new GTTblInvSystemEnv().AsInterface();
+    public override IGTSystemEnvs CreateNewSysEnv() => new GTTblInvSystemEnv().AsInterface();
 
-    public override ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units) {
+    public override IGTSystemEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units) {
       // Admins edit the system env with Id 1 directly. Everyone else gets a fresh env merged from
       // the given units.
       return AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTInvSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblInvSystemEnv().AsInterface(), units);

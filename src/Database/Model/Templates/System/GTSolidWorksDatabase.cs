@@ -50,11 +50,11 @@ namespace Database.Model.Templates.System {
       SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(typeof(GTTblProjectEnvAddDto));
     }
 
-    public override ITelmeRaEnvs CreateNewSysEnv() {
+    public override IGTSystemEnvs CreateNewSysEnv() {
       return new GTTblSwxSystemEnv().AsInterface();
     }
 
-    public override ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units) {
+    public override IGTSystemEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units) {
       // Admins edit the system env with Id 1 directly. Everyone else gets a fresh env merged from
       // the given units.
       return AppContext.AppStatus.Contains(global::Shared.AppStatus.GTAppStates.Admin) ? SutDbContext.Db.GetSystemEnv<IGTSwxSystemEnvs>(1) : GetMergedSystemEnvs(new GTTblSwxSystemEnv().AsInterface(), units);

@@ -5,7 +5,7 @@ namespace Database.Model.Templates.System;
 /// <summary>
 /// Stored AutoCAD settings that hang off a standard settings record and can be reset to defaults.
 /// </summary>
-public interface IGTAcadSystemEnvs : IGTHasStandardSystemEnvs, IGTHasDefaults<IGTAcadSystemEnvs>, IGTHasIdentifier, ITelmeRaEnvs
+public interface IGTAcadSystemEnvs : IGTHasStandardSystemEnvs, IGTHasDefaults<IGTAcadSystemEnvs>, IGTHasIdentifier, IGTSystemEnvs
 {
 	string Data { get; set; }
 

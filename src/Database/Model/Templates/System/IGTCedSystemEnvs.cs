@@ -7,7 +7,7 @@ namespace Database.Model.Templates.System;
 /// Stored CoCreate settings; the generic argument of IGTHasDefaults fixes SetToDefault to return
 /// this same interface.
 /// </summary>
-public interface IGTCedSystemEnvs : IGTHasStandardSystemEnvs, ITelmeRaEnvs, IGTHasDefaults<IGTCedSystemEnvs>, IGTHasIdentifier
+public interface IGTCedSystemEnvs : IGTHasStandardSystemEnvs, IGTSystemEnvs, IGTHasDefaults<IGTCedSystemEnvs>, IGTHasIdentifier
 {
 	GTYesNo AllowInteraction { get; set; }
 

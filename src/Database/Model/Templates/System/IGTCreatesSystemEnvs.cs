@@ -8,7 +8,7 @@ namespace Database.Model.Templates.System;
 /// </summary>
 public interface IGTCreatesSystemEnvs
 {
-	ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units);
+	IGTSystemEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units);
 
-	ITelmeRaEnvs CreateNewSysEnv();
+	IGTSystemEnvs CreateNewSysEnv();
 }

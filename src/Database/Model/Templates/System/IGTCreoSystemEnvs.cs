@@ -8,7 +8,7 @@ namespace Database.Model.Templates.System;
 /// <summary>
 /// Stored Creo settings, with credentials added to the shared settings contracts.
 /// </summary>
-public interface IGTCreoSystemEnvs : IGTHasStandardSystemEnvs, IGTHasDefaults<IGTCreoSystemEnvs>, IGTHasIdentifier, ITelmeRaEnvs, IGTHasCredentials
+public interface IGTCreoSystemEnvs : IGTHasStandardSystemEnvs, IGTHasDefaults<IGTCreoSystemEnvs>, IGTHasIdentifier, IGTSystemEnvs, IGTHasCredentials
 {
 	GTYesNo AutoReg { get; set; }
 

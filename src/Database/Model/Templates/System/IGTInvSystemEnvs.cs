@@ -11,7 +11,7 @@ namespace Database.Model.Templates.System;
 /// Inventor settings for one environment; the Copy and Del flags pair up per artefact, so each kind
 /// of file can be copied in, removed, or both, on its own.
 /// </summary>
-public interface IGTInvSystemEnvs : IGTHasStandardSystemEnvs, IGTHasDefaults<IGTInvSystemEnvs>, IGTHasIdentifier, ITelmeRaEnvs {
+public interface IGTInvSystemEnvs : IGTHasStandardSystemEnvs, IGTHasDefaults<IGTInvSystemEnvs>, IGTHasIdentifier, IGTSystemEnvs {
   #region Properties
 
   /// <summary>

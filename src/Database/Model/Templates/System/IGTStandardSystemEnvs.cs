@@ -11,7 +11,7 @@ namespace Database.Model.Templates.System;
 /// Settings common to every application environment; string members here are non-nullable, unlike
 /// the per-application templates.
 /// </summary>
-public interface IGTStandardSystemEnvs : IGTHasDefaults<IGTStandardSystemEnvs>, ITelmeRaEnvs, IGTHasIdentifier {
+public interface IGTStandardSystemEnvs : IGTHasDefaults<IGTStandardSystemEnvs>, IGTSystemEnvs, IGTHasIdentifier {
     #region Properties
 
     GTYesNo AlwaysShowPaa { get; set; }

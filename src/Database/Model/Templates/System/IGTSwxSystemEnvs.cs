@@ -12,7 +12,7 @@ namespace Database.Model.Templates.System;
 /// <summary>
 /// SolidWorks settings for one environment.
 /// </summary>
-public interface IGTSwxSystemEnvs : ITelmeRaEnvs, IGTHasDefaults<IGTSwxSystemEnvs>, IGTHasIdentifier, IGTHasStandardSystemEnvs {
+public interface IGTSwxSystemEnvs : IGTSystemEnvs, IGTHasDefaults<IGTSwxSystemEnvs>, IGTHasIdentifier, IGTHasStandardSystemEnvs {
   #region Properties
 
   GTYesNo CopySldReg { get; set; }
