@@ -41,7 +41,7 @@ public class GTContextProvider
         col.AddSingleton<GTAppContext>();
         col.AddSingleton<GTValidationContext>();
         col.AddSingleton<GTGlobals>();
-        col.AddSingleton<TelmeRaEnvHandler>();
+        col.AddSingleton<GTSystemEnvHandler>();
         col.AddSingleton<GTUserContext>();
         col.AddSingleton<GTSyncContext>();
         col.AddSingleton<GTUserDatabaseContext>();
@@ -62,7 +62,7 @@ public class GTContextProvider
             new Lazy<GTStarterContext>(() => sp.GetService<GTStarterContext>()),
             new Lazy<GTUserContext>(() => sp.GetService<GTUserContext>()),
             new Lazy<GTValidationContext>(() => sp.GetService<GTValidationContext>()),
-            new Lazy<TelmeRaEnvHandler>(() => sp.GetService<TelmeRaEnvHandler>()),
+            new Lazy<GTSystemEnvHandler>(() => sp.GetService<GTSystemEnvHandler>()),
             new Lazy<GTUserDatabaseContext>(() => sp.GetService<GTUserDatabaseContext>())));
 
         Sp = col.BuildServiceProvider();

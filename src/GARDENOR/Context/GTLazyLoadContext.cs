@@ -16,7 +16,7 @@ public class GTLazyLoadContext
         Lazy<GTStarterContext> starterContext,
         Lazy<GTUserContext> userContext,
         Lazy<GTValidationContext> validationContext,
-        Lazy<TelmeRaEnvHandler> systemEnvContext,
+        Lazy<GTSystemEnvHandler> systemEnvContext,
         Lazy<GTUserDatabaseContext> userDatabaseContext
     )
     {
@@ -38,7 +38,7 @@ public class GTLazyLoadContext
 
     public Lazy<GTSyncContext> SyncContext { get; }
 
-    public Lazy<TelmeRaEnvHandler> SystemEnvContext { get; }
+    public Lazy<GTSystemEnvHandler> SystemEnvContext { get; }
 
     public Lazy<GTUserContext> UserContext { get; }
 

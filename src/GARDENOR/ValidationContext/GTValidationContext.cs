@@ -11,14 +11,14 @@ public class GTValidationContext
     /// Takes the system environment handler once. The auth requester and project collection can be
     /// set later.
     /// </summary>
-    public GTValidationContext(TelmeRaEnvHandler systemEnv)
+    public GTValidationContext(GTSystemEnvHandler systemEnv)
     {
         SystemEnvHandler = systemEnv;
     }
 
     public string CurrentProjectCollection { get; set; }
 
-    public TelmeRaEnvHandler SystemEnvHandler { get; }
+    public GTSystemEnvHandler SystemEnvHandler { get; }
 
     public GTCustomAuthRequester CustomAuthRequester { get; set; }
 }

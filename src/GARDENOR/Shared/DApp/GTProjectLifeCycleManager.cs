@@ -20,14 +20,14 @@ public class GTProjectLifeCycleManager : IDisposable
     private readonly GTAppDefinitionBuilder _appBuilder;
     private readonly GTProjectBuilder _prjBuilder;
     private readonly SemaphoreSlim _semaphore;
-    private readonly TelmeRaEnvHandler _systemEnv;
+    private readonly GTSystemEnvHandler _systemEnv;
 
     private bool _disposed;
 
     //switch to local mode - skip validation
     private bool _switchToLocal;
 
-    public GTProjectLifeCycleManager(GTAppDefinitionBuilder appBuilder, GTProjectBuilder prjBuilder, TelmeRaEnvHandler systemEnv)
+    public GTProjectLifeCycleManager(GTAppDefinitionBuilder appBuilder, GTProjectBuilder prjBuilder, GTSystemEnvHandler systemEnv)
     {
         _appBuilder = appBuilder;
         _prjBuilder = prjBuilder;

@@ -21,7 +21,7 @@ using PostSharp.Patterns.Threading;
 
 namespace GARDENOR
 {
-    public class TelmeRaEnvHandler
+    public class GTSystemEnvHandler
     {
         #region Properties and Fields
 
@@ -34,7 +34,7 @@ namespace GARDENOR
         /// <summary>
         /// Creates the system env handler.
         /// </summary>
-        public TelmeRaEnvHandler()
+        public GTSystemEnvHandler()
         {
             Init();
         }
