@@ -42,7 +42,7 @@ namespace Database
         {
             // Unit settings are merged first, and the standard environments are then always
             // overwritten with the validation context's current values.
-            var sysEnv = TelmeRaEnvUtil.MergeSystemEnvs(getSysEnv, units);
+            var sysEnv = GTSystemEnvUtil.MergeSystemEnvs(getSysEnv, units);
             sysEnv.StandardSystemEnvs = ValidationContext.SystemEnvHandler.GetSysEnv<Model.Templates.System.IGTStandardSystemEnvs>();
             return sysEnv;
         }

@@ -77,9 +77,9 @@ namespace GARDENOR
         {
             _productSystemEnvs.Clear();
             bool _authHandlerChanged = SetAuthProviderHandler();
-            List<GTTreeViewUnitItemDto> unitStack = TelmeRaEnvUtil.LoadCurrentUnits();
+            List<GTTreeViewUnitItemDto> unitStack = GTSystemEnvUtil.LoadCurrentUnits();
             IGTStandardSystemEnvs stdEnvSettings = new GTTblSystemEnv().AsInterface();
-            TelmeRaEnvUtil.MergeSystemEnvs(stdEnvSettings, unitStack);
+            GTSystemEnvUtil.MergeSystemEnvs(stdEnvSettings, unitStack);
             var ss = stdEnvSettings.DisableSupport;
             // Support is shown for No or Inherit and hidden for any other value.
             GTMessenger.Send(new GTShowSupport(ss == GTYesNo.No || ss == GTYesNo.Inherit));

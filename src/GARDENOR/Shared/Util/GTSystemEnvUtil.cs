@@ -22,7 +22,7 @@ using GARDENOR.Context;
 
 namespace GARDENOR.Shared.Util
 {
-    public static class TelmeRaEnvUtil
+    public static class GTSystemEnvUtil
     {
         public static List<GTTreeViewUnitItemDto> LoadCurrentUnits()
         {
