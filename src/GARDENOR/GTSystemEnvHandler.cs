@@ -85,7 +85,7 @@ namespace GARDENOR
             GTMessenger.Send(new GTShowSupport(ss == GTYesNo.No || ss == GTYesNo.Inherit));
             // Entries are keyed by the first interface of the concrete type, and GetSysEnv<T>
             // looks up typeof(T), so T must be that interface.
-            _productSystemEnvs[stdEnvSettings.GetType().GetInterfaces()[0]] = (IGTSystemEnvs)stdEnvSettings;
+            _productSystemEnvs[stdEnvSettings.GetType().GetInterfaces()[0]] = stdEnvSettings;
 
             // Null instances are skipped. A creator that throws is logged and skipped, so the
             // other products still get their settings.
