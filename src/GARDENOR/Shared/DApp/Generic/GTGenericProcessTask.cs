@@ -457,7 +457,7 @@ namespace GARDENOR.Shared.DApp.Generic
 
 			SetEnvironmentVariable("GARDENOR_DATA_LIB", GTAppUtil.GetDataLib(), logMessages);
 
-			SetEnvironmentVariable("GARDENOR_SYNC_MODE", GTSnycModeUtil.GetSyncMode(), logMessages);
+			SetEnvironmentVariable("GARDENOR_SYNC_MODE", GTSyncModeUtil.GetSyncMode(), logMessages);
 			SetEnvironmentVariable("GARDENOR_SYNC_LAST", UserDbContext.Db.GetLastSync()?.Value??"", logMessages);
 			SetEnvironmentVariable("GARDENOR_ROOT_DIR", rootDir, logMessages);
 			SetEnvironmentVariable("GARDENOR_SERVER_DIR", DecideServerRootDir(), logMessages);

@@ -4,7 +4,7 @@ using Shared.AppStatus;
 
 namespace GARDENOR.Shared.Util;
 
-public static class GTSnycModeUtil {
+public static class GTSyncModeUtil {
   /// <summary>
   /// The first matching state wins, so Local or Network hides any sync state. No match returns
   /// "unknown".
