@@ -23,13 +23,13 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
     public class GTProjectDetailViewModel : GTBindableBaseNoValidation
     {
         public ObservableCollection<GTBatchFileDetail> Batches { get; set; }
-        public ObservableCollection<GTConfgProDetail> ConfigPros { get; set; }
+        public ObservableCollection<GTConfigProDetail> ConfigPros { get; set; }
         public string ProjectName { get; set; }
 
         public GTProjectDetailViewModel(GARDENOR.Shared.DApp.Creo.UI.GTCreoInfoViewModel model)
         {
             ProjectName = model.Name;
-            ConfigPros = new ObservableCollection<GTConfgProDetail>();
+            ConfigPros = new ObservableCollection<GTConfigProDetail>();
             Batches = new ObservableCollection<GTBatchFileDetail>();
             AddConfigProOrSub(model.GlobalCproViewModel, GTDetailLocation.Standard, GTDetailType.ConfigPro, true);
             AddConfigProOrSub(model.SearchModeCproViewModel, GTDetailLocation.Standard, GTDetailType.ConfigPro, true);
@@ -81,7 +81,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
             {
                 foreach (GTProjectOptionsInfo p in entries)
                 {
-                    ConfigPros.Add(new GTConfgProDetail(p.FullName, location, type, used, p));
+                    ConfigPros.Add(new GTConfigProDetail(p.FullName, location, type, used, p));
                 }
             }
             catch { }
@@ -96,7 +96,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
             {
                 foreach (GTProjectOptionsInfo p in entries.SelectMany(kvp => kvp.Value))
                 {
-                    ConfigPros.Add(new GTConfgProDetail(p.FullName, location, type, used, p));
+                    ConfigPros.Add(new GTConfigProDetail(p.FullName, location, type, used, p));
                 }
             }
             catch { }

@@ -77,7 +77,7 @@ public partial class GTProjectInformation : Page
     /// <param name="obj"></param>
     private bool FilterUnusedConfigs(object obj)
     {
-        if (obj is not GTConfgProDetail cPro) return false;
+        if (obj is not GTConfigProDetail cPro) return false;
 
         return cPro.Used;
     }

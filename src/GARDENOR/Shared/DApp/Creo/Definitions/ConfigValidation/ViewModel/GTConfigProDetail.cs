@@ -9,7 +9,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
     /// hand-written notification code.
     /// </summary>
     [NotifyPropertyChanged]
-    public class GTConfgProDetail : GTProjectDetail
+    public class GTConfigProDetail : GTProjectDetail
 
     {
         #region Template Properties
@@ -80,7 +80,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
         #endregion
 
         #region Constructors
-        public GTConfgProDetail(string path, GTDetailLocation location, GTDetailType type, bool used, GARDENOR.Shared.DApp.ViewModel.GTProjectOptionsInfo info)
+        public GTConfigProDetail(string path, GTDetailLocation location, GTDetailType type, bool used, GARDENOR.Shared.DApp.ViewModel.GTProjectOptionsInfo info)
             : base(path, location, type, used)
         {
             DefaultCount = info.DefaultCount;
