@@ -93,7 +93,7 @@ public class GTTelemetryProxy : IHostedService
 
     public void SendDiskAndGraphicInfo()
     {
-        var systemInformation = new GTElemetrySystemInformation();
+        var systemInformation = new GTTelemetrySystemInformation();
         foreach (var disk in systemInformation.Disks)
         {
             disk.User = _user.Id;

@@ -7,12 +7,12 @@ namespace GARDENOR._Telemetry.Entities;
 /// Collects drive and video controller details at construction; entries that throw are skipped
 /// silently.
 /// </summary>
-internal class GTElemetrySystemInformation
+internal class GTTelemetrySystemInformation
 {
     public List<GTTelemetryDiskInfo> Disks { get; set; } = [];
     public List<GTTelemetryGraphicCards> GraphicCards { get; set; } = [];
 
-    public GTElemetrySystemInformation()
+    public GTTelemetrySystemInformation()
     {
         // Fetch Drive Information
         foreach (var drive in DriveInfo.GetDrives())
