@@ -562,7 +562,7 @@ namespace GARDENOR.Shared.Config
         /// Updates the status row for the key, or inserts it when First throws. This method does
         /// not take the lock.
         /// </summary>
-        public void SetGardenorStauts(int key, int value)
+        public void SetGardenorStatus(int key, int value)
         {
             try
             {
