@@ -7,7 +7,7 @@ namespace Shared.DApp.Generic;
 /// </summary>
 internal static class GTAutoGroupPositions
 {
-    public const int Csreo = 100;
+    public const int Creo = 100;
     public const int FreeStyle = 150;
     public const int MathCad = 200;
     public const int Illustrate = 300;
