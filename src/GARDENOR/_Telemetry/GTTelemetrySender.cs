@@ -42,10 +42,10 @@ internal class GTTelemetrySender : IGTTelemetrySender
         if (response.IsSuccessStatusCode)
         {
             var responseString = await response.Content.ReadAsStringAsync();
-            var resonseJObject = JsonConvert.DeserializeObject<Dictionary<string, string>>(responseString);
+            var responseValues = JsonConvert.DeserializeObject<Dictionary<string, string>>(responseString);
             // The response is a JSON object whose "message" field is itself a JSON string holding
             // the user.
-            return JsonConvert.DeserializeObject<GTTelemetryUser>(resonseJObject!["message"]);
+            return JsonConvert.DeserializeObject<GTTelemetryUser>(responseValues!["message"]);
         }
 
         Logger.Debug($"Failed to send user. Status code: {response.StatusCode}");
