@@ -367,7 +367,7 @@ namespace Shared.Extensions
         }
 
         public static bool StartsNotWith(this string @this, string value, bool ignoreCase,
-            System.Globalization.CultureInfo culturee) => !@this.StartsWith(value, ignoreCase, culturee);
+            System.Globalization.CultureInfo culture) => !@this.StartsWith(value, ignoreCase, culture);
 
         public static bool StartsNotWith(this string @this, string value) => !@this.StartsWith(value);
 
