@@ -180,10 +180,10 @@ namespace GARDENOR.Shared.DB {
             // Waits at most three seconds for the cache lock. On timeout the flag below stays
             // false, so the finally block does not release a semaphore this call never took, and
             // the caller gets an empty list.
-            bool issemAcquaired = Semaphore.Wait(3000);
+            bool acquiredInTime = Semaphore.Wait(3000);
 
             try {
-                if (!issemAcquaired) {
+                if (!acquiredInTime) {
                     semaphoreAcquired = false;
                     throw new InvalidOperationException();
                 }
