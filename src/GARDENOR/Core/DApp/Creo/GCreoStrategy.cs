@@ -400,14 +400,14 @@ internal class GTCreoPlusStrategy : GTAbstractCreoStrategy
         {
             // The first part may carry a word prefix separated by a space, such as "Creo 10"; then
             // the number after the space is used.
-            if (!int.TryParse(release[0], out var rvess))
+            if (!int.TryParse(release[0], out var majorRelease))
             {
-                rvess = int.Parse(release[0].Split(' ')[1]);
+                majorRelease = int.Parse(release[0].Split(' ')[1]);
             }
 
             // Same weights as GTCreoNewStrategy, so releases of both strategies compare: three
             // digits per part and five for the build suffix.
-            var exp = ((rvess * 1000L + int.Parse(release[1])) * 1000L + int.Parse(release[2])) * 1000L;
+            var exp = ((majorRelease * 1000L + int.Parse(release[1])) * 1000L + int.Parse(release[2])) * 1000L;
 
             var fr = release[3].Split('_');
             // Only the text before the first space in the fourth part is parsed, so trailing words
