@@ -302,11 +302,11 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
             if (prj.Prj.TbxSearchMode != GTTbxSearchMode.Yes) {
                 return;
             }
-            string pdam = GTFileUtil.PathCombine(prjDir, Searchmode);
-            string smfolder = GTFileUtil.PathCombine(stdDir, Searchmode);
+            string projectSearchModeDir = GTFileUtil.PathCombine(prjDir, Searchmode);
+            string standardSearchModeDir = GTFileUtil.PathCombine(stdDir, Searchmode);
 
-            ReadExcludeFile(pdam);
-            ReadExcludeFile(smfolder);
+            ReadExcludeFile(projectSearchModeDir);
+            ReadExcludeFile(standardSearchModeDir);
         }
 
         
