@@ -217,9 +217,9 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.Starter
         return;
       }
 
-      var pana = "http://" + server.Name + ":17171";
+      var url = "http://" + server.Name + ":17171";
       // UseShellExecute is required on .NET Core and later to open a URL through the shell.
-      Process.Start(new ProcessStartInfo { FileName = pana, UseShellExecute = true });
+      Process.Start(new ProcessStartInfo { FileName = url, UseShellExecute = true });
     }
 
     /// <summary>
