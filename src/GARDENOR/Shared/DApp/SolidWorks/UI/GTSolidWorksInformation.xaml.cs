@@ -106,7 +106,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 								// A weak subscription keeps the unit dictionary from holding this
 								// control alive. It is removed again on Unloaded.
 								WeakEventManager<GTObservableConcurrentDictionary<string, GTGenericConfigViewModel>, NotifyCollectionChangedEventArgs>.AddHandler(_model.UnitSldregViewModel, nameof(_model.UnitSldregViewModel.CollectionChanged), AddUnitsSldregs);
-								var colis = Ioc.Default.GetService<GTSelectedInfoHelper>();
+								var selectedInfoHelper = Ioc.Default.GetService<GTSelectedInfoHelper>();
 								// If the project is no longer alive, the Save tab stays empty and
 								// no tab is chosen here.
 								if (!model.Prj.TryGetTarget(out GTSolidWorksProject prj))
@@ -130,7 +130,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 									return;
 								}
 
-								if (colis?.TryGetValue(prj, out var k) == true)
+								if (selectedInfoHelper?.TryGetValue(prj, out var k) == true)
 								{
 									_model.SelectedIndex = k;
 								}
