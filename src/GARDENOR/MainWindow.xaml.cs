@@ -154,8 +154,8 @@ namespace GARDENOR
                          (statusBar?.ActualHeight ?? 30) * scaling),
                 PopupPrimaryAxis.Horizontal);
 
-            CustomPopupPlacement[] ttplaces = { placement1 };
-            return ttplaces;
+            CustomPopupPlacement[] placements = { placement1 };
+            return placements;
         }
 
         private void AfterAppStatusChanged(object recipient, GTAppStatusChangedMessage msg)
