@@ -5,7 +5,7 @@ using Shared.DB.DTO;
 
 namespace GARDENOR.Core.DApp.KeyShot
 {
-    public class GTGenericKeyShotAppDefinition : GTGenericLuxeonAppDefinition
+    public class GTGenericKeyShotAppDefinition : GTGenericLuxionAppDefinition
     {
         public GTGenericKeyShotAppDefinition()
         {

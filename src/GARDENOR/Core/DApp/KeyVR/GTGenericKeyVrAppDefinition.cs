@@ -9,7 +9,7 @@ namespace GARDENOR.Core.DApp.KeyVR
     /// <summary>
     /// KeyShot definition whose release and version both come from CurrentVersion.
     /// </summary>
-    public class GTGenericKeyVrAppDefinition : GTGenericLuxeonAppDefinition
+    public class GTGenericKeyVrAppDefinition : GTGenericLuxionAppDefinition
     {
         public string InstallDir { get; set; }
 

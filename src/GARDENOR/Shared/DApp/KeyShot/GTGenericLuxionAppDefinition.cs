@@ -8,7 +8,7 @@ namespace GARDENOR.Shared.DApp.KeyShot
     /// <summary>
     /// Shared base for KeyShot definitions; settings are plain strings, including the ports.
     /// </summary>
-    public abstract class GTGenericLuxeonAppDefinition : GTAbstractDefinition, IGTKeyShotDefinition, IGTAutoProjectDefinition, IGTAppDefinition
+    public abstract class GTGenericLuxionAppDefinition : GTAbstractDefinition, IGTKeyShotDefinition, IGTAutoProjectDefinition, IGTAppDefinition
     {
         public string BinFolder { get; set; }
 
@@ -24,7 +24,7 @@ namespace GARDENOR.Shared.DApp.KeyShot
 
         public string Resources { get; set; }
 
-        protected GTGenericLuxeonAppDefinition()
+        protected GTGenericLuxionAppDefinition()
         {
         }
 
