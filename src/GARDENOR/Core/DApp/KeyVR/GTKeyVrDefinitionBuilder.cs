@@ -33,11 +33,11 @@ namespace GARDENOR.Core.DApp.KeyVR
             {
                 // A missing key yields null here, which the check below turns into an empty
                 // result.
-                var luxeonKey = GTRegistryReaderUtil.Read32BitHiveLocalMachine(Key);
+                var luxionKey = GTRegistryReaderUtil.Read32BitHiveLocalMachine(Key);
 
                 // Only subkeys starting with "KeyVR" in any case count; the rest after those five
                 // characters is taken as the version.
-                var filteredKeys = luxeonKey?.GetSubKeyNames().Where(x => x.StartsWith("KeyVR", StringComparison.OrdinalIgnoreCase)).ToArray();
+                var filteredKeys = luxionKey?.GetSubKeyNames().Where(x => x.StartsWith("KeyVR", StringComparison.OrdinalIgnoreCase)).ToArray();
 
                 if (filteredKeys is null || filteredKeys.Length == 0)
                 {
