@@ -42,7 +42,7 @@ namespace Database
         {
             // Unit settings are merged first, and the standard environments are then always
             // overwritten with the validation context's current values.
-            var sysEnv = TelmeRaEnvUtil.MergeSystemEnvs(getSysEnv, units);
+            var sysEnv = GTSystemEnvUtil.MergeSystemEnvs(getSysEnv, units);
             sysEnv.StandardSystemEnvs = ValidationContext.SystemEnvHandler.GetSysEnv<Model.Templates.System.IGTStandardSystemEnvs>();
             return sysEnv;
         }
@@ -59,8 +59,8 @@ namespace Database
         }
         protected static T MapTo<S, T>(S src) => GTAbstractDataBase.MapTo<S, T>(src);
 
-        public abstract Model.Templates.System.ITelmeRaEnvs CreateNewSysEnv();
+        public abstract Model.Templates.System.IGTSystemEnvs CreateNewSysEnv();
 
-        public abstract Model.Templates.System.ITelmeRaEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units);
+        public abstract Model.Templates.System.IGTSystemEnvs CreatesSystemEnvs(IEnumerable<GTTreeViewUnitItemDto> units);
     }
 }

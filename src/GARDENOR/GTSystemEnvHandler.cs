@@ -21,11 +21,11 @@ using PostSharp.Patterns.Threading;
 
 namespace GARDENOR
 {
-    public class TelmeRaEnvHandler
+    public class GTSystemEnvHandler
     {
         #region Properties and Fields
 
-        Dictionary<Type, ITelmeRaEnvs> _productSystemEnvs;
+        Dictionary<Type, IGTSystemEnvs> _productSystemEnvs;
 
         #endregion Properties and Fields
 
@@ -34,7 +34,7 @@ namespace GARDENOR
         /// <summary>
         /// Creates the system env handler.
         /// </summary>
-        public TelmeRaEnvHandler()
+        public GTSystemEnvHandler()
         {
             Init();
         }
@@ -53,7 +53,7 @@ namespace GARDENOR
             if (_productSystemEnvs.IsNullOrEmpty())
                 CalcEnvSettings();
 
-            _productSystemEnvs.TryGetValue(typeof(T), out ITelmeRaEnvs? sysEnv);
+            _productSystemEnvs.TryGetValue(typeof(T), out IGTSystemEnvs? sysEnv);
             // An unregistered type returns default, which is null for interfaces.
             return (T?)sysEnv!;
         }
@@ -77,15 +77,15 @@ namespace GARDENOR
         {
             _productSystemEnvs.Clear();
             bool _authHandlerChanged = SetAuthProviderHandler();
-            List<GTTreeViewUnitItemDto> unitStack = TelmeRaEnvUtil.LoadCurrentUnits();
+            List<GTTreeViewUnitItemDto> unitStack = GTSystemEnvUtil.LoadCurrentUnits();
             IGTStandardSystemEnvs stdEnvSettings = new GTTblSystemEnv().AsInterface();
-            TelmeRaEnvUtil.MergeSystemEnvs(stdEnvSettings, unitStack);
+            GTSystemEnvUtil.MergeSystemEnvs(stdEnvSettings, unitStack);
             var ss = stdEnvSettings.DisableSupport;
             // Support is shown for No or Inherit and hidden for any other value.
             GTMessenger.Send(new GTShowSupport(ss == GTYesNo.No || ss == GTYesNo.Inherit));
             // Entries are keyed by the first interface of the concrete type, and GetSysEnv<T>
             // looks up typeof(T), so T must be that interface.
-            _productSystemEnvs[stdEnvSettings.GetType().GetInterfaces()[0]] = (ITelmeRaEnvs)stdEnvSettings;
+            _productSystemEnvs[stdEnvSettings.GetType().GetInterfaces()[0]] = stdEnvSettings;
 
             // Null instances are skipped. A creator that throws is logged and skipped, so the
             // other products still get their settings.
