@@ -11,7 +11,7 @@ namespace GARDENOR.Tests;
 
 public class ApplicationTests
 {
-    // J18: every Modeling version of sut.db names a definition that the Modeling definition builder creates by reflection.
+    // Every Modeling version of sut.db names a definition that the Modeling definition builder creates by reflection.
     [Fact]
     public void EveryModelingVersionNamesADefinitionTheBuilderFinds()
     {
@@ -23,7 +23,7 @@ public class ApplicationTests
         Assert.Equal(typeof(GTModeling205Definition), GTCedVersion.Path.GetDefinitionAttribute());
     }
 
-    // J18: the highest installed release is chosen by the four parts of the registry version; other forms count as 0.
+    // The highest installed release is chosen by the four parts of the registry version; other forms count as 0.
     [Theory]
     [InlineData("20.5.1.0", 205100)]
     [InlineData("17.0.0.0", 170000)]
@@ -43,7 +43,7 @@ public class ApplicationTests
         Assert.Equal(defined.Order(), GTCreoAppId.Parametric.GetValidReleasesAttribute().Order());
     }
 
-    // J22: every AutoCAD version of sut.db names the definition the project is looked up under, one the AutoCAD
+    // Every AutoCAD version of sut.db names the definition the project is looked up under, one the AutoCAD
     // definition builder creates: an LT one without arguments, the others for an application id.
     [Fact]
     public void EveryAutoCadVersionNamesADefinitionTheBuilderCreates()

@@ -36,7 +36,7 @@ public class BackgroundJobTests
         }
     }
 
-    // J41: a start-project call crosses the instance pipe as one length-prefixed JSON frame (over 255 bytes, with
+    // A start-project call crosses the instance pipe as one length-prefixed JSON frame (over 255 bytes, with
     // non-ASCII text), and the handled message comes back as the reply that the caller reads.
     [Fact]
     public async Task PipeFramesCarryAStartProjectCallAndItsReply()
@@ -65,7 +65,7 @@ public class BackgroundJobTests
         Assert.Equal(call, received);
     }
 
-    // J41: a frame that arrives in pieces (the pipe hands over a few bytes per read) is read whole before it is decoded.
+    // A frame that arrives in pieces (the pipe hands over a few bytes per read) is read whole before it is decoded.
     [Fact]
     public void PipeFrameArrivingInPiecesIsReadWhole()
     {

@@ -27,7 +27,7 @@ public class ConfiguratorTests : IDisposable
         return new SutEntities($"data source={file};Password=<DATABASE_PASSWORD>");
     }
 
-    // J27/J28: a unit dropped under "Standard" (-1), a role under that unit and a project under the role are stored with
+    // A unit dropped under "Standard" (-1), a role under that unit and a project under the role are stored with
     // their ancestor's id and type; read back by ancestor (as GetChildUnits/GetChildItems do) they rebuild the same tree.
     [Fact]
     public void UnitRoleAndProjectTreeIsReadBackByAncestor()

@@ -53,7 +53,7 @@ public partial class DatabaseTests : IDisposable
         Assert.ThrowsAny<SqliteException>(() => wrong.TblSystemenv.Count());
     }
 
-    // J06: a new sut.db holds the Favorite grouping (id 0) and one standard grouping per application, which the
+    // A new sut.db holds the Favorite grouping (id 0) and one standard grouping per application, which the
     // Starter puts the projects in.
     [Fact]
     public void SutDbHoldsTheFavoriteAndOneGroupingPerApplication()
@@ -69,7 +69,7 @@ public partial class DatabaseTests : IDisposable
         }
     }
 
-    // J26: a project of each application is stored and read back with the settings its aspect introduces.
+    // A project of each application is stored and read back with the settings its aspect introduces.
     [Fact]
     public void ProjectsOfEachApplicationAreStoredWithTheirIntroducedSettings()
     {
@@ -107,7 +107,7 @@ public partial class DatabaseTests : IDisposable
         }
     }
 
-    // J27: a unit's settings keep what the unit sets and take the global settings where the unit inherits.
+    // A unit's settings keep what the unit sets and take the global settings where the unit inherits.
     [Fact]
     public void UnitSettingsInheritFromTheGlobalSettings()
     {

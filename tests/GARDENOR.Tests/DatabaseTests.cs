@@ -9,7 +9,7 @@ public partial class DatabaseTests
     private const string UserXml = "<ROOT><RECORD><USERNAME>jdoe</USERNAME><ALIAS>John</ALIAS><EMAIL>jdoe@localhost</EMAIL><ROLES>Admin;Users</ROLES></RECORD>"
         + "<RECORD><USERNAME>mmax</USERNAME></RECORD></ROOT>";
 
-    // J31: the XML of the user and computer import is read and written again by the program's record types.
+    // The XML of the user and computer import is read and written again by the program's record types.
     [Fact]
     public void UsersAndComputersAreImportedFromXmlAndExportedAgain()
     {

@@ -16,9 +16,9 @@ public class EnvironmentTests : IDisposable
         Directory.Delete(_dir, true);
     }
 
-    // J01/J04/J25 start from an environment: the GTSA stand-in (README: dotnet run --project stubs/GTSA -- <root>) makes
+    // The program starts from an environment: the GTSA stand-in (README: dotnet run --project stubs/GTSA -- <root>) makes
     // <root>/software with the program and a sut.db that the program's SutEntities opens, its global settings row
-    // logging in as the Windows user (J05).
+    // logging in as the Windows user.
     [Fact]
     public void GtsaMakesAnEnvironmentWhoseDatabaseTheProgramOpens()
     {

@@ -17,7 +17,7 @@ public class ProjectSetupTests
             .GetMethod("NewAutoProjectDto", BindingFlags.NonPublic | BindingFlags.Static)!
             .Invoke(null, [definition])!;
 
-    // J15/J24: after the build's reset each auto project's record gets its own id, counted from 1, and its
+    // After the build's reset each auto project's record gets its own id, counted from 1, and its
     // application's name, so the registry and the groupings keep the auto projects apart and -p=NAME finds them.
     [Fact]
     public void AutoProjectsOfOneBuildGetTheirOwnIdsAndTheirApplicationsName()
@@ -31,7 +31,7 @@ public class ProjectSetupTests
         Assert.Equal((2, "Schematics"), (schematics.ProjectId, schematics.TxtProjectName));
     }
 
-    // J15: the project builders run in parallel; no two auto projects of a build share an id.
+    // The project builders run in parallel; no two auto projects of a build share an id.
     [Fact]
     public void AutoProjectIdsStayDistinctWhenBuildersRunInParallel()
     {
@@ -43,7 +43,7 @@ public class ProjectSetupTests
         Assert.Equal(Enumerable.Range(1, 200).Select(i => (long)i), ids.OrderBy(i => i));
     }
 
-    // J07: the start batch runs, from the working folder, the start batches of the standard folder, the units'
+    // The start batch runs, from the working folder, the start batches of the standard folder, the units'
     // folders, the project folder and the user folder, in that order, so the more specific ones run later.
     [Fact]
     public void StartBatchRunsTheStandardUnitProjectAndUserStartBatchesInThatOrder()

@@ -24,7 +24,7 @@ public class StarterTests
     private static XElement Template(string xaml, string key) =>
         XDocument.Load(Path.Combine(Project, xaml)).Descendants().Single(e => e.Attribute(X + "Key")?.Value == key);
 
-    // J06/J08/J09/J10: the project list takes its rows from the Creo dictionary's template, which joins the project's
+    // The project list takes its rows from the Creo dictionary's template, which joins the project's
     // favourite command, its error button and its customization UI (options, language, start key, tool buttons).
     [Fact]
     public void ProjectRowsJoinFavouriteErrorsAndTheProjectsCustomizationUi()
@@ -42,7 +42,7 @@ public class StarterTests
         Assert.Null(list.Attribute("DisplayMemberPath"));
     }
 
-    // J32/J45: a menu item that carries only a command (Messages with its badge, the Configurator's Save and Git push)
+    // A menu item that carries only a command (Messages with its badge, the Configurator's Save and Git push)
     // runs it from the main window's item templates.
     [Fact]
     public void MenuItemTemplatesRunTheItemsCommandAndShowTheBadge()

@@ -59,7 +59,7 @@ public class SyncTests : IDisposable
         }
     }
 
-    // J34 (Git) and J32: the Configurator publishes from its clone, the client's Git sync follows it.
+    // The Configurator publishes from its clone, the client's Git sync follows it.
     [Fact]
     public void GitSyncClonesThenFollowsTheRemoteAndAsksForRestartWhenTheProgramChanged()
     {
@@ -96,7 +96,7 @@ public class SyncTests : IDisposable
         GTMessenger.UnregisterAll(recipient);
     }
 
-    // J34/J32 against a Git server that asks for a login: the client syncs with the reader login of the database, the
+    // Against a Git server that asks for a login: the client syncs with the reader login of the database, the
     // Configurator publishes with the contributor login; without a login the server refuses.
     [Fact]
     public void GitSyncAndPublishLogInToTheGitServer()
@@ -124,7 +124,7 @@ public class SyncTests : IDisposable
         Assert.Equal("db2", File.ReadAllText(Path.Combine(local, "env", "configuration", "database", "sut.db")));
     }
 
-    // J34/J23 pre-start sync (ProjectSyncerOnly): of the synchers GTFileSyncer finds by IGTFileSyncher it keeps those marked
+    // Pre-start sync (ProjectSyncerOnly): of the synchers GTFileSyncer finds by IGTFileSyncher it keeps those marked
     // IGTProjectSyncher, the configuration synchers of the applications (the FreeStyle "Apps" one too).
     [Fact]
     public void PreStartSyncKeepsTheConfigurationSynchersOfTheCadApplications()
@@ -144,7 +144,7 @@ public class SyncTests : IDisposable
         Assert.Equal(["GTCedConfigurationSyncher`2", "GTFreestyleConfigurationSyncher`2", "GTInventorConfigurationSyncher`2", "GTSolidWorksConfigurationSyncher`2"], kept.Select(t => t.Name).Order());
     }
 
-    // J35: a newer GARDENOR.exe that the running program holds is written beside it as GARDENOR_Update.exe, which the
+    // A newer GARDENOR.exe that the running program holds is written beside it as GARDENOR_Update.exe, which the
     // checksum step compares and the restart swaps in.
     [Fact]
     public void ANewerExeHeldByTheRunningProgramIsWrittenAsTheUpdate()
@@ -161,7 +161,7 @@ public class SyncTests : IDisposable
         Assert.Equal("v2", File.ReadAllText(Path.Combine(_root, "local", "env", "software", "GARDENOR_Update.exe")));
     }
 
-    // J36: pausing (UnderConstruction) in sync mode swaps the sync flags for SyncPaused, is refused while a sync runs,
+    // Pausing (UnderConstruction) in sync mode swaps the sync flags for SyncPaused, is refused while a sync runs,
     // and resuming brings SyncEnabled back.
     [Fact]
     public void PausingSwapsTheSyncFlagsForSyncPausedAndResumingEnablesTheSyncAgain()
@@ -181,7 +181,7 @@ public class SyncTests : IDisposable
         Assert.Equal([GTAppStates.SyncPaused], removed);
     }
 
-    // J44: at the start the images that a sync brought as *.new / *.~tmp replace the environment's and the user's images.
+    // At the start the images that a sync brought as *.new / *.~tmp replace the environment's and the user's images.
     [Fact]
     public void NewEnvironmentAndUserImagesReplaceTheOldOnesAtTheStart()
     {
@@ -208,7 +208,7 @@ public class SyncTests : IDisposable
         Assert.Equal(("me", false), (File.ReadAllText(userImage[..^5]), File.Exists(userImage)));
     }
 
-    // J14: the settings menu's theme and language go to the role's own gardenor.config and are announced to the menus.
+    // The settings menu's theme and language go to the role's own gardenor.config and are announced to the menus.
     [Fact]
     public void ThemeAndLanguageAreKeptPerRoleAndAnnouncedToTheMenus()
     {

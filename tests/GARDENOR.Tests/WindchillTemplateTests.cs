@@ -8,7 +8,7 @@ namespace GARDENOR.Tests;
 
 public class WindchillTemplateTests
 {
-    // J16: the server-registry templates GTWindchillTask merges are embedded and write back what it reads (//active_server, //item).
+    // The server-registry templates GTWindchillTask merges are embedded and write back what it reads (//active_server, //item).
     [Theory]
     [InlineData("GARDENOR.Resources.db3.vm")]
     [InlineData("GARDENOR.Resources.db3_creo9.vm")]

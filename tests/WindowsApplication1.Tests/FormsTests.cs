@@ -17,7 +17,7 @@ using Xunit;
 
 namespace WindowsApplication1.Tests
 {
-    // The jobs of Form1 (F1-F7) and Form2 (G1-G13), driven through the forms on one UI thread under Xvfb.
+    // The jobs of Form1 and Form2, driven through the forms on one UI thread under Xvfb.
     public class FormsTests : IClassFixture<FormsTests.TempFolder>
     {
         // Removes this run's folder (test files and the file dialogs' recently-used list) after the last test.
