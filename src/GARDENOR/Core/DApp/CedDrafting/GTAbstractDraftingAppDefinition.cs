@@ -19,7 +19,7 @@ namespace GARDENOR.Core.DApp.CedDrafting
         {
             Release = release;
             // Groups every Drafting release under one auto-project group.
-            AutoGroup = new GTProjectGroup("Creo Elements/Direct Drafting", 360, true, new Shared.DApp.Generic.GTGenericProjectCreator(), GTGroupType.Project);
+            AutoGroup = new GTProjectGroup("Creo Elements/Direct Drafting", GTAutoGroupPositions.Drafting, true, new Shared.DApp.Generic.GTGenericProjectCreator(), GTGroupType.Project);
             Name = "Creo Elements/Direct Drafting";
             SoftwareType = "";
             Exe = ExeName;

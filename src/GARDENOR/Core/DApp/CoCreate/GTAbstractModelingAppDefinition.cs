@@ -22,7 +22,7 @@ namespace GARDENOR.Core.DApp.CoCreate
         protected GTAbstractModelingAppDefinition(string release) : base(new GTModelingStrategy(release), GTAppStates.ModelingSyncRunning)
         {
             Release = release;
-            AutoGroup = new GTProjectGroup(@"Creo Elements/Direct Modeling", 350, true, new GTModelingProjectCreator(), global::Shared.DB.DTO.GTGroupType.Project);
+            AutoGroup = new GTProjectGroup(@"Creo Elements/Direct Modeling", GTAutoGroupPositions.Modeling, true, new GTModelingProjectCreator(), global::Shared.DB.DTO.GTGroupType.Project);
             Name = "Creo Elements/Direct Modeling";
             SoftwareType = "";
             Exe = ExeName;

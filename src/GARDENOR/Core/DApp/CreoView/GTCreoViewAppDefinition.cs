@@ -25,7 +25,7 @@ namespace GARDENOR.Core.DApp.CreoView
         public GTCreoViewAppDefinition()
         {
             AutoGroup = new GTProjectGroup("Creo View",
-                600, true, new GTGenericProjectCreator(), GTGroupType.Project);
+                GTAutoGroupPositions.CreoView, true, new GTGenericProjectCreator(), GTGroupType.Project);
             Name = "Creo View";
             SoftwareType = "Creo View";
         }

@@ -23,7 +23,7 @@ namespace GARDENOR.Core.DApp.FreeStyle
 		/// </summary>
 		public GTFreeStyleAppDefinition()
 		{
-			AutoGroup = new GTProjectGroup("Apps", 150, true, new GTFreeStyleProjectCreator(), GTGroupType.Project);
+			AutoGroup = new GTProjectGroup("Apps", GTAutoGroupPositions.FreeStyle, true, new GTFreeStyleProjectCreator(), GTGroupType.Project);
 			Name = "Apps";
 			SoftwareType = "Apps";
 		}

@@ -20,7 +20,7 @@ namespace GARDENOR.Core.DApp.GeomagicDesignX
 
         public GTGeomagicDesignXAppDefinition()
         {
-            AutoGroup = new GTProjectGroup("GeomagicDesignX", 800, true,
+            AutoGroup = new GTProjectGroup("GeomagicDesignX", GTAutoGroupPositions.GeomagicDesignX, true,
                 new GTGenericProjectCreator(), GTGroupType.Project);
 
             Name = "GeomagicDesignX";

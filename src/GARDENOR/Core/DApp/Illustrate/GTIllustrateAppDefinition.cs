@@ -16,7 +16,7 @@ namespace GARDENOR.Core.DApp.Illustrate
 
         public GTIllustrateAppDefinition()
         {
-            AutoGroup = new GTProjectGroup("Illustrate", 300, true, new GTGenericProjectCreator(), GTGroupType.Project);
+            AutoGroup = new GTProjectGroup("Illustrate", GTAutoGroupPositions.Illustrate, true, new GTGenericProjectCreator(), GTGroupType.Project);
             Name = "Illustrate";
             SoftwareType = "Illustrate";
         }

@@ -9,7 +9,7 @@ namespace GARDENOR.Core.DApp.KeyShot
     {
         public GTGenericKeyShotAppDefinition()
         {
-            AutoGroup = new GTProjectGroup("KeyShot", 500, true, new GTGenericProjectCreator(), GTGroupType.Project);
+            AutoGroup = new GTProjectGroup("KeyShot", GTAutoGroupPositions.KeyShot, true, new GTGenericProjectCreator(), GTGroupType.Project);
 
             Name = "KeyShot";
             SoftwareType = "KeyShot";

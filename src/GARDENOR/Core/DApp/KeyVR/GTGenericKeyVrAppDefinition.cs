@@ -15,7 +15,7 @@ namespace GARDENOR.Core.DApp.KeyVR
 
         public GTGenericKeyVrAppDefinition()
         {
-            AutoGroup = new GTProjectGroup("KeyShot", 500, true, new GTGenericProjectCreator(), GTGroupType.Project);
+            AutoGroup = new GTProjectGroup("KeyShot", GTAutoGroupPositions.KeyShot, true, new GTGenericProjectCreator(), GTGroupType.Project);
             Name = "KeyShot";
             SoftwareType = "KeyShot";
         }

@@ -20,7 +20,7 @@ public class GTMathCadAppDefinition : GTAbstractDefinition, IGTMathCadDefinition
     public GTMathCadAppDefinition() : base()
     {
         // Auto-project group for MathCad with order value 200.
-        AutoGroup = new GTProjectGroup("MathCad", 200, true, new GTGenericProjectCreator(), GTGroupType.Project);
+        AutoGroup = new GTProjectGroup("MathCad", GTAutoGroupPositions.MathCad, true, new GTGenericProjectCreator(), GTGroupType.Project);
 
         Name = "MathCad";
         SoftwareType = "MathCad";

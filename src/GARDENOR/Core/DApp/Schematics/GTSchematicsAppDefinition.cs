@@ -20,7 +20,7 @@ namespace GARDENOR.Core.DApp.Schematics
 
 		public GTSchematicsAppDefinition()
 		{
-			AutoGroup = new GTProjectGroup("Schematics", 400, true, new GTGenericProjectCreator(), GTGroupType.Project);
+			AutoGroup = new GTProjectGroup("Schematics", GTAutoGroupPositions.Schematics, true, new GTGenericProjectCreator(), GTGroupType.Project);
 
 			Name = "Schematics";
 			SoftwareType = "Schematics";
