@@ -1404,7 +1404,7 @@ namespace GARDENOR
             {
                 GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
                 {
-                    ((Window)GTContextProvider.MainWindow).Show();
+                    GTContextProvider.MainWindow.Show();
                 });
             });
         }

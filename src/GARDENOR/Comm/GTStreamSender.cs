@@ -46,7 +46,7 @@ namespace GARDENOR.Comm
             int len = outBuffer.Length;
             if (len > UInt16.MaxValue)
             {
-                len = (int) UInt16.MaxValue;
+                len = UInt16.MaxValue;
             }
 
             _ioStream.WriteByte((byte) (len / 256));

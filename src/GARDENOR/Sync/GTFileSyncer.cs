@@ -552,7 +552,7 @@ namespace GARDENOR.Sync
             {
                 if (IsProgressShown)
                 {
-                    GTMessenger.Send(new GTShowProgressDialogMessage(GTShowMessageConst.Sync, msg, (Action)null));
+                    GTMessenger.Send(new GTShowProgressDialogMessage(GTShowMessageConst.Sync, msg, null));
                 }
 
                 _slowDownMessages = 0;

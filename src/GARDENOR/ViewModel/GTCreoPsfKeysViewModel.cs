@@ -46,7 +46,6 @@ namespace GARDENOR.ViewModel
             // InsertIndex still counts the dragged key at its old place, so targets past it move
             // down one once it is removed from the list.
             var addedVideos = PsfKeys.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId)
-                .Select(o => o as GTCreoLicFilesDto)
                 .ToList();
             var insertIndex = dropInfo.InsertIndex > addedVideos.IndexOf(data) ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
 
@@ -56,8 +55,7 @@ namespace GARDENOR.ViewModel
             else if (insertIndex > addedVideos.Count) addedVideos.Add(data);
             else addedVideos.Insert(insertIndex, data);
 
-            foreach (var video in PsfKeys.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId)
-                 .Select(o => o as GTCreoLicFilesDto))
+            foreach (var video in PsfKeys.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId))
             {
                 // Each key's position becomes its index in the reordered list, starting at 0, and
                 // each key is saved on its own.

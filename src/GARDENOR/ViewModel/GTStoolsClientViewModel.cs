@@ -144,7 +144,7 @@ namespace GARDENOR.ViewModel {
                     TblSystemEnv.AuthProvider = AuthProvider;
                     StarterContext.AuthChanged = true;
                     ValidationContext.CustomAuthRequester = null;
-                    StarterContext.AuthProviderHandler = AuthProvider == @"Windows User" ? (GARDENOR.Auth.IGTAuthProvider)new GARDENOR.Auth.GTLdapAuthProvider() : new GARDENOR.Auth.GTCustomAuthProvider(AuthProvider);
+                    StarterContext.AuthProviderHandler = AuthProvider == @"Windows User" ? new GARDENOR.Auth.GTLdapAuthProvider() : new GARDENOR.Auth.GTCustomAuthProvider(AuthProvider);
                 }
                 // The stored config is UTF-8 bytes and the view model holds text. Null bytes
                 // compare as an empty string, so an empty AuthProviderConfig never counts as a

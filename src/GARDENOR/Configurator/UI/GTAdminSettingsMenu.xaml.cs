@@ -135,7 +135,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
       MenuItem? item = e.OriginalSource as MenuItem;
       if (item != null)
       {
-         GTAbstractMainViewModel.ChangeLang(((FrameworkElement)item).Tag.ToString());
+         GTAbstractMainViewModel.ChangeLang(item.Tag.ToString());
       }
 
       GTMessenger.Send(new GTLangChangeMessage());
@@ -149,7 +149,7 @@ public partial class GTAdminSettingsMenu: GTAbstractSettingsMenu
    {
       if (e.OriginalSource is MenuItem originalSource)
       {
-         GTAbstractMainViewModel.ChangeTheme(((Control)originalSource).Name);
+         GTAbstractMainViewModel.ChangeTheme(originalSource.Name);
       }
    }
 

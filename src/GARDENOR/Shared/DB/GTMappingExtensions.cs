@@ -175,7 +175,7 @@ namespace GARDENOR.Shared.DB
             }
 
             // A search mode of 0 counts as unset.
-            target.TbxSearchMode = (int) target.TbxSearchMode == 0 ? source.UsePdm : target.TbxSearchMode;
+            target.TbxSearchMode = target.TbxSearchMode == 0 ? source.UsePdm : target.TbxSearchMode;
             target.PtcWfCache = target.PtcWfCache.IsEmpty() ? source.PtcWfCache : target.PtcWfCache;
             target.PtcWfRoot = target.PtcWfRoot.IsEmpty() ? source.PtcWfRoot : target.PtcWfRoot;
             target.TxtProeDir = target.TxtProeDir.IsEmpty() ? source.ProeDir : target.TxtProeDir;
@@ -199,8 +199,8 @@ namespace GARDENOR.Shared.DB
             target.PtcDefaultLicServer = target.PtcDefaultLicServer is null or 0
                 ? source.PTCDefaultLicServer
                 : target.PtcDefaultLicServer;
-            target.InstallType = (int) target.InstallType == 0 ? source.InstallType : target.InstallType;
-            target.InstallMethod = (int) target.InstallMethod == 0 ? source.InstallMethod : target.InstallMethod;
+            target.InstallType = target.InstallType == 0 ? source.InstallType : target.InstallType;
+            target.InstallMethod = target.InstallMethod == 0 ? source.InstallMethod : target.InstallMethod;
             target.DefaultLicBorrowDuration = target.DefaultLicBorrowDuration > 0
                 ? target.DefaultLicBorrowDuration
                 : source.DefaultLicBorrowDuration;
@@ -208,7 +208,7 @@ namespace GARDENOR.Shared.DB
             // rather than failing the whole merge.
             try
             {
-                target.SetCreoLang((int) target.GetCreoLang() != 0 ? target.GetCreoLang() : source.Lang);
+                target.SetCreoLang(target.GetCreoLang() != 0 ? target.GetCreoLang() : source.Lang);
             }
             catch
             {
@@ -418,7 +418,7 @@ namespace GARDENOR.Shared.DB
             target.SutSyncProekeys =
                 target.SutSyncProekeys == GTYesNo.Inherit ? syncProeKeys : target.SutSyncProekeys;
             target.SutWcContext = target.SutWcContext.IsEmpty() ? source.WcContext : target.SutWcContext;
-            target.SutWcContextType = (int) target.SutWcContextType == 0 ? source.WcContextType : target.SutWcContextType;
+            target.SutWcContextType = target.SutWcContextType == 0 ? source.WcContextType : target.SutWcContextType;
             target.SutWcSetOnline = target.SutWcSetOnline == GTYesNo.Inherit ? source.WcSetOnline : target.SutWcSetOnline;
             target.SutWcSrvName = target.SutWcSrvName.IsEmpty() ? source.WcSrvName : target.SutWcSrvName;
             target.SutWcSrvUrl = target.SutWcSrvUrl.IsEmpty() ? source.WcSrvUrl : target.SutWcSrvUrl;

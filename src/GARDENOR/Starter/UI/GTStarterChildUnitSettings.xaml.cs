@@ -62,7 +62,7 @@ public partial class GTStarterChildUnitSettings : UserControl, IDisposable
 		ModifySettings.ContextMenu.Items.Clear();
 		// The view model enumerates its units; each one becomes a menu entry with the unit as
 		// DataContext.
-		foreach (GTUnitMenuItem item in ((IEnumerable<GTTreeViewUnitItemDto>)(base.DataContext as GTChildUnitsViewModel)).Select((GTTreeViewUnitItemDto unit) => new GTUnitMenuItem(unit)))
+		foreach (GTUnitMenuItem item in (base.DataContext as GTChildUnitsViewModel).Select((GTTreeViewUnitItemDto unit) => new GTUnitMenuItem(unit)))
 		{
 			ModifySettings.ContextMenu.Items.Add(item);
 		}

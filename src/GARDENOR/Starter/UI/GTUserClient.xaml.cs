@@ -144,7 +144,7 @@ namespace GARDENOR.Starter.UI
             catch
             {
                 Globals.CurrentUnits.ClearUnits();
-                GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, new GTMultiUnitSwitchDialog(true), (Action)null));
+                GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, new GTMultiUnitSwitchDialog(true), null));
             }
         }
 
@@ -856,7 +856,7 @@ namespace GARDENOR.Starter.UI
 
             if (prj == null)
             {
-                GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Right, false, (FrameworkElement)null, (Action)null));
+                GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Right, false, null, null));
             }
         }
 

@@ -112,7 +112,7 @@ namespace GARDENOR.Core.DApp.SolidWorks {
                                                                                                Builder.CreateOne(SutDbContext.Db.Save(newProject));
                                                                                                // Send the change message through the UI dispatcher,
                                                                                                // since this callback may run off the UI thread.
-                                                                                               GTDispatcherHelper.CheckBeginInvokeOnUI((Action)GTMessenger.Send<GTProjectChangedMessage>);
+                                                                                               GTDispatcherHelper.CheckBeginInvokeOnUI(GTMessenger.Send<GTProjectChangedMessage>);
                                                                                            });
         }
 

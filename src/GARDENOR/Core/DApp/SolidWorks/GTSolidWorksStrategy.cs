@@ -288,7 +288,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
                 // The installation is listed only when its executable exists in the folder read
                 // from the registry.
                 if (System.IO.File.Exists( definiton.GetExecFile() ))
-                    list.Add((IGTAppDefinition)definiton);
+                    list.Add(definiton);
             }
             catch
             {

@@ -137,7 +137,7 @@ namespace GARDENOR.Shared.DApp.FreeStyle
 
                 // The change notification is posted to the UI thread because the callback may run
                 // elsewhere.
-                GTDispatcherHelper.CheckBeginInvokeOnUI((Action)GTMessenger.Send<GTProjectChangedMessage>);
+                GTDispatcherHelper.CheckBeginInvokeOnUI(GTMessenger.Send<GTProjectChangedMessage>);
             });
         }
 

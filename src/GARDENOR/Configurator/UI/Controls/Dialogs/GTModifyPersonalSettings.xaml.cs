@@ -34,10 +34,10 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
 
         private void Close(object sender, RoutedEventArgs e)
         {
-            GTDispatcherHelper.CheckBeginInvokeOnUI((System.Action)(() =>
+            GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
                 GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, false, null, null));
-            }));
+            });
         }
 
     private static string GetUnitImage(string unitName)
@@ -53,21 +53,21 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
 
     private void Save(object sender, RoutedEventArgs e)
     {
-      GTDispatcherHelper.CheckBeginInvokeOnUI((System.Action) (() =>
+      GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
       {
         // When no view model or unit is set, an empty unit DTO is stored and broadcast instead of
         // null.
         Globals.CurrentUnits.AddOrReplace(
           (this.DataContext as GTUnitsViewModel)?.CurrentUnit ?? new GTTreeViewUnitItemDto());
           GTMessenger.Send(new GTPersonalSettingsChanged((this.DataContext as GTUnitsViewModel)?.CurrentUnit ?? new GTTreeViewUnitItemDto()));
-          GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, false, (FrameworkElement) null, (System.Action) null));
+          GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, false, null, null));
           // After the settings change, projects are reloaded behind a progress dialog that runs
           // SendDatabaseSelected.
           GTMessenger.Send(new GTOpenProgressDialogMessage(global::Shared.Const.GTShowMessageConst.Project,
             global::Shared.i18n.GTLangUtil.GetTranslation("Dialog_Refresh_Projects"),
             global::Shared.i18n.GTLangUtil.GetTranslation("Dialog_Refresh_Projects_Validate"),
             this.SendDatabaseSelected));
-      }));
+      });
     }
 
     private void SendDatabaseSelected()

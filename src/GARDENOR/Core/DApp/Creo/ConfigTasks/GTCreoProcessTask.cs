@@ -702,8 +702,8 @@ public class GTCreoProcessTask : GTGenericProcessTask<GTCreoApp, GTCreoProjectDt
       var values = Enum.GetValues(typeof(GTCreoLangId));
       try
       {
-        return ((GTCreoLangId)values.Cast<GTCreoLangId>()
-          .First(val => val.GetIsoThreeLetterCode().Contains(threeLetterIsoLanguageName))).GetStringAttribute();
+        return values.Cast<GTCreoLangId>()
+          .First(val => val.GetIsoThreeLetterCode().Contains(threeLetterIsoLanguageName)).GetStringAttribute();
       }
       catch
       {

@@ -152,7 +152,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks {
                     // This line feed goes straight to the underlying stream, not through the
                     // writer. It only lands after the file's text because the writer uses
                     // AutoFlush.
-                    output.WriteByte((byte) 10);
+                    output.WriteByte(10);
                 }
             }
         }

@@ -123,7 +123,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
 
         internal override GTAdminParameterToolTip GetToolTip(string propertyName)
         {
-            return GetToolTip((object)this, propertyName);
+            return GetToolTip(this, propertyName);
         }
     }
 }
