@@ -59,7 +59,7 @@ public abstract class
     {
         // Cached after the first non-null view; in admin mode null is returned, so every access
         // re-runs the check.
-        get => _cui ??= (System.Windows.UIElement)InitCustomView();
+        get => _cui ??= InitCustomView();
         private set => _cui = value;
     }
 

@@ -25,7 +25,7 @@ public class GTStrikeThroughConverter : IValueConverter
                 TextDecorations.Strikethrough :
             // a null will remove the current decoration (which should be none
             // in case someone is changing the run property directly)
-            (TextDecorationCollection)null;
+            null;
     }
 
     public object ConvertBack(

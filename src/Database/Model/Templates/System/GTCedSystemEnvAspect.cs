@@ -424,7 +424,7 @@ namespace Database.Model.Templates.System {
 			/// stored value.
 			/// </summary>
 			public override object CreateInstance(global::System.Type type, IArgumentsReader constructorArguments) {
-				return new GTCedSystemEnvAspect((PortableFormatterConstructorContext)null);
+				return new GTCedSystemEnvAspect(null);
 			}
 		}
 	}

@@ -73,7 +73,7 @@ namespace Database.Model.Templates.System
                 // Builds the instance through the protected context constructor, so the -1
                 // initializer on SystemEnvId is not relied on here; DeserializeFields then
                 // overwrites all three fields.
-                return new GTFreestyleSystemEnvsAspect((PostSharp.Serialization.PortableFormatterConstructorContext)null);
+                return new GTFreestyleSystemEnvsAspect(null);
             }
         }
     }

@@ -292,7 +292,7 @@ namespace Database.Model.Templates.System {
       var save = SutDbContext.Db.Save(itemToSave.MapTo<GTTblProjectEnvAddDto, GTTblInventorProjectEnvAdd>());
       SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(itemToSave.GetType());
 
-      return save.MapTo<GTTblInventorProjectEnvAdd, GTTblProjectEnvAddDto>() as GTTblProjectEnvAddDto;
+      return save.MapTo<GTTblInventorProjectEnvAdd, GTTblProjectEnvAddDto>();
     }
 
     private void CopyPrjProjectPathLibs(long prjId, long templateId, GTInvLibType pathType) {

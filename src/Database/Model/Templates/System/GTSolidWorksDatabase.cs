@@ -116,7 +116,7 @@ namespace Database.Model.Templates.System {
 
       SutDbContext.Db.ResetCache<GTTblProjectEnvAddDto>(itemToSave.GetType());
 
-      return save.MapTo<GTTblSolidWorksProjectEnvAdd, GTTblProjectEnvAddDto>() as GTTblProjectEnvAddDto;
+      return save.MapTo<GTTblSolidWorksProjectEnvAdd, GTTblProjectEnvAddDto>();
     }
   }
 }

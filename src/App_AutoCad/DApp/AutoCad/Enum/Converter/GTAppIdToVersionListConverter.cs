@@ -28,7 +28,7 @@ namespace App_AutoCad.DApp.AutoCad.Enum.Converter
             // Lt variant gets value 0 and values above 100.
             return appId != GTAutoCadAppId.AutoCadLt
                 ? acadVersions.Where(x => !x.IsDeprecated() && (int)x < 100)
-                : acadVersions.Where(x => !x.IsDeprecated() && (int)x == 0 || (int)x > 100);
+                : acadVersions.Where(x => !x.IsDeprecated() && x == 0 || (int)x > 100);
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace App_Inventor.DApp.Inventor.Enum.Converter {
                 if(flag != null) {
                     image = ToBitmapImage(flag);
                 }
-                return image ?? (object)DependencyProperty.UnsetValue;
+                return image ?? DependencyProperty.UnsetValue;
             } catch {
                 return DependencyProperty.UnsetValue;
             }
