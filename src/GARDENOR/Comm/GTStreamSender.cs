@@ -19,8 +19,7 @@ namespace GARDENOR.Comm
 
         public GTRemoteMessage Receive()
         {
-            int length = 0;
-            length = _ioStream.ReadByte() * 256;
+            int length = _ioStream.ReadByte() * 256;
             length += _ioStream.ReadByte();
             byte[] inBuffer = new byte[length];
             int offset = 0;

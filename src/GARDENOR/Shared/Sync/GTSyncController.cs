@@ -24,7 +24,7 @@ public class GTSyncController : IJob
     public async Task Execute(IJobExecutionContext context)
     {
         // Falls back to 15 minutes when the "interval" entry is missing or not an integer.
-        var interval = 15;
+        int interval;
         try
         {
             interval = int.Parse(context.JobDetail.JobDataMap.Get("interval").ToString()!);
