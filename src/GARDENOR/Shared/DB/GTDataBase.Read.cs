@@ -22,12 +22,12 @@ namespace GARDENOR.Shared.DB
                 // The regex half is case-sensitive.
                 return Cache.TblUserDto.Join(
                         Cache.TblAccessGroupMembersDto,
-                        u => (long?)u.IntUserId,
+                        u => u.IntUserId,
                         agm => agm.IntMemberId,
                         (u, agm) => new { u, agm })
                     .Join(Cache.RoleRightDto,
                         a => a.agm.IntGroupId,
-                        rrg => (long?)rrg.RoleId,
+                        rrg => rrg.RoleId,
                         (a, rrg) => new { a, rrg })
                     .Where(a => string.Equals(a.a.u.TxtUserName, userName, StringComparison.OrdinalIgnoreCase) ||
                                 new Regex($"^{a.a.u.TxtUserName}$").Matches(userName).Count > 0)
@@ -48,12 +48,12 @@ namespace GARDENOR.Shared.DB
                 // type AuthProvider count.
                 return Cache.TblShadowCustomGroupDto.Join(
                         Cache.TblAccessGroupMembersDto,
-                        g => (long?)g.IntId,
+                        g => g.IntId,
                         agm => agm.IntMemberId,
                         (g, agm) => new { g, agm })
                     .Join(Cache.RoleRightDto,
                         a => a.agm.IntGroupId,
-                        rrg => (long?)rrg.RoleId,
+                        rrg => rrg.RoleId,
                         (a, rrg) => new { a, rrg })
                     .Where(a => a.a.agm.AccessType == GTAccessType.AuthProvider && groups.Any(x => x == a.a.g.Id))
                     .Select(a => a.rrg);
@@ -73,12 +73,12 @@ namespace GARDENOR.Shared.DB
             {
                 return Cache.TblComputerDto.Join(
                         Cache.TblAccessGroupMembersDto,
-                        c => (long?)c.IntComputerId,
+                        c => c.IntComputerId,
                         agm => agm.IntMemberId,
                         (c, agm) => new { c, agm })
                     .Join(Cache.RoleRightDto,
                         a => a.agm.IntGroupId,
-                        rrg => (long?)rrg.RoleId,
+                        rrg => rrg.RoleId,
                         (a, rrg) => new { a, rrg })
                     .Where(a => (string.Equals(a.a.c.TxtComputerName, name, StringComparison.OrdinalIgnoreCase) ||
                                  new Regex($"^{a.a.c.TxtComputerName}$").Matches(name).Count > 0) &&
@@ -101,12 +101,12 @@ namespace GARDENOR.Shared.DB
             {
                 return Cache.TblLdapQueryDto.Join(
                     Cache.TblAccessGroupMembersDto,
-                    l => (long?)l.IntId,
+                    l => l.IntId,
                     agm => agm.IntMemberId,
                     (l, agm) => new { l, agm })
                     .Join(Cache.RoleRightDto,
                         a => a.agm.IntGroupId,
-                        rrg => (long?)rrg.RoleId,
+                        rrg => rrg.RoleId,
                         (a, rrg) => new { a, rrg })
                     .Where(a => a.a.agm.AccessType == GTAccessType.Ldap && UserDbContext.Db.IsValidLdapGroup(a.a.l.Query))
                     .Select(a => a.rrg);
