@@ -19,8 +19,7 @@ namespace GARDENOR.Comm
 
         public GTRemoteMessage Receive()
         {
-            int length = 0;
-            length = _ioStream.ReadByte() * 256;
+            int length = _ioStream.ReadByte() * 256;
             length += _ioStream.ReadByte();
             byte[] inBuffer = new byte[length];
             int offset = 0;
@@ -46,7 +45,7 @@ namespace GARDENOR.Comm
             int len = outBuffer.Length;
             if (len > UInt16.MaxValue)
             {
-                len = (int) UInt16.MaxValue;
+                len = UInt16.MaxValue;
             }
 
             _ioStream.WriteByte((byte) (len / 256));
