@@ -1,8 +1,10 @@
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO.Pipes;
 using GARDENOR.Comm;
 using GARDENOR.Shared.ProcessWatcher;
 using Newtonsoft.Json.Linq;
+using Quartz.Impl;
 using Shared.AppStatus;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -33,6 +35,23 @@ public class BackgroundJobTests
             p.Kill();
             GTMessenger.UnregisterAll(recipient);
             Directory.Delete(Path.GetDirectoryName(exe)!, true);
+        }
+    }
+
+    // The watcher job is scheduled under the builder's JobKey, so callers can check, pause or delete it by that key.
+    [Fact]
+    public async Task ProcessWatcherJobIsFoundByItsJobKey()
+    {
+        var builder = new GTProcessWatcherJobBuilder();
+        var scheduler = await new StdSchedulerFactory(new NameValueCollection { ["quartz.scheduler.instanceName"] = "gardenor-pw" }).GetScheduler();
+        try
+        {
+            await scheduler.ScheduleJob(builder.Job, builder.Trigger);
+            Assert.True(await scheduler.CheckExists(builder.JobKey));
+        }
+        finally
+        {
+            await scheduler.Shutdown();
         }
     }
 

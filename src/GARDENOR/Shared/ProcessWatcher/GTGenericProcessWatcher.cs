@@ -89,6 +89,7 @@ internal class GTProcessWatcherJobBuilder
         // The job and trigger share one name and group, both derived from the class name.
         JobKey = new JobKey(Key.GetHashCode().ToString(), Key);
         Job = JobBuilder.Create<GTProcessWatcherJob>()
+                        .WithIdentity(JobKey)
                         .Build();
         Trigger = TriggerBuilder.Create()
                                 .WithIdentity(Key.GetHashCode().ToString(), Key)
