@@ -2,6 +2,7 @@ using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO.Pipes;
 using GARDENOR.Comm;
+using GARDENOR._Telemetry.Entities;
 using GARDENOR.Shared.ProcessWatcher;
 using Newtonsoft.Json.Linq;
 using Quartz.Impl;
@@ -53,6 +54,18 @@ public class BackgroundJobTests
         {
             await scheduler.Shutdown();
         }
+    }
+
+    // A disk's name and label go out masked, whatever options the telemetry data is serialized with.
+    [Fact]
+    public void DiskNameAndLabelAreMaskedWhenSerialized()
+    {
+        var disk = new GTTelemetryDiskInfo(@"\\srv01\share\", "Network", "owner@example.com", "NTFS", "100 GB", "50 GB");
+
+        var json = System.Text.Json.JsonSerializer.Serialize(disk);
+
+        Assert.DoesNotContain("srv01", json);
+        Assert.DoesNotContain("owner@example.com", json);
     }
 
     // A start-project call crosses the instance pipe as one length-prefixed JSON frame (over 255 bytes, with

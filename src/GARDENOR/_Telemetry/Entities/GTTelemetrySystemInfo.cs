@@ -1,6 +1,6 @@
 using System;
 using System.Management;
-using Newtonsoft.Json;
+using System.Text.Json.Serialization;
 using TelemetryApi;
 
 namespace GARDENOR._Telemetry.Entities;
