@@ -289,14 +289,17 @@ namespace GARDENOR
                     ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().Autostart);
 
 
-                // Create desktop link
+                // The link in the Startup folder follows the Autostart setting as the entry above
                 var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
                 var linkDisplayName = sysEnv.DesktopLinkDisplayName.IsEmpty()
                     ? GTAppUtil.AppName
                     : ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkDisplayName;
 
-                GTShortcutUtil.CreateShortcut(false, folderPath, linkDisplayName, "", GTAppUtil.GetRootDir(),
-                    sysEnv.DesktopLinkExecutionPath, arguments: sysEnv.DesktopLinkArguments);
+                if (sysEnv.Autostart == GTYesNo.Yes)
+                    GTShortcutUtil.CreateShortcut(false, folderPath, linkDisplayName, "", GTAppUtil.GetRootDir(),
+                        sysEnv.DesktopLinkExecutionPath, arguments: sysEnv.DesktopLinkArguments);
+                else
+                    GTFileUtil.Delete(GTFileUtil.PathCombine(folderPath, linkDisplayName + ".lnk"), silent: true);
             }
             catch (Exception e)
             {

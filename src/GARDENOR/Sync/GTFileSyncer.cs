@@ -341,7 +341,10 @@ namespace GARDENOR.Sync
 
                     GTShortcutUtil.SetStartup(GTAppUtil.AppName, GTAppUtil.GetExecutable(_destination), sysEnvs.Autostart);
                     var startupFolder = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
-                    GTShortcutUtil.CreateShortcut(false, startupFolder, linkName, "", _destination, sysEnvs.DesktopLinkExecutionPath, null, sysEnvs.DesktopLinkArguments);
+                    if (sysEnvs.Autostart == GTYesNo.Yes)
+                        GTShortcutUtil.CreateShortcut(false, startupFolder, linkName, "", _destination, sysEnvs.DesktopLinkExecutionPath, null, sysEnvs.DesktopLinkArguments);
+                    else
+                        GTFileUtil.Delete(GTFileUtil.PathCombine(startupFolder, linkName + ".lnk"), silent: true);
                 }
 
                 GTDispatcherHelper.CheckBeginInvokeOnUI(() =>

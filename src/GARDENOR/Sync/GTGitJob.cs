@@ -16,6 +16,7 @@ using PostSharp.Patterns.Threading;
 using Quartz;
 using Shared.AppStatus;
 using Shared.Const;
+using Shared.Enums.SUT;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.Messages;
@@ -166,13 +167,16 @@ namespace GARDENOR.Sync
                             arguments: new[] { ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkArguments });
                     }
                     // Registers or removes the startup entry depending on the Autostart setting,
-                    // then also places a shortcut in the Startup folder.
+                    // and places or removes the shortcut in the Startup folder the same way.
                     GTShortcutUtil.SetStartup(GTAppUtil.AppName, GTAppUtil.GetExecutable(Path.Combine(destination, GTAppUtil.GetAppSystem())),
                         ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().Autostart);
                     var startupFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
-                    GTShortcutUtil.CreateShortcut(false, startupFolderPath, appDisplayName, "", Path.Combine(destination, GTAppUtil.GetAppSystem()),
-                        ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkExecutionPath,
-                        arguments: new[] { ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkArguments});
+                    if (ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().Autostart == GTYesNo.Yes)
+                        GTShortcutUtil.CreateShortcut(false, startupFolderPath, appDisplayName, "", Path.Combine(destination, GTAppUtil.GetAppSystem()),
+                            ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkExecutionPath,
+                            arguments: new[] { ValidationContext.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>().DesktopLinkArguments});
+                    else
+                        GTFileUtil.Delete(GTFileUtil.PathCombine(startupFolderPath, appDisplayName + ".lnk"), silent: true);
                         
                 }
 
