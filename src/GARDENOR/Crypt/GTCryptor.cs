@@ -51,7 +51,14 @@ namespace GARDENOR.Crypt
             try {
                 FindInfosInFile(out byte[] nonce, out byte[] key, DateTime.Now.AddMonths(1), id);
                 byte[] cipherDecoded = Convert.FromBase64String(msg);
-                byte[] plainText = SecretAeadXChaCha20Poly1305.Decrypt(cipherDecoded, nonce, key);
+                byte[] plainText;
+                try {
+                    // A message leads with its own nonce; one without it was encrypted with the id's nonce.
+                    plainText = SecretAeadXChaCha20Poly1305.Decrypt(cipherDecoded[nonce.Length..], cipherDecoded[..nonce.Length], key);
+                }
+                catch {
+                    plainText = SecretAeadXChaCha20Poly1305.Decrypt(cipherDecoded, nonce, key);
+                }
                 return Secure(Encoding.UTF8.GetString(plainText));
             }
             catch {
@@ -72,10 +79,11 @@ namespace GARDENOR.Crypt
             if (!File.Exists(binaryFile))
                 File.Create(binaryFile).Dispose();
 
-            FindInfosInFile(out byte[] nonce, out byte[] key, date, id);
+            FindInfosInFile(out _, out byte[] key, date, id);
+            byte[] nonce = SecretAeadXChaCha20Poly1305.GenerateNonce();
             byte[] messageToEncrypt  = System.Text.Encoding.UTF8.GetBytes(msg);
             byte[] cipherMessage = SecretAeadXChaCha20Poly1305.Encrypt(messageToEncrypt, nonce, key);
-            return Convert.ToBase64String(cipherMessage);
+            return Convert.ToBase64String(nonce.Concat(cipherMessage).ToArray());
         }
         
         public static string Secure(string plainText, string password = null) {
