@@ -1,8 +1,11 @@
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO.Pipes;
 using GARDENOR.Comm;
+using GARDENOR._Telemetry.Entities;
 using GARDENOR.Shared.ProcessWatcher;
 using Newtonsoft.Json.Linq;
+using Quartz.Impl;
 using Shared.AppStatus;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -34,6 +37,35 @@ public class BackgroundJobTests
             GTMessenger.UnregisterAll(recipient);
             Directory.Delete(Path.GetDirectoryName(exe)!, true);
         }
+    }
+
+    // The watcher job is scheduled under the builder's JobKey, so callers can check, pause or delete it by that key.
+    [Fact]
+    public async Task ProcessWatcherJobIsFoundByItsJobKey()
+    {
+        var builder = new GTProcessWatcherJobBuilder();
+        var scheduler = await new StdSchedulerFactory(new NameValueCollection { ["quartz.scheduler.instanceName"] = "gardenor-pw" }).GetScheduler();
+        try
+        {
+            await scheduler.ScheduleJob(builder.Job, builder.Trigger);
+            Assert.True(await scheduler.CheckExists(builder.JobKey));
+        }
+        finally
+        {
+            await scheduler.Shutdown();
+        }
+    }
+
+    // A disk's name and label go out masked, whatever options the telemetry data is serialized with.
+    [Fact]
+    public void DiskNameAndLabelAreMaskedWhenSerialized()
+    {
+        var disk = new GTTelemetryDiskInfo(@"\\srv01\share\", "Network", "owner@example.com", "NTFS", "100 GB", "50 GB");
+
+        var json = System.Text.Json.JsonSerializer.Serialize(disk);
+
+        Assert.DoesNotContain("srv01", json);
+        Assert.DoesNotContain("owner@example.com", json);
     }
 
     // A start-project call crosses the instance pipe as one length-prefixed JSON frame (over 255 bytes, with
