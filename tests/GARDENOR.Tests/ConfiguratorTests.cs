@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+using Database.Model.Templates.System.Dto;
 using GARDENOR.Shared.DB.Model;
 using Microsoft.Data.Sqlite;
 using Shared.DB.Enums;
@@ -60,5 +62,23 @@ public class ConfiguratorTests : IDisposable
             // Read by the child's own type, as the tree once did, the unit's child is not found.
             Assert.Empty(db.TblPrjUnitAggregation.Where(x => x.AncestorId == unitNode && x.ItemType == GTAccessGroupType.Unit));
         }
+    }
+
+    // Saving a Content Center library entry passes its values on to its copies (SaveLibIncludingCopies); a copy whose
+    // file differs takes the original's file, attach name and server, not names made up from the file.
+    [Fact]
+    public void ContentCenterCopyTakesTheOriginalsAttachNameAndServerWithItsFile()
+    {
+        // Without the constructor (the base's context lookup builds WPF windows).
+        var original = (GTTblInvContentCenterLibDto)RuntimeHelpers.GetUninitializedObject(typeof(GTTblInvContentCenterLibDto));
+        var copy = (GTTblInvContentCenterLibDto)RuntimeHelpers.GetUninitializedObject(typeof(GTTblInvContentCenterLibDto));
+        original.LibFile = @"C:\lib\Parts.ipt";
+        original.AttachName = "Norm";
+        original.ServerName = "vault01";
+        copy.LibFile = @"C:\lib\Old.ipt";
+
+        copy.ResetChangeableValues(original);
+
+        Assert.Equal((@"C:\lib\Parts.ipt", "Norm", "vault01"), (copy.LibFile, copy.AttachName, copy.ServerName));
     }
 }

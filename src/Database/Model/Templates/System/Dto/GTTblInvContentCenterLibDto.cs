@@ -144,13 +144,13 @@ namespace Database.Model.Templates.System.Dto
             // Entries of another library type are ignored and left unchanged.
             if (dto is not GTTblInvContentCenterLibDto libDto) return;
 
+            // LibFile is assigned first because its setter overwrites AttachName and sets
+            // ServerName to "localhost" when the file changes; assigning it last would lose the
+            // copied names.
+            LibFile = libDto.LibFile;
             AttachName = libDto.AttachName;
             ReadOnly = libDto.ReadOnly;
             ServerName = libDto.ServerName;
-            // LibFile is assigned last because its setter overwrites AttachName and sets
-            // ServerName to "localhost"; assigning it first would lose the copied names. If the
-            // file is unchanged, the setter keeps the copied values.
-            LibFile = libDto.LibFile;
         }
 
         public object Clone()
