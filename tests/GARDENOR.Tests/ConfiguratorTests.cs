@@ -1,4 +1,6 @@
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using Database.Model.Templates.System;
 using Database.Model.Templates.System.Dto;
 using GARDENOR.Shared.DB.Model;
 using Microsoft.Data.Sqlite;
@@ -80,5 +82,23 @@ public class ConfiguratorTests : IDisposable
         copy.ResetChangeableValues(original);
 
         Assert.Equal((@"C:\lib\Parts.ipt", "Norm", "vault01"), (copy.LibFile, copy.AttachName, copy.ServerName));
+    }
+
+    // Editing a project, its name may stay its own but may not be renamed to another project's name.
+    [Fact]
+    public void EditedProjectKeepsItsNameButMayNotTakeAnotherProjectsName()
+    {
+        // Without the constructor (it reads the project list through the WPF-bound database context).
+        var db = (GTAutoCadDatabase)RuntimeHelpers.GetUninitializedObject(typeof(GTAutoCadDatabase));
+        var projects = new[] { (1L, "Alpha"), (2L, "Beta") }.Select(p =>
+        {
+            IGTAcadProject project = new GTTblAutoCadProject();
+            (project.ProjectId, project.ProjectName) = p;
+            return project;
+        }).ToList();
+        typeof(GTAutoCadDatabase).GetField("_acadProjects", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(db, projects);
+
+        Assert.True(db.CheckProjectName("Alpha", false, 1));
+        Assert.False(db.CheckProjectName("Beta", false, 1));
     }
 }

@@ -30,10 +30,10 @@ namespace App_CED.Database
         }
         /// <summary>
         /// The check only passes when names and types are equal. A new project passes with no match
-        /// at all, and an existing one passes with at most one match, which is itself. Any failure
+        /// at all, and an existing one passes when no project but itself (prjId) matches. Any failure
         /// during the lookup lets the name through.
         /// </summary>
-        public bool CheckProjectName(string prjName, GTCedType type, bool isNew = false)
+        public bool CheckProjectName(string prjName, GTCedType type, bool isNew = false, long prjId = 0)
         {
             try
             {
@@ -41,7 +41,7 @@ namespace App_CED.Database
                 {
                     return _cedProjectDto.Where(x => x.Name == prjName && x.Type == type).ToList().Count == 0;
                 }
-                return _cedProjectDto.Where(x => x.Name == prjName && x.Type == type).ToList().Count <= 1;
+                return _cedProjectDto.Where(x => x.Name == prjName && x.Type == type && x.Id != prjId).ToList().Count == 0;
             }
             catch
             {

@@ -69,10 +69,10 @@ namespace CreoApp.Database
         }
 
         /// <summary>
-        /// With isNew the name must be unused; otherwise one match is allowed, since the project
-        /// being edited already holds the name. Any exception counts as the name being free.
+        /// With isNew the name must be unused; otherwise only the project being edited (prjId) may
+        /// hold the name. Any exception counts as the name being free.
         /// </summary>
-        public bool CheckProjectName(string prjName, bool isNew = false)
+        public bool CheckProjectName(string prjName, bool isNew = false, long prjId = 0)
         {
             try
             {
@@ -82,7 +82,7 @@ namespace CreoApp.Database
 
                 // Compares only against the list loaded in the constructor, so names saved through
                 // another instance after that are not seen.
-                return _creoProjectDto.Where(x => x.TxtProjectName == prjName).ToList().Count <= 1;
+                return _creoProjectDto.Where(x => x.TxtProjectName == prjName && x.IntProjectId != prjId).ToList().Count == 0;
             }
             catch
             {

@@ -198,7 +198,7 @@ namespace GARDENOR.ViewModel
 
                         // The name is checked against the database on every validation request, so
                         // each call makes a query.
-                        if (!new GTAutoCadDatabase().CheckProjectName(ProjectName, false))
+                        if (!new GTAutoCadDatabase().CheckProjectName(ProjectName, false, ProjectId))
                         {
                             return GTLangUtil.GetTranslation("Validation_Prj_Already_Exists");
                         }
@@ -559,7 +559,7 @@ namespace GARDENOR.ViewModel
                 IsValid = false;
             }
 
-            if (!new GTAutoCadDatabase().CheckProjectName(ProjectName, false))
+            if (!new GTAutoCadDatabase().CheckProjectName(ProjectName, false, ProjectId))
             {
                 IsValid = false;
             }

@@ -348,7 +348,7 @@ public partial class GTCreoProjectViewModel : GTAbstractProjectViewModel<GTCreoP
 
         // CheckProjectName queries the database on every validation, which means on every property
         // change after loading.
-        if (!new GTCreoDatabase().CheckProjectName(ProjectName))
+        if (!new GTCreoDatabase().CheckProjectName(ProjectName, false, Id))
             IsValid = false;
 
         if (!ApplProjectDir.IsEmpty() && !ApplProjectDir.IsValidPath())

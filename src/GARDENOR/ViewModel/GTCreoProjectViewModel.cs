@@ -256,7 +256,7 @@ namespace GARDENOR.ViewModel
                             {
                                 // Runs a database lookup each time the name is validated; a false
                                 // result means another project already uses this name.
-                                bool check = new GTCreoDatabase().CheckProjectName(ProjectName);
+                                bool check = new GTCreoDatabase().CheckProjectName(ProjectName, false, Id);
                                 if (!check)
                                     return "Validation_Prj_Already_Exists".GetTranslation();
                             }

@@ -129,7 +129,7 @@ namespace GARDENOR.ViewModel
               return GTLangUtil.GetTranslation("Validation_Required");
 
             // CheckProjectName returning false means the name is already in use.
-            if (!new GTFreestyleDatabase().CheckProjectName(ProjectName))
+            if (!new GTFreestyleDatabase().CheckProjectName(ProjectName, false, IntId))
               return GTLangUtil.GetTranslation("Validation_Prj_Already_Exists");
 
             break;

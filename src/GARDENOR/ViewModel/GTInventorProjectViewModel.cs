@@ -181,7 +181,7 @@ public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTIn
                     if (ProjectName.IsEmpty())
                         return GTLangUtil.GetTranslation("Validation_Required");
 
-                    if (!new GTInventorDatabase().CheckProjectName(ProjectName))
+                    if (!new GTInventorDatabase().CheckProjectName(ProjectName, false, ProjectId))
                         return GTLangUtil.GetTranslation("Validation_Prj_Already_Exists");
 
                     break;
@@ -548,7 +548,7 @@ public sealed class GTInventorProjectViewModel : GTAbstractProjectViewModel<GTIn
 
         // The name check queries the database on every validation, and it also runs when the name
         // is empty.
-        if (!new GTInventorDatabase().CheckProjectName(ProjectName))
+        if (!new GTInventorDatabase().CheckProjectName(ProjectName, false, ProjectId))
             IsValid = false;
 
         if (!ProjectDir.IsEmpty() && !ProjectDir.IsValidPath())

@@ -138,7 +138,7 @@ public sealed class GTSolidWorksProjectViewModel : GTAbstractProjectViewModel<GT
     /// </summary>
     public override string this[string columnName] => columnName switch
     {
-        "ProjectName" => ProjectName.IsEmpty() ? GTLangUtil.GetTranslation("Validation_Required") : (!new GTSolidWorksDatabase().CheckProjectName(ProjectName)) ? GTLangUtil.GetTranslation("Validation_Prj_Already_Exists") : null,
+        "ProjectName" => ProjectName.IsEmpty() ? GTLangUtil.GetTranslation("Validation_Required") : (!new GTSolidWorksDatabase().CheckProjectName(ProjectName, false, ProjectId)) ? GTLangUtil.GetTranslation("Validation_Prj_Already_Exists") : null,
         "DisplayName" => DisplayName.IsEmpty() ? GTLangUtil.GetTranslation("Validation_Required") : null,
         "ProjectDir" => (!ProjectDir.IsEmpty() && !ProjectDir.IsValidPath()) ? GTLangUtil.GetTranslation("Validation_No_Valid_Path") : null,
         "DataDir" => (DataDir.IsEmpty() || DataDir.IsValidPath()) ? null : GTLangUtil.GetTranslation("Validation_No_Valid_Path"),
@@ -416,7 +416,7 @@ public sealed class GTSolidWorksProjectViewModel : GTAbstractProjectViewModel<GT
     private bool Validate()
     {
         IsValid = true;
-        if (ProjectName.IsEmpty() || !new GTSolidWorksDatabase().CheckProjectName(ProjectName))
+        if (ProjectName.IsEmpty() || !new GTSolidWorksDatabase().CheckProjectName(ProjectName, false, ProjectId))
         {
             IsValid = false;
         }

@@ -26,14 +26,14 @@ public class GTAutoCadDatabase : GTAbstractAppDatabase<IGTAcadSystemEnvs>
         _tblProjectenvaddDto = SutDbContext.Db.GetCache<GTTblProjectEnvAddDto>();
     }
 
-    public bool CheckProjectName(string prjName, bool isNew = false)
+    public bool CheckProjectName(string prjName, bool isNew = false, long prjId = 0)
     {
         try
         {
-            // A new project needs a name nobody uses yet. When editing, one match is allowed
-            // because it may be the project itself, so two existing matches fail.
+            // A new project needs a name nobody uses yet. When editing, only the project with
+            // prjId (the one being edited) may hold the name.
             if (isNew) return _acadProjects.Where(x => x.ProjectName == prjName).ToList().Count == 0;
-            return _acadProjects.Where(x => x.ProjectName == prjName).ToList().Count <= 1;
+            return _acadProjects.Where(x => x.ProjectName == prjName && x.ProjectId != prjId).ToList().Count == 0;
         }
         catch
         {

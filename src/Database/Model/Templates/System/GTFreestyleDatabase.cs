@@ -18,15 +18,15 @@ public class GTFreestyleDatabase
 
     protected GTUserDatabaseContext UserDbContext => _userDbContextLazy.Value;
 
-    public bool CheckProjectName(string prjName, bool isNew = false)
+    public bool CheckProjectName(string prjName, bool isNew = false, long prjId = 0)
     {
         try
         {
             if (isNew)
                 return SutDbContext.Db.GetCache<GTFreeStyleProjectDto>().Where(x => x.ProjectName == prjName).ToList()
                     .Count == 0;
-            return SutDbContext.Db.GetCache<GTFreeStyleProjectDto>().Where(x => x.ProjectName == prjName).ToList()
-                .Count <= 1;
+            return SutDbContext.Db.GetCache<GTFreeStyleProjectDto>().Where(x => x.ProjectName == prjName && x.ProjectId != prjId).ToList()
+                .Count == 0;
         }
         catch
         {

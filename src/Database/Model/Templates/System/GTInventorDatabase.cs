@@ -31,16 +31,16 @@ namespace Database.Model.Templates.System {
       _tblProjectenvaddDto = SutDbContext.Db.GetCache<GTTblProjectEnvAddDto>();
     }
 
-    public bool CheckProjectName(string prjName, bool isNew = false) {
+    public bool CheckProjectName(string prjName, bool isNew = false, long prjId = 0) {
       try {
         if (isNew) {
-          // A new name must not exist yet. When editing, one match is allowed because it is the
-          // project itself, so two or more matches are a conflict.
+          // A new name must not exist yet. When editing, only the project with prjId (the one
+          // being edited) may hold the name.
           var cnt = _invProjectDto.Where(x => x.ProjectName == prjName).ToList().Count;
           return cnt == 0;
         }
 
-        return _invProjectDto.Where(x => x.ProjectName == prjName).ToList().Count <= 1;
+        return _invProjectDto.Where(x => x.ProjectName == prjName && x.ProjectId != prjId).ToList().Count == 0;
       }
       catch {
         return true;

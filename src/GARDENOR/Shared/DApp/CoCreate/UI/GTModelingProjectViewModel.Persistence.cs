@@ -307,7 +307,7 @@ public partial class GTModelingProjectViewModel : GTAbstractProjectViewModel<GTC
         if (ProjectName.IsEmpty()) { IsValid = false; }
         // The name check queries the database on each call, and ChangeSetting calls this for every
         // property change.
-        if (new GTCedDatabase().CheckProjectName(ProjectName, GTCedType.Modeling, false) == false) { IsValid = false; }
+        if (new GTCedDatabase().CheckProjectName(ProjectName, GTCedType.Modeling, false, Id) == false) { IsValid = false; }
         if (ProjectDir.IsEmpty() == false && ProjectDir.IsValidPath() == false) { IsValid = false; }
         if (TsProDir.IsEmpty() == false && TsProDir.IsValidPath() == false) { IsValid = false; }
         if (SolidPowerParts.IsEmpty() == false && SolidPowerParts.IsValidPath() == false) { IsValid = false; }

@@ -131,7 +131,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
                         // Every read of this entry asks the database whether the name is already
                         // used for a Modeling project. An empty name is reported as required
                         // before the database is asked.
-                        return ProjectName.IsEmpty() ? GTLangUtil.GetTranslation(ValidationRequired) : !new GTCedDatabase().CheckProjectName(ProjectName, GTCedType.Modeling, false) ? GTLangUtil.GetTranslation("Validation_Prj_Already_Exists") : null;
+                        return ProjectName.IsEmpty() ? GTLangUtil.GetTranslation(ValidationRequired) : !new GTCedDatabase().CheckProjectName(ProjectName, GTCedType.Modeling, false, Id) ? GTLangUtil.GetTranslation("Validation_Prj_Already_Exists") : null;
                     case nameof(ProjectDir):
                         // Folder paths are optional. Only a non-empty value that is not a valid
                         // path gives an error.
