@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace GARDENOR.Shared.Config
 {
     /// <summary>
-    /// Only one row is kept. SaveLastSyncServer clears the table but does not insert a new row.
+    /// Only one row is kept. SaveLastSyncServer clears the table and adds the new server's row.
     /// </summary>
     [Table("TblLastSyncServer")]
     public class GTTblLastSyncServer

@@ -480,6 +480,11 @@ namespace GARDENOR.Shared.Config
                     // ignored
                 }
 
+                _entities.TblLastSyncServer.Add(new GTTblLastSyncServer
+                {
+                    ServerPath = syncServer.TxtPath,
+                    CheckSumValid = (short)syncServer.CheckSumValidate
+                });
                 _entities.SaveChanges();
 
                 return syncServer;
