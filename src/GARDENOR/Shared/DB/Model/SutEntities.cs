@@ -150,11 +150,10 @@ namespace GARDENOR.Shared.DB.Model
             
             // Bitwise | evaluates both sides, which is harmless here. The existing server file is
             // overwritten when it exists or when asBackup is set; otherwise the copy goes to the
-            // server path combined with the directory name of the local root dir and the file
-            // name.
+            // server path combined with the folder name of the local root dir and the file name.
             CopyDbBack(databaseToCopy, File.Exists(path) |asBackup
                 ? path
-                : GTFileUtil.PathCombine(serverDatabasePath, Path.GetDirectoryName(GTAppUtil.GetRootDir(null)) ?? throw new InvalidOperationException(),
+                : GTFileUtil.PathCombine(serverDatabasePath, Path.GetFileName(GTAppUtil.GetRootDir(null)) ?? throw new InvalidOperationException(),
                     Path.GetFileName(databasePath)));
 
             // After the server copy, the user's local database is also copied over databasePath,
