@@ -97,7 +97,7 @@ public class GTTblInvProjectPathLibDto : GTBindableBaseNoValidation, IGTInvLibDt
     #region Methods
 
     /// <summary>
-    /// OriginalId is set only for User usages, and it keeps an existing OriginalId so a copy of a
+    /// OriginalId is set only for SysEnv usages, and it keeps an existing OriginalId so a copy of a
     /// copy still points at the first entry; e.g. copying Id 7 with no OriginalId gives 7, copying
     /// that copy gives 7 again. Id stays at its default in the copy.
     /// </summary>
