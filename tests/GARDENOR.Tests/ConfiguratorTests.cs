@@ -1,3 +1,7 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Database.Model.Templates.System;
+using Database.Model.Templates.System.Dto;
 using GARDENOR.Shared.DB.Model;
 using Microsoft.Data.Sqlite;
 using Shared.DB.Enums;
@@ -60,5 +64,41 @@ public class ConfiguratorTests : IDisposable
             // Read by the child's own type, as the tree once did, the unit's child is not found.
             Assert.Empty(db.TblPrjUnitAggregation.Where(x => x.AncestorId == unitNode && x.ItemType == GTAccessGroupType.Unit));
         }
+    }
+
+    // Saving a Content Center library entry passes its values on to its copies (SaveLibIncludingCopies); a copy whose
+    // file differs takes the original's file, attach name and server, not names made up from the file.
+    [Fact]
+    public void ContentCenterCopyTakesTheOriginalsAttachNameAndServerWithItsFile()
+    {
+        // Without the constructor (the base's context lookup builds WPF windows).
+        var original = (GTTblInvContentCenterLibDto)RuntimeHelpers.GetUninitializedObject(typeof(GTTblInvContentCenterLibDto));
+        var copy = (GTTblInvContentCenterLibDto)RuntimeHelpers.GetUninitializedObject(typeof(GTTblInvContentCenterLibDto));
+        original.LibFile = @"C:\lib\Parts.ipt";
+        original.AttachName = "Norm";
+        original.ServerName = "vault01";
+        copy.LibFile = @"C:\lib\Old.ipt";
+
+        copy.ResetChangeableValues(original);
+
+        Assert.Equal((@"C:\lib\Parts.ipt", "Norm", "vault01"), (copy.LibFile, copy.AttachName, copy.ServerName));
+    }
+
+    // Editing a project, its name may stay its own but may not be renamed to another project's name.
+    [Fact]
+    public void EditedProjectKeepsItsNameButMayNotTakeAnotherProjectsName()
+    {
+        // Without the constructor (it reads the project list through the WPF-bound database context).
+        var db = (GTAutoCadDatabase)RuntimeHelpers.GetUninitializedObject(typeof(GTAutoCadDatabase));
+        var projects = new[] { (1L, "Alpha"), (2L, "Beta") }.Select(p =>
+        {
+            IGTAcadProject project = new GTTblAutoCadProject();
+            (project.ProjectId, project.ProjectName) = p;
+            return project;
+        }).ToList();
+        typeof(GTAutoCadDatabase).GetField("_acadProjects", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(db, projects);
+
+        Assert.True(db.CheckProjectName("Alpha", false, 1));
+        Assert.False(db.CheckProjectName("Beta", false, 1));
     }
 }
