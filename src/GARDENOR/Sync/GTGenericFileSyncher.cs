@@ -87,14 +87,18 @@ namespace GARDENOR.Sync
         {
             try
             {
+                _doneEvent = doneEvent;
                 Syncher = syncher;
                 // A new worker is made for each requirements check, so file lists from an earlier
                 // run never carry over.
                 SyncWorker = new GTSyncWorker<Sh, Th>(Name, Stop, Syncher, source, destination);
-                _doneEvent = doneEvent;
                 Logger.Debug("Starting Check requirements Task Syncer for {0}", Name);
                 Disabled = SyncWorker.CheckForLockFile();
                 CheckRequirements();
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
             }
             finally
             {
@@ -108,12 +112,12 @@ namespace GARDENOR.Sync
         public override void DoPrepareWork(CountdownEvent doneEvent)
         {
             _doneEvent = doneEvent;
-            // OR keeps a disable set by CheckRequirements; a lock file can only turn the syncer
-            // off here, never back on.
-            Disabled |= SyncWorker.CheckForLockFile();
-            Logger.Info("Syncher {0} turned {1}.", Name, Disabled ? "off" : "on");
             try
             {
+                // OR keeps a disable set by CheckRequirements; a lock file can only turn the syncer
+                // off here, never back on.
+                Disabled |= SyncWorker.CheckForLockFile();
+                Logger.Info("Syncher {0} turned {1}.", Name, Disabled ? "off" : "on");
                 // During an initial sync that already needs a restart, only syncers implementing
                 // IGTFileSyncher still compare; the rest skip straight to the finally block and
                 // signal.
