@@ -33,8 +33,8 @@ public class GTSutDatabaseContext
     {
         if (GTContextProvider.AppContext.AppStatus.Contains(GTAppStates.Admin))
         {
-            GTContextProvider.LazyLoadContext.SystemEnvContext.Value.Reset();
             Db.CopyDbFromMain();
+            GTContextProvider.LazyLoadContext.SystemEnvContext.Value.Reset();
 
             if (!Db.TryLockOnMain())
             {
