@@ -25,8 +25,7 @@ public class GTSyncContext
     public GTSyncContext()
     {
         _validationContextLazy = GTContextProvider.LazyLoadContext.ValidationContext;
-        // Reads the initial list from "lang.default.xaml". ResetSyncServer reads "lang.en.xaml"
-        // instead.
+        // Reads the initial list from "lang.default.xaml", as ResetSyncServer does.
         _syncServer =  GTSyncServerUtil.GetCurrentSyncServerList("lang.default.xaml");
     }
 
@@ -47,7 +46,7 @@ public class GTSyncContext
     [Dispatched]
     public void ResetSyncServer()
     {
-        _syncServer = GTSyncServerUtil.GetCurrentSyncServerList("lang.en.xaml");
+        _syncServer = GTSyncServerUtil.GetCurrentSyncServerList("lang.default.xaml");
     }
 
     /// <summary>
