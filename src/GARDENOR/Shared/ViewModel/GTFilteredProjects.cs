@@ -216,13 +216,14 @@ namespace GARDENOR.Shared.ViewModel
         }
 
         /// <summary>
-        /// GroupingId is assigned after the hidden flag because its setter refreshes the view.
+        /// GroupingId is assigned after the hidden flag and the grouping type because its setter
+        /// refreshes the view.
         /// </summary>
         public void GetProjectsForGroup(long groupingId, GTProjectGrouping groupType, bool showHidden = false)
         {
             _showHidden = showHidden;
-            GroupingId = groupingId;
             GroupingType = groupType;
+            GroupingId = groupingId;
             
             foreach (var project in AllProjects.Cast<object>().Select(prj => prj as IGTGenericProject))
             {
