@@ -31,7 +31,6 @@ namespace GARDENOR.ViewModel
 
         private const string ValidationNoValidPath = "Validation_No_Valid_Path";
 
-        private object _adminPassword;
         public string AdminPassword
         {
             get
@@ -44,7 +43,7 @@ namespace GARDENOR.ViewModel
             }
             set
             {
-                _adminPassword = value;
+                AdminPasswordSecure = GTCryptor.Unsecure(GTCryptor.Decrypt(value, Id));
             }
         }
         private string _adminPasswordSecure;
