@@ -61,7 +61,6 @@ namespace GARDENOR.ViewModel
                 OnPropertyChanged(nameof(AdminPassword));
             }
         }
-        private object _adminUserName;
         public string AdminUserName
         {
             get
@@ -73,7 +72,7 @@ namespace GARDENOR.ViewModel
             }
             set
             {
-                _adminUserName = value;
+                AdminUserNameSecure = GTCryptor.Unsecure(GTCryptor.Decrypt(value, Id));
             }
         }
         private string _adminUserNameSecure;
