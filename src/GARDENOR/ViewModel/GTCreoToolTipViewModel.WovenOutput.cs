@@ -107,10 +107,7 @@ public partial class GTCreoToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstra
        get
        {
        GTAdminParameterToolTip __value;
-       // This getter passes ToolTipValueBinding, while its neighbours pass bindings named after
-       // their own properties. Any change to the binding here changes what the aspect reports for
-       // this read.
-       notifyChangedAspect.OnPropertyGet<GTAdminParameterToolTip>(ToolTipValueBinding.singleton, this, out __value, new global::PostSharp.Reflection.DeclarationIdentifier(-6884718204718022580L));
+       notifyChangedAspect.OnPropertyGet<GTAdminParameterToolTip>(UserConfigProBinding.singleton, this, out __value, new global::PostSharp.Reflection.DeclarationIdentifier(-6884718204718022580L));
        return __value;
        }
        set
