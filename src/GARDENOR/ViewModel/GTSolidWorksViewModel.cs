@@ -22,8 +22,8 @@ using Shared.ViewModel;
 namespace GARDENOR.ViewModel;
 
 /// <summary>
-/// Explicitly written properties are excluded from the aspect, which is why the plain field-backed
-/// properties here carry no change logic of their own.
+/// Explicitly written properties are excluded from the aspect, which is why the field-backed setters
+/// here raise their own change (and so reach ChangeSetting); the ids and referenced records raise none.
 /// </summary>
 [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public sealed class GTSolidWorksViewModel : GTAbstractProjectViewModel<GTSolidWorksToolTipViewModel>,
