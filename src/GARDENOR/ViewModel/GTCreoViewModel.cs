@@ -31,7 +31,6 @@ namespace GARDENOR.ViewModel
 
         private const string ValidationNoValidPath = "Validation_No_Valid_Path";
 
-        private object _adminPassword;
         public string AdminPassword
         {
             get
@@ -44,7 +43,7 @@ namespace GARDENOR.ViewModel
             }
             set
             {
-                _adminPassword = value;
+                AdminPasswordSecure = GTCryptor.Unsecure(GTCryptor.Decrypt(value, Id));
             }
         }
         private string _adminPasswordSecure;
@@ -62,7 +61,6 @@ namespace GARDENOR.ViewModel
                 OnPropertyChanged(nameof(AdminPassword));
             }
         }
-        private object _adminUserName;
         public string AdminUserName
         {
             get
@@ -74,7 +72,7 @@ namespace GARDENOR.ViewModel
             }
             set
             {
-                _adminUserName = value;
+                AdminUserNameSecure = GTCryptor.Unsecure(GTCryptor.Decrypt(value, Id));
             }
         }
         private string _adminUserNameSecure;
