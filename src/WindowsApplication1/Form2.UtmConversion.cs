@@ -355,10 +355,12 @@ namespace WindowsApplication1
 					// gets 500000.000.
 					OutLong = easting * k0 + 500000.0;
 					Out_Lat = nuCosLat * k0;
-					// South of the equator, a false northing of 10000000 m is added.
+					// South of the equator, a false northing of 10000000 m is added, and the zone is
+					// written negative so that the inverse conversion removes it again.
 					if (nuCosLat < 0.0)
 					{
 						Out_Lat = Out_Lat + 10000000.0;
+						Zone = -Zone;
 					}
 					TextBoxNorth.Text = Out_Lat.ToString("F3");
 					TextBoxEast.Text = OutLong.ToString("F3");
@@ -458,9 +460,16 @@ namespace WindowsApplication1
 			          }
 			      }
 			    kZero = 0.9996;
+			    // A negative zone marks a point south of the equator, whose northing carries the
+			    // 10000000 m false northing.
+			    if (Zone < 0.0)
+			      {
+			        Zone = -Zone;
+			        eNorth = eNorth - 10000000.0;
+			      }
 			    centralMeridian = UTMCentralMeridian(Zone);
 			    // This removes the 500000 m false easting, then undoes the 0.9996 scale. The
-			    // northing is only divided by k0.
+			    // northing is then divided by k0.
 			    eEast = eEast - 500000.0;
 			    eEast = eEast / kZero;
 			    eNorth = eNorth / kZero;

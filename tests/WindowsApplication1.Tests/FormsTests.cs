@@ -469,6 +469,25 @@ namespace WindowsApplication1.Tests
             });
         }
 
+        // A southern point keeps its latitude through UTM and back (the forward output carries the false northing).
+        [Fact]
+        public void G9_UTMToLatLon_SouthRoundTrip()
+        {
+            WithForm2(f =>
+            {
+                f.RadioButton3.Checked = true;
+                f.ComboBox1.SelectedIndex = 0;
+                Type(f.TextBoxLatD, "-23", f.TextBoxLatM, "-30", f.TextBoxLatS, "0", f.TextBoxLonD, "58", f.TextBoxLonM, "0", f.TextBoxLonS, "0", f.TextBoxHH, "0");
+                f.ButtonConvert2.PerformClick();
+                var utm = new[] { f.TextBoxNorth.Text, f.TextBoxEast.Text, f.TextBoxZone.Text };
+                Assert.Equal("7400773.306", utm[0]);
+                f.RadioButton4.Checked = true;
+                Type(f.TextBoxNorth, utm[0], f.TextBoxEast, utm[1], f.TextBoxZone, utm[2]);
+                f.ButtonConvert2.PerformClick();
+                Assert.Equal(new[] { "-23", "-30", "58", "0" }, new[] { f.TextBoxLatD.Text, f.TextBoxLatM.Text, f.TextBoxLonD.Text, f.TextBoxLonM.Text });
+            });
+        }
+
         [Fact]
         public void G10_ChooseConv2Files()
         {
