@@ -119,8 +119,8 @@ namespace WindowsApplication1
                 double Easting = X * k0 + 500000d;
                 double Northing = Y * k0;
                 // Southern latitudes give a negative Y, and the 10,000,000 m false northing makes
-                // it positive. The zone column carries no hemisphere.
-                if (Y < 0d) Northing = Northing + 1e7;
+                // it positive. The zone column then carries the hemisphere as a negative zone.
+                if (Y < 0d) { Northing = Northing + 1e7; Zone = -Zone; }
 
                 ListBox111.Items.Add(pnt.ToString());
                 ListBox222.Items.Add(Northing.ToString("F3"));
@@ -208,10 +208,12 @@ namespace WindowsApplication1
 
                 }
                 double k0 = 0.9996;
+                // A negative zone marks a southern point, whose northing carries the 1e7 false northing.
+                if (Zone < 0d) { Zone = -Zone; Northing -= 1e7; }
                 double CM = UTMCentralMeridian(Zone); // Calculating Central Meridian
                 // Removes the false easting and the k0 scale, leaving the offset from the central
-                // meridian in metres. Northing is only divided by k0, so it is taken as the
-                // distance from the equator.
+                // meridian in metres. Northing, without any false northing, is then divided by k0,
+                // so it is taken as the distance from the equator.
                 Easting -= 500000d; // Removing the false easting
                 Easting /= k0;
                 Northing /= k0;

@@ -533,6 +533,25 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
+        public void G12_UTMToLatLonBatch_SouthRoundTrip()
+        {
+            var input = Xlsx("g12s.xlsx", new object[] { "P1", -23.0, -30.0, 0.0, 58.0, 0.0, 0.0, 0.0 });
+            WithForm2(f =>
+            {
+                f.RadioButton3.Checked = true;
+                f.ComboBox1.SelectedIndex = 0;
+                f.TabControl2.SelectedTab = f.TabPage4;
+                var utm = Batch(f.ButtonBatchConvert2, f.TextBox3, f.TextBox4, input, "CONVERSION DONE").Single().Split(new[] { ", " }, StringSplitOptions.None);
+                var back = Xlsx("g12s-utm.xlsx", new object[] { utm[0], double.Parse(utm[1], CultureInfo.InvariantCulture), double.Parse(utm[2], CultureInfo.InvariantCulture), double.Parse(utm[3], CultureInfo.InvariantCulture) });
+                f.RadioButton4.Checked = true;
+                f.TabControl2.SelectedTab = f.TabPage4;
+                var line = Batch(f.ButtonBatchConvert2, f.TextBox3, f.TextBox4, back, "CONVERSION DONE").Single().Split(new[] { ", " }, StringSplitOptions.None);
+                Assert.InRange(Dms(line, 1), -23.5 - 1e-8, -23.5 + 1e-8);
+                Assert.InRange(Dms(line, 4), 58 - 1e-8, 58 + 1e-8);
+            });
+        }
+
+        [Fact]
         public void G13_ResetButtons()
         {
             WithForm2(f =>
