@@ -469,6 +469,25 @@ namespace WindowsApplication1.Tests
             });
         }
 
+        // A southern point keeps its latitude through UTM and back (the forward output carries the false northing).
+        [Fact]
+        public void G9_UTMToLatLon_SouthRoundTrip()
+        {
+            WithForm2(f =>
+            {
+                f.RadioButton3.Checked = true;
+                f.ComboBox1.SelectedIndex = 0;
+                Type(f.TextBoxLatD, "-23", f.TextBoxLatM, "-30", f.TextBoxLatS, "0", f.TextBoxLonD, "58", f.TextBoxLonM, "0", f.TextBoxLonS, "0", f.TextBoxHH, "0");
+                f.ButtonConvert2.PerformClick();
+                var utm = new[] { f.TextBoxNorth.Text, f.TextBoxEast.Text, f.TextBoxZone.Text };
+                Assert.Equal("7400773.306", utm[0]);
+                f.RadioButton4.Checked = true;
+                Type(f.TextBoxNorth, utm[0], f.TextBoxEast, utm[1], f.TextBoxZone, utm[2]);
+                f.ButtonConvert2.PerformClick();
+                Assert.Equal(new[] { "-23", "-30", "58", "0" }, new[] { f.TextBoxLatD.Text, f.TextBoxLatM.Text, f.TextBoxLonD.Text, f.TextBoxLonM.Text });
+            });
+        }
+
         [Fact]
         public void G10_ChooseConv2Files()
         {
@@ -509,6 +528,25 @@ namespace WindowsApplication1.Tests
                 var line = Batch(f.ButtonBatchConvert2, f.TextBox3, f.TextBox4, input, "CONVERSION DONE").Single().Split(new[] { ", " }, StringSplitOptions.None);
                 Assert.Equal(7, line.Length);
                 Assert.InRange(Dms(line, 1), 23.5 - 1e-8, 23.5 + 1e-8);
+                Assert.InRange(Dms(line, 4), 58 - 1e-8, 58 + 1e-8);
+            });
+        }
+
+        [Fact]
+        public void G12_UTMToLatLonBatch_SouthRoundTrip()
+        {
+            var input = Xlsx("g12s.xlsx", new object[] { "P1", -23.0, -30.0, 0.0, 58.0, 0.0, 0.0, 0.0 });
+            WithForm2(f =>
+            {
+                f.RadioButton3.Checked = true;
+                f.ComboBox1.SelectedIndex = 0;
+                f.TabControl2.SelectedTab = f.TabPage4;
+                var utm = Batch(f.ButtonBatchConvert2, f.TextBox3, f.TextBox4, input, "CONVERSION DONE").Single().Split(new[] { ", " }, StringSplitOptions.None);
+                var back = Xlsx("g12s-utm.xlsx", new object[] { utm[0], double.Parse(utm[1], CultureInfo.InvariantCulture), double.Parse(utm[2], CultureInfo.InvariantCulture), double.Parse(utm[3], CultureInfo.InvariantCulture) });
+                f.RadioButton4.Checked = true;
+                f.TabControl2.SelectedTab = f.TabPage4;
+                var line = Batch(f.ButtonBatchConvert2, f.TextBox3, f.TextBox4, back, "CONVERSION DONE").Single().Split(new[] { ", " }, StringSplitOptions.None);
+                Assert.InRange(Dms(line, 1), -23.5 - 1e-8, -23.5 + 1e-8);
                 Assert.InRange(Dms(line, 4), 58 - 1e-8, 58 + 1e-8);
             });
         }
