@@ -72,6 +72,22 @@ public class ProjectSetupTests
         Assert.Equal(creoNew.ConvertToComparableVersion("11.0.0.0_3"), creoPlus.ConvertToComparableVersion("11.0.0.0_3"));
     }
 
+    // An Inventor fragment or add-in kept in the ANSI code page, with accents and an even length, is read in that
+    // code page, not as UTF-16 (which takes a byte-order mark).
+    [Fact]
+    public void InventorFilesInTheAnsiCodePageAreNotReadAsUtf16()
+    {
+        var file = Path.GetTempFileName();
+        var ansi = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(1252)!;
+        File.WriteAllBytes(file, ansi.GetBytes("<x>Größe</x>"));
+        foreach (var type in new[] { typeof(GARDENOR.Core.DApp.Inventor.GTAbstractInvConfigAppenderTask), typeof(GARDENOR.DApp.Inventor.ConfigTasks.impl.GTInventorAddInTask) })
+        {
+            var encoding = (System.Text.Encoding)type.GetMethod("GetFileEncoding", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, [file])!;
+            Assert.Equal("<x>Größe</x>", encoding.GetString(File.ReadAllBytes(file)));
+        }
+        File.Delete(file);
+    }
+
     // The application definitions name their groups through the application context (WPF), so a plain one stands in.
     private sealed class GTNamedDefinition(string name) : IGTAppDefinition
     {

@@ -369,8 +369,8 @@ namespace GARDENOR.Core.DApp.Inventor
     }
 
     /// <summary>
-    /// Strict UTF-8 is tried first, then strict UTF-16, and the ANSI code page is the fallback when
-    /// both throw on invalid bytes.
+    /// Strict UTF-8 is tried first, then strict UTF-16 for content that starts with a UTF-16
+    /// byte-order mark, and the ANSI code page is the fallback otherwise.
     /// </summary>
     private static Encoding GetFileEncoding(string inputFileName)
     {
@@ -398,7 +398,9 @@ namespace GARDENOR.Core.DApp.Inventor
       {
         try
         {
-          //2. Try to read the content as UNICODE
+          //2. Try to read the content as UNICODE, only with its byte-order mark: strict UTF-16
+          // decodes almost any even-length single-byte text without error
+          if (buf is not ([0xFF, 0xFE, ..] or [0xFE, 0xFF, ..])) throw new DecoderFallbackException();
           var unicodeDecoder = Encoding.Unicode.GetDecoder();
           unicodeDecoder.Fallback = new DecoderExceptionFallback();
 

@@ -258,6 +258,9 @@ public class GTInventorAddInTask : GTGenericInventorTask
         {
             try
             {
+                // UTF-16 is taken only with its byte-order mark, since strict UTF-16 decodes almost
+                // any even-length single-byte text without error.
+                if (contents is not ([0xFF, 0xFE, ..] or [0xFE, 0xFF, ..])) throw new DecoderFallbackException();
                 var unicodeDecoder = Encoding.Unicode.GetDecoder();
                 unicodeDecoder.Fallback = new DecoderExceptionFallback();
                 // Odd-length input or unpaired surrogates fail UTF-16 decoding and end at
