@@ -25,12 +25,22 @@ public class ApplicationTests
 
     // The highest installed release is chosen by the four parts of the registry version; other forms count as 0.
     [Theory]
-    [InlineData("20.5.1.0", 205100)]
-    [InlineData("17.0.0.0", 170000)]
+    [InlineData("20.5.1.0", 20_00005_00001_00000)]
+    [InlineData("17.0.0.0", 17_00000_00000_00000)]
     [InlineData("20.5", 0)]
     public void ModelingVersionsCompareByTheirFourParts(string version, long expected)
     {
         Assert.Equal(expected, new GTModelingStrategy("20.5").ConvertToComparableVersion(version));
+    }
+
+    // A minor, build or revision part of 10 or more still ranks below the next higher part.
+    [Fact]
+    public void ModelingVersionsWithTwoDigitPartsCompareInOrder()
+    {
+        var modeling = new GTModelingStrategy("20.5");
+
+        Assert.True(modeling.ConvertToComparableVersion("20.10.0.0") < modeling.ConvertToComparableVersion("21.0.0.0"));
+        Assert.True(modeling.ConvertToComparableVersion("20.1.0.12") < modeling.ConvertToComparableVersion("20.1.1.0"));
     }
 
     // The Creo definition builder creates a definition only for the releases the Parametric app accepts, so every

@@ -61,7 +61,8 @@ public class GTModelingStrategy:GTAbstractCoCreateStrategy<GTAbstractModelingApp
             return 0;
         }
 
-        return int.Parse(splitVersion[0]) * 10000 + int.Parse(splitVersion[1]) * 1000 + int.Parse(splitVersion[2]) * 100 + int.Parse(splitVersion[3]) * 10;
+        // Five digits per part, since a file version part goes up to 65535.
+        return ((int.Parse(splitVersion[0]) * 100000L + int.Parse(splitVersion[1])) * 100000L + int.Parse(splitVersion[2])) * 100000L + int.Parse(splitVersion[3]);
     }
 
     /// <inheritdoc/>
