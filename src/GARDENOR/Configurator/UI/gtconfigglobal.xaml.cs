@@ -218,10 +218,9 @@ namespace GARDENOR.Configurator.UI
             {
                 _configGroup = SutDbContext.Db.GetConfigGroups().First();
             }
-            // The environment id is always looked up again from the selected node's UnitId and
-            // UnitType. This replaces any value set on _envId earlier. First throws when no group
-            // matches, and UnitUsage_OnSelectedItemChanged catches that.
-            _envId = new GTConfigGroupsViewModel().First(x => (x.Id == _selectedItem?.UnitId || (_selectedItem?.UnitType != GTAccessGroupType.Standard && x.Id == -_selectedItem?.UnitId)) && x.AccessGroupType == _selectedItem?.UnitType).SystemEnvId;
+            // The environment id is that of _configGroup, the group that the tree selection or a
+            // clicked config group entry set before this call.
+            _envId = _configGroup.SystemEnvId;
             var groups = new GTConfigGroupsViewModel();
             // _configGroup becomes the first group that uses this environment. If several groups
             // share one SystemEnvId, the first one in the view model wins.
@@ -543,8 +542,8 @@ namespace GARDENOR.Configurator.UI
                     _configGroup = new GTConfigGroupsViewModel().First(x => x.Id == Math.Abs(item.UnitId) && x.AccessGroupType == item.UnitType);
                 }
 
-                // If no group is found here, the environment id falls back to 0. LoadSubPage still
-                // recomputes it from _selectedItem.
+                // If no group is found here, the environment id falls back to 0. LoadSubPage reads
+                // it again from _configGroup.
                 _envId = _configGroup?.SystemEnvId??0;
                 _selectedItem = item;
                 LoadSubPage(_currentArea);
