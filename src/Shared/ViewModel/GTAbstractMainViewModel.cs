@@ -314,8 +314,11 @@ namespace Shared.ViewModel
 
         private void CloseProgress(object? recipient, GTCloseProgressDialogMessage obj)
         {
-            _msgWaiting.Remove(obj.Id);
-            _waitingDialog.RemoveAll(x => x.Id == obj.Id);
+            lock (_msgWaiting)
+            {
+                _msgWaiting.Remove(obj.Id);
+                _waitingDialog.RemoveAll(x => x.Id == obj.Id);
+            }
 
             // The dialog closes only when the closing id is the one on screen and no other id
             // still has a queue. Any remaining opened id keeps the dialog alive.
@@ -329,27 +332,35 @@ namespace Shared.ViewModel
             {
                 // Hand the dialog to the highest waiting id and replay its queued messages through
                 // ShowProgress, so they are applied in the order they arrived.
-                var id = _waitingDialog.Max(x => x.Id);
-                var firstOrDefault = _waitingDialog.First(x => x.Id == id);
+                GTShowMessageConst id;
+                GTOpenProgressDialogMessage firstOrDefault;
+                lock (_msgWaiting)
+                {
+                    id = _waitingDialog.Max(x => x.Id);
+                    firstOrDefault = _waitingDialog.First(x => x.Id == id);
+                }
 
                 _pdc?.SetTitle(firstOrDefault.Title);
 
                 // No queue means this id was already closed; the title has changed but the current
                 // id is left as it was.
-                if (!_msgWaiting.TryGetValue(id, out var msgWaitingList))
+                lock (_msgWaiting)
                 {
-                    return;
+                    if (!_msgWaiting.TryGetValue(id, out var msgWaitingList))
+                    {
+                        return;
+                    }
+
+                    var msgList = msgWaitingList;
+                    _currentOpenDialog = id;
+                    while (msgList.Count > 0)
+                    {
+                        ShowProgress(null, msgList.Dequeue());
+
+                    }
+
+                    _waitingDialog.Remove(firstOrDefault);
                 }
-
-                var msgList = msgWaitingList;
-                _currentOpenDialog = id;
-                while (msgList.Count > 0)
-                {
-                    ShowProgress(null, msgList.Dequeue());
-
-                }
-
-                _waitingDialog.Remove(firstOrDefault);
             }
             else
             {
@@ -390,9 +401,12 @@ namespace Shared.ViewModel
                                    (retEnd-- > 0))
                                 Thread.Sleep(5);
 
-                            _msgWaiting.Clear();
-                            _currentOpenDialog = GTShowMessageConst.None;
-                            _waitingDialog.Clear();
+                            lock (_msgWaiting)
+                            {
+                                _msgWaiting.Clear();
+                                _currentOpenDialog = GTShowMessageConst.None;
+                                _waitingDialog.Clear();
+                            }
                             Logger.Debug("Dialog closed");
                             _pdc = null;
                         }
@@ -457,13 +471,16 @@ namespace Shared.ViewModel
                         Semaphore2.Release();
                         // An id that is already open is ignored. The finally block still calls the
                         // callback.
-                        if (_msgWaiting.ContainsKey(obj.Id))
+                        lock (_msgWaiting)
                         {
-                            return;
-                        }
+                            if (_msgWaiting.ContainsKey(obj.Id))
+                            {
+                                return;
+                            }
 
-                        _msgWaiting[obj.Id] = new Queue<GTShowProgressDialogMessage>();
-                        _waitingDialog.Add(obj);
+                            _msgWaiting[obj.Id] = new Queue<GTShowProgressDialogMessage>();
+                            _waitingDialog.Add(obj);
+                        }
 
                         if (_pdc == null)
                         {
@@ -543,7 +560,12 @@ namespace Shared.ViewModel
             {
                 try
                 {
-                    CalcProgress(obj);
+                    // The queues are shared with the open and close handlers, which run on other
+                    // threads.
+                    lock (_msgWaiting)
+                    {
+                        CalcProgress(obj);
+                    }
                 }
                 catch
                 {
@@ -560,9 +582,12 @@ namespace Shared.ViewModel
             {
                 // The id is added here too when called on its own, so it counts as waiting until
                 // the controller has been created.
-                if (_waitingDialog.TrueForAll(x => x.Id != obj.Id))
+                lock (_msgWaiting)
                 {
-                    _waitingDialog.Add(obj);
+                    if (_waitingDialog.TrueForAll(x => x.Id != obj.Id))
+                    {
+                        _waitingDialog.Add(obj);
+                    }
                 }
 
                 if (_pdc == null)
@@ -573,7 +598,10 @@ namespace Shared.ViewModel
                     _pdc = await _dialogCoordinator.ShowProgressAsync(this, obj.Title, obj.Detail ?? string.Empty,
                         closeable, settings);
                     _pdc.SetIndeterminate();
-                    _waitingDialog.Remove(obj);
+                    lock (_msgWaiting)
+                    {
+                        _waitingDialog.Remove(obj);
+                    }
 
                     // Short pause after the dialog opens, before a title or messages are sent to
                     // it.
@@ -589,17 +617,20 @@ namespace Shared.ViewModel
 
                 _pdc.SetTitle(obj.Title);
 
-                if (!_msgWaiting.TryGetValue(obj.Id, out var msgWaitingList))
+                lock (_msgWaiting)
                 {
-                    return;
+                    if (!_msgWaiting.TryGetValue(obj.Id, out var msgWaitingList))
+                    {
+                        return;
+                    }
+
+                    var msgList = msgWaitingList;
+                    while (msgList.Count > 0)
+                    {
+                        ShowProgress(null, msgList.Dequeue());
+
+                    } 
                 }
-
-                var msgList = msgWaitingList;
-                while (msgList.Count > 0)
-                {
-                    ShowProgress(null, msgList.Dequeue());
-
-                } 
             }
             finally
             {
