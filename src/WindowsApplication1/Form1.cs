@@ -2252,6 +2252,10 @@ namespace WindowsApplication1
 			{
 				Interaction.MsgBox("Please chose one of the transformation model and then try again", MsgBoxStyle.Critical, "Chose Transformation Model");
 			}
+			else if (this.TextBox1.Text == "" || this.TextBox2.Text == "")
+			{
+				Interaction.MsgBox("Please choose the input and output files and then try again", MsgBoxStyle.Critical, "Choose Files");
+			}
 			else if (Operators.ConditionalCompareObjectEqual(this.ComboBox1.SelectedItem, "1. WGS84 to ONGD14", false)
 				|| Operators.ConditionalCompareObjectEqual(this.ComboBox1.SelectedItem, "2. ONGD14 to WGS84", false)
 				|| Operators.ConditionalCompareObjectEqual(this.ComboBox1.SelectedItem, "3. ONGD14 to ONGD17", false)
@@ -2580,6 +2584,13 @@ namespace WindowsApplication1
 					}
 				}
 			}
+			}
+			catch (InvalidCastException ex)
+			{
+				ProjectData.SetProjectError(ex);
+				MessageBox.Show("Please enter numerical input.", "Input error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				ProjectData.ClearProjectError();
+				return;
 			}
 			finally
 			{

@@ -303,6 +303,23 @@ namespace WindowsApplication1.Tests
             });
         }
 
+        // A header line or an empty file box gets a message, as the interactive input does, instead of an exception.
+        [Fact]
+        public void F5_BatchBursaWolf_BadInput()
+        {
+            var input = Xlsx("f5h.xlsx", new object[] { "Name", "Lat", "Min", "Sec", "Lon", "Min", "Sec", "H" }, new object[] { "P1", 23.0, 30.0, 0.0, 58.0, 0.0, 0.0, 10.0 });
+            WithForm1(f =>
+            {
+                f.TabControl1.SelectedTab = f.TabPage2;
+                f.ComboBox1.SelectedIndex = 0;
+                Type(f.TextBox1, input, f.TextBox2, Temp("f5h.csv"));
+                Assert.Equal(new[] { "Please enter numerical input." }, Answer(f.ButtonBatchTrans.PerformClick));
+                Assert.False(File.Exists(Temp("f5h.csv")));
+                Type(f.TextBox1, "");
+                Assert.Equal(new[] { "Please choose the input and output files and then try again" }, Answer(f.ButtonBatchTrans.PerformClick));
+            });
+        }
+
         [Fact]
         public void F6_ResetBatch()
         {
