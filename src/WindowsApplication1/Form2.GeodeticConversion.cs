@@ -414,6 +414,10 @@ namespace WindowsApplication1
             {
                 msg = Conversions.ToString(Interaction.MsgBox("Please choose one of the datum and then try again", MsgBoxStyle.Critical, null));
             }
+            else if (TextBox1.Text == "" || TextBox2.Text == "")
+            {
+                msg = Conversions.ToString(Interaction.MsgBox("Please choose the input and output files and then try again", MsgBoxStyle.Critical, null));
+            }
             else if (RadioButton1.Checked)
             {
                 LatLonToXYZ_Batch();
@@ -516,6 +520,13 @@ namespace WindowsApplication1
                     outfile.Write(string.Format("{0}, {1}, {2}, {3}\r\n", ListBoxOutput11.Items[i], ListBoxOutput22.Items[i], ListBoxOutput33.Items[i], ListBoxOutput44.Items[i]));
                 outfile.Close();
             }
+            }
+            catch (InvalidCastException eFormat)
+            {
+                ProjectData.SetProjectError(eFormat);
+                MessageBox.Show("Please enter numerical input.", "Input error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                ProjectData.ClearProjectError();
+                return;
             }
             finally
             {

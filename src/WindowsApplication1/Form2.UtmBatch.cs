@@ -38,7 +38,7 @@ namespace WindowsApplication1
             double k0 = 0.9996;
             // Excel returns the used range as a 1-based two-dimensional array, so rows and columns
             // start at 1. The first row is converted like the others, so text in columns 2 to 8
-            // there makes the number conversion throw.
+            // there makes the number conversion throw, which the catch below reports.
             long lastRow = Information.UBound((Array)pdat, 1);
             for (long row = 1; row <= lastRow; row++)
             {
@@ -138,6 +138,13 @@ namespace WindowsApplication1
                 writer.Close();
             }
 
+            }
+            catch (InvalidCastException ex)
+            {
+                ProjectData.SetProjectError(ex);
+                MessageBox.Show("Please enter numerical input.", "Input error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                ProjectData.ClearProjectError();
+                return;
             }
             finally
             {
@@ -289,6 +296,13 @@ namespace WindowsApplication1
                 writer.Close();
             }
 
+            }
+            catch (InvalidCastException ex)
+            {
+                ProjectData.SetProjectError(ex);
+                MessageBox.Show("Please enter numerical input.", "Input error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                ProjectData.ClearProjectError();
+                return;
             }
             finally
             {

@@ -205,6 +205,13 @@ namespace WindowsApplication1
 				myFile.Close();
 			}
 			}
+			catch (InvalidCastException formatException)
+			{
+				ProjectData.SetProjectError(formatException);
+				MessageBox.Show("Please enter numerical input.", "Input error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				ProjectData.ClearProjectError();
+				return;
+			}
 			finally
 			{
 				if (excelApplication.ActiveWorkbook != null) ((Microsoft.Office.Interop.Excel._Workbook)excelApplication.ActiveWorkbook).Close(false, TextBox1.Text, Missing.Value);
@@ -580,6 +587,10 @@ namespace WindowsApplication1
 		    if (o)
 		    {
 		        message = Conversions.ToString(Interaction.MsgBox("Please choose one of the datum and then try again", MsgBoxStyle.Critical, null));
+		    }
+		    else if (TextBox3.Text == "" || TextBox4.Text == "")
+		    {
+		        message = Conversions.ToString(Interaction.MsgBox("Please choose the input and output files and then try again", MsgBoxStyle.Critical, null));
 		    }
 		    else
 		    {

@@ -568,6 +568,27 @@ namespace WindowsApplication1.Tests
             });
         }
 
+        // Each batch job answers a header line and an empty file box with a message, as Form1's does.
+        [Fact]
+        public void G14_BatchBadInput()
+        {
+            var input = Xlsx("g14.xlsx", new object[] { "Name", "Lat", "Min", "Sec", "Lon", "Min", "Sec", "H" }, new object[] { "P1", 23.0, 30.0, 0.0, 58.0, 0.0, 0.0, 0.0 });
+            WithForm2(f =>
+            {
+                f.ComboBox1.SelectedIndex = 0;
+                foreach (var step in new[] { (f.RadioButton1, f.TabPage2, f.ButtonBatchConvert1, f.TextBox1, f.TextBox2), (f.RadioButton2, f.TabPage2, f.ButtonBatchConvert1, f.TextBox1, f.TextBox2), (f.RadioButton3, f.TabPage4, f.ButtonBatchConvert2, f.TextBox3, f.TextBox4), (f.RadioButton4, f.TabPage4, f.ButtonBatchConvert2, f.TextBox3, f.TextBox4) })
+                {
+                    step.Item1.Checked = true;
+                    ((TabControl)step.Item2.Parent).SelectedTab = step.Item2;
+                    Type(step.Item4, input, step.Item5, Temp("g14.csv"));
+                    Assert.Equal(new[] { "Please enter numerical input." }, Answer(step.Item3.PerformClick));
+                    Type(step.Item5, "");
+                    Assert.Equal(new[] { "Please choose the input and output files and then try again" }, Answer(step.Item3.PerformClick));
+                }
+                Assert.False(File.Exists(Temp("g14.csv")));
+            });
+        }
+
         [Fact]
         public void G13_ResetButtons()
         {
