@@ -6,7 +6,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
     /// Explicitly implemented interface properties get no automatic change notification.
     /// </summary>
     [PostSharp.Patterns.Model.NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    public class GTInventorToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstractToolTipViewModel
+    public partial class GTInventorToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstractToolTipViewModel
     {
         
     }
